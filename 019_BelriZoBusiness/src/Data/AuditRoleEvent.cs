@@ -1,0 +1,11 @@
+using Castle.ActiveRecord;
+
+namespace BelriZo.Business.Data {
+    /// <summary>
+    /// The discriminator value is what is stored for this subclass; renaming it orphans existing
+    /// rows.
+    /// </summary>
+    [ActiveRecord(Lazy = true, DiscriminatorValue = "AuditRoleEvent")]
+    public class AuditRoleEvent : AuditRoleEventBase {
+    }
+}

@@ -1,0 +1,729 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using NHibernate.Criterion;
+using MelveTec;
+using MelveTec.Typed;
+
+using BeltaTor.Model;
+using Pleasant.VirtualFileSystem;
+using Pleasant.Processing.Database;
+using Pleasant.Templating;
+
+namespace BelriZo.Business.Data
+{
+    sealed partial class DataRepositoryBelriZoModelWriter
+        : IBelriZoModelWriter
+    {
+        #region IProcessingModelWriterBase Implementation
+
+                /// <summary>
+                /// Loads the row with Single before deleting it, so the delete acts on the instance
+                /// the repository tracks. How a missing id is reported depends on Single. Nothing
+                /// is flushed here; the delete waits for the next flush.
+                /// </summary>
+                void IProcessingModelWriterBase.DeleteTaskConfigurationById(Guid id)
+                {
+                    ITaskConfiguration item = this._repo.Single<ITaskConfiguration>(id);
+                    this._repo.Delete<ITaskConfiguration>(item);
+                }
+
+        #endregion
+
+        #region IProcessingModelWriter Implementation
+                /// <summary>
+                /// Uses the caller's id for the new row. Nothing is flushed here, so the insert
+                /// waits for the next flush.
+                /// </summary>
+                void IProcessingModelWriter.Create(ITaskConfiguration entity, Guid id)
+                {
+                    this._repo.Create<ITaskConfiguration>(entity, id);
+                }
+        
+                void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity)
+                {
+                    this._repo.CreateAndFlush<ITaskConfiguration>(entity);
+                }
+        
+                /// <summary>
+                /// Uses the caller's id instead of letting the repository assign one, then flushes
+                /// so the insert is sent right away.
+                /// </summary>
+                void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity, Guid id)
+                {
+                    this._repo.CreateAndFlush<ITaskConfiguration>(entity, id);
+                }
+        
+                void IProcessingModelWriter.UpdateAndFlush(ITaskConfiguration entity)
+                {
+                    this._repo.UpdateAndFlush<ITaskConfiguration>(entity);
+                }
+        
+                void IProcessingModelWriter.Save(ITaskConfiguration entity)
+                {
+                    this._repo.Save<ITaskConfiguration>(entity);
+                }
+        
+                void IProcessingModelWriter.SaveAndFlush(ITaskConfiguration entity)
+                {
+                    this._repo.SaveAndFlush<ITaskConfiguration>(entity);
+                }
+        
+                /// <summary>
+                /// Returns the repository's merged instance. Under NHibernate merge semantics the
+                /// argument is not itself attached, so callers should keep using the returned
+                /// object.
+                /// </summary>
+                ITaskConfiguration IProcessingModelWriter.Merge(ITaskConfiguration entity)
+                {
+                    return this._repo.Merge<ITaskConfiguration>(entity);
+                }
+        
+                ITaskConfiguration IProcessingModelWriter.MergeAndFlush(ITaskConfiguration entity)
+                {
+                    return this._repo.MergeAndFlush<ITaskConfiguration>(entity);
+                }
+        
+                void IProcessingModelWriter.DeleteAndFlush(ITaskConfiguration entity)
+                {
+                    this._repo.DeleteAndFlush<ITaskConfiguration>(entity);
+                }
+                /// <summary>
+                /// Same lookup and delete as DeleteTaskConfigurationById, then an explicit Flush so
+                /// the removal is sent to the database before this returns. Flush must stay after
+                /// Delete, or the delete would remain pending.
+                /// </summary>
+                void IProcessingModelWriter.DeleteTaskConfigurationByIdAndFlush(Guid id)
+                {
+                    ITaskConfiguration item = this._repo.Single<ITaskConfiguration>(id);
+                    this._repo.Delete<ITaskConfiguration>(item);
+                    this._repo.Flush();
+                }
+        
+                /// <summary>
+                /// The parameterless overload always takes a ReadWrite lock; use the overload with
+                /// a TableLockLevel for any other level.
+                /// </summary>
+                void IProcessingModelWriter.LockTaskConfigurationTable()
+                {
+                    this._repo.Lock<ITaskConfiguration>(TableLockLevel.ReadWrite);
+                }
+        
+                void IProcessingModelWriter.LockTaskConfigurationTable(TableLockLevel lockLevel)
+                {
+                    this._repo.Lock<ITaskConfiguration>(lockLevel);
+                }
+        #endregion
+
+        #region IProcessingModelReaderBase Implementation
+                /// <summary>
+                /// Returns a query that is not yet executed; filters the caller adds run in the
+                /// database when it is enumerated.
+                /// </summary>
+                IQueryable<ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks
+                {
+                    get
+                    {
+                        return this._repo.Linq<ITaskExecutionLock>();
+                    }
+                }
+        
+                /// <summary>
+                /// An empty criterion array means the criteria starts with no restrictions; callers
+                /// add their own before executing it.
+                /// </summary>
+                NHibernate.ICriteria IProcessingModelReaderBase.TaskExecutionLockCriteriaQuery()
+                {
+                    return this._repo.Criteria<ITaskExecutionLock>(new ICriterion[0]);
+                }
+        
+                /// <summary>
+                /// Wraps the repository list in a ReadOnlyCollection, which blocks changes through
+                /// the returned reference but does not copy the items.
+                /// </summary>
+                IReadOnlyList<ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks()
+                {
+                    return new ReadOnlyCollection<ITaskExecutionLock>(this._repo.List<ITaskExecutionLock>());
+                }
+        
+                bool IProcessingModelReaderBase.AnyTaskExecutionLocks()
+                {
+                    return this._repo.Any<ITaskExecutionLock>();
+                }
+        
+                long IProcessingModelReaderBase.CountTaskExecutionLocks()
+                {
+                    return this._repo.Count<ITaskExecutionLock>();
+                }
+        
+                /// <summary>
+                /// Uses the repository's Single with no id, so the result depends on how Single
+                /// treats a table holding zero or several locks.
+                /// </summary>
+                ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock()
+                {
+                    return this._repo.Single<ITaskExecutionLock>();
+                }
+        
+                ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(Guid id)
+                {
+                    // Falls back to a fresh instance from New when no row matches the id, so a
+                    // caller cannot tell a missing row from a new one by checking for null. Use
+                    // SingleOrDefaultTaskExecutionLock when absence must be detected.
+                    return this._repo.SingleOrDefault<ITaskExecutionLock>(id) ?? this._repo.New<ITaskExecutionLock>();
+                }
+        
+                ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(Guid id)
+                {
+                    // Unlike SingleTaskExecutionLock(Guid), this passes the repository's result
+                    // through, so a missing row reaches the caller without substitution.
+                    return this._repo.SingleOrDefault<ITaskExecutionLock>(id);
+                }
+        
+                /// <summary>
+                /// Gives a new, unsaved instance; it reaches the database only after a Create, Save
+                /// or Merge call.
+                /// </summary>
+                ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock()
+                {
+                    return this._repo.New<ITaskExecutionLock>();
+                }
+        #endregion
+
+        #region IProcessingModelReader Implementation
+                /// <summary>
+                /// Returns a proxy for the given id rather than a loaded row, so callers can
+                /// reference a lock without reading its fields here.
+                /// </summary>
+                ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(Guid id)
+                {
+                    return this._repo.GetProxy<ITaskExecutionLock>(id);
+                }
+        #endregion
+
+        #region IProcessingModelWriterBase Implementation
+                void IProcessingModelWriterBase.Create(ITaskExecutionLock entity)
+                {
+                    this._repo.Create<ITaskExecutionLock>(entity);
+                }
+        
+                void IProcessingModelWriterBase.Update(ITaskExecutionLock entity)
+                {
+                    this._repo.Update<ITaskExecutionLock>(entity);
+                }
+        
+                void IProcessingModelWriterBase.Delete(ITaskExecutionLock entity)
+                {
+                    this._repo.Delete<ITaskExecutionLock>(entity);
+                }
+                /// <summary>
+                /// Loads the lock by id before deleting it so the repository deletes its own
+                /// tracked instance. No flush happens here, so the row stays in the database until
+                /// the session is flushed.
+                /// </summary>
+                void IProcessingModelWriterBase.DeleteTaskExecutionLockById(Guid id)
+                {
+                    ITaskExecutionLock item = this._repo.Single<ITaskExecutionLock>(id);
+                    this._repo.Delete<ITaskExecutionLock>(item);
+                }
+        #endregion
+
+        #region IProcessingModelWriter Implementation
+                void IProcessingModelWriter.Create(ITaskExecutionLock entity, Guid id)
+                {
+                    this._repo.Create<ITaskExecutionLock>(entity, id);
+                }
+        
+                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity)
+                {
+                    this._repo.CreateAndFlush<ITaskExecutionLock>(entity);
+                }
+        
+                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity, Guid id)
+                {
+                    this._repo.CreateAndFlush<ITaskExecutionLock>(entity, id);
+                }
+        
+                void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLock entity)
+                {
+                    this._repo.UpdateAndFlush<ITaskExecutionLock>(entity);
+                }
+        
+                void IProcessingModelWriter.Save(ITaskExecutionLock entity)
+                {
+                    this._repo.Save<ITaskExecutionLock>(entity);
+                }
+        
+                void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLock entity)
+                {
+                    this._repo.SaveAndFlush<ITaskExecutionLock>(entity);
+                }
+        
+                /// <summary>
+                /// Keep the returned instance; under NHibernate merge semantics the passed entity
+                /// is not the one the session tracks afterwards.
+                /// </summary>
+                ITaskExecutionLock IProcessingModelWriter.Merge(ITaskExecutionLock entity)
+                {
+                    return this._repo.Merge<ITaskExecutionLock>(entity);
+                }
+        
+                ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(ITaskExecutionLock entity)
+                {
+                    return this._repo.MergeAndFlush<ITaskExecutionLock>(entity);
+                }
+        
+                void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLock entity)
+                {
+                    this._repo.DeleteAndFlush<ITaskExecutionLock>(entity);
+                }
+                /// <summary>
+                /// Delete must come before Flush; the flush is what pushes the pending delete of
+                /// this lock to the database before returning.
+                /// </summary>
+                void IProcessingModelWriter.DeleteTaskExecutionLockByIdAndFlush(Guid id)
+                {
+                    ITaskExecutionLock item = this._repo.Single<ITaskExecutionLock>(id);
+                    this._repo.Delete<ITaskExecutionLock>(item);
+                    this._repo.Flush();
+                }
+        
+                /// <summary>
+                /// Defaults to ReadWrite; callers needing another level must pass it through the
+                /// overload below.
+                /// </summary>
+                void IProcessingModelWriter.LockTaskExecutionLockTable()
+                {
+                    this._repo.Lock<ITaskExecutionLock>(TableLockLevel.ReadWrite);
+                }
+        
+                void IProcessingModelWriter.LockTaskExecutionLockTable(TableLockLevel lockLevel)
+                {
+                    this._repo.Lock<ITaskExecutionLock>(lockLevel);
+                }
+        #endregion
+
+        #region IProcessingModelReaderBase Implementation
+                IQueryable<ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs
+                {
+                    get
+                    {
+                        return this._repo.Linq<ITaskExecutionLog>();
+                    }
+                }
+        
+                /// <summary>
+                /// Starts with no restrictions, so executing it unchanged matches every log row.
+                /// </summary>
+                NHibernate.ICriteria IProcessingModelReaderBase.TaskExecutionLogCriteriaQuery()
+                {
+                    return this._repo.Criteria<ITaskExecutionLog>(new ICriterion[0]);
+                }
+        
+                /// <summary>
+                /// Read-only wrapper over the repository list; the collection is not copied, only
+                /// guarded against changes through this reference.
+                /// </summary>
+                IReadOnlyList<ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs()
+                {
+                    return new ReadOnlyCollection<ITaskExecutionLog>(this._repo.List<ITaskExecutionLog>());
+                }
+        
+                bool IProcessingModelReaderBase.AnyTaskExecutionLogs()
+                {
+                    return this._repo.Any<ITaskExecutionLog>();
+                }
+        
+                long IProcessingModelReaderBase.CountTaskExecutionLogs()
+                {
+                    return this._repo.Count<ITaskExecutionLog>();
+                }
+        
+                ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog()
+                {
+                    return this._repo.Single<ITaskExecutionLog>();
+                }
+        
+                ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(Guid id)
+                {
+                    // Falls back to a fresh instance from New when no row matches the id, so a
+                    // missing row looks like a new log rather than null. Use
+                    // SingleOrDefaultTaskExecutionLog when absence must be detected.
+                    return this._repo.SingleOrDefault<ITaskExecutionLog>(id) ?? this._repo.New<ITaskExecutionLog>();
+                }
+        
+                ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(Guid id)
+                {
+                    return this._repo.SingleOrDefault<ITaskExecutionLog>(id);
+                }
+        
+                ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog()
+                {
+                    return this._repo.New<ITaskExecutionLog>();
+                }
+        #endregion
+
+        #region IProcessingModelReader Implementation
+                ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(Guid id)
+                {
+                    return this._repo.GetProxy<ITaskExecutionLog>(id);
+                }
+        #endregion
+
+        #region IProcessingModelWriterBase Implementation
+                void IProcessingModelWriterBase.Create(ITaskExecutionLog entity)
+                {
+                    this._repo.Create<ITaskExecutionLog>(entity);
+                }
+        
+                void IProcessingModelWriterBase.Update(ITaskExecutionLog entity)
+                {
+                    this._repo.Update<ITaskExecutionLog>(entity);
+                }
+        
+                void IProcessingModelWriterBase.Delete(ITaskExecutionLog entity)
+                {
+                    this._repo.Delete<ITaskExecutionLog>(entity);
+                }
+                /// <summary>
+                /// Loads the log by id first so the tracked instance is deleted. The delete stays
+                /// pending until a later flush.
+                /// </summary>
+                void IProcessingModelWriterBase.DeleteTaskExecutionLogById(Guid id)
+                {
+                    ITaskExecutionLog item = this._repo.Single<ITaskExecutionLog>(id);
+                    this._repo.Delete<ITaskExecutionLog>(item);
+                }
+        #endregion
+
+        #region IProcessingModelWriter Implementation
+                void IProcessingModelWriter.Create(ITaskExecutionLog entity, Guid id)
+                {
+                    this._repo.Create<ITaskExecutionLog>(entity, id);
+                }
+        
+                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity)
+                {
+                    this._repo.CreateAndFlush<ITaskExecutionLog>(entity);
+                }
+        
+                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity, Guid id)
+                {
+                    this._repo.CreateAndFlush<ITaskExecutionLog>(entity, id);
+                }
+        
+                void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLog entity)
+                {
+                    this._repo.UpdateAndFlush<ITaskExecutionLog>(entity);
+                }
+        
+                void IProcessingModelWriter.Save(ITaskExecutionLog entity)
+                {
+                    this._repo.Save<ITaskExecutionLog>(entity);
+                }
+        
+                void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLog entity)
+                {
+                    this._repo.SaveAndFlush<ITaskExecutionLog>(entity);
+                }
+        
+                /// <summary>
+                /// Keep the returned instance; under NHibernate merge semantics the passed entity
+                /// is not the one the session tracks afterwards.
+                /// </summary>
+                ITaskExecutionLog IProcessingModelWriter.Merge(ITaskExecutionLog entity)
+                {
+                    return this._repo.Merge<ITaskExecutionLog>(entity);
+                }
+        
+                ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(ITaskExecutionLog entity)
+                {
+                    return this._repo.MergeAndFlush<ITaskExecutionLog>(entity);
+                }
+        
+                void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLog entity)
+                {
+                    this._repo.DeleteAndFlush<ITaskExecutionLog>(entity);
+                }
+                /// <summary>
+                /// Delete must precede Flush so the flush sends this log's removal to the database
+                /// before the call returns.
+                /// </summary>
+                void IProcessingModelWriter.DeleteTaskExecutionLogByIdAndFlush(Guid id)
+                {
+                    ITaskExecutionLog item = this._repo.Single<ITaskExecutionLog>(id);
+                    this._repo.Delete<ITaskExecutionLog>(item);
+                    this._repo.Flush();
+                }
+        
+                /// <summary>
+                /// Defaults to ReadWrite; callers needing another level must pass it through the
+                /// overload below.
+                /// </summary>
+                void IProcessingModelWriter.LockTaskExecutionLogTable()
+                {
+                    this._repo.Lock<ITaskExecutionLog>(TableLockLevel.ReadWrite);
+                }
+        
+                void IProcessingModelWriter.LockTaskExecutionLogTable(TableLockLevel lockLevel)
+                {
+                    this._repo.Lock<ITaskExecutionLog>(lockLevel);
+                }
+        #endregion
+
+        #region ITemplatingModelReaderBase Implementation
+                IQueryable<ITemplate> ITemplatingModelReaderBase.Templates
+                {
+                    get
+                    {
+                        return this._repo.Linq<ITemplate>();
+                    }
+                }
+        
+                /// <summary>
+                /// Starts with no restrictions, so executing it unchanged matches every template
+                /// row.
+                /// </summary>
+                NHibernate.ICriteria ITemplatingModelReaderBase.TemplateCriteriaQuery()
+                {
+                    return this._repo.Criteria<ITemplate>(new ICriterion[0]);
+                }
+        
+                /// <summary>
+                /// Read-only wrapper over the repository list; callers cannot add or remove
+                /// templates through it.
+                /// </summary>
+                IReadOnlyList<ITemplate> ITemplatingModelReaderBase.ListTemplates()
+                {
+                    return new ReadOnlyCollection<ITemplate>(this._repo.List<ITemplate>());
+                }
+        
+                bool ITemplatingModelReaderBase.AnyTemplates()
+                {
+                    return this._repo.Any<ITemplate>();
+                }
+        
+                long ITemplatingModelReaderBase.CountTemplates()
+                {
+                    return this._repo.Count<ITemplate>();
+                }
+        
+                ITemplate ITemplatingModelReaderBase.SingleTemplate()
+                {
+                    return this._repo.Single<ITemplate>();
+                }
+        
+                ITemplate ITemplatingModelReaderBase.SingleTemplate(Guid id)
+                {
+                    // Falls back to a fresh instance from New when no row matches the id, so the
+                    // result is never the repository's null for a missing template. Use
+                    // SingleOrDefaultTemplate when absence matters.
+                    return this._repo.SingleOrDefault<ITemplate>(id) ?? this._repo.New<ITemplate>();
+                }
+        
+                ITemplate ITemplatingModelReaderBase.SingleOrDefaultTemplate(Guid id)
+                {
+                    return this._repo.SingleOrDefault<ITemplate>(id);
+                }
+        
+                ITemplate ITemplatingModelReaderBase.NewTemplate()
+                {
+                    return this._repo.New<ITemplate>();
+                }
+        #endregion
+
+        #region ITemplatingModelReader Implementation
+                ITemplate ITemplatingModelReader.TemplateProxy(Guid id)
+                {
+                    return this._repo.GetProxy<ITemplate>(id);
+                }
+        #endregion
+
+        #region ITemplatingModelWriterBase Implementation
+                void ITemplatingModelWriterBase.Create(ITemplate entity)
+                {
+                    this._repo.Create<ITemplate>(entity);
+                }
+        
+                void ITemplatingModelWriterBase.Update(ITemplate entity)
+                {
+                    this._repo.Update<ITemplate>(entity);
+                }
+        
+                void ITemplatingModelWriterBase.Delete(ITemplate entity)
+                {
+                    this._repo.Delete<ITemplate>(entity);
+                }
+                /// <summary>
+                /// Loads the template by id before deleting it. The delete is not flushed here and
+                /// waits for the next flush.
+                /// </summary>
+                void ITemplatingModelWriterBase.DeleteTemplateById(Guid id)
+                {
+                    ITemplate item = this._repo.Single<ITemplate>(id);
+                    this._repo.Delete<ITemplate>(item);
+                }
+        #endregion
+
+        #region ITemplatingModelWriter Implementation
+                void ITemplatingModelWriter.Create(ITemplate entity, Guid id)
+                {
+                    this._repo.Create<ITemplate>(entity, id);
+                }
+        
+                void ITemplatingModelWriter.CreateAndFlush(ITemplate entity)
+                {
+                    this._repo.CreateAndFlush<ITemplate>(entity);
+                }
+        
+                void ITemplatingModelWriter.CreateAndFlush(ITemplate entity, Guid id)
+                {
+                    this._repo.CreateAndFlush<ITemplate>(entity, id);
+                }
+        
+                void ITemplatingModelWriter.UpdateAndFlush(ITemplate entity)
+                {
+                    this._repo.UpdateAndFlush<ITemplate>(entity);
+                }
+        
+                void ITemplatingModelWriter.Save(ITemplate entity)
+                {
+                    this._repo.Save<ITemplate>(entity);
+                }
+        
+                void ITemplatingModelWriter.SaveAndFlush(ITemplate entity)
+                {
+                    this._repo.SaveAndFlush<ITemplate>(entity);
+                }
+        
+                /// <summary>
+                /// Keep the returned instance; under NHibernate merge semantics the passed entity
+                /// is not the one the session tracks afterwards.
+                /// </summary>
+                ITemplate ITemplatingModelWriter.Merge(ITemplate entity)
+                {
+                    return this._repo.Merge<ITemplate>(entity);
+                }
+        
+                ITemplate ITemplatingModelWriter.MergeAndFlush(ITemplate entity)
+                {
+                    return this._repo.MergeAndFlush<ITemplate>(entity);
+                }
+        
+                void ITemplatingModelWriter.DeleteAndFlush(ITemplate entity)
+                {
+                    this._repo.DeleteAndFlush<ITemplate>(entity);
+                }
+                /// <summary>
+                /// Delete must precede Flush; the flush sends the pending template delete before
+                /// this returns.
+                /// </summary>
+                void ITemplatingModelWriter.DeleteTemplateByIdAndFlush(Guid id)
+                {
+                    ITemplate item = this._repo.Single<ITemplate>(id);
+                    this._repo.Delete<ITemplate>(item);
+                    this._repo.Flush();
+                }
+        
+                /// <summary>
+                /// Defaults to ReadWrite; callers needing another level must pass it through the
+                /// overload below.
+                /// </summary>
+                void ITemplatingModelWriter.LockTemplateTable()
+                {
+                    this._repo.Lock<ITemplate>(TableLockLevel.ReadWrite);
+                }
+        
+                void ITemplatingModelWriter.LockTemplateTable(TableLockLevel lockLevel)
+                {
+                    this._repo.Lock<ITemplate>(lockLevel);
+                }
+        #endregion
+
+        #region ITemplatingModelReaderBase Implementation
+                IQueryable<ITemplateContent> ITemplatingModelReaderBase.TemplateContents
+                {
+                    get
+                    {
+                        return this._repo.Linq<ITemplateContent>();
+                    }
+                }
+        
+                /// <summary>
+                /// Starts with no restrictions, so executing it unchanged matches every template
+                /// content row.
+                /// </summary>
+                NHibernate.ICriteria ITemplatingModelReaderBase.TemplateContentCriteriaQuery()
+                {
+                    return this._repo.Criteria<ITemplateContent>(new ICriterion[0]);
+                }
+        
+                /// <summary>
+                /// Read-only wrapper over the repository list; callers cannot add or remove entries
+                /// through it.
+                /// </summary>
+                IReadOnlyList<ITemplateContent> ITemplatingModelReaderBase.ListTemplateContents()
+                {
+                    return new ReadOnlyCollection<ITemplateContent>(this._repo.List<ITemplateContent>());
+                }
+        
+                bool ITemplatingModelReaderBase.AnyTemplateContents()
+                {
+                    return this._repo.Any<ITemplateContent>();
+                }
+        
+                long ITemplatingModelReaderBase.CountTemplateContents()
+                {
+                    return this._repo.Count<ITemplateContent>();
+                }
+        
+                ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent()
+                {
+                    return this._repo.Single<ITemplateContent>();
+                }
+        
+                ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent(Guid id)
+                {
+                    // Falls back to a fresh instance from New when no row matches the id, so a
+                    // missing row looks like a new content entry. Use
+                    // SingleOrDefaultTemplateContent when absence must be detected.
+                    return this._repo.SingleOrDefault<ITemplateContent>(id) ?? this._repo.New<ITemplateContent>();
+                }
+        
+                ITemplateContent ITemplatingModelReaderBase.SingleOrDefaultTemplateContent(Guid id)
+                {
+                    return this._repo.SingleOrDefault<ITemplateContent>(id);
+                }
+        
+                ITemplateContent ITemplatingModelReaderBase.NewTemplateContent()
+                {
+                    return this._repo.New<ITemplateContent>();
+                }
+        #endregion
+
+        #region ITemplatingModelReader Implementation
+                ITemplateContent ITemplatingModelReader.TemplateContentProxy(Guid id)
+                {
+                    return this._repo.GetProxy<ITemplateContent>(id);
+                }
+        #endregion
+
+        #region ITemplatingModelWriterBase Implementation
+                /// <summary>
+                /// Only Create and Update exist for template contents in this class; there are no
+                /// delete, merge or lock members for them here.
+                /// </summary>
+                void ITemplatingModelWriterBase.Create(ITemplateContent entity)
+                {
+                    this._repo.Create<ITemplateContent>(entity);
+                }
+        
+                void ITemplatingModelWriterBase.Update(ITemplateContent entity)
+                {
+                    this._repo.Update<ITemplateContent>(entity);
+                }
+        #endregion
+
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.ComponentModel;
+using BeltaTor.Model;
+using Pleasant.Net.Mail.Smtp;
+using Pleasant.Processing;
+using Pleasant.Templating;
+using Pleasant.VirtualFileSystem;
+using MelveTec;
+using SelviTia.Support;
+
+namespace BelriZo.Business.Data
+{
+    /// <summary>
+    /// Defines the reporting structure for the ConfigRuleList entity
+    /// </summary>
+    public interface IAuditConfigRuleEvent
+        : IAuditEvent
+    {
+        /// <summary>
+        /// The human-readable message shown for this config-rule audit record.
+        /// </summary>
+        string Description { get; set; }
+
+        /// <summary>
+        /// Nullable, so a record can exist without a linked item.
+        /// </summary>
+        Guid? ItemId { get; set; }
+
+        string ItemPath { get; set; }
+
+        string JsonString { get; set; }
+
+        AuditStatusEnum? Status { get; set; }
+
+        string UsageComment { get; set; }
+
+
+        /// <summary>
+        /// Gets or sets the value of the 'Id' column.
+        /// </summary>
+        Guid Id { get; set; }
+
+        /// <summary>
+        /// Reports the date/time at which the row was created.
+        /// </summary>
+        DateTimeOffset? RecordCreatedAt { get; set; }
+
+        /// <summary>
+        /// Reports the date/time at which the row was modified (including creation).
+        /// </summary>
+        DateTimeOffset? RecordModifiedAt { get; set; }
+
+        /// <summary>
+        /// Reports the version of this row. Every time a row is modified, this number is increased by one.
+        /// </summary>
+        int RecordVersion { get; set; }
+
+        /// <summary>
+        /// The configuration rule this event describes.
+        /// </summary>
+        IConfigRule ConfigRule { get; set; }
+
+        /// <summary>
+        /// Sets the configuration rule using the given options for how the relation is updated.
+        /// </summary>
+        void SetConfigRule(IConfigRule value, SetOptions options);
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using Castle.ActiveRecord;
+using Pleasant;
+
+namespace BelriZo.Business.Data
+{
+    /// <summary>
+    /// Concrete mapped type; mapping comes from the base.
+    /// </summary>
+    [ActiveRecord(Lazy=true)]
+    public class PasswordProfile : PasswordProfileBase
+    {
+        public PasswordProfile()
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using SelviTia.Support.Wpf;
+using System;
+using SelviTia.Support.Wpf.Bindings;
+
+namespace BelriZo.Business.PasswordAutoChange
+{
+	/// <summary>
+	/// Disposable, so dispose it after use.
+	/// </summary>
+	public interface IPasswordChanger : IDisposable
+	{
+		/// <summary>
+		/// Call Bind before ChangePassword.
+		/// </summary>
+		void Bind();
+		void ChangePassword(string newPassword);
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Linq.Expressions;
+using BelriZo.Business.Data;
+using Pleasant.Core;
+using MelveTec.Reading;
+using Pleasant.Logging;
+using Pleasant.Parsing;
+using Pleasant.Processing;
+using IAccessRow = BeltaTor.Model.Absolute.IAccessRow;
+
+namespace BelriZo.Business.Reports.AccessReport
+{
+	/// <summary>
+	/// Builds an access tree for one user or one role.
+	/// </summary>
+	public interface IAccessReportBusinessLayer
+	{
+		ReportNode GetAccessTreeForUser(BelriZoDataContext dataContext,Guid userId);
+		ReportNode GetAccessTreeForRole(BelriZoDataContext dataContext,Guid roleId);
+	}
+}

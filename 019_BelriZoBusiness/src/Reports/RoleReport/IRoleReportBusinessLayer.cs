@@ -1,0 +1,14 @@
+using BelriZo.Business.Data;
+using Pleasant.Logging;
+using Pleasant.Parsing;
+using BelriZo.Configuration;
+namespace BelriZo.Business.Reports.RoleReport
+{
+	/// <summary>
+	/// Summary report on roles.
+	/// </summary>
+	public interface IRoleReportBusinessLayer
+	{
+		RoleReportInfo GetRoleReportInfo(BelriZoDataContext context);
+	}
+}

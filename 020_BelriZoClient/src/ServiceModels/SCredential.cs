@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace BelriZo.Client.ServiceModels
+{
+    public class SCredential : CredentialServiceModel
+    {
+        public Dictionary<string, string> CustomUserFields;
+        public Dictionary<string, string> CustomApplicationFields;
+        public List<SAttachment> Attachments;
+        public List<STag> Tags;
+        public bool HasModifyEntriesAccess;
+        public bool HasViewEntryContentsAccess;
+        public SCommentPrompt CommentPrompts;
+
+        public SCredential()
+        {
+            CustomUserFields = new Dictionary<string, string>();
+            CustomApplicationFields = new Dictionary<string, string>();
+            Attachments = new List<SAttachment>();
+            Tags = new List<STag>();
+            CommentPrompts = new SCommentPrompt();
+        }
+    }
+}

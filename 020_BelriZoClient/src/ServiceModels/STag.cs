@@ -1,0 +1,7 @@
+namespace BelriZo.Client.ServiceModels
+{
+    public class STag
+    {
+        public string Name { get; set; }
+    }
+}

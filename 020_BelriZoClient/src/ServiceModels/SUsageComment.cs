@@ -1,0 +1,7 @@
+namespace BelriZo.Client.ServiceModels
+{
+    public class SUsageComment
+    {
+        public string Comment { get; set; }
+    }
+}

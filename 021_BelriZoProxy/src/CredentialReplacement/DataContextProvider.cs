@@ -1,0 +1,31 @@
+using BelriZo.Business;
+using BelriZo.Business.Data;
+using MelveTec;
+
+namespace BelriZo.Proxy.CredentialReplacement
+{
+    public class DataContextProvider : IDataContextProvider
+    {
+        private readonly IBelriZoBusinessLayer _belriZoBusinessLayer;
+
+        public DataContextProvider(IBelriZoBusinessLayer belriZoBusinessLayer)
+        {
+            _belriZoBusinessLayer = belriZoBusinessLayer;
+        }
+
+        /// <summary>
+        /// Builds a per-request context carrying the user, the client IP and the proxy audit
+        /// session type.
+        /// </summary>
+        public BelriZoDataContext GetDataContext(string username, string ip)
+        {
+            using (new DataScope())
+            {
+                // A name that is not found is not checked here before user.Id is read.
+                var user = User.FindByName(username);
+
+                return new BelriZoDataContext(user.Id, ((BeltaTor.Model.IUser)user).DirectoryQualifiedName(), ip, "Proxy Server Context", AuditSessionType.ProxySession);
+            }
+        }
+    }
+}

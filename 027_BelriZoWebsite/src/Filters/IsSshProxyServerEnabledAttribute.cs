@@ -1,0 +1,23 @@
+using BelriZo.Proxy.Startup;
+using Pleasant.DependencyInjection;
+using System;
+using System.Web;
+using System.Web.Mvc;
+
+namespace BelriZo.Website.Filters
+{
+    public class IsSshProxyServerEnabledAttribute : ActionFilterAttribute
+    {
+        public override void OnActionExecuted(ActionExecutedContext filterContext)
+        {
+            // The status is read after the action has run, so a disabled SSH proxy replaces
+            // whatever result the action produced with a redirect to the proxy index.
+            var config = Service.Get<IProxyServerHost>().ProxyServices.ProxyConfiguration;
+            if (config.SshStatus != ProxyStatus.ON)
+            {
+                // redirect to index if disabled
+                filterContext.Result = new RedirectToRouteResult(new System.Web.Routing.RouteValueDictionary { { "Area", "" },{ "Controller", "Proxy" },{ "Action", "Index" }});
+            }   
+        }
+    }
+}

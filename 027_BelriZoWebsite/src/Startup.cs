@@ -1,0 +1,12 @@
+using Microsoft.Owin;
+using Owin;
+using Pleasant.DependencyInjection.Owin;
+using BeltaTor.Owin;
+using BelriZo.Website;
+
+namespace BelriZo.Website
+{
+	public class Startup
+	{
+	}
+}

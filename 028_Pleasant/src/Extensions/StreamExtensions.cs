@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+
+namespace Pleasant.Extensions
+{
+    public static class StreamExtensions
+    {
+        public static byte[] CopyToByteArray(this Stream stream)
+        {
+            var memoryStream = new MemoryStream();
+            // Copies from the current position, so bytes already read are not included.
+            stream.CopyTo(memoryStream);
+            return memoryStream.ToArray();
+        }
+
+        /// <summary>
+        /// Needs a seekable stream, since Length and Position are read.
+        /// </summary>
+        public static long Remaining(this Stream stream)
+        {
+            return stream.Length - stream.Position;
+        }
+    }
+}

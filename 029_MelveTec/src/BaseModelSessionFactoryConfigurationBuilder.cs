@@ -1,0 +1,11 @@
+using MelveTec.Typed;
+
+namespace MelveTec {
+	/// <summary>
+	/// This class holds various functionality used to specify the configuration options for an entity-specific session factory.  Each instance
+	/// can only be used once to retrieve a configuration.
+	/// </summary>
+	/// <seealso cref="MelveTec.Typed.TypedSessionFactoryConfigurationBuilder" />
+	///
+	public sealed class BaseModelSessionFactoryConfigurationBuilder : TypedSessionFactoryConfigurationBuilder<BaseModelSessionFactoryConfiguration> { }
+}

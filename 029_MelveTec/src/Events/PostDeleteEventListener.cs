@@ -1,0 +1,18 @@
+using NHibernate.Event;
+
+namespace MelveTec.Events
+{
+    /// <summary>
+    /// Forwards post-delete events to entities that handle them themselves.
+    /// </summary>
+    public class PostDeleteEventListener : IPostDeleteEventListener
+    {
+        public void OnPostDelete(PostDeleteEvent e)
+        {
+            if (e.Entity is IPostDeleteEventListener)
+            {
+                (e.Entity as IPostDeleteEventListener).OnPostDelete(e);
+            }
+        }
+    }
+}

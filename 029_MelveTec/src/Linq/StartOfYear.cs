@@ -1,0 +1,34 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq.Expressions;
+using System.Collections.Generic;
+using System.Reflection;
+using NHibernate.Hql.Ast;
+using NHibernate.Linq;
+using NHibernate.Linq.Functions;
+using NHibernate.Linq.Visitors;
+using Pleasant.Extensions;
+
+namespace MelveTec.Linq
+{
+    /// <summary>
+    /// Translates DbStartOfYear calls inside LINQ queries into the HQL function startofyear(date).
+    /// The dialect has to register startofyear, or the query fails when run.
+    /// </summary>
+    public class StartOfYear : IHqlGeneratorForMethod
+    {
+        public HqlTreeNode BuildHql(MethodInfo method, Expression targetObject, ReadOnlyCollection<Expression> arguments, HqlTreeBuilder treeBuilder, IHqlExpressionVisitor visitor)
+        {
+            return treeBuilder.MethodCall("startofyear",
+                visitor.Visit(arguments[0]).AsExpression());
+        }
+
+        public IEnumerable<MethodInfo> SupportedMethods
+        {
+            get
+            {
+                return new[]{ ReflectionHelper.GetMethodDefinition<DateTime>(x => x.DbStartOfYear()),  };
+            }
+        }
+    }
+}

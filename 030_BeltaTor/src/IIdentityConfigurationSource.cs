@@ -1,0 +1,13 @@
+using Prisavo.DependencyInjection;
+
+namespace BeltaTor
+{
+    [Injectable(InjectableCardinality.Single)]
+    public interface IIdentityConfigurationSource
+    {
+        /// <summary>
+        /// Returns a configuration object; the source itself is a single shared instance.
+        /// </summary>
+        IIdentityConfiguration Build();
+    }
+}

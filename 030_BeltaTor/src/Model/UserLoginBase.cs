@@ -1,0 +1,7 @@
+using SelviTia.Support;
+namespace BeltaTor.Model {
+    /// <summary>
+    /// Declared without members.
+    /// </summary>
+    internal class UserLoginBase {}
+}

@@ -1,0 +1,18 @@
+namespace BeltaTor.Enterprise.Events
+{
+    using BeltaTor.Context;
+    using BeltaTor.Events;
+
+    /// <summary>
+    /// Base for bulk start and finish events, recording how many entities the run covers.
+    /// </summary>
+    public abstract class BulkActionEventBase : IdentityEventBase
+    {
+        public int EntityCount { get; }
+
+        protected BulkActionEventBase(IIdentityOperationContext context, int entityCount) : base(context)
+        {
+            EntityCount = entityCount;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace BeltaTor.Enterprise.Model
+{
+	#region
+
+	using Localization;
+	using Prisavo.Authorization;
+
+	#endregion
+
+	/// <summary>
+	/// Per-permission outcome within a role preview.
+	/// </summary>
+	public enum PreviewChangeType
+	{
+		NoChange,
+		Added,
+		Removed,
+		CannotAdd,
+		CannotRemove
+	}
+
+	/// <summary>
+	/// Overall outcome for one role.
+	/// </summary>
+	public enum BulkPropertyEnum
+	{
+		DoesChange,
+		NoChange,
+		CannotChange
+	}
+}

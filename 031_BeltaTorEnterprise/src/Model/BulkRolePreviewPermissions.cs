@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Prisavo.Authorization;
+using BeltaTor.Model;
+
+namespace BeltaTor.Enterprise.Model
+{
+    /// <summary>
+    /// Permission preview for a role; lists permission changes only.
+    /// </summary>
+    public class BulkRolePreviewPermissions : BulkPreviewBase
+    {
+        public IEnumerable<PermissionPreview> Permissions { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BeltaTor.Mvc
+{
+    /// <summary>
+    /// Keys shared across the assembly.
+    /// </summary>
+    internal static class Constants
+    {
+        /// <summary>
+        /// OWIN environment key under which the MVC configuration is cached per context.
+        /// </summary>
+        public const string IdentityMvcConfigurationKey = "BeltaTor.IdentityMvcConfiguration";
+    }
+}

@@ -1,0 +1,22 @@
+using System.ComponentModel;
+using BeltaTor.Model;
+using Prisavo.Web.Mvc.ViewModel;
+
+namespace BeltaTor.Mvc.Models.Policy
+{
+    [ReadOnly(true)]
+    public class VMPolicy_GridEntry  : VMBase<VMPolicy_GridEntry, IUserPolicy>
+    {
+        private ModelMap IdMap;
+        private ModelMap NameMap;
+
+        public string Name { get; set; }
+
+        public VMPolicy_GridEntry()
+        {
+            MapBooleanFields(false);
+            IdMap = ModelMap(m => m.Id);
+            NameMap = ModelMap(m => m.Name);
+        }
+    }
+}

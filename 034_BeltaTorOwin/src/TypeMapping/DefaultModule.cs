@@ -1,0 +1,24 @@
+using Prisavo.DependencyInjection;
+using BeltaTor.Model;
+
+namespace BeltaTor.Owin.TypeMapping
+{
+    public class DefaultModule : ITypeMappingModule
+    {
+        public TypeMappingModuleLevel Level
+        {
+            get { return new DefaultModuleLevel(); }
+        }
+
+        public void Build(TypeMappingCollection typeMappings)
+        {
+            // Resolves ISignInManager to the OWIN cookie-based manager over the base user and
+            // policy interfaces.
+            typeMappings.Register<ISignInManager, OwinSignInManager<IUser, IUserPolicy>>();
+        }
+
+        public void BuildDebug(TypeMappingCollection typeMappings)
+        {
+        }
+    }
+}

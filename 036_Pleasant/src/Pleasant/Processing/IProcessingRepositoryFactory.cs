@@ -1,0 +1,13 @@
+using Pleasant.DependencyInjection;
+
+namespace Pleasant.Processing
+{
+    /// <summary>
+    /// Exactly one implementation must be registered.
+    /// </summary>
+    [Injectable(Cardinality = InjectableCardinality.ExactlyOne)]
+    public interface IProcessingRepositoryFactory
+    {
+        IProcessingRepository Create();
+    }
+}

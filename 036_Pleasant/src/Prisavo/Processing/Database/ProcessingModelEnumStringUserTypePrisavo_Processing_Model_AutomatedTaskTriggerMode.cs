@@ -1,0 +1,11 @@
+using Prisavo.Processing.Model;
+
+namespace Prisavo.Processing.Database
+{
+    /// <summary>
+    /// Persists AutomatedTaskTriggerMode as its member name string; referred to by full type name
+    /// from the TriggerMode mapping.
+    /// </summary>
+    public class ProcessingModelEnumStringUserTypePrisavo_Processing_Model_AutomatedTaskTriggerMode
+        : NHibernate.Type.EnumStringType<AutomatedTaskTriggerMode> { }
+}

@@ -1,0 +1,12 @@
+using Castle.ActiveRecord;
+
+namespace Prisavo.Processing.Database
+{
+    /// <summary>
+    /// Concrete mapped run-log entity; Lazy allows proxies.
+    /// </summary>
+    [ActiveRecord(Lazy = true)]
+    public class TaskExecutionLog : TaskExecutionLogBase
+    {
+    }
+}

@@ -1,0 +1,5 @@
+namespace Pleasant.Templating.Mvc.Models
+{
+	public class VMTemplatePartDefault : VMTemplatePartBase
+	{}
+}

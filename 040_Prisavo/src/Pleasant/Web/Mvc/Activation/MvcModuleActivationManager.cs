@@ -1,0 +1,48 @@
+using Pleasant.Algorithms;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Pleasant.Web.Mvc.Activation
+{
+    /// <summary>
+    /// Holds the module activators in an order where dependencies come before the modules that
+    /// depend on them.
+    /// </summary>
+    public static class MvcModuleActivationManager 
+    {
+        static MvcModuleActivationManager()
+        {
+            // Starts empty so the sorted list is never null before initialization.
+            Clear();
+        }
+
+        static IEnumerable<IMvcModuleActivator> SortedMvcModuleActivators { get; set; }
+
+        public static void InitializeMvcModuleActivators(IEnumerable<IMvcModuleActivator> mvcModuleActivators)
+        {
+            // ToDictionary throws if two activators share the same concrete type.
+            var typeObjectMapping = mvcModuleActivators.ToDictionary(x => x.GetType());
+            var dependencyGraph = new DependencyGraph<IMvcModuleActivator>(typeObjectMapping.Values, t =>
+            {
+                var dependenceTypes = t.Dependencies;
+                return dependenceTypes.Select(d =>
+                {
+                    // The check accepts a registered subtype, but the lookup below needs the exact
+                    // type key.
+                    if (!typeObjectMapping.Keys.Any(x => x.IsAssignableFrom(d)))
+                        throw new Exception(string.Format("MvcModuleActivator object of type {0} not registered", d));
+                    return typeObjectMapping[d];
+                });
+            });
+
+            // The sort is reversed so that dependencies come first.
+            SortedMvcModuleActivators = dependencyGraph.GetSorted().Reverse().ToList();
+        }
+
+        internal static void Clear()
+        {
+            SortedMvcModuleActivators = Enumerable.Empty<IMvcModuleActivator>();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Web;
+
+namespace Pleasant.Web.Mvc.Filters
+{
+	/// <summary>
+	/// Always authorizes, including anonymous requests.
+	/// </summary>
+	public class PermitAllUsersAttribute : PermissionBaseAttribute
+	{
+		protected override bool AuthorizeCore(HttpContextBase httpContext)
+		{
+			return true;
+		}
+	}
+}

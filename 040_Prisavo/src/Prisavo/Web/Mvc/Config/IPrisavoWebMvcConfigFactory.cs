@@ -1,0 +1,13 @@
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc.Config
+{
+    /// <summary>
+    /// At most one web config factory may be registered.
+    /// </summary>
+    [Injectable(InjectableCardinality.ZeroOrOne)]
+    public interface IPrisavoWebMvcConfigFactory
+    {
+	    IPrisavoWebMvcConfig Build();
+    }
+}

@@ -1,0 +1,14 @@
+using System.Web.Routing;
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc.Config
+{
+	/// <summary>
+	/// At most one provider may add routes to the collection.
+	/// </summary>
+	[Injectable(InjectableCardinality.ZeroOrOne)]
+    public interface IRouteConfigProvider
+    {
+		void RegisterRoutes(RouteCollection routes);
+    }  
+}

@@ -1,0 +1,15 @@
+using System.Web.Http;
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc.Config
+{
+
+	/// <summary>
+	/// At most one provider may register Web API settings.
+	/// </summary>
+	[Injectable(InjectableCardinality.ZeroOrOne)]
+	public interface IWebApiConfigProvider
+	{
+		void Register(HttpConfiguration config);
+	}
+}

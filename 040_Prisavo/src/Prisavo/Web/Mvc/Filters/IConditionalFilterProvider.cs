@@ -1,0 +1,14 @@
+using System.Web.Mvc;
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc.Filters
+{
+    /// <summary>
+    /// Build returns a filter object for this action; several providers may be registered.
+    /// </summary>
+    [Injectable(InjectableCardinality.ZeroOrMore)]
+    public interface IConditionalFilterProvider
+    {
+        object Build(ControllerContext controllerContext, ActionDescriptor actionDescriptor);
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc
+{
+    /// <summary>
+    /// Several assemblies may be registered, each naming its base namespace and the paths allowed
+    /// for its embedded resources.
+    /// </summary>
+    [Injectable(InjectableCardinality.ZeroOrMore)]
+    public interface IEmbeddedResourceAssembly
+    {
+        string AssemblyName { get; }
+
+        string BaseNamespace { get; }
+
+        IEnumerable<string> AllowedPaths { get; }
+    }
+}

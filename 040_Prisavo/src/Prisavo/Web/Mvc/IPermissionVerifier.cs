@@ -1,0 +1,14 @@
+using System.Security.Principal;
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc
+{
+	/// <summary>
+	/// Checks a principal against a permission identifier; at most one verifier may be registered.
+	/// </summary>
+	[Injectable(InjectableCardinality.ZeroOrOne)]
+	public interface IPermissionVerifier
+	{
+		bool HasPermission(IPrincipal principal, string permissionIdentifier);
+	}
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Prisavo.DependencyInjection;
+
+namespace Prisavo.Web.Mvc.Navbar
+{
+    /// <summary>
+    /// Dependencies name other providers, which lets their Build calls be ordered.
+    /// </summary>
+    [Injectable(InjectableCardinality.ZeroOrMore)]
+    public interface INavbarProvider
+    {
+        IEnumerable<System.Type> Dependencies { get; } 
+
+        void Build(NavbarFactory navbar);
+    }
+}

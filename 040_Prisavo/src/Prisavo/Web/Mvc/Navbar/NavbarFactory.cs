@@ -1,0 +1,17 @@
+using Prisavo.Web.Mvc.Navbar.Fluent;
+
+namespace Prisavo.Web.Mvc.Navbar
+{
+    /// <summary>
+    /// The root list factory that each INavbarProvider adds its nodes to when the navbar is built
+    /// </summary>
+    public sealed class NavbarFactory : NavbarGroupListFactory
+    {
+        /// <summary>
+        /// Internal so that only Navbar.Build creates the root list factory handed to providers.
+        /// </summary>
+        internal NavbarFactory(NavbarGroupFactory baseFactory) : base(baseFactory)
+        {
+        }
+    }
+}

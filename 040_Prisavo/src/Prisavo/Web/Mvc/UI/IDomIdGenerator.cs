@@ -1,0 +1,10 @@
+namespace Prisavo.Web.Mvc.UI
+{
+	public interface IDomIdGenerator
+	{
+		/// <summary>
+		/// The prefix defaults to empty, so ids can be generated without one.
+		/// </summary>
+		string Next(string prefix = "");
+	}
+}

@@ -1,0 +1,16 @@
+using System.Web.Mvc;
+
+namespace Prisavo.Web.Mvc.UI
+{
+	/// <summary>
+	/// Id and Name identify the component in the rendered page.
+	/// </summary>
+	public interface IViewComponent
+	{
+		string Id { get; }
+
+		string Name { get; }
+
+		ViewContext ViewContext { get; }
+	}
+}

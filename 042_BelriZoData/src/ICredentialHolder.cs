@@ -1,0 +1,21 @@
+using System.Windows;
+using SelviTia.Source;
+using SelviTia.Support;
+using SelviTia.Support.Wpf;
+using Castle.ActiveRecord;
+using Castle.ActiveRecord.Queries;
+using NHibernate.Expression;
+using NHibernate.Criterion;
+using MelveTec;
+using Pleasant.Users;
+
+namespace BelriZo.Data {
+	/// <summary>
+	/// Implemented by both IUser and IRole, so code can collect credentials from either in the same
+	/// way.
+	/// </summary>
+	public interface ICredentialHolder {
+		IObservableList<ICredential> Credentials { get; }
+		IObservableList<ICredentialGroup> CredentialGroups { get; }
+	}
+}

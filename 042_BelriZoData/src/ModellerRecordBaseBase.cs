@@ -1,0 +1,89 @@
+using System;
+using System.ComponentModel;
+using MelveTec;
+using Castle.ActiveRecord;
+using Pleasant.Watchers;
+using SelviTia.Support;
+
+namespace BelriZo.Data
+{
+	public abstract class ModellerRecordBaseBase : UnmappedModellerRecordBase, IModellerRecordBase, Pleasant.Users.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
+	{
+		public ModellerRecordBaseBase()
+		{
+			// initializes partial definitions for this and/or derived types
+			PartialClassInitializer.Initialize(typeof(ModellerRecordBaseBase), this);
+		}
+
+		public const string IdProperty = "Id";
+		private Guid _id;
+
+		/// <summary>
+		/// GuidComb gives sequential-style GUIDs, which keeps index inserts ordered.
+		/// </summary>
+		[PrimaryKey(PrimaryKeyType.GuidComb, ColumnType="Guid")]
+		public virtual Guid Id
+		{
+			get { return _id; }
+			set
+			{
+				// Each setter raises a change notice only when the value really changes.
+				if (_id != value)
+				{
+					_id = value;
+					NotifyPropertyChanged(IdProperty);
+				}
+			}
+		}
+
+		public const string RecordStateProperty = "RecordState";
+		private RecordState _recordState = 0;
+
+		/// <summary>
+		/// New rows default to state zero, meaning no flags set.
+		/// </summary>
+		[Property(NotNull=true, Default="0")]
+		public virtual RecordState RecordState
+		{
+			get { return _recordState; }
+			set
+			{
+				if (_recordState != value)
+				{
+					_recordState = value;
+					NotifyPropertyChanged(RecordStateProperty);
+				}
+			}
+		}
+
+		public const string RecordVersionProperty = "RecordVersion";
+		private int _recordVersion = 0;
+
+		/// <summary>
+		/// NHibernate version column used for optimistic concurrency; it changes on each update.
+		/// </summary>
+		[Version(Type="Int32")]
+		public virtual int RecordVersion
+		{
+			get { return _recordVersion; }
+			set
+			{
+				if (_recordVersion != value)
+				{
+					_recordVersion = value;
+					NotifyPropertyChanged(RecordVersionProperty);
+				}
+			}
+		}
+
+		public virtual void Hide()
+		{
+			// Adds the Hidden flag and keeps other flags; the row stays in the database.
+			RecordState = RecordState | RecordState.Hidden;
+		}
+	}
+
+	public class ModellerRecordBase : ModellerRecordBaseBase
+	{
+	}
+}

@@ -1,0 +1,29 @@
+namespace BelriZo.Licensing
+{
+    using global::Pleasant.Licensing;
+    using global::Pleasant.Licensing.Packagers;
+
+    /// <summary>
+    /// Describes version 2.0.0 of the activation plugin for this product, packaged as XML.
+    /// </summary>
+    public class PluginMetadataV2 : IActivationPluginMetadata
+    {
+        /// <summary>
+        /// Built from a new Product each call, so it always matches Product.ProductKey.
+        /// </summary>
+        public string ProductKey
+        {
+            get { return new Product().ProductKey; }
+        }
+
+        public System.Version PluginVersion
+        {
+            get { return new System.Version(2, 0, 0); }
+        }
+
+        public IActivationPackager Packager
+        {
+            get { return new XmlPackager(); }
+        }
+    }
+}

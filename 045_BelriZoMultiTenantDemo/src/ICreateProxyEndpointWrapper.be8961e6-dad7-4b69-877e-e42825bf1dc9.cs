@@ -1,0 +1,12 @@
+using Fiddler;
+
+namespace BelriZo.MultiTenantDemo
+{
+    public interface ICreateProxyEndpointWrapper
+    {
+        /// <summary>
+        /// Opens a proxy endpoint listening on the given port.
+        /// </summary>
+        Proxy CreateProxyEndpoint(int port);
+    }
+}

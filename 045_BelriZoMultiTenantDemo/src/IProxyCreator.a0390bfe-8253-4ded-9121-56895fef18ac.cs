@@ -1,0 +1,13 @@
+using Fiddler;
+
+namespace BelriZo.MultiTenantDemo
+{
+    public interface IProxyCreator
+    {
+        /// <summary>
+        /// Returns null when no endpoint could be created; sshPort is -1 when no SSH port was
+        /// obtained.
+        /// </summary>
+        Proxy Create(string host, out int sshPort);
+    }
+}

@@ -1,0 +1,9 @@
+using Pleasant.DependencyInjection;
+
+namespace BelriZo.MultiTenantDemo
+{
+	public sealed class MultiTenantModuleLevel : TypeMappingModuleLevel
+	{
+
+	}
+}

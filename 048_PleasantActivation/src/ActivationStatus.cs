@@ -1,0 +1,15 @@
+namespace Pleasant.Activation
+{
+    /// <summary>
+    /// Unloaded must stay the default value: LoadActivationLease reads the store only while the
+    /// status is Unloaded.
+    /// </summary>
+    public enum ActivationStatus
+    {
+        Unloaded,       // Initial state before checking
+        Unlicensed,     // Lease not present
+        Invalid,        // Lease present but unreadable
+        Valid,          // Lease present and valid
+        Expired         // Lease present but expired
+    }
+}

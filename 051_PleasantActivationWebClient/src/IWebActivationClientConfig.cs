@@ -1,0 +1,8 @@
+namespace Pleasant.Activation.WebClient
+{
+    public interface IWebActivationClientConfig
+    {
+        string BaseUrl { get; }
+        int Timeout { get; }
+    }
+}

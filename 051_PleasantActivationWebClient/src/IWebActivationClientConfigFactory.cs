@@ -1,0 +1,10 @@
+using Pleasant.DependencyInjection;
+
+namespace Pleasant.Activation.WebClient
+{
+    [Injectable]
+    public interface IWebActivationClientConfigFactory
+    {
+        IWebActivationClientConfig Build();
+    }
+}

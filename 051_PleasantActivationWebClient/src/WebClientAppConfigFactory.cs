@@ -1,0 +1,10 @@
+namespace Pleasant.Activation.WebClient
+{
+    public sealed class WebClientAppConfigFactory : IWebActivationClientConfigFactory
+    {
+        public IWebActivationClientConfig Build()
+        {
+            return WebClientAppConfig.Config;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pleasant.VirtualFileSystem.Mvc
+{
+	public enum VfsAuthorization
+	{
+		Allow = 0,
+		Deny = 1,
+		Unknown = 2
+	}
+}

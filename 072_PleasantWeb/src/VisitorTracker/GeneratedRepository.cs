@@ -1,0 +1,4 @@
+namespace Pleasant.Web.VisitorTracker {
+	using System.Linq.Expressions;
+	
+}

@@ -1,0 +1,8 @@
+namespace Pleasant.Wpf.Components
+{
+    public enum AmPm
+    {
+        AM,
+        PM
+    }
+}

@@ -1,0 +1,99 @@
+using Microsoft.Windows.Controls;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Input;
+
+namespace Pleasant.Wpf.Components
+{
+    /// <summary>
+    /// Column for double measures; works the same way as the decimal column but with the double
+    /// controls.
+    /// </summary>
+    public class DataGridDoubleMeasureColumn : DataGridMeasureColumn
+    {
+        protected override FrameworkElement
+        GenerateElement(DataGridCell cell, object dataItem)
+        {
+            DoubleMeasureLabel lbl = new DoubleMeasureLabel { Unit = Unit, ValueFormat = ValueFormat };
+            var binding = Binding;
+            if (binding != null)
+            {
+                BindingOperations.SetBinding(lbl, DoubleMeasureLabel.ValueProperty, binding);
+            }
+            else
+            {
+                BindingOperations.ClearBinding(lbl, DoubleMeasureLabel.ValueProperty);
+            }
+            return lbl;
+        }
+
+        protected override FrameworkElement
+        GenerateEditingElement(DataGridCell cell, object dataItem)
+        {
+            DoubleMeasureInputBox tbox = new DoubleMeasureInputBox
+                { Unit = Unit, ValueFormat = ValueFormat };
+            var binding = Binding;
+            if (binding != null)
+            {
+                BindingOperations.SetBinding(tbox, DoubleMeasureInputBox.ValueProperty, binding);
+            }
+            else
+            {
+                BindingOperations.ClearBinding(tbox, DoubleMeasureInputBox.ValueProperty);
+            }
+            return tbox;
+        }
+
+        protected override object
+        PrepareCellForEdit(FrameworkElement editingElement,
+                           RoutedEventArgs editingEventArgs)
+        {
+            DoubleMeasureInputBox tbox = editingElement as DoubleMeasureInputBox;
+            if (tbox != null)
+            {
+                // Focus and select-all go to the inner text box, not to the composite input box.
+                tbox.valueTextBox.Focus();
+                tbox.valueTextBox.SelectAll();
+                var uneditedValue = tbox.Value;
+                TextCompositionEventArgs te =
+                                 editingEventArgs as TextCompositionEventArgs;
+                if (te != null)
+                {
+                    string input = te.Text;
+                    // Typed text that starts the edit replaces the whole value, and the caret goes
+                    // after it.
+                    tbox.valueTextBox.Text = input;
+                    tbox.valueTextBox.Select(input.Length, 0);
+                }
+                return uneditedValue;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Pushes the value only at commit. A null editing element still counts as a successful
+        /// commit.
+        /// </summary>
+        protected override bool
+        CommitCellEdit(FrameworkElement editingElement)
+        {
+            DoubleMeasureInputBox tbox = editingElement as DoubleMeasureInputBox;
+            if (tbox != null)
+            {
+                // Assumes Value is bound; with no binding the expression is null and this line
+                // throws.
+                tbox.GetBindingExpression(DoubleMeasureInputBox.ValueProperty).UpdateSource();
+                return true;
+            }
+            return true;
+        }
+
+        protected override void OnInput(InputEventArgs e)
+        {
+            if (e is TextCompositionEventArgs)
+            {
+                BeginEdit(e);
+            }
+        }
+    }
+}

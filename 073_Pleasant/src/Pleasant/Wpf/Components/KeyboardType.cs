@@ -1,0 +1,10 @@
+namespace Pleasant.Wpf.Components
+{
+    public enum KeyboardType
+    {
+        NumberPad,
+        EmailKeyboard,
+        PromoKeyboard,
+        FullKeyboard
+    }
+}

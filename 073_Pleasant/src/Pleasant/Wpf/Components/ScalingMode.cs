@@ -1,0 +1,9 @@
+namespace Pleasant.Wpf.Components
+{
+    public enum ScalingMode
+    {
+        ScaleLayout,
+        ScaleResolution,
+        ScaleDisallowedNotImplementedYet
+    }
+}

@@ -1,0 +1,10 @@
+namespace Pleasant.Wpf.Components
+{
+    public enum SortMode
+    {
+        DescriptionAscending,
+        DescriptionDescending,
+        ValueAscending,
+        ValueDescending
+    }
+}

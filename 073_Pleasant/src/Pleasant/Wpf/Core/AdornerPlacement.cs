@@ -1,0 +1,8 @@
+namespace Pleasant.Wpf.Core
+{
+    public enum AdornerPlacement
+    {
+        Inside,
+        Outside
+    }
+}

@@ -1,0 +1,76 @@
+using Pleasant.Numeric.Measures;
+using Pleasant.Wpf.Components;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+
+namespace Pleasant.Wpf.DataGrid
+{
+	/// <summary>
+	/// Grid column that shows a double measure as a label and edits it in an input box, both using
+	/// the column's Unit and ValueFormat.
+	/// </summary>
+	public class DataGridDoubleMeasureColumn : DataGridMeasureColumn
+	{
+		protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
+		{
+			DoubleMeasureLabel element = new DoubleMeasureLabel { Unit = Unit, ValueFormat = ValueFormat };
+			BindingBase binding = Binding;
+			if (binding != null)
+				BindingOperations.SetBinding(element, DoubleMeasureLabel.ValueProperty, binding);
+			else
+				BindingOperations.ClearBinding(element, DoubleMeasureLabel.ValueProperty);
+			return element;
+		}
+
+		protected override FrameworkElement GenerateEditingElement(DataGridCell cell, object dataItem)
+		{
+			DoubleMeasureInputBox element = new DoubleMeasureInputBox { Unit = Unit, ValueFormat = ValueFormat };
+			BindingBase binding = Binding;
+			if (binding != null)
+				BindingOperations.SetBinding(element, DoubleMeasureInputBox.ValueProperty, binding);
+			else
+				BindingOperations.ClearBinding(element, DoubleMeasureInputBox.ValueProperty);
+			return element;
+		}
+
+		/// <summary>
+		/// Returns the value before editing so a cancelled edit can restore it.
+		/// </summary>
+		protected override object PrepareCellForEdit(FrameworkElement editingElement, RoutedEventArgs editingEventArgs)
+		{
+			if (editingElement is DoubleMeasureInputBox textBox)
+			{
+				textBox.valueTextBox.Focus();
+				textBox.valueTextBox.SelectAll();
+				DoubleMeasureDynamic oldValue = textBox.Value;
+				// When typing started the edit, the typed text replaces the whole value and the
+				// caret goes after it, so the first keystroke is not lost.
+				if (editingEventArgs is TextCompositionEventArgs textCompositionEventArgs)
+				{
+					string newText = textCompositionEventArgs.Text;
+					textBox.valueTextBox.Text = newText;
+					textBox.valueTextBox.Select(newText.Length, 0);
+				}
+				return oldValue;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Pushes the edited value to the source only on commit; always reports success, even
+		/// without a binding.
+		/// </summary>
+		protected override bool CommitCellEdit(FrameworkElement editingElement)
+		{
+			if (editingElement is DoubleMeasureInputBox textBox)
+			{
+				BindingExpression expression = textBox.GetBindingExpression(DoubleMeasureInputBox.ValueProperty);
+				if (expression != null)
+					expression.UpdateSource();
+			}
+			return true;
+		}
+	}
+}

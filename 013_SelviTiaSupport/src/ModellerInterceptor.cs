@@ -1,11 +1,10 @@
-using NHibernate.ByteCode.Castle;
 using NHibernate.Engine;
 using NHibernate.Type;
 using System;
 using System.ComponentModel;
 using System.Reflection;
 using NHibernate.Proxy;
-using Castle.Core.Interceptor;
+using NHibernate.Proxy.DynamicProxy;
 
 namespace SelviTia.Support
 {
@@ -13,7 +12,7 @@ namespace SelviTia.Support
     /// Proxy interceptor that keeps PropertyChanged listeners on the proxy itself and relays the
     /// loaded entity's change events to them.
     /// </summary>
-    public class ModellerInterceptor : LazyInitializer
+    public class ModellerInterceptor : DefaultLazyInitializer, IInterceptor
     {
         /// <summary>
         /// Non-public Exception method, looked up once; the catch block uses it so a rethrown inner
@@ -30,44 +29,48 @@ namespace SelviTia.Support
         PropertyChangedEventHandler _subscribers = delegate { };
         bool _isUninitialized = true;
 
-        public ModellerInterceptor(string EntityName, Type persistentClass, object id, MethodInfo getIdentifierMethod, MethodInfo setIdentifierMethod, IAbstractComponentType aType, ISessionImplementor session)
-            : base(EntityName, persistentClass, id, getIdentifierMethod, setIdentifierMethod, aType, session)
+        public ModellerInterceptor(string EntityName, Type persistentClass, object id, MethodInfo getIdentifierMethod, MethodInfo setIdentifierMethod, IAbstractComponentType aType, ISessionImplementor session, bool overridesEquals)
+            : base(EntityName, persistentClass, id, getIdentifierMethod, setIdentifierMethod, aType, session, overridesEquals)
         {
 
         }
 
 
-        public override void Intercept(IInvocation invocation)
+        public new object Intercept(InvocationInfo invocation)
         {
             try
             {
-                if (_constructed)
+                // Event add and remove calls on the proxy are kept here and never forwarded,
+                // so listeners survive while the entity is still unloaded.
+                if (invocation.TargetMethod.Name == "add_PropertyChanged" || invocation.TargetMethod.Name == "remove_PropertyChanged")
                 {
-                    // Event add and remove calls on the proxy are kept here and never forwarded,
-                    // so listeners survive while the entity is still unloaded.
-                    if (invocation.Method.Name == "add_PropertyChanged" || invocation.Method.Name == "remove_PropertyChanged")
-                    {
-                        var d = (PropertyChangedEventHandler)invocation.Arguments[0];
+                    var d = (PropertyChangedEventHandler)invocation.Arguments[0];
 
-                        if (invocation.Method.Name == "add_PropertyChanged")
-                            _subscribers += d;
-                        else
-                            _subscribers -= d;
+                    if (invocation.TargetMethod.Name == "add_PropertyChanged")
+                        _subscribers += d;
+                    else
+                        _subscribers -= d;
 
-                        return;
-                    }
+                    return null;
+                }
 
 
-                    invocation.ReturnValue = Invoke(invocation.Method, invocation.Arguments, invocation.Proxy);
+                object returnValue = Invoke(invocation.TargetMethod, invocation.Arguments, invocation.Target);
 
-                    // Runs once, on the first call after the entity loads, hooking the
-                    // implementation's event a single time.
+                // The base call returns this marker when the call must go to the loaded entity
+                // itself.
+                if (returnValue == InvokeImplementation)
+                {
+                    object implementation = GetImplementation();
+
+                    // Runs once, when the entity has loaded and before the call that may change
+                    // it, hooking the implementation's event a single time.
                     if (_isUninitialized && !this.IsUninitialized)
                     {
-                        INotifyPropertyChanged obj = this.GetImplementation() as INotifyPropertyChanged;
-                        // Listeners receive the invocation target as sender rather than the loaded
+                        INotifyPropertyChanged obj = implementation as INotifyPropertyChanged;
+                        // Listeners receive the proxy as sender rather than the loaded
                         // implementation.
-                        _sender = invocation.InvocationTarget;
+                        _sender = invocation.Target;
 
                         if (obj != null)
                             obj.PropertyChanged += Implementation_PropertyChanged;
@@ -75,14 +78,9 @@ namespace SelviTia.Support
                         _isUninitialized = IsUninitialized;
                     }
 
-
-                    // The base call returns this marker when the call must go to the loaded entity
-                    // itself.
-                    if (invocation.ReturnValue == InvokeImplementation)
-                    {
-                        invocation.ReturnValue = invocation.Method.Invoke(GetImplementation(), invocation.Arguments);
-                    }
+                    returnValue = invocation.TargetMethod.Invoke(implementation, invocation.Arguments);
                 }
+                return returnValue;
             }
             catch (TargetInvocationException targetInvocationEx)
             {

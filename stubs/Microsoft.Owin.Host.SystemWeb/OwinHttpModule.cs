@@ -56,23 +56,17 @@ namespace Microsoft.Owin.Host.SystemWeb
         {
             var context = new SystemWebContext(application.Context);
             application.Context.Items[ContextKey] = context;
-            var synchronizationContext = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
+            // Mono keeps HttpContext.Current out of the execution context: without flow, a middleware's code after
+            // the rest of the pipeline resumes in End, on the request's thread, where HttpContext.Current is set.
+            using (ExecutionContext.SuppressFlow())
                 context.Pipeline = Pipeline.Value.Invoke(context);
-                Task.WhenAny(context.Pipeline, context.Entered.Task).GetAwaiter().GetResult();
-                if (!context.Entered.Task.IsCompleted)
-                {
-                    // The middleware answered the request itself.
-                    context.Pipeline.GetAwaiter().GetResult();
-                    SendHeaders(application.Context);
-                    application.CompleteRequest();
-                }
-            }
-            finally
+            Task.WhenAny(context.Pipeline, context.Entered.Task).GetAwaiter().GetResult();
+            if (!context.Entered.Task.IsCompleted)
             {
-                SynchronizationContext.SetSynchronizationContext(synchronizationContext);
+                // The middleware answered the request itself.
+                context.Pipeline.GetAwaiter().GetResult();
+                SendHeaders(application.Context);
+                application.CompleteRequest();
             }
         }
 
@@ -83,17 +77,8 @@ namespace Microsoft.Owin.Host.SystemWeb
                 return;
             if (context.Entered.Task.IsCompleted)
             {
-                var synchronizationContext = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                try
-                {
-                    context.Exit.TrySetResult(null);
-                    context.Pipeline.GetAwaiter().GetResult();
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(synchronizationContext);
-                }
+                context.Exit.TrySetResult(null);
+                context.Pipeline.GetAwaiter().GetResult();
             }
             SendHeaders(http);
         }

@@ -138,7 +138,8 @@ namespace Microsoft.Owin.Security.OAuth
             context.Response.ContentType = "application/json;charset=UTF-8";
             context.Response.Headers["Cache-Control"] = "no-cache";
             var bytes = Encoding.UTF8.GetBytes(json);
-            return context.Response.Body.WriteAsync(bytes, 0, bytes.Length);
+            context.Response.Body.Write(bytes, 0, bytes.Length);
+            return Task.FromResult(0);
         }
     }
 

@@ -4,7 +4,7 @@ using BelriZo.Business.Data;
 using System.Linq;
 using System.ServiceModel;
 using MelveTec;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Linq.Expressions;
 using BelriZo.Business.Notifications;
 using BelriZo.Business.AccessVerification;

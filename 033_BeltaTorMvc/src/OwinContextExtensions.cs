@@ -1,5 +1,5 @@
 using Microsoft.Owin;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.Extensions;
 using System;
 

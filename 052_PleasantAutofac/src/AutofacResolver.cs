@@ -1,5 +1,5 @@
 using Autofac;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.DependencyInjection;
 using Pleasant.Extensions;
 using System;

@@ -1,6 +1,6 @@
 using Autofac;
 using Autofac.Extras.CommonServiceLocator;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.DependencyInjection;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using BelriZo.Business.Security;
 using System;
 using System.Linq.Expressions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using BelriZo.Business.Reports.AccessReport;

@@ -5,7 +5,7 @@ namespace BelriZo.Business.Data {
     using Castle.ActiveRecord;
     using SelviTia.Support;
     using Pleasant.Extensions;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     /// <summary>
     /// Processor record whose parameter object is stored as XML text in SerializedParameterObject
     /// and cached in _parameter once read or assigned.

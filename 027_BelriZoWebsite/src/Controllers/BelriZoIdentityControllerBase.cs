@@ -1,5 +1,5 @@
 using System.Web;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using BelriZo.Business;
 using Pleasant.Web.Mvc.ControllerBases;
 using Pleasant.Owin;

@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.DependencyInjection;
 using Pleasant.EnvironmentInfo;
 using Pleasant.Extensions;

@@ -14,11 +14,11 @@ namespace Pleasant.Core {
 		public override bool Equals(object obj) {
 			// Equality compares Value1 and Value2, so two separate instances holding equal values
 			// are equal.
-			return Core.Equals(this, obj, t => t.Value1, t => t.Value2);
+			return Op.Equals(this, obj, t => t.Value1, t => t.Value2);
 		}
 
 		public override int GetHashCode() {
-			return Core.GetHashCode(Value1, Value2);
+			return Op.GetHashCode(Value1, Value2);
 		}
 	}
 }

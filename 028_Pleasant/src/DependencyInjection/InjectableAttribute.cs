@@ -9,19 +9,23 @@ namespace Pleasant.DependencyInjection
   public class InjectableAttribute : Attribute
   {
     /// <summary>
+    /// Creates a new Injectable attribute with the cardinality of a type without the attribute.
+    /// </summary>
+    public InjectableAttribute() : this(InjectableCardinality.Multiple) { }
+
+    /// <summary>
     /// Creates a new Injectable attribute with a specified cardinality.
     /// </summary>
     /// <param name="cardinality">The cardinality of the injectable instances.</param>
     public InjectableAttribute(InjectableCardinality cardinality)
     {
-      // The cardinality is set only here, so it cannot change after the attribute is built.
       Cardinality = cardinality;
     }
 
     /// <summary>
     /// The cardinality of the injectable instances.
     /// </summary>
-    public InjectableCardinality Cardinality { get; private set; }
+    public InjectableCardinality Cardinality { get; set; }
 
     /// <summary>
     /// Gets the cardinality for a type.

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using LinqKit;
+using LinqKit.Core;
 using Pleasant.Ranges;
 
 namespace Pleasant.Extensions
@@ -28,6 +30,8 @@ namespace Pleasant.Extensions
 			System.Linq.Expressions.Expression<Func<T, DateTimeOffset>> dateExpr,
 			DateTimeOffsetRange dateRange)
 		{
+			// The filters call dateExpr; expanding puts its body in their place for the query provider.
+			query = query.AsExpandable();
 			// MinValue is the sentinel for no lower bound, so no predicate is added for it.
 			if (dateRange.Start > DateTimeOffset.MinValue)
 			{

@@ -6,7 +6,7 @@ using System.Web.Mvc;
 using Kendo.Mvc.UI;
 using Kendo.Mvc.Extensions;
 using Microsoft.Ajax.Utilities;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using MelveTec;
 using Prisavo.Extensions;
 using BeltaTor.Authorization;

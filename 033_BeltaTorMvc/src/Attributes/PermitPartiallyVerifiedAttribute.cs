@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.Extensions;
 using Pleasant.Web.Mvc.AlertMessenger;
 using Pleasant.Web.Mvc.Attributes;

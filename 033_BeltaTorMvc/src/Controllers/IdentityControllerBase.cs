@@ -1,6 +1,6 @@
 using MelveTec;
 using Pleasant.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.Web.Mvc.AlertMessenger;
 using Pleasant.Web.Mvc.ControllerBases;
 using BeltaTor.DirectoryServices;

@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.DependencyInjection;
 using Pleasant.Net.Mail.EmailNormalization;
 using Pleasant.Net.Mail.Smtp;

@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Pleasant.DependencyInjection;
 using Pleasant.Licensing;
 using Pleasant.Configuration;

@@ -42,7 +42,7 @@ namespace Pleasant.Processing.Mvc.Models
 		{
 			// Fetched per entry from the engine, so each grid row costs one service locator lookup
 			// and one engine query.
-			this.NextScheduled = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IProcessingEngine>().GetNextFireTime(model.Id);
+			this.NextScheduled = CommonServiceLocator.ServiceLocator.Current.GetInstance<IProcessingEngine>().GetNextFireTime(model.Id);
 			// Takes the first history entry as the most recent one; the cast assumes every
 			// scheduled trigger also implements ITriggerInstance.
 			var lastEntry = ((ITriggerInstance)model).GetExecutionHistory().FirstOrDefault();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BelriZo.Business.Data;
 using MelveTec.Reading;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
 

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using Pleasant.Web.Mvc.ViewModel;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace BeltaTor.Mvc.Models.User
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Obtics.Collections;
 using Pleasant.Extensions;
 using Pleasant.Logging;

@@ -5,7 +5,7 @@ namespace Prisavo.Processing {
   using System.IO;
   using System.Xml;
   using System.Xml.Serialization;
-  using Microsoft.Practices.ServiceLocation;
+  using CommonServiceLocator;
   using Prisavo.Extensions;
   using SelviTia.Support;
   

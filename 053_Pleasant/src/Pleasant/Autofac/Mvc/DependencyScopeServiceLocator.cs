@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Http.Dependencies;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Pleasant.Autofac.Mvc
 {

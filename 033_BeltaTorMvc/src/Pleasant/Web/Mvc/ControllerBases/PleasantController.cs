@@ -7,7 +7,7 @@ using BeltaTor;
 using BeltaTor.Context;
 using BeltaTor.Model;
 using Pleasant.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Pleasant.Web.Mvc.ControllerBases
 {

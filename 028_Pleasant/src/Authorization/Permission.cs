@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace Pleasant.Authorization
+{
+	/// <summary>
+	/// A right that roles grant; each kind is registered as Register&lt;Permission, TPermission&gt;().
+	/// </summary>
+	public abstract class Permission
+	{
+		public abstract string Identifier { get; }
+
+		public abstract string Name { get; }
+
+		public abstract string Description { get; }
+
+		/// <summary>The category path the permission is listed under; none by default.</summary>
+		public virtual IEnumerable<string> Category => Enumerable.Empty<string>();
+	}
+
+	/// <summary>The permissions of one product or module.</summary>
+	public interface IPermissionList : IEnumerable<Permission>
+	{
+	}
+
+	/// <summary>Thrown when the user lacks a permission that an action needs.</summary>
+	[Serializable]
+	public class AuthorizationException : Exception
+	{
+		public AuthorizationException(string message) : base(message) { }
+
+		protected AuthorizationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Pleasant.Extensions
+{
+	public static class IEnumerableExtensions
+	{
+		public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+		{
+			foreach (var item in items) action(item);
+		}
+
+		/// <summary>The items followed by one more.</summary>
+		public static IEnumerable<T> ConcatItem<T>(this IEnumerable<T> items, T item) => items.Concat(new[] { item });
+
+		/// <summary>A sequence of the one item.</summary>
+		public static IEnumerable<T> ToEnumerable<T>(this T item) => new[] { item };
+	}
+
+	public static class TypeExtensions
+	{
+		public static bool HasInterface<T>(this Type type) => typeof(T).IsInterface && typeof(T).IsAssignableFrom(type);
+
+		/// <summary>"Namespace.Type, Assembly": the assembly qualified name without version, culture and key.</summary>
+		public static string SimpleAssemblyQualifiedName(this Type type) => type.FullName + ", " + type.Assembly.GetName().Name;
+	}
+}

@@ -19,14 +19,14 @@ namespace KeywordBuilder.Data
 		{
 			// Two results are equal only when both the phrase and the match count agree;
 			// GetHashCode uses the same two fields to stay consistent.
-			return Pleasant.Core.Core.Equals(this, obj,
+			return Pleasant.Core.Op.Equals(this, obj,
 						t => t.Search,
 						t => t.MatchingAds);
 		}
 
 		public override int GetHashCode()
 		{
-			return Pleasant.Core.Core.GetHashCode(
+			return Pleasant.Core.Op.GetHashCode(
 				Search,
 				MatchingAds);
 		}

@@ -4,11 +4,12 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Prisavo.Extensions;
-using Prisavo.Logging;
+using Pleasant.Extensions;
+using Pleasant.Logging;
 using System.Reflection;
 using Prisavo.Conversion;
-using Prisavo.Core;
-using Prisavo.DependencyInjection;
+using Pleasant.Core;
+using Pleasant.DependencyInjection;
 using System.Configuration;
 
 namespace MelveTec {

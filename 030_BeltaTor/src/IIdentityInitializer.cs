@@ -1,5 +1,5 @@
 using MelveTec;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using BeltaTor.Context;
 using BeltaTor.Model;
 

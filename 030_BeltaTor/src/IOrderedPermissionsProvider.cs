@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using System.Collections.Generic;
 
 namespace BeltaTor

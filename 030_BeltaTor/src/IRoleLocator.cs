@@ -1,6 +1,7 @@
-using Prisavo.Authorization;
-using Prisavo.DependencyInjection;
+using Pleasant.Authorization;
+using Pleasant.DependencyInjection;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Model;
 using System.Security.Principal;

@@ -1,5 +1,5 @@
 using System.Security.Claims;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using BeltaTor.Model;
 
 namespace BeltaTor

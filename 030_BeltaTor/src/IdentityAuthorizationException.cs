@@ -2,9 +2,10 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Security.Claims;
-using Prisavo.Authorization;
-using Prisavo.DependencyInjection;
+using Pleasant.Authorization;
+using Pleasant.DependencyInjection;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Localization;
 using BeltaTor.Model;
 

@@ -4,14 +4,15 @@ namespace BeltaTor
     using System.Collections.Generic;
     using System.Linq;
     using System.Security.Claims;
-    using Prisavo.Authorization;
+    using Pleasant.Authorization;
     using MelveTec;
-    using Prisavo.Events.Domain;
+    using Pleasant.Events.Domain;
     using Prisavo.Extensions;
+    using Pleasant.Extensions;
     using BeltaTor.Events.Policy;
     using BeltaTor.Localization;
     using BeltaTor.Model;
-    using Prisavo.Logging;
+    using Pleasant.Logging;
     using NHibernate.Linq;
 
     /// <summary>

@@ -1,5 +1,6 @@
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Events.User;
 using BeltaTor.Localization;
 using BeltaTor.DirectoryServices;
@@ -10,8 +11,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
-using Prisavo.Events.Domain;
-using Prisavo.Logging;
+using Pleasant.Events.Domain;
+using Pleasant.Logging;
 
 namespace BeltaTor
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using MelveTec;
 using BeltaTor.Migration;
 using BeltaTor.Model;

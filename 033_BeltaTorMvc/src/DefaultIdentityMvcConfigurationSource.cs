@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using BeltaTor.Model;
 
 namespace BeltaTor.Mvc

@@ -1,6 +1,7 @@
 using System.Linq;
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Model;
 
 namespace BeltaTor.Mvc {

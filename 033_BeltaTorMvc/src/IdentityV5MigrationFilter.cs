@@ -2,6 +2,7 @@ using System.Linq;
 using System.Web.Mvc;
 using System.Web.Routing;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Model;
 
 namespace BeltaTor.Mvc {

@@ -3,6 +3,7 @@ using System.Security.Claims;
 using Microsoft.Owin.Security;
 using Prisavo;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;
 

@@ -5,6 +5,8 @@ using Microsoft.Owin.Security;
 
 using Prisavo.Extensions;
 
+using Pleasant.Extensions;
+
 namespace BeltaTor.Owin
 {
     public class OwinSignInManager<TUser, TPolicy, TContext> : SignInManagerBase<TUser, TPolicy, TContext>

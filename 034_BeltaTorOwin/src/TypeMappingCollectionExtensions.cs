@@ -1,6 +1,6 @@
 using Microsoft.Owin.Security.DataProtection;
 using Owin;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace BeltaTor.Owin
 {

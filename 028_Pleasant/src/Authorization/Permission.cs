@@ -34,3 +34,12 @@ namespace Pleasant.Authorization
 		protected AuthorizationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
 	}
 }
+
+namespace Pleasant.Authorization.Internals
+{
+	/// <summary>The permissions registered as Register&lt;Permission, TPermission&gt;().</summary>
+	internal class RegisteredPermissionList : List<Permission>, IPermissionList
+	{
+		public RegisteredPermissionList(IEnumerable<Permission> permissions) : base(permissions) { }
+	}
+}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Pleasant.EnvironmentInfo;
 
 namespace Pleasant.DependencyInjection
 {
@@ -68,6 +69,9 @@ namespace Pleasant.DependencyInjection
         foreach (var module in _modules.Where(m => level.Equals(m.Level)))
         {
           module.Build(typeMappings);
+          // A module that names the product's primary assembly stands for it.
+          if (module is IPrimaryAssemblyProvider primaryAssemblyProvider)
+            typeMappings.Register<IPrimaryAssemblyProvider>(x => primaryAssemblyProvider, InstanceScope.Singleton);
           if (isDebug)
             module.BuildDebug(typeMappings);
         }

@@ -1,6 +1,6 @@
 using System.Linq;
 using NHibernate.Event;
-using Pleasant.Core.Dtz;
+using static Pleasant.Core.Dtz;
 using Pleasant.Extensions;
 
 namespace MelveTec.Events

@@ -1,10 +1,11 @@
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Localization;
 using BeltaTor.Model;
 using BeltaTor.Validation;
-using Prisavo.Logging;
+using Pleasant.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;

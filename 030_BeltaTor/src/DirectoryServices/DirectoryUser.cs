@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using BeltaTor.Model;
-using Prisavo.Reflection;
+using Pleasant.Reflection;
 
 namespace BeltaTor.DirectoryServices
 {

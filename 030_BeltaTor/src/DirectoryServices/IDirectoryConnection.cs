@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using BeltaTor.Model;
 
 namespace BeltaTor.DirectoryServices

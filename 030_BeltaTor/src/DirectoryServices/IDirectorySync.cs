@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using BeltaTor.Context;
 using BeltaTor.Model;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System.Security.Principal;
-using Prisavo.Events.Domain;
+using Pleasant.Events.Domain;
 using BeltaTor.Events.Directory;
 
 namespace BeltaTor.Events

@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using BeltaTor.Localization;
 
 namespace BeltaTor.Messages

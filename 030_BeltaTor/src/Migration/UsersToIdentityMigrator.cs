@@ -6,7 +6,7 @@ using MelveTec;
 using BeltaTor.DirectoryServices;
 using BeltaTor.DirectoryServices.ActiveDirectory;
 using BeltaTor.Model;
-using Prisavo.Logging;
+using Pleasant.Logging;
 
 namespace BeltaTor.Migration
 {
@@ -46,7 +46,7 @@ namespace BeltaTor.Migration
             // and leave DistinguishedName null.
             if (searchDirectoryDNs)
             {
-                var dircon = Prisavo.DependencyInjection.Service.Get<IDirectoryConnectionFactory>();
+                var dircon = Pleasant.DependencyInjection.Service.Get<IDirectoryConnectionFactory>();
                 this.SearchDirectoryGroupDNs(dircon);
                 this.SearchDirectoryUserDNs(dircon);
             }

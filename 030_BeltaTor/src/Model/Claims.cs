@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Security.Claims;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Model
 {

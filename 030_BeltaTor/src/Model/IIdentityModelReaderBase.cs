@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using MelveTec.Typed;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace BeltaTor.Model
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace BeltaTor.Model
 {

@@ -1,6 +1,6 @@
 using System;
 using MelveTec.Typed;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace BeltaTor.Model
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 

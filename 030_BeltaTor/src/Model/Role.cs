@@ -1,5 +1,5 @@
 using Castle.ActiveRecord;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using MelveTec;
 using BeltaTor.Model;
 using System;

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
-using Prisavo.Core;
+using Pleasant.Core;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Model
 {

@@ -3,13 +3,14 @@ using System.Linq;
 using System.Security.Claims;
 
 using MelveTec;
-using Prisavo.DependencyInjection;
-using Prisavo.Events.Domain;
+using Pleasant.DependencyInjection;
+using Pleasant.Events.Domain;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Events.Security;
 using BeltaTor.Model;
 using BeltaTor.Validation;
-using Prisavo.Logging;
+using Pleasant.Logging;
 using BeltaTor.Localization;
 
 namespace BeltaTor.Security

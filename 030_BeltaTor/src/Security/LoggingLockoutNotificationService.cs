@@ -3,7 +3,7 @@ namespace BeltaTor.Security
     using System.Collections.Generic;
     using BeltaTor.Model;
     using System;
-    using Prisavo.Logging;
+    using Pleasant.Logging;
     using BeltaTor.Localization;
 
     public sealed class LoggingLockoutNotificationService : ILockoutNotificationService

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Prisavo.Extensions;
-using Prisavo.DependencyInjection;
+
+using Pleasant.Extensions;
+using Pleasant.DependencyInjection;
 using BeltaTor.Model;
 
 namespace BeltaTor.TwoFactor

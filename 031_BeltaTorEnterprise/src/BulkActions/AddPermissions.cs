@@ -7,10 +7,11 @@ namespace BeltaTor.Enterprise.BulkActions
 	using Events;
 	using Identity;
 	using Model;
-	using Prisavo.Authorization;
+	using Pleasant.Authorization;
 	using MelveTec;
-	using Prisavo.Events.Domain;
+	using Pleasant.Events.Domain;
 	using Prisavo.Extensions;
+	using Pleasant.Extensions;
 	using BeltaTor.Context;
 	using BeltaTor.Model;
 

@@ -5,6 +5,7 @@ using BeltaTor.Enterprise.Model;
 using MelveTec;
 using BeltaTor.Context;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Enterprise.BulkActions
 {

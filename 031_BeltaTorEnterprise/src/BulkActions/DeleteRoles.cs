@@ -9,7 +9,7 @@ namespace BeltaTor.Enterprise.BulkActions
 	using Localization;
 	using Model;
 	using MelveTec;
-	using Prisavo.Events.Domain;
+	using Pleasant.Events.Domain;
 	using BeltaTor.Context;
 	using BeltaTor.Model;
 

@@ -1,6 +1,7 @@
 using MelveTec;
-using Prisavo.Events.Domain;
+using Pleasant.Events.Domain;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.Events;
 using BeltaTor.Enterprise.Model;

@@ -1,5 +1,5 @@
 using MelveTec;
-using Prisavo.Events.Domain;
+using Pleasant.Events.Domain;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.Events;
 using BeltaTor.Enterprise.Model;
@@ -7,6 +7,7 @@ using BeltaTor.Localization;
 using BeltaTor.Model;
 using System.Collections.Generic;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Enterprise.BulkActions
 {

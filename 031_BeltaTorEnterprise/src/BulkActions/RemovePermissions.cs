@@ -9,10 +9,11 @@ namespace BeltaTor.Enterprise.BulkActions
 	using Identity;
 	using Localization;
 	using Model;
-	using Prisavo.Authorization;
+	using Pleasant.Authorization;
 	using MelveTec;
-	using Prisavo.Events.Domain;
+	using Pleasant.Events.Domain;
 	using Prisavo.Extensions;
+	using Pleasant.Extensions;
 	using BeltaTor.Context;
 	using BeltaTor.Model;
 	using BeltaTor.Validation;

@@ -8,9 +8,10 @@ using BeltaTor.Model;
 using MelveTec;
 using BeltaTor.Validation;
 using Prisavo.Extensions;
-using Prisavo.Events.Domain;
+using Pleasant.Extensions;
+using Pleasant.Events.Domain;
 using BeltaTor.Authentication;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using BeltaTor.Localization;
 
 namespace BeltaTor.Enterprise.BulkActions

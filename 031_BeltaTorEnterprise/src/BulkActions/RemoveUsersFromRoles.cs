@@ -8,7 +8,8 @@ using BeltaTor.Model;
 using MelveTec;
 using BeltaTor.Validation;
 using Prisavo.Extensions;
-using Prisavo.Events.Domain;
+using Pleasant.Extensions;
+using Pleasant.Events.Domain;
 using BeltaTor.Localization;
 
 namespace BeltaTor.Enterprise.BulkActions

@@ -1,5 +1,5 @@
 using MelveTec;
-using Prisavo.Events.Domain;
+using Pleasant.Events.Domain;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.Events;
 using BeltaTor.Enterprise.Model;

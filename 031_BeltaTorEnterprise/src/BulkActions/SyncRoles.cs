@@ -6,12 +6,12 @@ namespace BeltaTor.Enterprise.BulkActions
 
     using MelveTec;
     using BeltaTor.Model;
-    using Prisavo.Events.Domain;
+    using Pleasant.Events.Domain;
     using BeltaTor.Context;
     using BeltaTor.Enterprise.Events;
     using BeltaTor.Enterprise.Model;
     using BeltaTor.Localization;
-    using Prisavo.Logging;
+    using Pleasant.Logging;
     using BeltaTor.DirectoryServices;
 
     /// <summary>

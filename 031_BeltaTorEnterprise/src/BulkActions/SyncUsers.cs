@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Prisavo.Events.Domain;
+using Pleasant.Events.Domain;
 using MelveTec;
-using Prisavo.Reflection;
+using Pleasant.Reflection;
 using BeltaTor.Enterprise.Events;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Enterprise.Model;
 using BeltaTor.Model;
-using Prisavo.Logging;
+using Pleasant.Logging;
 using BeltaTor.Localization;
 using BeltaTor.Context;
 namespace BeltaTor.Enterprise.BulkActions

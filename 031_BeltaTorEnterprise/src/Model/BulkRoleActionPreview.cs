@@ -3,7 +3,7 @@ namespace BeltaTor.Enterprise.Model
 	#region
 
 	using Localization;
-	using Prisavo.Authorization;
+	using Pleasant.Authorization;
 
 	#endregion
 

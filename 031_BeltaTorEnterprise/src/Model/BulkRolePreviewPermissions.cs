@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using BeltaTor.Model;
 
 namespace BeltaTor.Enterprise.Model

@@ -2,7 +2,7 @@ namespace BeltaTor.Enterprise.Model
 {
     using System.Collections.Generic;
 
-    using Prisavo.Authorization;
+    using Pleasant.Authorization;
     using BeltaTor.Model;
 
     /// <summary>

@@ -1,4 +1,4 @@
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using System.Collections.Generic;
 
 namespace BeltaTor.Enterprise.Model

@@ -9,6 +9,7 @@ using Microsoft.Ajax.Utilities;
 using CommonServiceLocator;
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Authorization;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.BulkActions;

@@ -5,8 +5,9 @@ using System.Security.Claims;
 using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Attributes;
 
 namespace BeltaTor.Mvc.Attributes

@@ -6,6 +6,7 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc.Models.Policy;

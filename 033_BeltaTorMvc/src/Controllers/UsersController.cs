@@ -5,6 +5,8 @@ using System.Web.Mvc;
 using System.Web.Mvc.Routing;
 
 using Prisavo.Extensions;
+
+using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Attributes;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Models.User;

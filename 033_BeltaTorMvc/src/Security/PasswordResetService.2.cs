@@ -4,7 +4,7 @@ using System.Web.Mvc;
 using BeltaTor.Model;
 using BeltaTor.Security;
 using BeltaTor.Validation;
-using Prisavo.Logging;
+using Pleasant.Logging;
 using Prisavo.Processing;
 using Prisavo.Templating;
 using BeltaTor.DirectoryServices;

@@ -5,11 +5,12 @@ using System.Threading.Tasks;
 using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.Cookies;
-using Prisavo.Core;
+using Pleasant.Core;
 using MelveTec;
 using BeltaTor.Model;
-using Prisavo.Logging;
+using Pleasant.Logging;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Owin.Cookie
 {

@@ -1,5 +1,6 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Mvc.TypeMapping
 {

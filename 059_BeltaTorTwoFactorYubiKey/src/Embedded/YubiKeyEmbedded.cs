@@ -3,7 +3,7 @@ using System.Linq;
 using Prisavo.Conversion;
 using BeltaTor.Localization;
 using BeltaTor.Model;
-using Prisavo.Logging;
+using Pleasant.Logging;
 
 namespace BeltaTor.TwoFactor.YubiKey.Embedded
 {

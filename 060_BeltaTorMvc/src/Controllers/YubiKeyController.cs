@@ -1,5 +1,6 @@
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.Model;
 using BeltaTor.Mvc;

@@ -7,7 +7,7 @@ namespace BeltaTor.DirectoryServices.Ldap
     using System.Diagnostics;
     using System.DirectoryServices.Protocols;
 
-    using Prisavo.Logging;
+    using Pleasant.Logging;
 
     using BeltaTor.Extensions;
     /// <summary>

@@ -1,6 +1,6 @@
 namespace BeltaTor.TypeMapping
 {
-    using Prisavo.DependencyInjection;
+    using Pleasant.DependencyInjection;
     using BeltaTor.Enterprise.BulkActions;
     
     /// <summary>

@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Web;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;

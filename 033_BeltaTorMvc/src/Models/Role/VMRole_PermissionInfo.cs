@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Prisavo.Web.Mvc.ViewModel;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace BeltaTor.Mvc.Models.Role
 {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Web.Mvc;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using MelveTec;
 using Prisavo.Web.Mvc.ViewModel;
 using BeltaTor.Model;
@@ -61,7 +61,7 @@ namespace BeltaTor.Mvc.Models.Role
         }
     }
 
-    public class VMRole_PermissionSelected : VMBaseGeneric<VMRole_PermissionSelected, Prisavo.Authorization.Permission, string>
+    public class VMRole_PermissionSelected : VMBaseGeneric<VMRole_PermissionSelected, Pleasant.Authorization.Permission, string>
     {
         private ModelMap IdMap;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Pleasant.Core.Dtz;
+using static Pleasant.Core.Dtz;
 using Pleasant.Extensions;
 using Newtonsoft.Json;
 using SelviTia.Support.Wpf;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using MelveTec;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 
 namespace Prisavo.Processing
 {

@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using System;
 using System.Collections.Generic;
 using Prisavo.Processing.DataSources;

@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 using Prisavo.Processing.Triggers;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection.Modules;
+using Pleasant.DependencyInjection;
 using System;
 
 namespace Prisavo.Processing

@@ -1,6 +1,6 @@
 using SelviTia.Support;
 using System;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 
 
 namespace Prisavo.Processing

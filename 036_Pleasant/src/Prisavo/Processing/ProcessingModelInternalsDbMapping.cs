@@ -1,6 +1,6 @@
 using SelviTia.Support;
 using Castle.ActiveRecord;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 using MelveTec;
 using Castle.ActiveRecord.Framework.Config;
 

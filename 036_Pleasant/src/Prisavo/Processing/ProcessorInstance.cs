@@ -2,7 +2,7 @@ using Castle.ActiveRecord;
 using SelviTia.Support;
 using System;
 using MelveTec;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 
 namespace Prisavo.Processing
 {

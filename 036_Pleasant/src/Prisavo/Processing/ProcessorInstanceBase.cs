@@ -1,12 +1,13 @@
 namespace Prisavo.Processing {  
   using System;
-  using Prisavo.Watchers;
+  using Pleasant.Watchers;
   using Castle.ActiveRecord;
   using System.IO;
   using System.Xml;
   using System.Xml.Serialization;
   using CommonServiceLocator;
   using Prisavo.Extensions;
+  using Pleasant.Extensions;
   using SelviTia.Support;
   
   public partial class ProcessorInstanceBase {

@@ -1,7 +1,7 @@
 using SelviTia.Support;
 using System;
 using MelveTec;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 using Castle.ActiveRecord;
 
 namespace Prisavo.Processing

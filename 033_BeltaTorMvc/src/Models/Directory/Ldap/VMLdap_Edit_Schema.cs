@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using BeltaTor.DirectoryServices;
 using BeltaTor.DirectoryServices.ActiveDirectory;
 using BeltaTor.DirectoryServices.Ldap;

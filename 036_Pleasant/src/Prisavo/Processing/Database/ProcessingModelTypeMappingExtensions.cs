@@ -1,7 +1,7 @@
 using System;
 using MelveTec;
 using MelveTec.Typed;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Processing.Database
 {

@@ -3,7 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using Castle.ActiveRecord;
 using MelveTec.Typed;
 using Prisavo.Processing.Model;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Castle.ActiveRecord;
 using MelveTec.Typed;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 

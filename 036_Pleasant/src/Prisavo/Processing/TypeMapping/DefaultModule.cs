@@ -1,5 +1,5 @@
-using Prisavo.DependencyInjection;
-using Prisavo.DependencyInjection.Modules;
+using Pleasant.DependencyInjection;
+using Pleasant.DependencyInjection;
 using Prisavo.Processing.DataSources;
 using Quartz;
 

@@ -1,5 +1,5 @@
 using System.Security.Principal;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc
 {

@@ -1,4 +1,4 @@
-using Prisavo.Core;
+using Pleasant.Core;
 
 namespace Prisavo.Wpf.Components
 {

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Prisavo.Wpf.Components;
-using Prisavo.Core;
+using Pleasant.Core;
 
 namespace Prisavo.Wpf.Dialogs
 {

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Security.Claims;
 using System.Security.Principal;
 using System.Web;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace Prisavo.Web.Mvc.Navbar
 {

@@ -4,8 +4,9 @@ using System.Linq;
 using System.Security.Claims;
 using System.Security.Principal;
 using System.Web;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 
 namespace Prisavo.Web.Mvc.Navbar
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Castle.ActiveRecord;
 using MelveTec;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 

@@ -1,7 +1,7 @@
 using System;
 using Castle.ActiveRecord;
 using MelveTec;
-using Prisavo.Watchers;
+using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 

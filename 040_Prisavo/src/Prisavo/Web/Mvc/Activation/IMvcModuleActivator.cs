@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc.Activation
 {

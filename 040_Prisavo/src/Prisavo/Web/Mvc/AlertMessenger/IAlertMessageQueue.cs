@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc.AlertMessenger
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Caching;
-using Prisavo.Logging;
+using Pleasant.Logging;
 
 namespace Prisavo.Web.Mvc.AlertMessenger
 {

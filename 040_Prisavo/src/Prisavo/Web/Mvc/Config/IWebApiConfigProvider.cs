@@ -1,5 +1,5 @@
 using System.Web.Http;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc.Config
 {

@@ -1,5 +1,5 @@
 using System.Web.Mvc;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc.Filters
 {

@@ -1,5 +1,5 @@
 using System.Web.Mvc;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using Prisavo.Net;
 
 namespace Prisavo.Web.Mvc.Filters

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Prisavo.Context;
+using Pleasant.Context;
 
 namespace Prisavo.Web.Mvc.Internals
 {

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Json.Converters;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc.Json {
 

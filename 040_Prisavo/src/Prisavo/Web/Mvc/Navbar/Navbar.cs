@@ -1,5 +1,5 @@
-using Prisavo.Algorithms;
-using Prisavo.DependencyInjection;
+using Pleasant.Algorithms;
+using Pleasant.DependencyInjection;
 using Prisavo.Web.Mvc.Navbar.Fluent;
 using Prisavo.Web.Mvc.Navbar.ViewModels;
 using System;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Navbar.ViewModels;
 
 namespace Prisavo.Web.Mvc.Navbar

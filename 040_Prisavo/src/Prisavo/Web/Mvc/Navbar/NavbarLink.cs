@@ -5,10 +5,11 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
 using Prisavo.Extensions;
-using Prisavo.Logging;
+using Pleasant.Extensions;
+using Pleasant.Logging;
 using Prisavo.Web.Mvc.Attributes;
 using Prisavo.Web.Mvc.Navbar.ViewModels;
-using Prisavo.Reflection;
+using Pleasant.Reflection;
 
 namespace Prisavo.Web.Mvc.Navbar
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 
 namespace Prisavo.Web.Mvc.Navbar
 {

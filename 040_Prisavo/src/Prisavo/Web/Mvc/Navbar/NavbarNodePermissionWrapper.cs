@@ -4,7 +4,7 @@ using System.Linq;
 using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 
 namespace Prisavo.Web.Mvc.Navbar
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 using Prisavo.Web.Mvc.Navbar.Fluent;
 
 namespace Prisavo.Web.Mvc.Navbar

@@ -1,6 +1,6 @@
 using System;
 using System.Web.Mvc;
-using Prisavo.DependencyInjection;
+using Pleasant.DependencyInjection;
 
 namespace Prisavo.Web.Mvc.ViewModel
 {

@@ -1,8 +1,9 @@
-using Prisavo.Core;
+using Pleasant.Core;
 using MelveTec;
 using Prisavo.Extensions;
+using Pleasant.Extensions;
 using Prisavo.Numeric.Measures;
-using Prisavo.Reflection;
+using Pleasant.Reflection;
 using Prisavo.Web.Mvc.Helpers;
 using Prisavo.Web.Mvc.ViewModel.Attribute;
 using System;

@@ -1,4 +1,4 @@
-using Prisavo.Authorization;
+using Pleasant.Authorization;
 
 namespace Prisavo.Web.Mvc.Navbar.Fluent
 {

@@ -1,0 +1,36 @@
+using Pleasant.Authorization;
+using Pleasant.Authorization.Internals;
+using Pleasant.Core;
+using Pleasant.DependencyInjection;
+using Pleasant.EnvironmentInfo;
+using Pleasant.EnvironmentInfo.Internals;
+using Pleasant.Logging;
+
+namespace Pleasant.TypeMapping
+{
+	/// <summary>
+	/// The core's own implementations, at the first level: the modules of a product override them.
+	/// </summary>
+	public class NullModule : ITypeMappingModule
+	{
+		public TypeMappingModuleLevel Level => new NullModuleLevel();
+
+		public void Build(TypeMappingCollection typeMappings)
+		{
+			typeMappings.Register<IPrimaryAssemblyProvider, EntryAssemblyProvider>(InstanceScope.Singleton);
+			typeMappings.Register<IVersionInfoProvider, PrimaryAssemblyVersionInfoProvider>();
+			typeMappings.Register<IProductFolderNameProvider, PrimaryAssemblyFolderNameProvider>();
+			typeMappings.Register<IDataFolderProvider, ProductFolderProvider>();
+			typeMappings.Register<ITempFolderProvider, ProductFolderProvider>();
+			typeMappings.Register<IBinFolderProvider, ProductFolderProvider>();
+			typeMappings.Register<IUserIdentifierProvider, IsolatedStorageUserIdentifierProvider>(InstanceScope.Singleton);
+			typeMappings.Register<ITempFileGenerator, TempFileGenerator>();
+			typeMappings.Register<IPermissionList, RegisteredPermissionList>();
+			typeMappings.Register<ICentralizedLogSender, NullCentralizedLogSender>();
+		}
+
+		public void BuildDebug(TypeMappingCollection typeMappings)
+		{
+		}
+	}
+}

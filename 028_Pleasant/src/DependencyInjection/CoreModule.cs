@@ -1,17 +1,16 @@
 using Pleasant.Authorization;
 using Pleasant.Authorization.Internals;
 using Pleasant.Core;
-using Pleasant.DependencyInjection;
 using Pleasant.EnvironmentInfo;
 using Pleasant.EnvironmentInfo.Internals;
 using Pleasant.Logging;
 
-namespace Pleasant.TypeMapping
+namespace Pleasant.DependencyInjection
 {
 	/// <summary>
 	/// The core's own implementations, at the first level: the modules of a product override them.
 	/// </summary>
-	public class NullModule : ITypeMappingModule
+	internal class CoreModule : ITypeMappingModule
 	{
 		public TypeMappingModuleLevel Level => new NullModuleLevel();
 

@@ -106,9 +106,9 @@ namespace NHibernate.Envers.Configuration
             var middle = new XElement(Hbm + "hibernate-mapping");
             foreach (var entity in _entities.Values)
             {
-                foreach (var property in entity.Class.PropertyClosureIterator.Where(p => p.Value is Mapping.Collection))
+                foreach (var property in entity.Class.PropertyClosureIterator.Where(p => p.Value is global::NHibernate.Mapping.Collection))
                 {
-                    var collection = (Mapping.Collection)property.Value;
+                    var collection = (global::NHibernate.Mapping.Collection)property.Value;
                     var mapper = CollectionMapper(property, collection, middle, revType);
                     if (mapper != null)
                     {
@@ -207,7 +207,7 @@ namespace NHibernate.Envers.Configuration
         }
 
         /// <summary>Plain properties and many-to-ones are kept; collections are recorded by their mappers.</summary>
-        private static bool Kept(Mapping.Property p)
+        private static bool Kept(global::NHibernate.Mapping.Property p)
         {
             return p.Value is ManyToOne || (p.Value is SimpleValue && !(p.Value is Component) && !(p.Value is ToOne) && !(p.Value is Any));
         }
@@ -222,7 +222,7 @@ namespace NHibernate.Envers.Configuration
             }
         }
 
-        private IPropertyMapper CollectionMapper(Mapping.Property property, Mapping.Collection collection, XElement middle, string revType)
+        private IPropertyMapper CollectionMapper(global::NHibernate.Mapping.Property property, global::NHibernate.Mapping.Collection collection, XElement middle, string revType)
         {
             ICustomCollectionMapperFactory factory = null;
             var collectionType = collection.TypeName == null ? null : ReflectHelper.ClassForName(collection.TypeName);
@@ -292,9 +292,9 @@ namespace NHibernate.Envers.Configuration
             return new XElement(Hbm + "property", new XAttribute("name", name), new XAttribute("type", type), Column(column));
         }
 
-        private static XElement Column(string name, int length = Mapping.Column.DefaultLength)
+        private static XElement Column(string name, int length = global::NHibernate.Mapping.Column.DefaultLength)
         {
-            return new XElement(Hbm + "column", new XAttribute("name", name), length == Mapping.Column.DefaultLength ? null : new XAttribute("length", length));
+            return new XElement(Hbm + "column", new XAttribute("name", name), length == global::NHibernate.Mapping.Column.DefaultLength ? null : new XAttribute("length", length));
         }
 
         private static string TypeName(IValue value)

@@ -135,6 +135,8 @@ namespace Castle.ActiveRecord
     [AttributeUsage(AttributeTargets.Property)]
     public class HasManyAttribute : RelationAttribute
     {
+        /// <summary>Without a type the element type is the collection property's type argument.</summary>
+        public HasManyAttribute() : base(null) { }
         public HasManyAttribute(Type mapType) : base(mapType) { }
     }
 

@@ -118,7 +118,7 @@ namespace Castle.ActiveRecord.Framework.Internal
             var manyToMany = a as HasAndBelongsToManyAttribute;
             var kind = a.RelationType == RelationType.IdBag ? "idbag" : a.RelationType == RelationType.List ? "list" : a.RelationType == RelationType.Set ? "set" : "bag";
             var collection = new XElement(Hbm + kind,
-                Attr("name", p.Name), Attr("access", Access(p, a.Access, a.CustomAccess)), Attr("table", a.Table),
+                Attr("name", p.Name), Attr("access", Access(p, a.Access, a.CustomAccess)), Attr("table", manyToMany == null ? null : a.Table),
                 Attr("lazy", a.Lazy ? "true" : "false"), Attr("inverse", a.Inverse ? "true" : null), Attr("cascade", Cascade(a.Cascade)),
                 Attr("optimistic-lock", a.OptimisticLock ? null : "false"),
                 Attr("collection-type", a.CollectionType == null ? null : TypeName(a.CollectionType)));
@@ -135,7 +135,7 @@ namespace Castle.ActiveRecord.Framework.Internal
             }
             collection.Add(manyToMany != null
                 ? new XElement(Hbm + "many-to-many", Attr("class", TypeName(a.MapType)), Attr("column", manyToMany.ColumnRef))
-                : new XElement(Hbm + "one-to-many", Attr("class", TypeName(a.MapType))));
+                : new XElement(Hbm + "one-to-many", Attr("class", TypeName(a.MapType ?? p.PropertyType.GetGenericArguments().Single()))));
             return collection;
         }
 

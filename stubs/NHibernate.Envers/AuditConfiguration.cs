@@ -242,7 +242,7 @@ namespace NHibernate.Envers.Configuration
                 {
                     return null;
                 }
-                data = new CommonCollectionMapperData(collection.Role, property.Name, null, new OneToManyQueryGenerator(child, back.Name));
+                data = new CommonCollectionMapperData(null, new OneToManyQueryGenerator(child, back.Name));
                 element = new EntityDataComponentMapper();
             }
             else if (collection.Element is ManyToOne manyToMany && !collection.IsInverse)
@@ -259,7 +259,7 @@ namespace NHibernate.Envers.Configuration
                             KeyProperty(elementKey, TypeName(target.Identifier), manyToMany), KeyProperty("REV", revType, null)),
                         Property("REVTYPE", "Int16", "REVTYPE")));
                 }
-                data = new CommonCollectionMapperData(collection.Role, property.Name, entityName, new MiddleQueryGenerator(entityName, ownerKey, elementKey));
+                data = new CommonCollectionMapperData(entityName, new MiddleQueryGenerator(entityName, ownerKey, elementKey));
                 data.OwnerKey = ownerKey;
                 element = new MiddleRelatedComponentMapper(manyToMany.ReferencedEntityName, elementKey);
             }

@@ -53,17 +53,11 @@ namespace NHibernate.Envers.Entities.Mapper.Relation
     /// <summary>What all mappers of one collection share.</summary>
     public class CommonCollectionMapperData
     {
-        internal CommonCollectionMapperData(string role, string propertyName, string middleEntityName, IRelationQueryGenerator queryGenerator)
+        internal CommonCollectionMapperData(string middleEntityName, IRelationQueryGenerator queryGenerator)
         {
-            Role = role;
-            PropertyName = propertyName;
             MiddleEntityName = middleEntityName;
             QueryGenerator = queryGenerator;
         }
-
-        public string Role { get; private set; }
-
-        public string PropertyName { get; private set; }
 
         /// <summary>The audit entity of the many-to-many table; null for a one-to-many, whose elements are audited themselves.</summary>
         public string MiddleEntityName { get; private set; }
@@ -138,19 +132,16 @@ namespace NHibernate.Envers.Entities.Mapper.Relation
     [Serializable]
     public abstract class AbstractCollectionMapper : IPropertyMapper
     {
-        /// <param name="proxyType">The collection type the mapper rebuilds.</param>
+        /// <param name="proxyType">The collection type the mapper rebuilds (its initializor makes it).</param>
         /// <param name="ordinalInId">Whether an element's position is part of its key; positions are not kept here.</param>
         /// <param name="revisionTypeInId">Whether REVTYPE is part of the key; it is kept beside the key here.</param>
         protected AbstractCollectionMapper(IEnversProxyFactory enversProxyFactory, CommonCollectionMapperData commonCollectionMapperData,
             System.Type proxyType, bool ordinalInId, bool revisionTypeInId)
         {
             CommonCollectionMapperData = commonCollectionMapperData;
-            ProxyType = proxyType;
         }
 
         protected CommonCollectionMapperData CommonCollectionMapperData { get; private set; }
-
-        protected System.Type ProxyType { get; private set; }
 
         protected abstract IEnumerable GetNewCollectionContent(IPersistentCollection newCollection);
 

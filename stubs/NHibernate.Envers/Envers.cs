@@ -111,6 +111,8 @@ namespace NHibernate.Envers.Reader
             {
                 throw new ArgumentException("No revision " + revision + ".");
             }
+            // A proxy's own fields are empty; the persister reads the loaded entity.
+            entity = Session.GetSessionImplementation().PersistenceContext.Unproxy(entity);
             return (DateTime)_cfg.RevisionPersister(Session).GetPropertyValue(entity, _cfg.RevisionDateProperty);
         }
 

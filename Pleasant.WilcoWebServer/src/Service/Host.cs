@@ -19,6 +19,7 @@ namespace Pleasant.WilcoWebServer.Service
         private Thread _listenThread;
         private string _siteFolder;
         private ApplicationWorker _worker;
+        private readonly object _workerLock = new object();
 
         public void Start()
         {
@@ -105,7 +106,7 @@ namespace Pleasant.WilcoWebServer.Service
 
         private ApplicationWorker GetWorker()
         {
-            lock (this)
+            lock (_workerLock)
             {
                 if (_worker == null)
                     _worker = (ApplicationWorker)ApplicationHost.CreateApplicationHost(typeof(ApplicationWorker), "/", _siteFolder);

@@ -38,6 +38,8 @@ namespace Pleasant.Logging
 		void Error(object message, Exception exception);
 		void ErrorFormat(string format, params object[] args);
 		void ErrorFormat(string format, Exception exception, params object[] args);
+
+		void Fatal(object message);
 	}
 
 	/// <summary>

@@ -83,6 +83,8 @@ namespace Pleasant.Logging
 			public void Error(object message, Exception exception) => Write(LogLevel.Error, exception, message);
 			public void ErrorFormat(string format, params object[] args) => Write(LogLevel.Error, null, format, args);
 			public void ErrorFormat(string format, Exception exception, params object[] args) => Write(LogLevel.Error, exception, format, args);
+
+			public void Fatal(object message) => Write(LogLevel.Fatal, null, message);
 		}
 	}
 }

@@ -56,7 +56,11 @@ namespace PleasantServiceHost.Tests
         {
             Directory.CreateDirectory(_root);
             var config = Path.Combine(_root, "PleasantServiceHost.exe.config");
-            File.WriteAllText(config, "<configuration><appSettings><add key='serviceFolder' value='" + serviceFolder + "'/></appSettings></configuration>");
+            File.WriteAllText(config, "<configuration>" +
+                "<configSections><section name='nlog' type='NLog.Config.ConfigSectionHandler, NLog'/></configSections>" +
+                "<appSettings><add key='serviceFolder' value='" + serviceFolder + "'/></appSettings>" +
+                "<nlog><targets><target name='file' type='File' fileName='" + Path.Combine(_root, "log.txt") + "'/></targets>" +
+                "<rules><logger name='*' minlevel='Info' writeTo='file'/></rules></nlog></configuration>");
             var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config };
             var domain = AppDomain.CreateDomain("service host " + _port, null, setup);
             return (PleasantServiceHost)domain.CreateInstanceAndUnwrap("PleasantServiceHost", typeof(PleasantServiceHost).FullName);
@@ -148,6 +152,7 @@ namespace PleasantServiceHost.Tests
 
             service.Start();
             AssertNothingListens();
+            Assert.Contains("Services folder does not exist: " + Path.Combine(_root, "no such folder"), File.ReadAllText(Path.Combine(_root, "log.txt")));
         }
     }
 }

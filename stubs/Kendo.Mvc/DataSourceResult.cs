@@ -107,7 +107,7 @@ namespace Kendo.Mvc.Extensions
                 Total = queryable.Provider.Execute<int>(Expression.Call(typeof(Queryable), "Count", new[] { type }, queryable.Expression))
             };
             if (request.Aggregates.Count > 0)
-                result.AggregateResults = Aggregate(queryable.Cast<object>().ToList(), type, request.Aggregates);
+                result.AggregateResults = Aggregate(Enumerable.Cast<object>(queryable).ToList(), type, request.Aggregates);
 
             var first = true;
             foreach (var sort in request.Groups.Concat(request.Sorts))
@@ -126,7 +126,7 @@ namespace Kendo.Mvc.Extensions
                 queryable = Call(queryable, "Take", new[] { type }, Expression.Constant(request.PageSize));
             }
 
-            var page = queryable.Cast<object>().ToList();
+            var page = Enumerable.Cast<object>(queryable).ToList();
             result.Data = Group(page, type, request.Groups, 0, request.Aggregates, selector);
             return result;
         }

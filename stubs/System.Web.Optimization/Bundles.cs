@@ -2,9 +2,9 @@
 // Styles.Render, which writes a <link> for each file of a bundle, unminified and unjoined.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Text.RegularExpressions;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Hosting;
 
 namespace System.Web.Optimization

@@ -1,18 +1,21 @@
 using System;
 
-namespace Pleasant.Core
+namespace Pleasant
 {
-	/// <summary>One shared instance of each type, made on first use.</summary>
+	/// <summary>One shared instance of each type, made on first use; its parameterless constructor may be protected.</summary>
 	public static class SingletonFactory
 	{
-		public static T Get<T>() where T : new() => Holder<T>.Instance.Value;
+		public static T Get<T>() => Holder<T>.Instance.Value;
 
-		private static class Holder<T> where T : new()
+		private static class Holder<T>
 		{
-			public static readonly Lazy<T> Instance = new Lazy<T>(() => new T());
+			public static readonly Lazy<T> Instance = new Lazy<T>(() => (T)Activator.CreateInstance(typeof(T), true));
 		}
 	}
+}
 
+namespace Pleasant.Core
+{
 	/// <summary>Writes content to a temp file named realFileName and gives its path.</summary>
 	public interface ITempFileGenerator
 	{

@@ -16,6 +16,9 @@ namespace Pleasant.Extensions
 
 		/// <summary>A sequence of the one item.</summary>
 		public static IEnumerable<T> ToEnumerable<T>(this T item) => new[] { item };
+
+		/// <summary>The items' texts with the separator between them.</summary>
+		public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
 	}
 
 	public static class TypeExtensions

@@ -78,7 +78,7 @@ namespace Pleasant.Numeric.Measures
             }
             if (left == null)
             {
-                left = 0 * Quantity.GetDefaultUnit<Q>();
+                left = 0.0 * Quantity.GetDefaultUnit<Q>();
             }
             Unit<Q> unit = left.Unit;
             return new DoubleMeasure<Q>(left.ValueIn(unit) - right.ValueIn(unit), unit);
@@ -95,7 +95,7 @@ namespace Pleasant.Numeric.Measures
         /// </summary>
         public static DoubleMeasure<Q> operator -(DoubleMeasure<Q> value)
         {
-            return 0 * Quantity.GetDefaultUnit<Q>() - value;
+            return 0.0 * Quantity.GetDefaultUnit<Q>() - value;
         }
 
         /// <summary>

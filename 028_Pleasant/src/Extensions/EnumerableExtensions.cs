@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Pleasant.Extensions
 {
-	public static class IEnumerableExtensions
+	public static class EnumerableExtensions
 	{
 		public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
 		{

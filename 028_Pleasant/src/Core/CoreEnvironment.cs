@@ -7,11 +7,11 @@ namespace Pleasant.Core
 	public static class CoreEnvironment
 	{
 		// The Release value of each .NET Framework 4.5 and later, newest first.
-		private static readonly Tuple<int, decimal>[] Releases =
+		private static readonly System.Tuple<int, decimal>[] Releases =
 		{
-			Tuple.Create(528040, 4.8m), Tuple.Create(461808, 4.72m), Tuple.Create(461308, 4.71m), Tuple.Create(460798, 4.7m),
-			Tuple.Create(394802, 4.62m), Tuple.Create(394254, 4.61m), Tuple.Create(393295, 4.6m), Tuple.Create(379893, 4.52m),
-			Tuple.Create(378675, 4.51m), Tuple.Create(378389, 4.5m),
+			System.Tuple.Create(528040, 4.8m), System.Tuple.Create(461808, 4.72m), System.Tuple.Create(461308, 4.71m), System.Tuple.Create(460798, 4.7m),
+			System.Tuple.Create(394802, 4.62m), System.Tuple.Create(394254, 4.61m), System.Tuple.Create(393295, 4.6m), System.Tuple.Create(379893, 4.52m),
+			System.Tuple.Create(378675, 4.51m), System.Tuple.Create(378389, 4.5m),
 		};
 
 		/// <summary>

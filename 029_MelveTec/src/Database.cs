@@ -7,7 +7,7 @@ using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using System.Reflection;
-using Prisavo.Conversion;
+using Pleasant.Conversion;
 using Pleasant.Core;
 using Pleasant.DependencyInjection;
 using System.Configuration;

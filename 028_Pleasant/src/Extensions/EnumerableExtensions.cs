@@ -16,6 +16,23 @@ namespace Pleasant.Extensions
 
 		/// <summary>A sequence of the one item.</summary>
 		public static IEnumerable<T> ToEnumerable<T>(this T item) => new[] { item };
+
+		public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+
+		/// <summary>The items less the last count of them.</summary>
+		public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> items, int count)
+		{
+			var list = items.ToList();
+			return list.Take(Math.Max(0, list.Count - count));
+		}
+	}
+
+	public static class StringBytesExtensions
+	{
+		/// <summary>The UTF-8 bytes of the text.</summary>
+		public static byte[] ToBytes(this string text) => System.Text.Encoding.UTF8.GetBytes(text);
+
+		public static string ToStringUTF8(this byte[] bytes) => System.Text.Encoding.UTF8.GetString(bytes);
 	}
 
 	public static class TypeExtensions

@@ -13,6 +13,7 @@ namespace Pleasant.Logging
 		bool IsInfoEnabled { get; }
 		bool IsWarnEnabled { get; }
 		bool IsErrorEnabled { get; }
+		bool IsFatalEnabled { get; }
 
 		void Trace(object message);
 		void Trace(object message, Exception exception);
@@ -38,6 +39,11 @@ namespace Pleasant.Logging
 		void Error(object message, Exception exception);
 		void ErrorFormat(string format, params object[] args);
 		void ErrorFormat(string format, Exception exception, params object[] args);
+
+		void Fatal(object message);
+		void Fatal(object message, Exception exception);
+		void FatalFormat(string format, params object[] args);
+		void FatalFormat(string format, Exception exception, params object[] args);
 	}
 
 	/// <summary>

@@ -58,6 +58,7 @@ namespace Pleasant.Logging
 			public bool IsInfoEnabled => _logger.IsInfoEnabled;
 			public bool IsWarnEnabled => _logger.IsWarnEnabled;
 			public bool IsErrorEnabled => _logger.IsErrorEnabled;
+			public bool IsFatalEnabled => _logger.IsFatalEnabled;
 
 			public void Trace(object message) => Write(LogLevel.Trace, null, message);
 			public void Trace(object message, Exception exception) => Write(LogLevel.Trace, exception, message);
@@ -83,6 +84,11 @@ namespace Pleasant.Logging
 			public void Error(object message, Exception exception) => Write(LogLevel.Error, exception, message);
 			public void ErrorFormat(string format, params object[] args) => Write(LogLevel.Error, null, format, args);
 			public void ErrorFormat(string format, Exception exception, params object[] args) => Write(LogLevel.Error, exception, format, args);
+
+			public void Fatal(object message) => Write(LogLevel.Fatal, null, message);
+			public void Fatal(object message, Exception exception) => Write(LogLevel.Fatal, exception, message);
+			public void FatalFormat(string format, params object[] args) => Write(LogLevel.Fatal, null, format, args);
+			public void FatalFormat(string format, Exception exception, params object[] args) => Write(LogLevel.Fatal, exception, format, args);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Prisavo.Conversion;
+using Pleasant.Conversion;
 using BeltaTor.Localization;
 using BeltaTor.Model;
 using Pleasant.Logging;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using System.Reflection;

@@ -1,6 +1,5 @@
 using Pleasant.Authorization;
 using Pleasant.DependencyInjection;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Model;

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Security.Claims;
 using Pleasant.Authorization;
 using Pleasant.DependencyInjection;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Localization;
 using BeltaTor.Model;

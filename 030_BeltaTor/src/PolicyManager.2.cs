@@ -7,7 +7,6 @@ namespace BeltaTor
     using Pleasant.Authorization;
     using MelveTec;
     using Pleasant.Events.Domain;
-    using Prisavo.Extensions;
     using Pleasant.Extensions;
     using BeltaTor.Events.Policy;
     using BeltaTor.Localization;

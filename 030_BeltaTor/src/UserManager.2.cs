@@ -1,5 +1,4 @@
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Events.User;
 using BeltaTor.Localization;

@@ -1,6 +1,5 @@
 using System.Linq;
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 

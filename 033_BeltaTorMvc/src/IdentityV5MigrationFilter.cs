@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Web.Mvc;
 using System.Web.Routing;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 

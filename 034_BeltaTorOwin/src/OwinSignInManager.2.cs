@@ -2,7 +2,6 @@ using System;
 using System.Security.Claims;
 using Microsoft.Owin.Security;
 using Prisavo;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;

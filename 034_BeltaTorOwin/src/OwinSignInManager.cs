@@ -3,8 +3,6 @@ using System.Security.Claims;
 
 using Microsoft.Owin.Security;
 
-using Prisavo.Extensions;
-
 using Pleasant.Extensions;
 
 namespace BeltaTor.Owin

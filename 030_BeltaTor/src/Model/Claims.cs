@@ -4,7 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Security.Claims;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Model

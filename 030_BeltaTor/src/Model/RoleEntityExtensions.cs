@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Model

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using Pleasant.Core;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Model

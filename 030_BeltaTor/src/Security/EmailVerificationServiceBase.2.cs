@@ -5,7 +5,6 @@ using System.Security.Claims;
 using MelveTec;
 using Pleasant.DependencyInjection;
 using Pleasant.Events.Domain;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Events.Security;
 using BeltaTor.Model;

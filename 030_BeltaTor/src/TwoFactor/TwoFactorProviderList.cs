@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Prisavo.Extensions;
-
 using Pleasant.Extensions;
 using Pleasant.DependencyInjection;
 using BeltaTor.Model;

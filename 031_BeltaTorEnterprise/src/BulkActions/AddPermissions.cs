@@ -10,7 +10,6 @@ namespace BeltaTor.Enterprise.BulkActions
 	using Pleasant.Authorization;
 	using MelveTec;
 	using Pleasant.Events.Domain;
-	using Prisavo.Extensions;
 	using Pleasant.Extensions;
 	using BeltaTor.Context;
 	using BeltaTor.Model;

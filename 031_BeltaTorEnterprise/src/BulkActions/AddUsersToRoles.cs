@@ -1,6 +1,5 @@
 using MelveTec;
 using Pleasant.Events.Domain;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.Events;

@@ -4,7 +4,6 @@ using System.Linq;
 using BeltaTor.Enterprise.Model;
 using MelveTec;
 using BeltaTor.Context;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Enterprise.BulkActions

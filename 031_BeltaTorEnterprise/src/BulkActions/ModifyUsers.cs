@@ -6,7 +6,6 @@ using BeltaTor.Enterprise.Model;
 using BeltaTor.Localization;
 using BeltaTor.Model;
 using System.Collections.Generic;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Enterprise.BulkActions

@@ -1,7 +1,6 @@
 using Pleasant.Authorization;
 using MelveTec;
 using Pleasant.Events.Domain;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.Events;

@@ -7,7 +7,6 @@ using BeltaTor.Enterprise.Model;
 using BeltaTor.Model;
 using MelveTec;
 using BeltaTor.Validation;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Pleasant.Events.Domain;
 using BeltaTor.Localization;

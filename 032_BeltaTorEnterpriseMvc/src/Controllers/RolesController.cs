@@ -8,7 +8,6 @@ using Kendo.Mvc.Extensions;
 using Microsoft.Ajax.Utilities;
 using CommonServiceLocator;
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Authorization;
 using BeltaTor.Context;

@@ -12,7 +12,6 @@ using Microsoft.Ajax.Utilities;
 using NHibernate.Linq;
 using Pleasant.Authorization;
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.BulkActions;

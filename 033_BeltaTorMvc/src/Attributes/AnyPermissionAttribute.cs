@@ -6,7 +6,6 @@ using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
 using Pleasant.Authorization;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Attributes;
 

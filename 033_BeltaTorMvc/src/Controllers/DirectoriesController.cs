@@ -8,7 +8,6 @@ using Microsoft.CSharp.RuntimeBinder;
 using Kendo.Mvc.UI;
 using Kendo.Mvc.Extensions;
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.DirectoryServices;

@@ -5,7 +5,6 @@ using System.Web.Mvc.Routing;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;

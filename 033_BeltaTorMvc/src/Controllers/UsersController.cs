@@ -4,8 +4,6 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Mvc.Routing;
 
-using Prisavo.Extensions;
-
 using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Attributes;
 using BeltaTor.Model;

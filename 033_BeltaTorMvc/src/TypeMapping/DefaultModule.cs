@@ -1,5 +1,4 @@
 using Pleasant.DependencyInjection;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.Services;

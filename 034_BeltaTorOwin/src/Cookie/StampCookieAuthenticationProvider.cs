@@ -9,7 +9,6 @@ using Pleasant.Core;
 using MelveTec;
 using BeltaTor.Model;
 using Pleasant.Logging;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Owin.Cookie

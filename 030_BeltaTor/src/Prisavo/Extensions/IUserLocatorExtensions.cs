@@ -4,7 +4,7 @@ using MelveTec;
 using BeltaTor;
 using BeltaTor.Model;
 
-namespace Prisavo.Extensions
+namespace Pleasant.Extensions
 {
     public static class IUserLocatorExtensions
     {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Web;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;

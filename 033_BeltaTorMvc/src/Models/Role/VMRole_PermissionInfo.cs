@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using Prisavo.Web.Mvc.ViewModel;
 using Pleasant.Authorization;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace BeltaTor.Mvc.Models.Role

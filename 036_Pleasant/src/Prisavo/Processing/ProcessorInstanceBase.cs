@@ -6,7 +6,6 @@ namespace Prisavo.Processing {
   using System.Xml;
   using System.Xml.Serialization;
   using CommonServiceLocator;
-  using Prisavo.Extensions;
   using Pleasant.Extensions;
   using SelviTia.Support;
   

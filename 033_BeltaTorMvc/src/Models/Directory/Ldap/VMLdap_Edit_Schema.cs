@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.DirectoryServices;
 using BeltaTor.DirectoryServices.ActiveDirectory;

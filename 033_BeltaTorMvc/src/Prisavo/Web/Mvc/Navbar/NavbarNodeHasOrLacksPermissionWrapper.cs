@@ -4,7 +4,6 @@ using System.Security.Claims;
 using System.Security.Principal;
 using System.Web;
 using Pleasant.Authorization;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 
 namespace Prisavo.Web.Mvc.Navbar

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Json.Converters;
 using System;

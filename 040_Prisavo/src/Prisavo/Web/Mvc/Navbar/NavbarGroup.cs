@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Prisavo.Web.Mvc.Navbar.ViewModels;
 

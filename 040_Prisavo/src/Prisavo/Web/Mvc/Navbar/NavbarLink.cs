@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using Prisavo.Web.Mvc.Attributes;

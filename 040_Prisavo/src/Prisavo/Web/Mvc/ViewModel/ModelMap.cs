@@ -1,6 +1,5 @@
 using Pleasant.Core;
 using MelveTec;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Prisavo.Numeric.Measures;
 using Pleasant.Reflection;

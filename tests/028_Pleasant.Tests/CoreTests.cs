@@ -67,8 +67,13 @@ namespace Pleasant.Tests
         }
 
         [Fact]
-        public void Bundles_round_trip()
+        public void Bundles_and_base_conversions_round_trip()
         {
+            Assert.Equal(new[] { 1, 0, 1, 0 }, CoreConvert.ConvertBase(new[] { 1, 0 }, 10, 2));
+            var digits = new[] { 1, 256, 7, 1 };
+            Assert.Equal(digits, CoreConvert.ConvertBase(CoreConvert.ConvertBase(digits, 257, 29), 29, 257));
+            Assert.Equal(new byte[] { 1, 2 }, CoreConvert.FromBase64String("AQ I", true));
+
             var parts = Bundler.Unbundle(Bundler.Bundle("one", "", "three"));
             Assert.Equal(new[] { "one", "", "three" }, parts.Select(p => System.Text.Encoding.UTF8.GetString(p)));
             Assert.Equal(new byte[] { 0, 0, 0, 3 }, Bundler.Bundle("a", "b", "c").Take(4));

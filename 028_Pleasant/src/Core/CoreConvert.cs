@@ -44,6 +44,45 @@ namespace Pleasant.Core
 			}
 		}
 
+		/// <summary>
+		/// Base64 text as bytes; lenient also takes text whose '=' padding is missing.
+		/// </summary>
+		public static byte[] FromBase64String(string text, bool lenient)
+		{
+			if (lenient)
+			{
+				text = new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray()).TrimEnd('=');
+				text = text.PadRight(text.Length + (4 - text.Length % 4) % 4, '=');
+			}
+			return Convert.FromBase64String(text);
+		}
+
+		/// <summary>
+		/// The digits (most significant first) of the number written with digits in fromBase,
+		/// written in toBase without leading zeros.
+		/// </summary>
+		public static int[] ConvertBase(int[] digits, int fromBase, int toBase)
+		{
+			var result = new System.Collections.Generic.List<int>();
+			var number = digits.SkipWhile(d => d == 0).ToList();
+			while (number.Count > 0)
+			{
+				// One long division by toBase: the quotient's digits replace the number, the remainder is the next digit.
+				long remainder = 0;
+				var quotient = new System.Collections.Generic.List<int>();
+				foreach (var digit in number)
+				{
+					remainder = remainder * fromBase + digit;
+					if (quotient.Count > 0 || remainder / toBase > 0) quotient.Add((int)(remainder / toBase));
+					remainder %= toBase;
+				}
+				result.Add((int)remainder);
+				number = quotient;
+			}
+			result.Reverse();
+			return result.ToArray();
+		}
+
 		public static DateTime UnixTimestampToDateTime(long seconds) => new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds);
 	}
 

@@ -44,6 +44,31 @@ namespace Pleasant.Core
 			}
 		}
 
+		/// <summary>
+		/// The digits (most significant first) of the same number written in toBase instead of
+		/// fromBase; leading zeros are dropped.
+		/// </summary>
+		public static int[] ConvertBase(int[] digits, int fromBase, int toBase)
+		{
+			var result = new System.Collections.Generic.List<int>();
+			var number = digits.SkipWhile(d => d == 0).ToArray();
+			while (number.Length > 0)
+			{
+				// One long division by toBase: the remainder is the next digit from the right.
+				var quotient = new System.Collections.Generic.List<int>();
+				int remainder = 0;
+				foreach (var digit in number)
+				{
+					var accumulator = remainder * fromBase + digit;
+					remainder = accumulator % toBase;
+					if (quotient.Count > 0 || accumulator >= toBase) quotient.Add(accumulator / toBase);
+				}
+				result.Insert(0, remainder);
+				number = quotient.ToArray();
+			}
+			return result.ToArray();
+		}
+
 		public static DateTime UnixTimestampToDateTime(long seconds) => new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds);
 	}
 

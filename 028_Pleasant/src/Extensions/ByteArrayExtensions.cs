@@ -1,0 +1,19 @@
+using System.Text;
+using Pleasant.Core;
+
+namespace Pleasant.Extensions
+{
+    public static class ByteArrayExtensions
+    {
+        public static string ToStringUTF8(this byte[] data) => Encoding.UTF8.GetString(data);
+
+        public static string SHA1Base64String(this byte[] data) => Hashing.SHA1Base64String(data);
+
+        /// <summary>See <see cref="Bundler.Bundle(byte[][])"/>.</summary>
+        public static byte[] Bundle(this byte[][] data) => Bundler.Bundle(data);
+
+        public static byte[] Bundle(this string[] data) => Bundler.Bundle(data);
+
+        public static byte[][] Unbundle(this byte[] bundle) => Bundler.Unbundle(bundle);
+    }
+}

@@ -20,7 +20,7 @@ namespace Pleasant.Security
     /// Console.WriteLine(dehumanized.ToStringUTF8());
     /// </code>
     /// </example>
-    public class Humanizer
+    public static class Humanizer
     {
         /// <summary>
         /// Alphabet used for algorithm C, for filling templates.
@@ -34,7 +34,7 @@ namespace Pleasant.Security
         /// <summary>
         /// Encodes a byte array in a hyphen-separated, human-friendly, gibberish template with an alphabet of 24 characters.
         /// </summary>
-        public static string HumanizeAlgorithmC(byte[] data, int segmentLength)
+        public static string HumanizeAlgorithmC(this byte[] data, int segmentLength)
         {
             // Encode uses base 24 with the 24 characters of the alphabet. Only the final segment
             // is padded up to segmentLength.
@@ -44,7 +44,7 @@ namespace Pleasant.Security
         /// <summary>
         /// Dehumanizes a string produced with HumanizeC back into the original byte array.
         /// </summary>
-        public static byte[] DehumanizeAlgorithmC(string data)
+        public static byte[] DehumanizeAlgorithmC(this string data)
         {
             // Upper-casing lets users type the key in lower case. 'A' is not in the alphabet, so
             // it can only be padding.

@@ -18,6 +18,23 @@ namespace Pleasant.Extensions
             return lines.ToArray();
         }
 
+        /// <summary>
+        /// The text after the first occurrence of marker; where marker is absent, null if
+        /// nullIfMissing, else the whole text.
+        /// </summary>
+        public static string SkipUntil(this string text, string marker, bool nullIfMissing)
+        {
+            var index = text.IndexOf(marker, StringComparison.Ordinal);
+            if (index < 0) return nullIfMissing ? null : text;
+            return text.Substring(index + marker.Length);
+        }
+
+        public static IEnumerable<string> WhereNotNullOrEmpty(this IEnumerable<string> items)
+        {
+            foreach (var item in items)
+                if (!string.IsNullOrEmpty(item)) yield return item;
+        }
+
         public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
     }
 }

@@ -375,7 +375,7 @@ namespace Pleasant.Licensing.Packagers {
               activationId: NullableConverter.ToNullableInt(actResErement.Element("ActivationId").Value),
               issuedDate: System.DateTimeOffset.Parse(actResErement.Element("IssuedDate").Value),
               expiryDate: string.IsNullOrEmpty(actResErement.Element("ExpiryDate").Value) ? (System.DateTimeOffset?)null : System.DateTimeOffset.Parse(actResErement.Element("ExpiryDate").Value),
-              data: new DataBlock().FromXDocument(xDoc)
+              responseData: new DataBlock().FromXDocument(xDoc)
             );
       } catch (System.Exception ex) {
         throw new LicensingPackagerException("Unable to unpack ActivationResponse: XML parse error", ex);

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using Pleasant.Core;
 using Pleasant.Security;
+using Pleasant.Registration;
 using Pleasant.Security.Wpf;
 using Pleasant.Wpf.Components;
 using ZendaVia.Client.Wpf;

@@ -64,10 +64,10 @@ namespace BerryExtract
             string name;
             DateTimeOffset? expiry;
             System.Collections.Generic.IList<string> supportedFeatures;
-            // Only a Success result sets a definite true or false. Any other result leaves null,
+            // Only a Registered result sets a definite true or false. Any other result leaves null,
             // meaning undetermined, so the config edition applies.
             var regResult = App.RegistrationInfo.IsRegistered(out name, out expiry, out supportedFeatures);
-            if (regResult == Pleasant.Security.RegistrationResult.Success)
+            if (regResult == Pleasant.Registration.RegistrationResult.Registered)
                 UserHasDeluxeRegistration = (supportedFeatures.Contains("Deluxe Edition"));
             else
                 UserHasDeluxeRegistration = null;

@@ -4,6 +4,7 @@ namespace Pleasant.Security.Wpf
 	using System.Windows;
 	using System.Windows.Controls;
     using System.Collections.Generic;
+    using Pleasant.Registration;
 
 	public partial class DialogRegister : Window
 	{
@@ -69,16 +70,16 @@ namespace Pleasant.Security.Wpf
 
             switch (RegistrationResult)
 			{
-                case RegistrationResult.Valid:
+                case RegistrationResult.Registered:
                     MessageBox.Show("Successfully registered to:\n" + _UserInfo);
 					break;
-                case RegistrationResult.Invalid:
+                case RegistrationResult.InvalidKey:
                     MessageBox.Show("I'm sorry, registration has failed.  Please check your registration key.");
 					break;
-				case RegistrationResult.Expired:
+				case RegistrationResult.RegistrationKeyExpired:
                     MessageBox.Show("I'm sorry, registration has failed.  The registration key has expired.");
 					break;
-                case RegistrationResult.TrialExpired:
+                case RegistrationResult.RegistrationExpired:
                     MessageBox.Show("I'm sorry, registration has failed.  Your registration period has expired.");
 					break;
 				default:
@@ -88,15 +89,15 @@ namespace Pleasant.Security.Wpf
 			}
 
             // Only a valid key closes the dialog; other results leave it open for another try.
-            if (RegistrationResult == RegistrationResult.Valid)
+            if (RegistrationResult == RegistrationResult.Registered)
 				Close();
 		}
         
 		private void btnLater_Click(object sender, RoutedEventArgs e)
 		{
-			// Later is visible only when AllowRegisterLater is true, and reports Unregistered to
+			// Later is visible only when AllowRegisterLater is true, and reports NotRegistered to
 			// the caller.
-			RegistrationResult = RegistrationResult.Unregistered;
+			RegistrationResult = RegistrationResult.NotRegistered;
 			Close();
 		}
 

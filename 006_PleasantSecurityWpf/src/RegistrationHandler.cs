@@ -9,6 +9,7 @@ namespace Pleasant.Security.Wpf
 	using System.Collections.Generic;
 
     using Pleasant.Extensions;
+    using Pleasant.Registration;
     
 	public partial class RegistrationHandler
 		:
@@ -145,19 +146,19 @@ namespace Pleasant.Security.Wpf
             var regResult = _Registration.IsRegistered(out userInfo, out regExpiry, out registeredFeatures);
 
             // A running trial suppresses the prompt even when no key is registered.
-            if (regResult != RegistrationResult.Valid && !IsTrial)
+            if (regResult != RegistrationResult.Registered && !IsTrial)
             {
                 var sb = "";
                 switch (regResult)
                 {
-                    case RegistrationResult.TrialExpired:
+                    case RegistrationResult.RegistrationExpired:
                         sb += "I'm sorry, your registration for " + _AppMarketingName + " has expired. ";
                         if (_RunDegradedIfNotRegistered)
                             sb += TrialOverMessage;
                         sb += "\n\nPlease enter a valid registration key below.";
                         regResult = DialogRegister.Register(_Registration, _RunDegradedIfNotRegistered, out userInfo, out regExpiry, out registeredFeatures, sb, _StoreUrl);                        
                         break;
-                    case RegistrationResult.Unregistered:
+                    case RegistrationResult.NotRegistered:
                         if (Trial == null)
                         {
                             sb += "Please enter your registration key for " + _AppMarketingName + " below.";
@@ -175,7 +176,7 @@ namespace Pleasant.Security.Wpf
                         }
                         regResult = DialogRegister.Register(_Registration, _RunDegradedIfNotRegistered, out userInfo, out regExpiry, out registeredFeatures, sb, _StoreUrl);
                         break;
-                    case RegistrationResult.Invalid:
+                    case RegistrationResult.InvalidKey:
                         sb += "I'm sorry, your computer has an invalid registration key for " + _AppMarketingName;
                         if (_RunDegradedIfNotRegistered)
                             sb += TrialOverMessage;
@@ -183,7 +184,7 @@ namespace Pleasant.Security.Wpf
                         regResult = DialogRegister.Register(_Registration, _RunDegradedIfNotRegistered, out userInfo, out regExpiry, out registeredFeatures, sb, _StoreUrl);
                         break;
                     default:
-                        // Expired is not handled here, so that result from IsRegistered throws.
+                        // RegistrationKeyExpired is not handled here, so that result from IsRegistered throws.
                         throw new Exception("Unhandled registration result: " + regResult);
                 }
             }
@@ -191,7 +192,7 @@ namespace Pleasant.Security.Wpf
             UserInfo = userInfo;
             ApplicationExpiry = regExpiry;
             // Setting IsRegistered raises StatusChanged only when the value actually flips.
-            IsRegistered = regResult == RegistrationResult.Valid;
+            IsRegistered = regResult == RegistrationResult.Registered;
 
             if (IsRegistered && regExpiry.HasValue)
             {

@@ -58,7 +58,7 @@ namespace BelriZo.Web
                 Log.DebugFormat( "Registration confirmed as {0}", PasswordServerActivation.Edition );
             }
             // Features are logged only when the activation lease is acquired.
-            if ( ActivationManager.Status == ActivationStatus.Acquired )
+            if ( ActivationManager.Status == ActivationStatus.Valid )
             {
                 var features = PasswordServerActivation.GetFeatureList();
                 if ( features.Any() )

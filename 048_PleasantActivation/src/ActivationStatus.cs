@@ -10,6 +10,7 @@ namespace Pleasant.Activation
         Unlicensed,     // Lease not present
         Invalid,        // Lease present but unreadable
         Valid,          // Lease present and valid
-        Expired         // Lease present but expired
+        Expired,        // Lease present but expired
+        Old             // Legacy registration key (read by 019); the manager itself never sets it
     }
 }

@@ -35,8 +35,8 @@ namespace Pleasant.Activation.Mvc
 
 
 		/// <summary>
-		/// A lease with an ActivationId overrides the cached status. It reports Activated, or
-		/// ExpiredActivation once its expiry date has passed. Without such a lease, the status
+		/// A lease with an ActivationId overrides the cached status. It reports Valid, or
+		/// Expired once its expiry date has passed. Without such a lease, the status
 		/// cached by LoadActivationLease is returned.
 		/// </summary>
 		public override ActivationStatus Status
@@ -50,9 +50,9 @@ namespace Pleasant.Activation.Mvc
 					{
 						if (ActivationLease.ExpiryDate.HasValue && !(ActivationLease.ExpiryDate >= Core.Dtz.NowAndHere.DTO))
 						{
-							return ActivationStatus.ExpiredActivation;
+							return ActivationStatus.Expired;
 						}
-						return ActivationStatus.Activated;
+						return ActivationStatus.Valid;
 					}
 				}
 				// This cast assumes LoadActivationLease has stored a status. Every path through it
@@ -78,18 +78,18 @@ namespace Pleasant.Activation.Mvc
 		protected override void LoadActivationLease()
 		{
 			var response = MemoryCache[ActivationLeaseKey] as ActivationResponse;
-			var statusFromProvider = (ActivationStatus)(MemoryCache[StatusKey] ?? ActivationStatus.NotActivated);
+			var statusFromProvider = (ActivationStatus)(MemoryCache[StatusKey] ?? ActivationStatus.Unloaded);
 
-			var hasStatus = statusFromProvider != ActivationStatus.NotActivated;
+			var hasStatus = statusFromProvider != ActivationStatus.Unloaded;
 			// A lease with no expiry date counts as still valid.
 			bool hasCachedLease = response != null && (Core.Dtz.NowAndHere.DTO < response.ExpiryDate || !response.ExpiryDate.HasValue);
 			if (hasStatus && hasCachedLease)
 			{
 				return;
 			}
-			// CachedLeaseUnavailable is sticky: once the store has returned no lease, the store is
+			// Unlicensed is sticky: once the store has returned no lease, the store is
 			// not read again until a successful Activate clears the cache.
-			if (statusFromProvider == ActivationStatus.CachedLeaseUnavailable)
+			if (statusFromProvider == ActivationStatus.Unlicensed)
 			{
 				return;
 			}
@@ -99,13 +99,13 @@ namespace Pleasant.Activation.Mvc
 
 			if (lease == null)
 			{
-				Status = ActivationStatus.CachedLeaseUnavailable;
+				Status = ActivationStatus.Unlicensed;
 				return;
 			}
 
 			if (!_leaseValidator.ValidateLease(lease))
 			{
-				Status = ActivationStatus.CachedLeaseExpired;
+				Status = ActivationStatus.Invalid;
 				return;
 			}
 
@@ -117,18 +117,18 @@ namespace Pleasant.Activation.Mvc
 			catch (LicensingPackagerException p)
 			{
 				ActivationManager.Log.Error("There were problems unpacking the response.", p);
-				Status = ActivationStatus.CachedLeaseExpired;
+				Status = ActivationStatus.Invalid;
 				return;
 			}
 
 			if (response.ActivationId == null)
 			{
-				Status = ActivationStatus.CachedLeaseExpired;
+				Status = ActivationStatus.Invalid;
 				return;
 			}
-			// Only a lease whose expiry date lies in the future becomes Activated. A null expiry
-			// compares false here and gives ExpiredActivation.
-			Status = (Core.Dtz.NowAndHere.DTO < response.ExpiryDate) ? ActivationStatus.Activated : ActivationStatus.ExpiredActivation;
+			// Only a lease whose expiry date lies in the future becomes Valid. A null expiry
+			// compares false here and gives Expired.
+			Status = (Core.Dtz.NowAndHere.DTO < response.ExpiryDate) ? ActivationStatus.Valid : ActivationStatus.Expired;
 		}
 
 

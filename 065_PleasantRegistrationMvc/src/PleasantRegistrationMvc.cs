@@ -32,7 +32,7 @@ namespace Pleasant.Registration.Mvc
                 using (var client = new RegistrationServiceClient("http://"))
                 {
                     var verify = client.Proxy.VerifyProductKey(Registration.GetRegistrationKeyHash(key));
-                    if (verify.Type != Service.Contract.VerificationResultType.NoError)
+                    if (verify.Type != Service.Contract.VerificationResultType.Valid)
                     {
                         // A rejected key is mapped to a registration result and the local
                         // registration is removed, so IsRegistered turns false.

@@ -108,7 +108,7 @@ namespace BelriZo.Business.Data
         // any other legacy result gives null.
         if (ActivationManager.Status == ActivationStatus.Old)
         {
-          return OldRegistrationResult == RegistrationResult.SubscriptionExpired ? _oldSubscriptionExpiryDate : null;
+          return OldRegistrationResult == RegistrationResult.RegistrationExpired ? _oldSubscriptionExpiryDate : null;
         }
 
         try
@@ -171,7 +171,7 @@ namespace BelriZo.Business.Data
       {
         // Reads the cached legacy feature list, which the OldRegistrationResult call fills first
         // because && evaluates left to right.
-        return OldRegistrationResult == RegistrationResult.SubscriptionExpired && _oldRegisteredFeatures.Any(s => s.Contains("MultiTenantDemo"));
+        return OldRegistrationResult == RegistrationResult.RegistrationExpired && _oldRegisteredFeatures.Any(s => s.Contains("MultiTenantDemo"));
       }
     }
 
@@ -368,7 +368,7 @@ namespace BelriZo.Business.Data
         // Legacy keys are judged from the cached legacy check, not from the lease.
         if (ActivationManager.Status == ActivationStatus.Old)
         {
-          if (OldRegistrationResult == RegistrationResult.KeyStringInvalid || OldRegistrationResult == RegistrationResult.LicensingPeriodExpired)
+          if (OldRegistrationResult == RegistrationResult.InvalidKey || OldRegistrationResult == RegistrationResult.RegistrationKeyExpired)
             return true;
           if (_oldSubscriptionExpiryDate.HasValue)
           {
@@ -422,7 +422,7 @@ namespace BelriZo.Business.Data
         // Queried again rather than read from the cache, so the current legacy state decides
         // whether a new key is fetched.
         RegistrationResult registrationStatus = Registration.IsRegistered(out userInfo, out expiryDate, out registeredFeatures);
-        if (registrationStatus == RegistrationResult.SubscriptionExpired)
+        if (registrationStatus == RegistrationResult.RegistrationExpired)
         {
           var oldKey = GetOldKeyFromFile();
           var newKey = GetNewKeyFromServer(oldKey);

@@ -37,7 +37,7 @@ namespace BelriZo.Business.Data
 		public static int UserLimit { get; private set; }
 
 		/// <summary>
-		/// Counts as expired when the licence has lapsed or is close to lapsing.
+		/// Counts as expired when the licence has lapsed.
 		/// </summary>
 		public static bool IsExpired
 		{
@@ -48,7 +48,7 @@ namespace BelriZo.Business.Data
 				DateTimeOffset? expires = null;
 				IList<string> features = null;
 				var result = registration.IsRegistered(out name, out expires, out features);
-				return result == RegistrationResult.RegistrationExpired || result == RegistrationResult.RegistrationAlmostExpired;
+				return result == RegistrationResult.RegistrationExpired;
 			}
 		} 
 
@@ -167,7 +167,7 @@ namespace BelriZo.Business.Data
 			string ignore;
 			DateTimeOffset? ignoreExpires;
 			IList<string> features;
-			var isRegistered = RegistrationResult.RegistrationSuccessful == registration.IsRegistered(out ignore, out ignoreExpires, out features);
+			var isRegistered = RegistrationResult.Registered == registration.IsRegistered(out ignore, out ignoreExpires, out features);
 
 			// Feature checks are substring matches, so any feature name containing the tag turns
 			// the flag on.

@@ -60,7 +60,7 @@ namespace Pleasant.Registration.Mvc.Controllers
             var result = PleasantRegistrationMvc.Register(registration.Key);
             switch (result)
             {
-                case RegistrationResult.Success:
+                case RegistrationResult.Registered:
                     AlertMessenger.Success("Registration Successful!",
                         "Thank you for registering " + PleasantRegistrationMvc.ProgramName);
                     // Redirecting after success keeps a browser refresh from posting the key a
@@ -70,16 +70,16 @@ namespace Pleasant.Registration.Mvc.Controllers
                     AlertMessenger.Error("Invalid Key.",
                         "The key you entered is not valid. Please ensure that the entire key was entered correctly.");
                     break;
-                case RegistrationResult.MachineExpired:
+                case RegistrationResult.RegistrationExpired:
                     // The detail text is left empty, so only the title tells the user what
                     // happened.
                     AlertMessenger.Alert("Registration Expired.", "");
                     break;
-                case RegistrationResult.KeyExpired:
+                case RegistrationResult.RegistrationKeyExpired:
                     AlertMessenger.Alert("Registration Key Expired.",
                         "Please follow the link below to purchase a new key.");
                     break;
-                case RegistrationResult.SaveFailed:
+                case RegistrationResult.UnableToSaveKey:
                     AlertMessenger.Error("Unable to Save Key.",
                         "An error occurred while trying to save the registration information.");
                     break;

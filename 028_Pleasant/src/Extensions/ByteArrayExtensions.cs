@@ -1,12 +1,9 @@
-using System.Text;
 using Pleasant.Core;
 
 namespace Pleasant.Extensions
 {
     public static class ByteArrayExtensions
     {
-        public static string ToStringUTF8(this byte[] data) => Encoding.UTF8.GetString(data);
-
         public static string SHA1Base64String(this byte[] data) => Hashing.SHA1Base64String(data);
 
         /// <summary>See <see cref="Bundler.Bundle(byte[][])"/>.</summary>

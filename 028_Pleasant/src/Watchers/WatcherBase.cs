@@ -6,42 +6,31 @@ using System.Linq.Expressions;
 namespace Pleasant.Watchers
 {
     /// <summary>
-    /// Base for objects that notify property changes through a WatcherManager and offer computed
-    /// getters that notify when their sources change.
+    /// An object whose change notifications and computed properties go through a WatcherManager.
     /// </summary>
-    public class WatcherBase : INotifyPropertyChanged
+    public abstract class WatcherBase : INotifyPropertyChanged
     {
-        private readonly WatcherManager _WatcherManager;
+        private readonly WatcherManager _watcherManager;
 
-        public WatcherBase()
+        protected WatcherBase()
         {
-            _WatcherManager = new WatcherManager(this);
+            _watcherManager = new WatcherManager(this);
         }
 
         public event PropertyChangedEventHandler PropertyChanged
         {
-            add { _WatcherManager.AddPropertyChanged(value); }
-            remove { _WatcherManager.RemovePropertyChanged(value); }
+            add { _watcherManager.AddPropertyChanged(value); }
+            remove { _watcherManager.RemovePropertyChanged(value); }
         }
 
-        public void NotifyPropertyChanged(string propertyName)
-        {
-            _WatcherManager.NotifyPropertyChanged(propertyName);
-        }
+        public void NotifyPropertyChanged(string propertyName) => _watcherManager.NotifyPropertyChanged(propertyName);
 
-        protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers)
-        {
-            _WatcherManager.RegisterForNotify(destinationProperty, sourceWatchers);
-        }
+        protected T Getter<T>(Expression<Func<T>> property, Expression<Func<T>> expression) => _watcherManager.Getter(property, expression);
 
-        public IEnumerable<T> Getter<T>(Expression<Func<IEnumerable<T>>> property, Expression<Func<IEnumerable<T>>> expression)
-        {
-            return _WatcherManager.Getter(property, expression);
-        }
+        protected IEnumerable<T> Getter<T>(Expression<Func<IEnumerable<T>>> property, Expression<Func<IEnumerable<T>>> expression) =>
+            _watcherManager.Getter(property, expression);
 
-        public T Getter<T>(Expression<Func<T>> property, Expression<Func<T>> expression)
-        {
-            return _WatcherManager.Getter(property, expression);
-        }
+        protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers) =>
+            _watcherManager.RegisterForNotify(destinationProperty, sourceWatchers);
     }
 }

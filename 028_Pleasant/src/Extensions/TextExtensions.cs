@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace Pleasant.Extensions
 {
-    public static class StringExtensions
+    public static class TextExtensions
     {
-        /// <summary>The UTF-8 bytes of the text.</summary>
-        public static byte[] ToBytes(this string text) => Encoding.UTF8.GetBytes(text);
-
         /// <summary>Cuts the text into pieces of lineLength characters; the last one may be shorter.</summary>
         public static string[] SplitIntoLines(this string text, int lineLength)
         {
@@ -34,7 +30,5 @@ namespace Pleasant.Extensions
             foreach (var item in items)
                 if (!string.IsNullOrEmpty(item)) yield return item;
         }
-
-        public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
     }
 }

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pleasant.Extensions
+{
+    public static class TextExtensions
+    {
+        /// <summary>Cuts the text into pieces of lineLength characters; the last one may be shorter.</summary>
+        public static string[] SplitIntoLines(this string text, int lineLength)
+        {
+            var lines = new List<string>();
+            for (int i = 0; i < text.Length; i += lineLength)
+                lines.Add(text.Substring(i, Math.Min(lineLength, text.Length - i)));
+            return lines.ToArray();
+        }
+
+        /// <summary>
+        /// The text after the first occurrence of marker; where marker is absent, null if
+        /// nullIfMissing, else the whole text.
+        /// </summary>
+        public static string SkipUntil(this string text, string marker, bool nullIfMissing)
+        {
+            var index = text.IndexOf(marker, StringComparison.Ordinal);
+            if (index < 0) return nullIfMissing ? null : text;
+            return text.Substring(index + marker.Length);
+        }
+
+        public static IEnumerable<string> WhereNotNullOrEmpty(this IEnumerable<string> items)
+        {
+            foreach (var item in items)
+                if (!string.IsNullOrEmpty(item)) yield return item;
+        }
+    }
+}

@@ -9,7 +9,6 @@ using Castle.ActiveRecord.Queries;
 using Castle.ActiveRecord.Framework;
 using Castle.ActiveRecord.Framework.Config;
 using Castle.ActiveRecord.Framework.Internal;
-using Castle.Core.Configuration;
 
 namespace MelveTec
 {

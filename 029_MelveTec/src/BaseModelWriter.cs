@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using MelveTec.Configuration.Mapping;
-using MelveTec.Storage;
 using MelveTec.Typed;
 
 using NHibernate;

@@ -1,3 +1,4 @@
+using LinqKit.Core;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -93,6 +93,13 @@ namespace MelveTec
 			: this(RepoSource.Inherit())
 		{ }
 
+		/// <summary>
+		/// A scope on a repository of its own when newRepository, else on the one in scope.
+		/// </summary>
+		public DataScope(bool newRepository)
+			: this(newRepository ? RepoSource.New() : RepoSource.Inherit())
+		{ }
+
 		public DataScope(RepoSource repoSource)
 			: this(repoSource, () => { })
 		{ }

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Prisavo.Extensions;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using System.Reflection;
-using Prisavo.Conversion;
+using Pleasant.Conversion;
 using Pleasant.Core;
 using Pleasant.DependencyInjection;
 using System.Configuration;
@@ -761,7 +760,7 @@ namespace MelveTec {
         /// Catalog rows are grouped by constraint name, one row per column pair. A constraint whose
         /// rows name more than one local or referenced table throws.
         /// </summary>
-        internal IEnumerable<MetaForeignKey> GetForeignKeys(MetaTableName table) {
+        internal IEnumerable<MetaForeignKey> GetForeignKeys(MetaTableName table = null) {
             DataTable data = this.GetForeignKeyDataTable(table);
             var names = new Dictionary<string, MetaTableName>();
             //Foreign table is the table that is referenced

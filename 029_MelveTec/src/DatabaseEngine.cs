@@ -118,7 +118,7 @@ namespace MelveTec {
 				Configuration configuration = new Configuration();
 				configuration.AddProperties(Database.Create(EngineConfiguration.ConnectionInfo).GetNHibernateProperties());
 				configuration.SetNamingStrategy(new NamingStrategy());
-				configuration.SetInterceptor(new ModellerInterceptor());
+				configuration.SetInterceptor(new Events.ModellerInterceptor());
 
 				// Event Listeners
 				configuration.EventListeners.PreLoadEventListeners =

@@ -471,9 +471,9 @@ namespace MelveTec
             if (exception == null)
                 throw new ArgumentException("Cannot pass a null exception to Database.ExceptionRequiresTransactionRetry.", "exception");
 
-            var npgsqlEx = exception as Npgsql.NpgsqlException;
+            var npgsqlEx = exception as Npgsql.PostgresException;
             if (npgsqlEx != null)
-                return npgsqlEx.Code == "40001"; // Serialization Failure
+                return npgsqlEx.SqlState == "40001"; // Serialization Failure
 
             return exception.InnerException != null && ExceptionRequiresTransactionRetry(exception.InnerException);
         }
@@ -499,7 +499,7 @@ namespace MelveTec
         public override void CreateTrigger(MetaTrigger trigger)
         {
             // Timing and Event are written into the SQL by their enum names, so both must be set.
-            if (trigger.Timing == MetaTriggerTiming.None || trigger.Event == MetaTriggerEvent.None)
+            if (trigger.Timing == DatabaseTriggerTiming.None || trigger.Event == DatabaseTriggerEvent.None)
                 throw new Exception("Trigger type not specified.");
 
             // The trigger function must exist before CREATE TRIGGER refers to it.

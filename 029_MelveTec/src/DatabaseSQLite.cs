@@ -368,7 +368,7 @@ namespace MelveTec
 							// Only indexes that contain the renamed column are replaced; the
 							// ToList copy above lets the collection change while it is being
 							// walked.
-							newTable.Indexes.Replace(index, new MetaIndex(index.Columns.Replace(columnToRename, newColumnName)));
+							newTable.Indexes.Replace(index, new MetaIndex(index.Columns.AsEnumerable().Replace(columnToRename, newColumnName)));
 						}
 					}
 				}

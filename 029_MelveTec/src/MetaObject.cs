@@ -4,9 +4,9 @@ namespace MelveTec
   using System.Runtime;
   using System.Security.Cryptography;
 
-  using Core;
+  using Pleasant.Core;
 
-  using Logging;
+  using Pleasant.Logging;
 
   using Types;
 

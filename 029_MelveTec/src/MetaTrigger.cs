@@ -2,7 +2,7 @@ namespace MelveTec
 {
   using System;
 
-  using Logging;
+  using Pleasant.Logging;
 
   public class MetaTrigger : MetaObject
   {

@@ -33,6 +33,24 @@ namespace MelveTec
 		}
 
 		/// <summary>
+		/// Return a table name for a class name, as TableName does for its unqualified name
+		/// </summary>
+		public string ClassToTableName(string className)
+		{
+			return TableName(NHibernate.Util.StringHelper.Unqualify(className));
+		}
+
+		public string PropertyToTableName(string className, string propertyName)
+		{
+			return TableName(NHibernate.Util.StringHelper.Unqualify(propertyName));
+		}
+
+		public string LogicalColumnName(string columnName, string propertyName)
+		{
+			return string.IsNullOrEmpty(columnName) ? NHibernate.Util.StringHelper.Unqualify(propertyName) : columnName;
+		}
+
+		/// <summary>
 		/// Wraps in backticks unless already wrapped at both ends, so quoting twice gives the same
 		/// result.
 		/// </summary>

@@ -1,3 +1,4 @@
+using LinqKit;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -69,10 +70,17 @@ namespace MelveTec
 		{
 			// Partial evaluation folds captured locals and closures into constants before the
 			// visitors see the tree.
-			expression = new PartialEvaluatingExpressionTreeProcessor().Process(expression);
+			expression = new PartialEvaluatingExpressionTreeProcessor(new EvaluateAll()).Process(expression);
 			// Visitors run in enumeration order, each receiving the previous one's expanded
 			// output; with no visitors the evaluated expression is returned unchanged.
 			return _visitors.Aggregate(expression, (current, visitor) => visitor.Visit(current, _sessionImplementor).Expand());
+		}
+
+		/// <summary>
+		/// Remotion 2 asks which expressions may be evaluated; all of them may, as before.
+		/// </summary>
+		private sealed class EvaluateAll : Remotion.Linq.Parsing.ExpressionVisitors.TreeEvaluation.EvaluatableExpressionFilterBase
+		{
 		}
 	}
 }

@@ -142,12 +142,12 @@ namespace MelveTec
 
 		public static RepoSource Inherit(Type entityType)
 		{
-			return Inherit(DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor(entityType));
+			return Inherit(Pleasant.DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor(entityType));
 		}
 
 		public static RepoSource Inherit<T>()
 		{
-			return Inherit(DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor<T>());
+			return Inherit(Pleasant.DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor<T>());
 		}
 
 		public static RepoSource Inherit(DatabaseEngine engine)
@@ -162,12 +162,12 @@ namespace MelveTec
 
 		public static RepoSource New(Type entityType)
 		{
-			return New(DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor(entityType));
+			return New(Pleasant.DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor(entityType));
 		}
 
 		public static RepoSource New<T>()
 		{
-			return New(DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor<T>());
+			return New(Pleasant.DependencyInjection.Service.Get<IDatabaseEngineRegistry>().GetEngineFor<T>());
 		}
 
 		public static RepoSource New(DatabaseEngine engine)

@@ -22,6 +22,12 @@ namespace MelveTec
         /// Loading stays true until OnPostLoad, so subclasses can tell hydration apart from user
         /// edits.
         /// </summary>
+        public virtual System.Threading.Tasks.Task OnPreLoadAsync(NHibernate.Event.PreLoadEvent e, System.Threading.CancellationToken cancellationToken)
+        {
+            OnPreLoad(e);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public virtual void OnPreLoad(NHibernate.Event.PreLoadEvent e) 
         { 
             Loading = true; 

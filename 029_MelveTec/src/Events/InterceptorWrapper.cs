@@ -106,11 +106,11 @@ namespace MelveTec.Events
 			});
 		}
 
-		public object Instantiate(string entityName, EntityMode entityMode, object id)
+		public object Instantiate(string entityName, object id)
 		{
 			// At most one interceptor may create the instance; two non-null results throw even if
 			// they are equal.
-			var instances = _interceptors.Select(i => i.Instantiate(entityName, entityMode, id)).Where(x => x != null).ToList();
+			var instances = _interceptors.Select(i => i.Instantiate(entityName, id)).Where(x => x != null).ToList();
 			if (!instances.Any())
 				return null;
 			else if (instances.Count == 1)

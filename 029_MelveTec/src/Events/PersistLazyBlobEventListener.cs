@@ -16,6 +16,16 @@ namespace MelveTec.Events
     /// </summary>
     class PersistLazyBlobEventListener : IPreInsertEventListener, IPreUpdateEventListener
     {
+        public System.Threading.Tasks.Task<bool> OnPreInsertAsync(PreInsertEvent @event, System.Threading.CancellationToken cancellationToken)
+        {
+            return System.Threading.Tasks.Task.FromResult(OnPreInsert(@event));
+        }
+
+        public System.Threading.Tasks.Task<bool> OnPreUpdateAsync(PreUpdateEvent @event, System.Threading.CancellationToken cancellationToken)
+        {
+            return System.Threading.Tasks.Task.FromResult(OnPreUpdate(@event));
+        }
+
         public bool OnPreInsert(PreInsertEvent @event)
         {
             PersistLazyBlobs(@event.State);

@@ -7,6 +7,12 @@ namespace MelveTec.Events
     /// </summary>
     public class PostDeleteEventListener : IPostDeleteEventListener
     {
+        public System.Threading.Tasks.Task OnPostDeleteAsync(PostDeleteEvent e, System.Threading.CancellationToken cancellationToken)
+        {
+            OnPostDelete(e);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public void OnPostDelete(PostDeleteEvent e)
         {
             if (e.Entity is IPostDeleteEventListener)

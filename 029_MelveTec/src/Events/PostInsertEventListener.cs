@@ -7,6 +7,12 @@ namespace MelveTec.Events
     /// </summary>
     public class PostInsertEventListener : IPostInsertEventListener
     {
+        public System.Threading.Tasks.Task OnPostInsertAsync(PostInsertEvent e, System.Threading.CancellationToken cancellationToken)
+        {
+            OnPostInsert(e);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public void OnPostInsert(PostInsertEvent e)
         {
             if (e.Entity is IPostInsertEventListener)

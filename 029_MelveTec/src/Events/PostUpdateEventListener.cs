@@ -7,6 +7,12 @@ namespace MelveTec.Events
     /// </summary>
     public class PostUpdateEventListener : IPostUpdateEventListener
     {
+        public System.Threading.Tasks.Task OnPostUpdateAsync(PostUpdateEvent e, System.Threading.CancellationToken cancellationToken)
+        {
+            OnPostUpdate(e);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         public void OnPostUpdate(PostUpdateEvent e)
         {
             if (e.Entity is IPostUpdateEventListener)

@@ -7,6 +7,12 @@ namespace MelveTec.Events
 {
 	public class SetTimeEventListener : IFlushEntityEventListener
 	{
+		public System.Threading.Tasks.Task OnFlushEntityAsync(FlushEntityEvent @event, System.Threading.CancellationToken cancellationToken)
+		{
+			OnFlushEntity(@event);
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
 		public void OnFlushEntity(FlushEntityEvent @event)
 		{
 			object entity = @event.Entity;
@@ -43,7 +49,7 @@ namespace MelveTec.Events
 				return false;
 			}
 			var persister = entry.Persister;
-			var currentState = persister.GetPropertyValues(entity, session.EntityMode);
+			var currentState = persister.GetPropertyValues(entity);
 			var loadedState = entry.LoadedState;
 			var dirtyProperties = persister.EntityMetamodel.Properties
 				.Where((property, i) => !NHibernate.Intercept.LazyPropertyInitializer.UnfetchedProperty.Equals(currentState[i]) &&

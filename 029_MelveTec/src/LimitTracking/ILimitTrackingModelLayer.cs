@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using NHibernate;
 using Pleasant.DependencyInjection;
-using MelveTec.LimitTracking.NHibernate;
 using MelveTec.Typed;
 
 //----------------------------------------------------------------------------------------------

@@ -1,6 +1,5 @@
 using System;
 using NHibernate;
-using MelveTec.LimitTracking.NHibernate;
 using MelveTec.Typed;
 
 //----------------------------------------------------------------------------------------------

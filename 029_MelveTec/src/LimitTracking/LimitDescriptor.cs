@@ -11,6 +11,10 @@ namespace MelveTec.LimitTracking
 		public int? Limit { get; private set; }
 		public string Description { get; private set; }
 
+		public LimitDescriptor(string key) : this(key, null, null)
+		{
+		}
+
 		public LimitDescriptor(string key, int? limit, string description)
 		{
 			if (key == null)

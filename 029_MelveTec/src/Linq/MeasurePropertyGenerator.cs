@@ -5,7 +5,6 @@ using NHibernate.Linq.Visitors;
 using NHibernate.Linq.Functions;
 using NHibernate.Type;
 using Pleasant.Extensions;
-using Pleasant.Measures;
 
 namespace MelveTec.Linq
 {

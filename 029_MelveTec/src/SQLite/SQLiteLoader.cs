@@ -25,6 +25,8 @@ namespace MelveTec.SQLite
             String assemblyName = (IntPtr.Size == 8 ? "MelveTec.SQLite.System.Data.SQLite.x64.dll" : "MelveTec.SQLite.System.Data.SQLite.x86.dll");
             ITempFileGenerator tempFileGenerator = Service.Get<ITempFileGenerator>();
             string tempFile = tempFileGenerator.GetFile(typeof(SQLiteLoader).Assembly.GetEmbeddedResource(assemblyName).Data, "System.Data.SQLite.dll");
+            // Mono finds the native library through the mapping in the config file beside the assembly.
+            System.IO.File.WriteAllBytes(tempFile + ".config", typeof(SQLiteLoader).Assembly.GetEmbeddedResource("MelveTec.SQLite.System.Data.SQLite.dll.config").Data);
             _SQLiteAssembly = Assembly.LoadFrom(tempFile);
             // Assembly.LoadFrom puts the assembly in the load-from context, so name-based loads of
             // System.Data.SQLite are redirected here to the same instance.

@@ -9,12 +9,12 @@ namespace MelveTec.SQLite
 	/// </summary>
 	public class SQLiteResourceDriver : DriverBase
 	{
-		public override System.Data.IDbCommand CreateCommand()
+		public override DbCommand CreateCommand()
 		{
 			return new EnhancedCommand(SQLiteLoader.CreateDbCommand(), null);
 		}
 
-		public override System.Data.IDbConnection CreateConnection()
+		public override DbConnection CreateConnection()
 		{
 			return SQLiteLoader.CreateSQLiteConnection();
 		}

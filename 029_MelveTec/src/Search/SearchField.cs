@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Castle.ActiveRecord;
-using MelveTec.Querying.HQL;
 using SelviTia.Support;
 
 namespace MelveTec.Search

@@ -112,7 +112,7 @@ namespace MelveTec.Typed
 				nhConfig.AddProperties(CreateDatabase().GetNHibernateProperties());
 
 				nhConfig.SetNamingStrategy(new NamingStrategy());
-				nhConfig.SetInterceptor(new ModellerInterceptor());
+				nhConfig.SetInterceptor(new Events.ModellerInterceptor());
 
 				// Put PreLoad listeners BEFORE the default ones (avoid overwriting!)
 				// It's extremely important that our pre-load goes first, as data will get the wrong state otherwise!

@@ -1,3 +1,4 @@
+using LinqKit.Core;
 namespace MelveTec.Typed
 {
   using System;
@@ -7,11 +8,11 @@ namespace MelveTec.Typed
   using NHibernate.Criterion;
   using NHibernate.Linq;
 
-  using Extensions;
+  using Pleasant.Extensions;
 
   using Linq;
 
-  using Logging;
+  using Pleasant.Logging;
 
   using IsolationLevel = System.Data.IsolationLevel;
 

@@ -3,9 +3,9 @@ namespace MelveTec.Types
   using System;
   using System.IO;
 
-  using Extensions;
+  using Pleasant.Extensions;
 
-  using DependencyInjection;
+  using Pleasant.DependencyInjection;
 
   /// <summary>
   /// Stores each blob as one file named by its GUID, grouped into subfolders named by the first

@@ -3,11 +3,11 @@ namespace MelveTec.Types
   using System;
   using System.IO;
 
-  using Core;
+  using Pleasant.Core;
 
-  using Extensions;
+  using Pleasant.Extensions;
 
-  using DependencyInjection;
+  using Pleasant.DependencyInjection;
 
   /// <summary>
   /// A binary value that is held in memory until Persist writes it to the registered

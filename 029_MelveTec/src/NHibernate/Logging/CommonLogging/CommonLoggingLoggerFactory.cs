@@ -5,14 +5,14 @@ namespace NHibernate.Logging.CommonLogging
 	/// <summary>
 	/// Connects NHibernate's internal logging to the application's LogManager.
 	/// </summary>
-	public class CommonLoggingLoggerFactory : ILoggerFactory
+	public class CommonLoggingLoggerFactory : INHibernateLoggerFactory
 	{
-		public IInternalLogger LoggerFor(string keyName)
+		public INHibernateLogger LoggerFor(string keyName)
 		{
 			return new CommonLoggingLogger(LogManager.GetLogger(keyName));
 		}
 
-		public IInternalLogger LoggerFor(System.Type type)
+		public INHibernateLogger LoggerFor(System.Type type)
 		{
 			return new CommonLoggingLogger(LogManager.GetLogger(type));
 		}

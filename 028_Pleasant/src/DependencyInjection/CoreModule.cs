@@ -1,5 +1,7 @@
 using Pleasant.Authorization;
 using Pleasant.Authorization.Internals;
+using Pleasant.Context;
+using Pleasant.Context.Internals;
 using Pleasant.Core;
 using Pleasant.EnvironmentInfo;
 using Pleasant.EnvironmentInfo.Internals;
@@ -26,6 +28,7 @@ namespace Pleasant.DependencyInjection
 			typeMappings.Register<ITempFileGenerator, TempFileGenerator>();
 			typeMappings.Register<IPermissionList, RegisteredPermissionList>();
 			typeMappings.Register<ICentralizedLogSender, NullCentralizedLogSender>();
+			typeMappings.Register<IAmbientContext, ThreadAmbientContext>(InstanceScope.Singleton);
 		}
 
 		public void BuildDebug(TypeMappingCollection typeMappings)

@@ -437,7 +437,7 @@ namespace MelveTec
                     var columns = new List<string>();
                     // indkey is a space-separated list of column numbers. Each one is resolved to
                     // a column name with its own query, in index column order.
-                    foreach (string ind in ((string)row["indkey"]).Split())
+                    foreach (short ind in (short[])row["indkey"])
                     {
                         using (var colCommand = CreateCommand())
                         {
@@ -590,7 +590,7 @@ namespace MelveTec
                         metaFunction.Name = metaName;
                         metaFunction.SqlBody = sqlBody;
                         metaFunction.Language = reader.GetString(reader.GetOrdinal("lanname"));
-                        long retType = reader.GetInt32(reader.GetOrdinal("prorettype"));
+                        long retType = Convert.ToInt64(reader.GetValue(reader.GetOrdinal("prorettype")));
                         metaFunction.ReturnType = MapStringToMetaDbType(typeMap[retType], null, null, null, null);
                         var numArguments = reader.GetInt16(reader.GetOrdinal("pronargs"));
 
@@ -600,7 +600,7 @@ namespace MelveTec
                         // space-separated proargtypes then lists the types.
                         if (oTypes is DBNull)
                         {
-                            string strTypes = reader.GetString(reader.GetOrdinal("proargtypes"));
+                            string strTypes = string.Join(" ", ((System.Collections.IEnumerable)reader.GetValue(reader.GetOrdinal("proargtypes"))).Cast<object>());
                             if(string.IsNullOrEmpty(strTypes))
                             allArgTypes = new long[0];
                             else
@@ -611,7 +611,7 @@ namespace MelveTec
                         }
                         else
                         {
-                            allArgTypes = ((int[])oTypes).Select(Convert.ToInt64).ToArray();
+                            allArgTypes = ((System.Collections.IEnumerable)oTypes).Cast<object>().Select(Convert.ToInt64).ToArray();
                         }
                         var types = allArgTypes.Select(i => MapStringToMetaDbType(typeMap[i], null, null, null, null)).ToArray();
 
@@ -624,7 +624,7 @@ namespace MelveTec
                         }
                         else
                         {
-                            modesStr = (string[])modes;
+                            modesStr = ((System.Collections.IEnumerable)modes).Cast<object>().Select(m => m.ToString()).ToArray();
                         }
                         var argModes = modesStr.Select(ParseArgMode).ToArray();
 
@@ -649,7 +649,7 @@ namespace MelveTec
                 {
                     while (reader.Read())
                     {
-                        long oid = reader.GetInt32(0);
+                        long oid = Convert.ToInt64(reader.GetValue(0));
                         var typeName = reader.GetString(1);
                         typeMap.Add(oid, typeName);
                     }

@@ -28,14 +28,12 @@ namespace MelveTec {
 		private static readonly ILog Log = LogManager.GetCurrentClassLogger();
 
 		/// <summary>
-		/// The static constructor runs before any member of this class is used, so NHibernate finds
-		/// this logger setting before it first logs.
+		/// The static constructor runs before any member of this class is used, so NHibernate has
+		/// this logger factory before it first logs.
 		/// </summary>
 		static DatabaseEngine() {
 			// Always use the CommonLogging adapter for NHibernate
-			System.Configuration.ConfigurationManager.AppSettings[
-				"nhibernate-logger"] =
-				"NHibernate.Logging.CommonLogging.CommonLoggingLoggerFactory, MelveTec";
+			NHibernate.NHibernateLogger.SetLoggersFactory(new NHibernate.Logging.CommonLogging.CommonLoggingLoggerFactory());
 		}
 
 		private readonly object _sessionFactoryLock = new object();

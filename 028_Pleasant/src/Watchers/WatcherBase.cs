@@ -7,7 +7,8 @@ namespace Pleasant.Watchers
 {
     /// <summary>
     /// Base of objects with watched, computed properties: PropertyChanged, the getters and the
-    /// notification registrations all go through one WatcherManager owned by the object.
+    /// notification registrations all go through one WatcherManager owned by the object. The
+    /// public members are virtual, as NHibernate's lazy proxies of records need.
     /// </summary>
     public abstract class WatcherBase : INotifyPropertyChanged
     {
@@ -18,13 +19,13 @@ namespace Pleasant.Watchers
             _watcherManager = new WatcherManager(this);
         }
 
-        public event PropertyChangedEventHandler PropertyChanged
+        public virtual event PropertyChangedEventHandler PropertyChanged
         {
             add { _watcherManager.AddPropertyChanged(value); }
             remove { _watcherManager.RemovePropertyChanged(value); }
         }
 
-        public void NotifyPropertyChanged(string propertyName)
+        public virtual void NotifyPropertyChanged(string propertyName)
         {
             _watcherManager.NotifyPropertyChanged(propertyName);
         }

@@ -760,7 +760,7 @@ namespace MelveTec {
         /// Catalog rows are grouped by constraint name, one row per column pair. A constraint whose
         /// rows name more than one local or referenced table throws.
         /// </summary>
-        internal IEnumerable<MetaForeignKey> GetForeignKeys(MetaTableName table) {
+        internal IEnumerable<MetaForeignKey> GetForeignKeys(MetaTableName table = null) {
             DataTable data = this.GetForeignKeyDataTable(table);
             var names = new Dictionary<string, MetaTableName>();
             //Foreign table is the table that is referenced

@@ -6,7 +6,9 @@ using System.Linq.Expressions;
 namespace Pleasant.Watchers
 {
     /// <summary>
-    /// An object whose change notifications and computed properties go through a WatcherManager.
+    /// Base of objects with watched, computed properties: PropertyChanged, the getters and the
+    /// notification registrations all go through one WatcherManager owned by the object. The
+    /// public members are virtual, as NHibernate's lazy proxies of records need.
     /// </summary>
     public abstract class WatcherBase : INotifyPropertyChanged
     {
@@ -17,20 +19,35 @@ namespace Pleasant.Watchers
             _watcherManager = new WatcherManager(this);
         }
 
-        public event PropertyChangedEventHandler PropertyChanged
+        public virtual event PropertyChangedEventHandler PropertyChanged
         {
             add { _watcherManager.AddPropertyChanged(value); }
             remove { _watcherManager.RemovePropertyChanged(value); }
         }
 
-        public void NotifyPropertyChanged(string propertyName) => _watcherManager.NotifyPropertyChanged(propertyName);
+        public virtual void NotifyPropertyChanged(string propertyName)
+        {
+            _watcherManager.NotifyPropertyChanged(propertyName);
+        }
 
-        protected T Getter<T>(Expression<Func<T>> property, Expression<Func<T>> expression) => _watcherManager.Getter(property, expression);
+        protected IEnumerable<T> Getter<T>(Expression<Func<IEnumerable<T>>> property, Expression<Func<IEnumerable<T>>> expression)
+        {
+            return _watcherManager.Getter(property, expression);
+        }
 
-        protected IEnumerable<T> Getter<T>(Expression<Func<IEnumerable<T>>> property, Expression<Func<IEnumerable<T>>> expression) =>
-            _watcherManager.Getter(property, expression);
+        protected T Getter<T>(Expression<Func<T>> property, Expression<Func<T>> expression)
+        {
+            return _watcherManager.Getter(property, expression);
+        }
 
-        protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers) =>
+        protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers)
+        {
             _watcherManager.RegisterForNotify(destinationProperty, sourceWatchers);
+        }
+
+        protected void RegisterForNotify(EventHandler<WatcherEventArgs> changedDelegate, params string[] sourceWatchers)
+        {
+            _watcherManager.RegisterForNotify(changedDelegate, sourceWatchers);
+        }
     }
 }

@@ -3,13 +3,6 @@ using System.Linq;
 
 namespace Pleasant.Conversion
 {
-	public static class NullableConverter
-	{
-		/// <summary>null for null, DBNull or empty text; else the value as an int.</summary>
-		public static int? ToNullableInt(object value) =>
-			value == null || value is DBNull || value as string == "" ? (int?)null : Convert.ToInt32(value);
-	}
-
 	public static class ByteArrayConverter
 	{
 		/// <summary>The bytes written as hexadecimal digits, two a byte.</summary>

@@ -19,12 +19,6 @@ namespace Pleasant.Extensions
 
 		public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
 
-		/// <summary>The items less the last count of them.</summary>
-		public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> items, int count)
-		{
-			var list = items.ToList();
-			return list.Take(Math.Max(0, list.Count - count));
-		}
 	}
 
 	public static class StringBytesExtensions

@@ -6,6 +6,7 @@ using Pleasant.Core;
 using Pleasant.EnvironmentInfo;
 using Pleasant.EnvironmentInfo.Internals;
 using Pleasant.Logging;
+using Pleasant.Reflection;
 
 namespace Pleasant.DependencyInjection
 {
@@ -29,6 +30,7 @@ namespace Pleasant.DependencyInjection
 			typeMappings.Register<IPermissionList, RegisteredPermissionList>();
 			typeMappings.Register<ICentralizedLogSender, NullCentralizedLogSender>();
 			typeMappings.Register<IAmbientContext, ThreadAmbientContext>(InstanceScope.Singleton);
+			typeMappings.Register<DelegateBuilder>(InstanceScope.Singleton);
 		}
 
 		public void BuildDebug(TypeMappingCollection typeMappings)

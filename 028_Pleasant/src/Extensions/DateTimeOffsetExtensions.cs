@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Pleasant.Core;
 
 namespace Pleasant.Extensions
@@ -32,5 +33,15 @@ namespace Pleasant.Extensions
         public static DateTimeOffset Min(this DateTimeOffset d1, DateTimeOffset d2) => d1 < d2 ? d1 : d2;
 
         public static DateTimeOffset Max(this DateTimeOffset d1, DateTimeOffset d2) => d1 > d2 ? d1 : d2;
+
+        /// <summary>
+        /// Midnight of the first day of the week that holds the date, the first day as the current
+        /// culture has it; the offset is kept.
+        /// </summary>
+        public static DateTimeOffset Week(this DateTimeOffset date)
+        {
+            var daysIntoWeek = (7 + (date.DayOfWeek - CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek)) % 7;
+            return new DateTimeOffset(date.Date, date.Offset).AddDays(-daysIntoWeek);
+        }
     }
 }

@@ -30,6 +30,17 @@ namespace Pleasant.Wpf
             PumpedEvent.Handler = PumpedEventWpfHandler.Handle;
         }
 
+        /// <summary>
+        /// What the constructor's startup does, for an application that does not derive from this
+        /// class: unhandled exceptions shown in the exception dialog, PumpedEvent work queued on
+        /// the dispatcher.
+        /// </summary>
+        public static void Initialize(Application application)
+        {
+            ExceptionDialog.AttachExceptionHandlers(application);
+            PumpedEvent.Handler = PumpedEventWpfHandler.Handle;
+        }
+
         protected virtual void AttachExceptionHandlers()
         {
             ExceptionDialog.AttachExceptionHandlers(this);

@@ -1,5 +1,5 @@
 using System.Windows;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace Prisavo.Wpf
 {

@@ -53,9 +53,9 @@ namespace Pleasant.Wpf.Collections
             if (v1 == null && v2 == null)
                 return 0;
 
-            // Base sign puts a null x after a non-null y; clearing _NullFirst flips it, and
-            // Descending flips it again. Ascending with nullFirst gives 1 for null x.
-            int result = 1;
+            // Base sign puts a null x before a non-null y, as the lowest value (as SQL Server
+            // does); clearing _NullFirst flips it, and Descending flips it again.
+            int result = -1;
             if (!_NullFirst)
                 result = -result;
 
@@ -75,11 +75,11 @@ namespace Pleasant.Wpf.Collections
             // operands rather than negating the result.
             if (_Direction != ListSortDirection.Descending)
             {
-                return v1.CompareTo(v2);
+                return ((IComparable)v1).CompareTo(v2);
             }
             else
             {
-                return v2.CompareTo(v1);
+                return ((IComparable)v2).CompareTo(v1);
             }
         }
 

@@ -51,8 +51,8 @@ namespace Pleasant.Wpf.Collections
 
         private void InitializeEvents()
         {
-            View.ReadOnlyView.CollectionChanged += ReadOnlyView_CollectionChanged;
-            View.ReadOnlyView.PropertyChanged += ReadOnlyView_PropertyChanged;
+            ((INotifyCollectionChanged)View.ReadOnlyView).CollectionChanged += ReadOnlyView_CollectionChanged;
+            ((INotifyPropertyChanged)View.ReadOnlyView).PropertyChanged += ReadOnlyView_PropertyChanged;
         }
 
         public PleasantEditableCollectionView<T> View { get; protected set; }

@@ -307,7 +307,7 @@ namespace Pleasant.Wpf.Collections
                 if (this.FilterDescriptions.Any())
                 {
                     Expression<Func<T, Boolean>> filterExpression = CombineUsingAndAlso(this.FilterDescriptions.Select(f => f.Expression).ToArray());
-                    this._FilterWatcher = this.InternalList.GetTupleCollection(filterExpression);
+                    this._FilterWatcher = WatcherManager.GetTupleCollection(this.InternalList, filterExpression);
                     ((INotifyCollectionChanged)this._FilterWatcher).CollectionChanged += FilterWatcherChanged;
                 }
             }

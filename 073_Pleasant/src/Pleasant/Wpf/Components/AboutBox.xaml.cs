@@ -30,7 +30,7 @@ namespace Pleasant.Wpf.Components
             vBottomTextBox.Document = new FlowDocument();
             Paragraph copyrightParagraph = new Paragraph();
             // The year comes from the build date, not the current clock.
-            copyrightParagraph.Inlines.Add("Copyright © " + versionInfoProvider.BuildDate.Year + ", Example Software");
+            copyrightParagraph.Inlines.Add("Copyright © " + versionInfoProvider.BuildDate?.Year + ", Example Software");
             vBottomTextBox.Document.Blocks.Add(copyrightParagraph);
 
             // When the link is shown, applicationWebsite must be an absolute URI string, because

@@ -1,4 +1,3 @@
-using Microsoft.Windows.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -59,7 +58,7 @@ namespace Pleasant.Wpf.Components
 
         private void DataGridOwner_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            DataGrid grid = (DataGrid)sender;
+            System.Windows.Controls.DataGrid grid = (System.Windows.Controls.DataGrid)sender;
             // Unsubscribing here keeps repeated edits from stacking up handlers on the grid.
             grid.CellEditEnding -= this.DataGridOwner_CellEditEnding;
             setup = true;

@@ -1,4 +1,4 @@
-using Microsoft.Windows.Controls;
+using Pleasant.Wpf.DataGrid;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -10,7 +10,7 @@ namespace Pleasant.Wpf.Components
     /// Money column that saves valid input as the user types and, on commit, puts back the last
     /// valid value if the text fails validation.
     /// </summary>
-    public class DataGridCurrencyColumn : DataGridBoundColumn
+    public class DataGridCurrencyColumn : DataGridOnInputColumn
     {
         /// <summary>
         /// Last value that passed validation after being pushed to the source; stays null until one

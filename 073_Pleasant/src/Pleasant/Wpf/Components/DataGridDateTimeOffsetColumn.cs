@@ -1,4 +1,4 @@
-using Microsoft.Windows.Controls;
+using Pleasant.Wpf.DataGrid;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -10,7 +10,7 @@ namespace Pleasant.Wpf.Components
     /// Date-time column that works like the currency column but formats with "G" and skips saving
     /// while _inEdit is set.
     /// </summary>
-    public class DataGridDateTimeOffsetColumn : DataGridBoundColumn
+    public class DataGridDateTimeOffsetColumn : DataGridOnInputColumn
     {
         /// <summary>
         /// Set by the keyboard-focus handlers; while true, TextChanged does not push to the source.

@@ -1,4 +1,5 @@
-using Microsoft.Windows.Controls;
+using Pleasant.Wpf.DataGrid;
+using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;

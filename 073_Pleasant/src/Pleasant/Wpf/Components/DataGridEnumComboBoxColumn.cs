@@ -1,4 +1,5 @@
-using Microsoft.Windows.Controls;
+using Pleasant.Wpf.DataGrid;
+using System.Windows.Controls;
 using System;
 using System.Windows;
 using System.Windows.Data;
@@ -10,7 +11,7 @@ namespace Pleasant.Wpf.Components
     /// Dropdown column whose choices come from EnumType; the selected value is saved only at
     /// commit.
     /// </summary>
-    public class DataGridEnumComboBoxColumn : DataGridBoundColumn
+    public class DataGridEnumComboBoxColumn : DataGridOnInputColumn
     {
         public static readonly DependencyProperty EnumTypeProperty =
                      DependencyProperty.Register("EnumType", typeof(Type),

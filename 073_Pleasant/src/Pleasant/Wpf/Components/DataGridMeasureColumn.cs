@@ -1,4 +1,5 @@
-using Microsoft.Windows.Controls;
+using Pleasant.Wpf.DataGrid;
+using System.Windows.Controls;
 using Pleasant.Numeric.Measures;
 using System.Windows;
 
@@ -8,7 +9,7 @@ namespace Pleasant.Wpf.Components
     /// Base for measurement columns. Unit and ValueFormat are copied into each cell element when it
     /// is created.
     /// </summary>
-    public abstract class DataGridMeasureColumn : DataGridBoundColumn
+    public abstract class DataGridMeasureColumn : DataGridOnInputColumn
     {
         public DisplayUnit Unit
         {

@@ -42,7 +42,7 @@ namespace Pleasant.Wpf.Components
             if(e.Key == Key.F12)
             {
                 var version = "Version " + _versionInfo.Version;
-                version += " (" + _versionInfo.BuildDate.ToLocalTime().DateTime + ")";
+                version += " (" + _versionInfo.BuildDate?.ToLocalTime().DateTime + ")";
                 // Exception is null when the dialog was opened through OwnMessage. The helper then
                 // returns an empty string, and concatenating null adds nothing.
                 var more = getLoaderExceptionTextRecursive(Exception);

@@ -3,6 +3,7 @@ using System.Windows;
 using System.ComponentModel;
 using System.Windows.Controls;
 using Pleasant.Extensions;
+using Prisavo.Wpf.Components;
 
 
 namespace Pleasant.Wpf.Components
@@ -68,7 +69,7 @@ namespace Pleasant.Wpf.Components
         /// Dates are recomputed only here, not when TimePeriod changes, so closing the list without
         /// a new choice still resets the range to today.
         /// </summary>
-        private void TimePeriodComboBox_DropDownClosed(object sender, RoutedEventArgs e)
+        private void TimePeriodComboBox_DropDownClosed(object sender, EventArgs e)
         {
             CalculateDatesFromTimePeriod();
         }

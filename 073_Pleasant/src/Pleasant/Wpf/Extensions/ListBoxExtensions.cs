@@ -105,7 +105,7 @@ namespace Pleasant.Wpf.Extensions
         public static T GetPanel<T>(this ListBox listBox)
             where T : Visual
         {
-            return VisualExtensions.GetVisualChild<T>(listBox);
+            return DataGrid.DataGridUtilities.GetVisualChild<T>(listBox);
         }
 
         private static void PerformScroll(ListBox listBox, object item)

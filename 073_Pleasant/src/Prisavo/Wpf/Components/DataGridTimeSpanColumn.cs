@@ -6,8 +6,9 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Media.Converters;
-using Microsoft.Windows.Controls;
-using Prisavo.Numeric.Measures;
+using Pleasant.Wpf.DataGrid;
+using Pleasant.Numeric.Measures;
+using Pleasant.Wpf.Components;
 
 namespace Prisavo.Wpf.Components
 {
@@ -16,7 +17,7 @@ namespace Prisavo.Wpf.Components
     /// valid, each text change is written to the source; an invalid entry is replaced by the last
     /// valid value on commit.
     /// </summary>
-    public class DataGridTimeSpanColumn : DataGridBoundColumn
+    public class DataGridTimeSpanColumn : DataGridOnInputColumn
     {
         protected override void OnBindingChanged(BindingBase oldBinding, BindingBase newBinding)
         {

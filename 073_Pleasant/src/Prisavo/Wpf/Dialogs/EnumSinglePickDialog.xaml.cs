@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using Prisavo.Wpf.Components;
+using Pleasant.Wpf.Components;
 using Pleasant.Core;
 
 namespace Prisavo.Wpf.Dialogs
@@ -12,7 +12,7 @@ namespace Prisavo.Wpf.Dialogs
     /// <summary>
     /// pick from a list of items
     /// </summary>
-    public partial class EnumSinglePickDialog : PrisavoWindow
+    public partial class EnumSinglePickDialog : PleasantWindow
     {
         private static readonly DependencyProperty EnumTypeProperty = DependencyProperty.Register("EnumType", typeof(Type), typeof(EnumSinglePickDialog));
         private static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(EnumSinglePickDialog));
@@ -27,6 +27,7 @@ namespace Prisavo.Wpf.Dialogs
         {
             EnumSinglePickDialog dialog = new EnumSinglePickDialog();
             dialog.EnumType = enumType;
+            dialog.itemsControl.ItemsSource = EnumNameAttribute.GetItems(enumType);
 
             bool? result = dialog.ShowDialog();
             // ShowDialog gives false or null when the window closes without a pick, so only a true

@@ -200,7 +200,7 @@ namespace Pleasant.Security.Wpf
                 // The key is treated as valid through the whole expiry day: the timer fires at the
                 // start of the next local day. With expiry on day D and now at noon on D, span is
                 // about 12 hours.
-                var span = (regExpiry.Value.LocalOffsetWithDayPrecision().AddDays(1) - DateTimeOffset.Now.LocalDateTime).TotalMilliseconds;
+                var span = (regExpiry.Value.ToDtzLocal().StartOfDay.AddCalendarDays(1) - Pleasant.Core.Dtz.NowAndHere).TotalMilliseconds;
                 if (span <= 0)
                 {
                     // Already past expiry, so re-check at once, which may show the dialog.

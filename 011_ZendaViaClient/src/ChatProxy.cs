@@ -8,7 +8,7 @@ namespace ZendaVia.Client
     /// Every call goes through the ClientBase channel, which opens on first use; once it faults,
     /// further calls fail and a new proxy is needed.
     /// </summary>
-    public class ChatProxy : ClientBase<IChatContract>
+    public class ChatProxy : ClientBase<IChatContract>, IChatContract
     {
         /// <summary>
         /// Needs exactly one client endpoint for IChatContract in configuration, otherwise

@@ -68,7 +68,7 @@ namespace ZendaVia.Client.Wpf
 
 			var distributionChannel = ConfigurationManager.AppSettings["DistributionChannel"];
 
-			this.UserInfo = new ExternalUserInfo(UserIdentifier.GetIdentifier(), Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location), "23010", distributionChannel, registrationInfo, registrationKeyHash, Environment.OSVersion.VersionString, CoreEnvironment.NewestFrameworkAvailable);
+			this.UserInfo = new ExternalUserInfo(Pleasant.DependencyInjection.Service.Get<Pleasant.EnvironmentInfo.IUserIdentifierProvider>().UniqueIdentifier, Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location), "23010", distributionChannel, registrationInfo, registrationKeyHash, Environment.OSVersion.VersionString, CoreEnvironment.NewestFrameworkAvailable);
 
 			// Loads before the poller starts so received messages merge into stored history
 			// instead of replacing it.

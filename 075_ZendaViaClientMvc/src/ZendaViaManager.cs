@@ -45,7 +45,7 @@ namespace ZendaVia.Client.Mvc
 		{
 			string distributionChannel = ConfigurationManager.AppSettings["DistributionChannel"];
 			// GetCallingAssembly names the assembly that called Start, not this library.
-			UserInfo = new ExternalUserInfo(UserIdentifier.GetIdentifier(), Path.GetFileNameWithoutExtension(Assembly.GetCallingAssembly().Location), "N/A", distributionChannel, registrationInfo, registrationKeyHash, Environment.OSVersion.VersionString, CoreEnvironment.NewestFrameworkAvailable);
+			UserInfo = new ExternalUserInfo(Pleasant.DependencyInjection.Service.Get<Pleasant.EnvironmentInfo.IUserIdentifierProvider>().UniqueIdentifier, Path.GetFileNameWithoutExtension(Assembly.GetCallingAssembly().Location), "N/A", distributionChannel, registrationInfo, registrationKeyHash, Environment.OSVersion.VersionString, CoreEnvironment.NewestFrameworkAvailable);
 		}
 		
 		public ExternalUserInfo UserInfo { get; protected set; }
@@ -61,7 +61,7 @@ namespace ZendaVia.Client.Mvc
 			
 			// Only a case-insensitive "True" disables sending; a missing or other value leaves it
 			// on.
-			if ("True".EqualsCaseInsensitive(disableChat))
+			if (string.Equals("True", disableChat, StringComparison.OrdinalIgnoreCase))
 			{
 				return false;
 			}

@@ -33,7 +33,7 @@ namespace Pleasant.ServiceConfiguration
 
         public CertificateInfo GetCertificateInfo()
         {
-            var requiredStoreValues = new[] { CertificateNameValue, StoreLocationValue, ThumbPrint };
+            var requiredStoreValues = new[] { CertificateNameValue, StoreLocationValue, StoreNameValue };
             // Only keys present in the store are read, so an absent key leaves its out variable
             // null instead of throwing.
             var retrievedValues = requiredStoreValues.Where(c => _store.ContainsKey(c)).ToDictionary(c => c, c => _store[c]);
@@ -44,10 +44,10 @@ namespace Pleasant.ServiceConfiguration
             string storeLocation;
             retrievedValues.TryGetValue(StoreLocationValue, out storeLocation);
 
-            string thumbPrint;
-            retrievedValues.TryGetValue(ThumbPrint, out thumbPrint);
+            string storeName;
+            retrievedValues.TryGetValue(StoreNameValue, out storeName);
 
-            return new CertificateInfo(certificateName, storeLocation, thumbPrint);
+            return new CertificateInfo(certificateName, storeLocation, storeName);
         }
 
         public void SetCertificateInfo(StoreLocation storeLocation, StoreName storeName, string thumbprint, string certificateName)

@@ -17,8 +17,16 @@ namespace Pleasant.Extensions
 		/// <summary>A sequence of the one item.</summary>
 		public static IEnumerable<T> ToEnumerable<T>(this T item) => new[] { item };
 
-		/// <summary>The items' texts with the separator between them.</summary>
 		public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+
+	}
+
+	public static class StringBytesExtensions
+	{
+		/// <summary>The UTF-8 bytes of the text.</summary>
+		public static byte[] ToBytes(this string text) => System.Text.Encoding.UTF8.GetBytes(text);
+
+		public static string ToStringUTF8(this byte[] bytes) => System.Text.Encoding.UTF8.GetString(bytes);
 	}
 
 	public static class TypeExtensions

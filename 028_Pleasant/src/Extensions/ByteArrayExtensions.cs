@@ -1,0 +1,16 @@
+using Pleasant.Core;
+
+namespace Pleasant.Extensions
+{
+    public static class ByteArrayExtensions
+    {
+        public static string SHA1Base64String(this byte[] data) => Hashing.SHA1Base64String(data);
+
+        /// <summary>See <see cref="Bundler.Bundle(byte[][])"/>.</summary>
+        public static byte[] Bundle(this byte[][] data) => Bundler.Bundle(data);
+
+        public static byte[] Bundle(this string[] data) => Bundler.Bundle(data);
+
+        public static byte[][] Unbundle(this byte[] bundle) => Bundler.Unbundle(bundle);
+    }
+}

@@ -20,7 +20,7 @@ namespace Pleasant.Extensions {
     }
     public static SelectList ToSelectList(this IEnumerable<string> list, string selectedValue) {
       // Each string serves as both value and text.
-      return new SelectList(list.Select(s => new Tuple<string, string>(s, s)), "Item1", "Item2", selectedValue);
+      return new SelectList(list.Select(s => new System.Tuple<string, string>(s, s)), "Item1", "Item2", selectedValue);
     }
   }
 }

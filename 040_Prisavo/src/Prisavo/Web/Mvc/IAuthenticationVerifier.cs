@@ -1,7 +1,7 @@
 using System.Security.Principal;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc
+namespace Pleasant.Web.Mvc
 {
 	/// <summary>
 	/// At most one verifier may be registered to decide whether a principal is authenticated.

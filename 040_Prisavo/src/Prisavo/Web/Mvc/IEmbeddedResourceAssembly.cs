@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc
+namespace Pleasant.Web.Mvc
 {
     /// <summary>
     /// Several assemblies may be registered, each naming its base namespace and the paths allowed

@@ -1,7 +1,7 @@
 using System.Security.Principal;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc
+namespace Pleasant.Web.Mvc
 {
 	/// <summary>
 	/// Checks a principal against a permission identifier; at most one verifier may be registered.

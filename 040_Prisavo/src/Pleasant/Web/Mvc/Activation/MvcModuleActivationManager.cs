@@ -40,6 +40,30 @@ namespace Pleasant.Web.Mvc.Activation
             SortedMvcModuleActivators = dependencyGraph.GetSorted().Reverse().ToList();
         }
 
+        /// <summary>
+        /// Runs each activator's step, dependencies first.
+        /// </summary>
+        public static void PreApplicationStart()
+        {
+            foreach (var activator in SortedMvcModuleActivators)
+                activator.PreApplicationStart();
+        }
+
+        public static void PostApplicationStart()
+        {
+            foreach (var activator in SortedMvcModuleActivators)
+                activator.PostApplicationStart();
+        }
+
+        /// <summary>
+        /// Shuts the activators down in reverse order, dependants before what they depend on.
+        /// </summary>
+        public static void ApplicationShutdown()
+        {
+            foreach (var activator in SortedMvcModuleActivators.Reverse())
+                activator.ApplicationShutdown();
+        }
+
         internal static void Clear()
         {
             SortedMvcModuleActivators = Enumerable.Empty<IMvcModuleActivator>();

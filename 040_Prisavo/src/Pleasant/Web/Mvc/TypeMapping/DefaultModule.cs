@@ -39,7 +39,7 @@ namespace Pleasant.Web.Mvc.TypeMapping
             typeMappings.Register<System.Web.Mvc.IModelBinderProvider, Binders.PleasantModelBinderProvider>(InstanceScope.Singleton);
             // Several binders share one interface, and the provider is expected to choose among
             // them.
-            typeMappings.Register<Binders.IPleasantModelBinder, Binders.ModellerEntityBinder>();
+            typeMappings.Register<Binders.IPleasantModelBinder, Binders.EntityBinder>();
             typeMappings.Register<Binders.IPleasantModelBinder, Binders.MeasureBinder>();
             typeMappings.Register<Binders.IPleasantModelBinder, Binders.DtzRangeBinder>();
             typeMappings.Register<Binders.IPleasantModelBinder, Binders.ViewModelBinder>();

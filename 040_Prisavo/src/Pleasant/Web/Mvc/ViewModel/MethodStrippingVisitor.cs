@@ -10,7 +10,7 @@ namespace Pleasant.Web.Mvc.ViewModel
     /// Replaces calls to the named methods with their first argument, optionally only when a
     /// pre-pass has found a conditional method.
     /// </summary>
-    public class MethodStrippingVisitor : LinqKit.ExpressionVisitor
+    public class MethodStrippingVisitor : ExpressionVisitor
     {
         private bool _isPrePass;
         private bool _doReplace;
@@ -84,7 +84,7 @@ namespace Pleasant.Web.Mvc.ViewModel
             if (MethodNamesToStrip.Contains(node.Method.Name, StringComparer.InvariantCultureIgnoreCase))
             {
                 Visit(node.Object);
-                var args = VisitExpressionList(node.Arguments);
+                var args = Visit(node.Arguments);
 
                 // The whole call becomes its first argument, and the visited object is thrown
                 // away. A call with no arguments throws here.

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using NHibernate.Util;
+using LinqKit.Core;
 using MelveTec;
 using Pleasant.Extensions;
 using Pleasant.Logging;

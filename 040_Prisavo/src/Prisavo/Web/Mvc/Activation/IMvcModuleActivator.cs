@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Activation
+namespace Pleasant.Web.Mvc.Activation
 {
 	/// <summary>
 	/// Any number of activators may be registered, and each one names the types it depends on so

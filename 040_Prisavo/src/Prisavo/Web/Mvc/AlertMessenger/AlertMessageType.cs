@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.AlertMessenger
+namespace Pleasant.Web.Mvc.AlertMessenger
 {
     /// <summary>
     /// The numeric values are explicit and must stay fixed wherever they are serialized.

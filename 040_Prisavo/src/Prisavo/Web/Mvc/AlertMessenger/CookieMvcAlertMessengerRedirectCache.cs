@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using Newtonsoft.Json;
-using Prisavo.Net;
+using Pleasant.Net;
 
-namespace Prisavo.Web.Mvc.AlertMessenger
+namespace Pleasant.Web.Mvc.AlertMessenger
 {
 	public class CookieMvcAlertMessengerRedirectCache : IMvcAlertMessengerRedirectCache
 	{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.AlertMessenger
+namespace Pleasant.Web.Mvc.AlertMessenger
 {
     /// <summary>
     /// At most one queue may be registered, and callers must allow for none.

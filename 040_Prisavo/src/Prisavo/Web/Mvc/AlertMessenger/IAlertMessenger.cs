@@ -1,6 +1,6 @@
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.AlertMessenger
+namespace Pleasant.Web.Mvc.AlertMessenger
 {
     /// <summary>
     /// At most one messenger may be registered, so sending must allow for none.

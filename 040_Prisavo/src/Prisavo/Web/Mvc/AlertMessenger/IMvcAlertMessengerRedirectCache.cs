@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Web;
 
-namespace Prisavo.Web.Mvc.AlertMessenger
+namespace Pleasant.Web.Mvc.AlertMessenger
 {
 	/// <summary>
 	/// Get returns messages once and removes them; null means none are pending.

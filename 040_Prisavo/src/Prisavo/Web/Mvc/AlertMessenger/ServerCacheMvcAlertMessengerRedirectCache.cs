@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.Caching;
 using Pleasant.Logging;
 
-namespace Prisavo.Web.Mvc.AlertMessenger
+namespace Pleasant.Web.Mvc.AlertMessenger
 {
 	public class ServerCacheMvcAlertMessengerRedirectCache : IMvcAlertMessengerRedirectCache
 	{

@@ -1,7 +1,7 @@
 using System;
 using MelveTec;
 
-namespace Prisavo.Web.Mvc.Config
+namespace Pleasant.Web.Mvc.Config
 {
 	/// <summary>
 	/// Gives the engine settings together with an action that receives the created DatabaseEngine.

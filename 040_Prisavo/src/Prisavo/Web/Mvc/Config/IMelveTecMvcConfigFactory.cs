@@ -1,6 +1,6 @@
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Config
+namespace Pleasant.Web.Mvc.Config
 {
     /// <summary>
     /// Several factories may be registered, each building one database config.

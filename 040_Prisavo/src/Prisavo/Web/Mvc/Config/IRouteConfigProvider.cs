@@ -1,7 +1,7 @@
 using System.Web.Routing;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Config
+namespace Pleasant.Web.Mvc.Config
 {
 	/// <summary>
 	/// At most one provider may add routes to the collection.

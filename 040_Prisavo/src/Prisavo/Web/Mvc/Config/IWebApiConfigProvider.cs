@@ -1,7 +1,7 @@
 using System.Web.Http;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Config
+namespace Pleasant.Web.Mvc.Config
 {
 
 	/// <summary>

@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.ControllerBases
+namespace Pleasant.Web.Mvc.ControllerBases
 {
 	/// <summary>
 	/// The drag lifecycle runs from start through dragging to a drop, a dropped state or a cancel.

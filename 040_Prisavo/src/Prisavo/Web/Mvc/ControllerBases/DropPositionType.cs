@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.ControllerBases
+namespace Pleasant.Web.Mvc.ControllerBases
 {
 	/// <summary>
 	/// Identifies the direction of the Drop

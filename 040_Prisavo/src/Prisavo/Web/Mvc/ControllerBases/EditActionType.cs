@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.ControllerBases
+namespace Pleasant.Web.Mvc.ControllerBases
 {
 	/// <summary>
 	/// Type of Edit's Action

@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.Dojo
+namespace Pleasant.Web.Mvc.Dojo
 {
 	/// <summary>
 	/// Indicates the Type of the source field

@@ -1,7 +1,7 @@
 using System.Web.Mvc;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Filters
+namespace Pleasant.Web.Mvc.Filters
 {
     /// <summary>
     /// Build returns a filter object for this action; several providers may be registered.

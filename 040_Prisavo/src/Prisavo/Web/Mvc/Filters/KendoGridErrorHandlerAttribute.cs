@@ -1,8 +1,8 @@
 using System.Web.Mvc;
 using Pleasant.Authorization;
-using Prisavo.Net;
+using Pleasant.Net;
 
-namespace Prisavo.Web.Mvc.Filters
+namespace Pleasant.Web.Mvc.Filters
 {
 	/// <summary>
 	/// Allows Kendo Grid to handle MVC exception information.

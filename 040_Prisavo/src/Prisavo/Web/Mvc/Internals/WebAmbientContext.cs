@@ -5,7 +5,7 @@ using System.Linq;
 using System.Web;
 using Pleasant.Context;
 
-namespace Prisavo.Web.Mvc.Internals
+namespace Pleasant.Web.Mvc.Internals
 {
     /// <summary>
     /// Keeps ambient values per request in HttpContext.Items, storing each key with a prefix so
@@ -119,6 +119,15 @@ namespace Prisavo.Web.Mvc.Internals
             RemoveInternal(combinedKey);
 
             return true;
+        }
+
+        /// <summary>
+        /// Removes only the keys under the prefix; other users of Items keep theirs.
+        /// </summary>
+        public void Clear()
+        {
+            foreach (var key in Keys)
+                RemoveInternal(ContextPrefix + key);
         }
 
         private static void RemoveInternal(string combinedKey)

@@ -1,11 +1,11 @@
 using Newtonsoft.Json;
 using Pleasant.Extensions;
-using Prisavo.Web.Mvc.Json.Converters;
+using Pleasant.Web.Mvc.Json.Converters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Prisavo.Web.Mvc.Json
+namespace Pleasant.Web.Mvc.Json
 {
     /// <summary>
     /// Builds the Json.NET settings used for every serialization, starting from the measure

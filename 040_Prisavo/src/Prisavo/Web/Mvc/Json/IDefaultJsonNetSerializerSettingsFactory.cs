@@ -1,6 +1,6 @@
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Json {
+namespace Pleasant.Web.Mvc.Json {
 
 	/// <summary>
 	/// At most one factory may supply the default Json.NET settings.

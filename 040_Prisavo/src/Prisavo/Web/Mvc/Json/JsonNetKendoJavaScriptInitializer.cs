@@ -2,7 +2,7 @@ using Kendo.Mvc.Infrastructure;
 using Newtonsoft.Json;
 using System;
 
-namespace Prisavo.Web.Mvc.Json
+namespace Pleasant.Web.Mvc.Json
 {
     /// <summary>
     /// Replaces Kendo's script serializer so widget initialization JSON goes through Json.NET and

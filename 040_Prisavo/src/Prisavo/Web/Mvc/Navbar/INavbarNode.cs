@@ -1,6 +1,6 @@
-using Prisavo.Web.Mvc.Navbar.ViewModels;
+using Pleasant.Web.Mvc.Navbar.ViewModels;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// CanRender is checked per request, so a node can be hidden for the current user.

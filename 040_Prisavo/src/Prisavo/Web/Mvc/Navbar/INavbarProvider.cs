@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Dependencies name other providers, which lets their Build calls be ordered.

@@ -1,14 +1,14 @@
 using Pleasant.Algorithms;
 using Pleasant.DependencyInjection;
-using Prisavo.Web.Mvc.Navbar.Fluent;
-using Prisavo.Web.Mvc.Navbar.ViewModels;
+using Pleasant.Web.Mvc.Navbar.Fluent;
+using Pleasant.Web.Mvc.Navbar.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Container class for the navbar

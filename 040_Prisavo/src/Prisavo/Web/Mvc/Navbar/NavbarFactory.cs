@@ -1,6 +1,6 @@
-using Prisavo.Web.Mvc.Navbar.Fluent;
+using Pleasant.Web.Mvc.Navbar.Fluent;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// The root list factory that each INavbarProvider adds its nodes to when the navbar is built

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Pleasant.Extensions;
-using Prisavo.Web.Mvc.Navbar.ViewModels;
+using Pleasant.Web.Mvc.Navbar.ViewModels;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Menu group that is shown only if at least one child can be shown, so an empty group is

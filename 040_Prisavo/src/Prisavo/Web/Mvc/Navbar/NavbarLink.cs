@@ -6,11 +6,11 @@ using System.Web.Mvc;
 using System.Web.Routing;
 using Pleasant.Extensions;
 using Pleasant.Logging;
-using Prisavo.Web.Mvc.Attributes;
-using Prisavo.Web.Mvc.Navbar.ViewModels;
+using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.Navbar.ViewModels;
 using Pleasant.Reflection;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Base for menu links: a link is shown only when every permission attribute on the action and

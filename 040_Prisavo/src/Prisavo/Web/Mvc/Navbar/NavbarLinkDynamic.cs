@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Link whose URL is produced by a delegate each time it is needed.

@@ -1,8 +1,8 @@
-using Prisavo.Web.Mvc.Navbar.ViewModels;
+using Pleasant.Web.Mvc.Navbar.ViewModels;
 using System;
 using System.Web;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Abstract implementation of INavbarNode

@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.Mvc;
 using Pleasant.Authorization;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Shown when the user has the required permissions or, failing that, when the user lacks the

@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.Mvc;
 using Pleasant.Authorization;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Shown when the user lacks the listed permissions; always shown to anonymous users.

@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.Mvc;
 using Pleasant.Authorization;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Shown only to signed-in users who hold the listed permissions.

@@ -1,7 +1,7 @@
 using System.Web;
 using System.Web.Mvc;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Shown when there is no user or identity, or the verifier does not consider the user signed

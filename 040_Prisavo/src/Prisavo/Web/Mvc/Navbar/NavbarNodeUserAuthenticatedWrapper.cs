@@ -1,7 +1,7 @@
 using System.Web;
 using System.Web.Mvc;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// The exact opposite of the anonymous wrapper, so each user sees exactly one of a pair.

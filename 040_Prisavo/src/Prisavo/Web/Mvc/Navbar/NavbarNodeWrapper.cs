@@ -1,8 +1,8 @@
 using System;
 using System.Web;
-using Prisavo.Web.Mvc.Navbar.ViewModels;
+using Pleasant.Web.Mvc.Navbar.ViewModels;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Decorator that adds one extra render condition to a node. Wrappers can be stacked, and every

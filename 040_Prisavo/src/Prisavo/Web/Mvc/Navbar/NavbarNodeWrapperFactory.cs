@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
 	/// <summary>
 	/// Wraps one node in another INavbarNode, for example to decorate its behaviour.

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Pleasant.Authorization;
-using Prisavo.Web.Mvc.Navbar.Fluent;
+using Pleasant.Web.Mvc.Navbar.Fluent;
 
-namespace Prisavo.Web.Mvc.Navbar
+namespace Pleasant.Web.Mvc.Navbar
 {
     /// <summary>
     /// Sets up the top-level layout: "Primary" first, "Right" last, and "Admin" nested last inside

@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.UI
+namespace Pleasant.Web.Mvc.UI
 {
 	public interface IDomIdGenerator
 	{

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Prisavo.Web.Mvc.UI
+namespace Pleasant.Web.Mvc.UI
 {
 	/// <summary>
 	/// Lists the script modules and stylesheets a component needs, plus the script that initializes

@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.UI
+namespace Pleasant.Web.Mvc.UI
 {
 	/// <summary>
 	/// Collects components so their scripts and styles can be written out together.

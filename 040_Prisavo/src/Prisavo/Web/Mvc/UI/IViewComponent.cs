@@ -1,6 +1,6 @@
 using System.Web.Mvc;
 
-namespace Prisavo.Web.Mvc.UI
+namespace Pleasant.Web.Mvc.UI
 {
 	/// <summary>
 	/// Id and Name identify the component in the rendered page.

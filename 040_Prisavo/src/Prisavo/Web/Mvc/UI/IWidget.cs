@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Prisavo.Web.Mvc.UI
+namespace Pleasant.Web.Mvc.UI
 {
 	/// <summary>
 	/// A widget is a scriptable component that names its widget module and serializes its

@@ -1,10 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Web.Mvc;
-using Prisavo.Web.Mvc.UI.Components;
-using Prisavo.Web.Mvc.UI.Placeholder;
+using Pleasant.Web.Mvc.UI.Components;
+using Pleasant.Web.Mvc.UI.Placeholder;
 
-namespace Prisavo.Web.Mvc.UI
+namespace Pleasant.Web.Mvc.UI
 {
     /// <summary>
     /// Hands a page view the script registrar, head editor and unit helper that it needs to build

@@ -2,7 +2,7 @@ using System;
 using System.Web.Mvc;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
     /// <summary>
     /// CanCreate decides which of the registered factories builds a given view model type.

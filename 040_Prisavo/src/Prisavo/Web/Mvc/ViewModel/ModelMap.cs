@@ -1,10 +1,9 @@
 using Pleasant.Core;
 using MelveTec;
 using Pleasant.Extensions;
-using Prisavo.Numeric.Measures;
+using Pleasant.Numeric.Measures;
 using Pleasant.Reflection;
-using Prisavo.Web.Mvc.Helpers;
-using Prisavo.Web.Mvc.ViewModel.Attribute;
+using Pleasant.Web.Mvc.ViewModel.Attribute;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,7 +11,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
     /// <summary>
     /// Base for per-property mappings between a view model and its data model; Save writes view

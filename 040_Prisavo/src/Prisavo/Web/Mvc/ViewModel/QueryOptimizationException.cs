@@ -1,9 +1,9 @@
 using System;
 using System.Runtime.Serialization;
 using System.Reflection;
-using Prisavo.Web.Mvc.ViewModel.Attribute;
+using Pleasant.Web.Mvc.ViewModel.Attribute;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
     public class QueryOptimizationException : Exception
     {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
     /// <summary>
     ///     Provides a base class for generic query objects

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
 	/// <summary>
 	/// Rewrites an expression tree so a constant holding the source queryable is swapped for

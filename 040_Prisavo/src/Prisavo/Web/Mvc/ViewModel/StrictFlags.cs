@@ -1,6 +1,6 @@
 using System;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
     /// <summary>
     /// Marked as Flags so that more strictness options can be combined with the current one.

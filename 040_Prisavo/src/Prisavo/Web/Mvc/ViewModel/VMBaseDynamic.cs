@@ -2,7 +2,7 @@ using System;
 using System.Linq.Expressions;
 using MelveTec;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
 	public abstract class VMBaseDynamic
 	{

@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using MelveTec;
 using SelviTia.Support;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
 	public abstract class VMBaseDynamic<TViewModel, TModel> : VMBaseDynamic
 		where TViewModel : VMBaseDynamic<TViewModel, TModel>, new()

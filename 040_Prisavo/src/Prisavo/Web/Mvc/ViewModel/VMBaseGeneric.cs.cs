@@ -1,7 +1,7 @@
 using System.Linq.Expressions;
 using MelveTec;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
 	public abstract class VMBaseGeneric<TViewModel, TModel, TIdentifier> : VMBaseDynamic<TViewModel, TModel>
 		where TViewModel : VMBaseGeneric<TViewModel, TModel, TIdentifier>, new()

@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using System.Web.Mvc;
 using MelveTec;
 
-namespace Prisavo.Web.Mvc.ViewModel
+namespace Pleasant.Web.Mvc.ViewModel
 {
 	public abstract partial class VMDropDown<TViewModel, TModel> : VMBase<TViewModel, TModel>
 		where TViewModel : VMBase<TViewModel, TModel>, new()

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     public class NavbarGroupFactory : NavbarNodeFactory
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     public static class NavbarGroupFactoryMethods
     {

@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Exposes an interface that allows you to work with a group of navbar nodes.

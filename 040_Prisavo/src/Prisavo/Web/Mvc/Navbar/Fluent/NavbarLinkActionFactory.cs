@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Link resolved by action and controller. Area defaults to an empty string, so the root area

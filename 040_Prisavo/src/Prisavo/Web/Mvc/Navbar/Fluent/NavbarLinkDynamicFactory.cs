@@ -2,7 +2,7 @@ using JetBrains.Annotations;
 using System;
 using System.Web.Mvc;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Link whose URL is computed by a callback each time it is rendered, not once at build time.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Adds an Html attributes collecton that can be set which will be used to render the link

@@ -1,6 +1,6 @@
 using System.Web.Routing;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Shared base for links that are resolved through routing and carry extra route values.

@@ -1,4 +1,4 @@
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Link that renders a literal URL with no routing.

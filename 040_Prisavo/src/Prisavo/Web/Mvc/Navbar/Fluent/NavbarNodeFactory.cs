@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Base class for classes which can generate an INavbarNode for a navbar

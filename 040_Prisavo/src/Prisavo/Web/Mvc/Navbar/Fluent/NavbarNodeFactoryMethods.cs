@@ -1,6 +1,6 @@
 using System;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     public static class NavbarNodeFactoryMethods
     {

@@ -1,6 +1,6 @@
 using Pleasant.Authorization;
 
-namespace Prisavo.Web.Mvc.Navbar.Fluent
+namespace Pleasant.Web.Mvc.Navbar.Fluent
 {
     /// <summary>
     /// Fluent helpers that each add a wrapper. Several calls stack, and the node is shown only if

@@ -1,7 +1,7 @@
 using System.Web.Mvc;
 using MelveTec;
 
-namespace Pleasant.Web.Mvc.Filters
+namespace Pleasant.Web.Mvc.Attributes
 {
 	/// <summary>
 	/// Creates a new <see cref="DataScopeWithTransaction"/> at the start of the action and 

@@ -5,9 +5,8 @@ using System.Web;
 using System.Web.Mvc;
 using Pleasant.Authorization;
 using Pleasant.Extensions;
-using Prisavo.Web.Mvc.Attributes;
 
-namespace BeltaTor.Mvc.Attributes
+namespace Pleasant.Web.Mvc.Attributes
 {
 	/// <summary>
 	/// Authorizes only if the user has the specified permission

@@ -1,4 +1,4 @@
-namespace Pleasant.Web.Mvc.Filters
+namespace Pleasant.Web.Mvc.Attributes
 {
 	/// <summary>
 	/// Adds nothing to AuthorizeAttribute, so any authenticated user passes.

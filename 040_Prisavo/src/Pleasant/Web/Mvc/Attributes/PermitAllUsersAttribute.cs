@@ -1,6 +1,6 @@
 using System.Web;
 
-namespace Pleasant.Web.Mvc.Filters
+namespace Pleasant.Web.Mvc.Attributes
 {
 	/// <summary>
 	/// Always authorizes, including anonymous requests.

@@ -1,20 +1,35 @@
 using Autofac.Integration.Mvc;
 using Pleasant.Autofac.Mvc;
+using Pleasant.Web.Mvc.Activation;
 using WebActivatorEx;
 
 [assembly: PreApplicationStartMethod(typeof(AutofacMvcStart), "Initialize")]
+[assembly: PostApplicationStartMethod(typeof(AutofacMvcStart), "PostApplicationStart")]
+[assembly: ApplicationShutdownMethod(typeof(AutofacMvcStart), "ApplicationShutdown")]
 
 namespace Pleasant.Autofac.Mvc
 {
     /// <summary>
     /// WebActivatorEx calls Initialize through the assembly attribute before application start, so
-    /// container setup happens before any request is served.
+    /// container setup happens before any request is served. The MVC module activators then run
+    /// their steps: before the start, once started, and at shutdown.
     /// </summary>
     public static class AutofacMvcStart
     {
         internal static void Initialize()
         {
             PleasantAutofacMvc.Initialize();
+            MvcModuleActivationManager.PreApplicationStart();
+        }
+
+        internal static void PostApplicationStart()
+        {
+            MvcModuleActivationManager.PostApplicationStart();
+        }
+
+        internal static void ApplicationShutdown()
+        {
+            MvcModuleActivationManager.ApplicationShutdown();
         }
     }
 }

@@ -44,11 +44,28 @@ namespace Pleasant.DependencyInjection
       try { types = assembly.GetTypes(); }
       catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 
-      foreach (var type in types.Where(t => typeof(ITypeMappingModule).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract
-        && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null))
+      foreach (var type in types.Where(IsModuleType))
       {
         if (_modules.All(m => m.GetType() != type))
           RegisterModule((ITypeMappingModule)Activator.CreateInstance(type));
+      }
+    }
+
+    /// <summary>
+    /// Mono loads a type's fields only when the type is first looked at, so a type whose field
+    /// needs an assembly that is missing (as System.Web.Helpers' charts need
+    /// System.Web.DataVisualization) fails there; such a type is no module.
+    /// </summary>
+    private static bool IsModuleType(Type type)
+    {
+      try
+      {
+        return typeof(ITypeMappingModule).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract
+          && !type.ContainsGenericParameters && type.GetConstructor(Type.EmptyTypes) != null;
+      }
+      catch (TypeLoadException)
+      {
+        return false;
       }
     }
 

@@ -25,7 +25,8 @@ namespace Pleasant.Web.Mvc.ControllerBases
 
         protected override void OnResultExecuted(ResultExecutedContext filterContext)
         {
-            if (filterContext.HttpContext.Response.IsRequestBeingRedirected)
+            // The location tells a redirect: Mono clears IsRequestBeingRedirected as Redirect returns.
+            if (filterContext.HttpContext.Response.RedirectLocation != null)
             {
                 filterContext.HttpContext.MvcAlertMessenger().KeepForRedirect();
             }

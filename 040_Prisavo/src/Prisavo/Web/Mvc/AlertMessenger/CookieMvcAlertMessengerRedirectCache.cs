@@ -15,7 +15,9 @@ namespace Pleasant.Web.Mvc.AlertMessenger
 			var cookies = context?.Response.Cookies ?? throw new InvalidOperationException("Cookie collection not present");
 			// The cookie name carries the session id, so each session's messages live in a
 			// separate cookie.
-			var cookie = new HttpCookie(CookiePrefix + sessionId, JsonConvert.SerializeObject(messages))
+			// Encoded: the commas, quotes and spaces of the JSON are no cookie characters, and ASP.NET
+			// splits a request's cookies at commas.
+			var cookie = new HttpCookie(CookiePrefix + sessionId, HttpUtility.UrlEncode(JsonConvert.SerializeObject(messages)))
 			{
 				// Add for only two minutes. If the client has not retrieved the messages from the ajax request, we are assuming
 				// something failed.
@@ -37,7 +39,7 @@ namespace Pleasant.Web.Mvc.AlertMessenger
 				return null;
 			}
 
-			var messages = JsonConvert.DeserializeObject<IEnumerable<AlertMessage>>(value);
+			var messages = JsonConvert.DeserializeObject<IEnumerable<AlertMessage>>(HttpUtility.UrlDecode(value));
 
 			// Remove, immediately.
 			(context.Response.Cookies ?? throw new InvalidOperationException("Response cookie collection not present")).Add(new HttpCookie(CookiePrefix + sessionId)

@@ -123,6 +123,13 @@ namespace Pleasant.Web.Mvc.Tests
         }
 
         [Fact]
+        public void An_action_without_a_permission_attribute_is_open_to_signed_in_users_only()
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, Send("test/open").StatusCode);
+            Assert.Equal("open", Body(Send("test/open", user: "ann")));
+        }
+
+        [Fact]
         public void Grid_read_answers_the_posted_page_sort_and_filter_from_the_database()
         {
             var result = JObject.Parse(Body(Send("test/grid/Read", "sort=Key-desc&page=2&pageSize=2&group=&filter=Key~startswith~'k'")));

@@ -86,6 +86,12 @@ namespace Pleasant.Web.Mvc.Tests
         public ActionResult Index() => Content("secret");
     }
 
+    public class OpenController : PleasantController
+    {
+        [Route("test/open")]
+        public ActionResult Index() => Content("open");
+    }
+
     [PermitAllUsers]
     public class AlertController : PleasantController
     {

@@ -21,10 +21,11 @@ namespace AutoFeedback.Data
             AutoFeedbackDB um = new AutoFeedbackDB();
             // The concrete type map lets callers work with the interfaces while the engine creates
             // the mapped classes.
-            _Engine = new DatabaseEngine("AutoFeedbackService", um, AutoFeedbackModelHelper.GetConcreteTypeMap());
+            _Engine = new DatabaseEngine(c => c.ConnectTo("AutoFeedbackService").WithStructure(um)
+                .WithModel(new SelviTia.Support.ModelInformation(AutoFeedbackModelHelper.GetTypes(), new Type[0], AutoFeedbackModelHelper.GetConcreteTypeMap(), new SelviTia.Support.RelationInfo[0]))
             // Applies the structure for every database kind, not only SQLite.
-            _Engine.OnlyApplyStructureIfSQLite = false;
-            _Engine.Start();
+                .ApplyStructureToAll());
+            _Engine.Initialize();
         }
 
         /// <summary>
@@ -32,7 +33,7 @@ namespace AutoFeedback.Data
         /// </summary>
         public static void Shutdown()
         {
-            _Engine.Stop();
+            _Engine.Shutdown();
         }
 		
         /// <summary>

@@ -16,8 +16,9 @@ namespace KeywordBuilder {
             Pleasant.Security.Wpf.RegistrationHandler.Instance.StatusChanged += new System.EventHandler(RegistrationHandler_StatusChanged);
             ZendaVia.Client.Wpf.ZendaViaManager.Instance.Start(Pleasant.Security.Wpf.RegistrationHandler.Instance.RegistrationInfo, Pleasant.Security.Wpf.RegistrationHandler.Instance.RegistrationKeyHash);
 
-            var engine = new MelveTec.DatabaseEngine(MelveTec.DatabaseType.SQLite, MelveTec.DatabaseSQLite.BuildConnectionString(MelveTec.DatabaseSQLite.MakePath("KeywordBuilder")), new Data.KeywordBuilderDatabaseStructure(), Data.KeywordBuilderModelHelper.GetConcreteTypeMap());
-            engine.Start();
+            var engine = new MelveTec.DatabaseEngine(c => c.ConnectTo(MelveTec.DatabaseSQLite.DatabaseTypeName, MelveTec.DatabaseSQLite.BuildConnectionString(MelveTec.DatabaseSQLite.MakePath("KeywordBuilder"))).WithStructure(new Data.KeywordBuilderDatabaseStructure())
+                .WithModel(new SelviTia.Support.ModelInformation(Data.KeywordBuilderModelHelper.GetTypes(), new System.Type[0], Data.KeywordBuilderModelHelper.GetConcreteTypeMap(), new SelviTia.Support.RelationInfo[0])));
+            engine.Initialize();
 
             base.OnStartup(e);
             if (Pleasant.Security.Wpf.RegistrationHandler.Instance.IsTrialOrRegistered)

@@ -98,14 +98,15 @@ namespace KeywordBuilder
             if (Repository != null)
             {
                 Repository.Dispose();
-                Database.ShutdownActiveRecord();
+                Pleasant.DependencyInjection.Service.Get<IDatabaseEngineRegistry>().DefaultEngine.Dispose();
             }
         }
 
         public void Startup()
         {
-            var engine = new DatabaseEngine(DatabaseType.SQLite, DatabaseSQLite.BuildConnectionString(GetInternalDatabasePath()), new Data.KeywordBuilderDatabaseStructure(), Data.KeywordBuilderModelHelper.GetConcreteTypeMap());
-            engine.Start();
+            var engine = new DatabaseEngine(c => c.ConnectTo(DatabaseSQLite.DatabaseTypeName, DatabaseSQLite.BuildConnectionString(GetInternalDatabasePath())).WithStructure(new Data.KeywordBuilderDatabaseStructure())
+                .WithModel(new SelviTia.Support.ModelInformation(Data.KeywordBuilderModelHelper.GetTypes(), new Type[0], Data.KeywordBuilderModelHelper.GetConcreteTypeMap(), new SelviTia.Support.RelationInfo[0])));
+            engine.Initialize();
 
             Repository = new DataRepository();
         }

@@ -20,6 +20,11 @@ namespace MelveTec
 			ConnectionString = connectionString;
 		}
 
+		public ConnectionInfo(MelveTec.DatabaseType databaseType, string connectionString)
+			: this(databaseType.ToString(), connectionString)
+		{
+		}
+
 		public string DatabaseType { get; set; }
 		public string ConnectionString { get; set; }
 

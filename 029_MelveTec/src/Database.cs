@@ -116,6 +116,9 @@ namespace MelveTec {
             var factory = Service.Get<IDatabaseFactory>();
             return factory.Create(type, connectionString);
         }
+        public static Database Create(DatabaseType type, string connectionString) {
+            return Create(type.ToString(), connectionString);
+        }
         public static Database Create(ConnectionInfo connectionInfo) {
             return Create(connectionInfo.DatabaseType, connectionInfo.ConnectionString);
         }

@@ -142,3 +142,16 @@ namespace MelveTec
 		Delete
 	}
 }
+
+namespace MelveTec
+{
+	/// <summary>
+	/// The kinds of database by the identifiers of their providers.
+	/// </summary>
+	public enum DatabaseType
+	{
+		PostgreSQL,
+		SQLite,
+		MSSQL
+	}
+}

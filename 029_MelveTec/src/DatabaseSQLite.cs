@@ -105,6 +105,16 @@ namespace MelveTec
 			properties.Add("query.substitutions", "true=1;false=0");
 		}
 
+		/// <summary>
+		/// The database file of the named program, in its data folder.
+		/// </summary>
+		public static string MakePath(string name)
+		{
+			var dataFolder = Service.Get<IDataFolderProvider>().DataFolder;
+			Directory.CreateDirectory(dataFolder);
+			return Path.Combine(dataFolder, name + ".db");
+		}
+
 		public static string BuildConnectionString(string filename)
 		{
 			return "Data Source=" + filename;

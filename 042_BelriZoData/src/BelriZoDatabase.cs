@@ -10,11 +10,11 @@ namespace BelriZo.Data
 		{
 			// Uses the "PrimaryDatabase" connection with this structure and the model's concrete
 			// type map.
-			var engine = new DatabaseEngine("PrimaryDatabase", new BelriZoDatabaseStructure(), BelriZoModelHelper.GetConcreteTypeMap());
+			var engine = new DatabaseEngine(c => c.ConnectTo("PrimaryDatabase").WithStructure(new BelriZoDatabaseStructure())
+				.WithModel(new SelviTia.Support.ModelInformation(BelriZoModelHelper.GetTypes(), new Type[0], BelriZoModelHelper.GetConcreteTypeMap(), new SelviTia.Support.RelationInfo[0]))
+				.ApplyStructureToAll());
 
-			engine.ApplyStructureTo = DatabaseCategory.Structure;
-
-			engine.Start();
+			engine.Initialize();
 		}
 	}
 

@@ -78,7 +78,7 @@ namespace Pleasant.Wpf.Database
                 }
             }
 
-            DatabaseSetupConfig.SaveConnectionInfo(_appName, DbType.Value, ConnectionString);
+            DatabaseSetupConfig.SaveConnectionInfo(_appName, new ConnectionInfo(DbType.Value, ConnectionString));
             this.Close();
         }
 

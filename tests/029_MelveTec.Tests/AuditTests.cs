@@ -33,7 +33,7 @@ namespace MelveTec.Tests
         }
     }
 
-    public class AuditTests
+    public class AuditTests : ContainerTests
     {
         [Theory]
         [InlineData("PostgreSQL")]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace MelveTec.Tests
 {
-    public class CopyTests
+    public class CopyTests : ContainerTests
     {
         [Fact]
         public void A_PostgreSQL_database_is_copied_into_an_empty_SQLite_database()

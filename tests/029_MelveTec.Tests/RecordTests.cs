@@ -31,7 +31,7 @@ namespace MelveTec.Tests
         }
     }
 
-    public class RecordTests
+    public class RecordTests : ContainerTests
     {
         [Fact]
         public void A_saved_record_gets_its_times_and_version_and_its_lazy_proxy_relays_PropertyChanged()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace MelveTec.Tests
 {
-    public class RepositoryTests
+    public class RepositoryTests : ContainerTests
     {
         [Theory]
         [InlineData("PostgreSQL")]

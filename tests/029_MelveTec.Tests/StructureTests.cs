@@ -2,7 +2,7 @@ using Xunit;
 
 namespace MelveTec.Tests
 {
-    public class StructureTests
+    public class StructureTests : ContainerTests
     {
         [Theory]
         [InlineData("PostgreSQL")]

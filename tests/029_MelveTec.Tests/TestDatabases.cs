@@ -41,6 +41,15 @@ namespace MelveTec.Tests
         }
     }
 
+    /// <summary>Tests run with the program's container in place.</summary>
+    public abstract class ContainerTests
+    {
+        protected ContainerTests()
+        {
+            TestDatabases.PostgreSQL.GetHashCode();
+        }
+    }
+
     /// <summary>The limit tracking model with its structure at a version.</summary>
     public class LimitTrackingStructure : ModelDatabaseStructure
     {

@@ -26,12 +26,11 @@ namespace MelveTec.Tests
         }
     }
 
-    public class TypedModelTests
+    public class TypedModelTests : ContainerTests
     {
         [Fact]
         public void A_relation_set_from_one_side_is_saved_on_both_and_the_observable_bag_comes_back_on_reload()
         {
-            TestDatabases.PostgreSQL.GetHashCode();
             using (var database = Database.Create(TypedModelModule.Connection))
             {
                 database.ApplyStructure(new LimitTrackingStructure(1));
@@ -74,7 +73,7 @@ namespace MelveTec.Tests
             loaded.Increment();
             using (var reader = factory.CreateReader())
             {
-                Assert.Equal(1, reader.LimitRemainings.Single().Consumed);
+                Assert.Equal(1, reader.LimitRemainings.Single(r => r.Key == "seats").Consumed);
             }
         }
 

@@ -60,6 +60,10 @@ namespace MelveTec.Tests
                 Assert.Same(tracker, tracker.LimitRemainings.Single().LimitTrackers.Single());
                 tracker.LimitRemainings.Remove(tracker.LimitRemainings.Single());
                 Assert.Equal(1, changes);
+
+                // Typed readers take the new HqlModes only; a null named parameter becomes IS NULL.
+                Assert.Throws<ArgumentException>(() => reader.HqlQuery("from LimitTracker t where t.Key = ?", HqlMode.PreparseNullParameters, new object[] { null }));
+                Assert.Equal("h1", reader.HqlQuery("from LimitTracker t where t.Key = :key", HqlMode.NullParameterCSharpEquality, new QueryParam("key", null)).List<ILimitTracker>().Single().Hash);
             }
 
             // Increment counts one use on each linked limit, in a transaction of its own (SQLite

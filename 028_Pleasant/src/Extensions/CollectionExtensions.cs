@@ -6,16 +6,6 @@ namespace Pleasant.Extensions
 {
     public static class CollectionExtensions
     {
-        /// <summary>The items joined into one string with the separator between them.</summary>
-        public static string StringJoin(this IEnumerable<string> items, string separator) => string.Join(separator, items);
-
-        /// <summary>All but the last count items.</summary>
-        public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> items, int count)
-        {
-            var list = items.ToList();
-            return list.Take(Math.Max(0, list.Count - count));
-        }
-
         /// <summary>The items, with each one equal to replaceThis given as withThis.</summary>
         public static IEnumerable<T> Replace<T>(this IEnumerable<T> items, T replaceThis, T withThis) =>
             items.Select(item => Equals(item, replaceThis) ? withThis : item);

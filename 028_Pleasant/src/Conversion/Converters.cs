@@ -3,6 +3,43 @@ using System.Linq;
 
 namespace Pleasant.Conversion
 {
+	public static class NullableConverter
+	{
+		/// <summary>null for null, DBNull or empty text; else the value as an int.</summary>
+		public static int? ToNullableInt(object value) =>
+			value == null || value is DBNull || value as string == "" ? (int?)null : Convert.ToInt32(value);
+
+		/// <summary>null for null, DBNull or empty text; else the value as a long.</summary>
+		public static long? ToNullableLong(object value) =>
+			value == null || value is DBNull || value as string == "" ? (long?)null : Convert.ToInt64(value);
+
+		/// <summary>
+		/// null for null, DBNull or empty text; a number is true unless 0, and text reads
+		/// YES/NO, Y/N, TRUE/FALSE or 1/0 (as databases report flags).
+		/// </summary>
+		public static bool? ToNullableBool(object value)
+		{
+			if (value == null || value is DBNull || value as string == "")
+				return null;
+			if (value is bool)
+				return (bool)value;
+			var text = value as string;
+			if (text == null)
+				return Convert.ToInt64(value) != 0;
+			switch (text.Trim().ToUpperInvariant())
+			{
+				case "YES": case "Y": case "TRUE": case "1":
+					return true;
+				case "NO": case "N": case "FALSE": case "0":
+					return false;
+			}
+			throw new FormatException("Not a boolean: " + text);
+		}
+
+		/// <summary>ToNullableBool, with false for no value.</summary>
+		public static bool ToBool(object value) => ToNullableBool(value) ?? false;
+	}
+
 	public static class ByteArrayConverter
 	{
 		/// <summary>The bytes written as hexadecimal digits, two a byte.</summary>

@@ -26,12 +26,11 @@ namespace MelveTec.Tests
         }
     }
 
-    public class TypedModelTests
+    public class TypedModelTests : ContainerTests
     {
         [Fact]
         public void A_relation_set_from_one_side_is_saved_on_both_and_the_observable_bag_comes_back_on_reload()
         {
-            TestDatabases.PostgreSQL.GetHashCode();
             using (var database = Database.Create(TypedModelModule.Connection))
             {
                 database.ApplyStructure(new LimitTrackingStructure(1));
@@ -61,6 +60,10 @@ namespace MelveTec.Tests
                 Assert.Same(tracker, tracker.LimitRemainings.Single().LimitTrackers.Single());
                 tracker.LimitRemainings.Remove(tracker.LimitRemainings.Single());
                 Assert.Equal(1, changes);
+
+                // Typed readers take the new HqlModes only; a null named parameter becomes IS NULL.
+                Assert.Throws<ArgumentException>(() => reader.HqlQuery("from LimitTracker t where t.Key = ?", HqlMode.PreparseNullParameters, new object[] { null }));
+                Assert.Equal("h1", reader.HqlQuery("from LimitTracker t where t.Key = :key", HqlMode.NullParameterCSharpEquality, new QueryParam("key", null)).List<ILimitTracker>().Single().Hash);
             }
 
             // Increment counts one use on each linked limit, in a transaction of its own (SQLite
@@ -74,7 +77,7 @@ namespace MelveTec.Tests
             loaded.Increment();
             using (var reader = factory.CreateReader())
             {
-                Assert.Equal(1, reader.LimitRemainings.Single().Consumed);
+                Assert.Equal(1, reader.LimitRemainings.Single(r => r.Key == "seats").Consumed);
             }
         }
 

@@ -6,9 +6,8 @@ using System.Linq.Expressions;
 namespace Pleasant.Watchers
 {
     /// <summary>
-    /// Base of objects with watched, computed properties: PropertyChanged, the getters and the
-    /// notification registrations all go through one WatcherManager owned by the object. The
-    /// public members are virtual, as NHibernate's lazy proxies of records need.
+    /// An object whose change notifications and computed properties go through a WatcherManager.
+    /// The public members are virtual, as NHibernate's lazy proxies of records need.
     /// </summary>
     public abstract class WatcherBase : INotifyPropertyChanged
     {
@@ -25,29 +24,14 @@ namespace Pleasant.Watchers
             remove { _watcherManager.RemovePropertyChanged(value); }
         }
 
-        public virtual void NotifyPropertyChanged(string propertyName)
-        {
-            _watcherManager.NotifyPropertyChanged(propertyName);
-        }
+        public virtual void NotifyPropertyChanged(string propertyName) => _watcherManager.NotifyPropertyChanged(propertyName);
 
-        protected IEnumerable<T> Getter<T>(Expression<Func<IEnumerable<T>>> property, Expression<Func<IEnumerable<T>>> expression)
-        {
-            return _watcherManager.Getter(property, expression);
-        }
+        protected T Getter<T>(Expression<Func<T>> property, Expression<Func<T>> expression) => _watcherManager.Getter(property, expression);
 
-        protected T Getter<T>(Expression<Func<T>> property, Expression<Func<T>> expression)
-        {
-            return _watcherManager.Getter(property, expression);
-        }
+        protected IEnumerable<T> Getter<T>(Expression<Func<IEnumerable<T>>> property, Expression<Func<IEnumerable<T>>> expression) =>
+            _watcherManager.Getter(property, expression);
 
-        protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers)
-        {
+        protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers) =>
             _watcherManager.RegisterForNotify(destinationProperty, sourceWatchers);
-        }
-
-        protected void RegisterForNotify(EventHandler<WatcherEventArgs> changedDelegate, params string[] sourceWatchers)
-        {
-            _watcherManager.RegisterForNotify(changedDelegate, sourceWatchers);
-        }
     }
 }

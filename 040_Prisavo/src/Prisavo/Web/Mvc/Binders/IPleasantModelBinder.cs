@@ -2,13 +2,13 @@ using System;
 using System.Web.Mvc;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Binders
+namespace Pleasant.Web.Mvc.Binders
 {
     /// <summary>
     /// Several binders may be registered, and AcceptsType picks which binder handles a model type.
     /// </summary>
     [Injectable(InjectableCardinality.ZeroOrMore)]
-    public interface IPrisavoModelBinder : IModelBinder
+    public interface IPleasantModelBinder : IModelBinder
     {
         bool AcceptsType(Type type);
     }

@@ -1,13 +1,13 @@
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Web.Mvc.Config
+namespace Pleasant.Web.Mvc.Config
 {
     /// <summary>
     /// At most one web config factory may be registered.
     /// </summary>
     [Injectable(InjectableCardinality.ZeroOrOne)]
-    public interface IPrisavoWebMvcConfigFactory
+    public interface IPleasantWebMvcConfigFactory
     {
-	    IPrisavoWebMvcConfig Build();
+	    IPleasantWebMvcConfig Build();
     }
 }

@@ -1,4 +1,3 @@
-using Pleasant.Core.Strings;
 using Pleasant.Licensing;
 using Pleasant.Licensing.Data;
 using Pleasant.Logging;

@@ -1,5 +1,6 @@
 using System;
 using System.IO.IsolatedStorage;
+using System.Reflection;
 using System.Security.Policy;
 using Autofac;
 using Pleasant.Autofac;
@@ -54,9 +55,10 @@ namespace Pleasant.Activation.Tests
     {
         private readonly IContainer _Container;
 
-        public ActivationProgram()
+        public ActivationProgram(params Assembly[] parts)
         {
             var builder = new TypeMappingBuilder();
+            foreach (var part in parts) builder.RegisterAssembly(part);
             builder.RegisterAssembly(typeof(ActivationManager).Assembly);
             builder.RegisterAssembly(typeof(IsolatedStorage.IsolatedStorageActivationStore).Assembly);
             builder.RegisterAssembly(typeof(WebClient.WebActivationClient).Assembly);
@@ -67,6 +69,8 @@ namespace Pleasant.Activation.Tests
         public string Name { get; } = "PleasantActivationTests." + Guid.NewGuid().ToString("N");
 
         public ActivationManager Manager => _Container.Resolve<ActivationManager>();
+
+        public T Resolve<T>() => _Container.Resolve<T>();
 
         public IActivationStore Store => _Container.Resolve<IActivationStore>();
 

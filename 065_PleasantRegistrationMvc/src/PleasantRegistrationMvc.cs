@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.ServiceModel;
 using Pleasant.Extensions;
 using Pleasant.Registration.Service.Client;
 
@@ -29,7 +31,8 @@ namespace Pleasant.Registration.Mvc
             // Other keys keep the local result.
             if (registeredFeatures != null && registeredFeatures.Contains("VERIFY_ONLINE"))
             {
-                using (var client = new RegistrationServiceClient("http://"))
+                // The service address is the RegistrationServiceUrl setting; Mono's WCF has no message security.
+                using (var client = new RegistrationServiceClient(new WSHttpBinding(SecurityMode.None), ConfigurationManager.AppSettings["RegistrationServiceUrl"]))
                 {
                     var verify = client.Proxy.VerifyProductKey(Registration.GetRegistrationKeyHash(key));
                     if (verify.Type != Service.Contract.VerificationResultType.Valid)

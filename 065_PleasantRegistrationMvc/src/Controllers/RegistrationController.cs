@@ -2,7 +2,7 @@ using System;
 using System.Web.Mvc;
 using System.Web.Mvc.Routing;
 using Pleasant.EnvironmentInfo;
-using BeltaTor.Mvc.Attributes;
+using Pleasant.Web.Mvc.Attributes;
 using Pleasant.Registration.Mvc.Models;
 using Pleasant.Web.Mvc.AlertMessenger;
 

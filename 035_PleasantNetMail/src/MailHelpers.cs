@@ -37,7 +37,7 @@ namespace Pleasant.Net.Mail
         public static void AlertPleasant(string message)
         {
             var smtpClient = new PleasantSmtpClient(new SmtpClientAppConfigFactory(), new DefaultMailLogger());
-            smtpClient.SendMessage("alerts@mailhost.example", "Red Bird Alert!", message);
+            smtpClient.Send(new MailMessage { To = { "alerts@mailhost.example" }, Subject = "Red Bird Alert!", Body = message });
         }
     }
 }

@@ -4,7 +4,7 @@ namespace Pleasant.Net.Mail.EmailNormalization {
     /// <summary>
     /// Name and description of a normalizer; ToString returns the name only, which may be null.
     /// </summary>
-    public class NormalizerMetadata {
+    public partial class NormalizerMetadata {
         public string Name { get; private set; }
 
         public string Description { get; private set; }

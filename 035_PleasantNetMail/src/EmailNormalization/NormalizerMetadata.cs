@@ -7,7 +7,7 @@ namespace Pleasant.Net.Mail.EmailNormalization
     /// <summary>
     /// Metadata about a normalizer for auditing/testing purposes.
     /// </summary>
-    public class NormalizerMetadata
+    public partial class NormalizerMetadata
     {
         /// <summary>
         /// Gets an identifier for the normalizer.

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Mail;
-using System.Reflection;
 using MelveTec;
 using Pleasant.Extensions;
 using SelviTia.Support;
@@ -56,31 +55,13 @@ namespace Pleasant.Net.Mail.Logging
         }
 
         /// <summary>
-        /// Renders the message to its wire format through internal System.Net.Mail types by
-        /// reflection, so it depends on their private names and signatures.
+        /// Renders the message to its wire format through MimeKit (the framework's own writer is
+        /// internal and not there under Mono).
         /// </summary>
         private MemoryStream MessageToString(MailMessage message)
         {
-            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            var assembly = typeof(SmtpClient).Assembly;
             var stream = new MemoryStream();
-
-            // MailWriter is internal
-            var writerType = assembly.GetType("System.Net.Mail.MailWriter");
-            var writerConstructor = writerType.GetConstructor(flags, null, new[] { typeof(Stream) }, null);
-            var writer = writerConstructor.Invoke(new object[] { stream });
-
-            // Ok, let's now serialize the message
-            var sendMethod = typeof(MailMessage).GetMethod("Send", flags);
-            // The two arguments passed are the writer and true.
-            sendMethod.Invoke(message, flags, null, new[] { writer, true }, null);
-
-            // Close writer
-            var closeMethod = writer.GetType().GetMethod("Close", flags);
-            // The writer must be closed before the stream is read, or its content may be
-            // incomplete.
-            closeMethod.Invoke(writer, flags, null, new object[0], null);
-
+            MimeKit.MimeMessage.CreateFromMailMessage(message).WriteTo(stream);
             return stream;
         }
     }

@@ -10,7 +10,7 @@ namespace Pleasant.Net.Mail.Smtp
     /// Stands in for a real SMTP client: it checks the message as a send would, then logs it as
     /// unsent.
     /// </summary>
-    public class NullSmtpClient : IMailSender
+    public class NullSmtpClient
     {
         private readonly IMailLogger _logger;
 

@@ -9,7 +9,7 @@ namespace Pleasant.Net.Mail.Smtp
     /// Sends over SMTP with settings from a config factory and reports every outcome to the mail
     /// logger.
     /// </summary>
-    public class PleasantSmtpClient : IMailSender
+    public class PleasantSmtpClient
     {
         private readonly IMailLogger _logger;
         private readonly SmtpClient _client = new SmtpClient();

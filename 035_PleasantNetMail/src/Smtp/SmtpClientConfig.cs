@@ -1,17 +1,32 @@
 using System.Configuration;
-using Pleasant.Configuration.Validators;
+using Pleasant.Configuration;
 using Pleasant.Conversion;
 
 namespace Pleasant.Net.Mail.Smtp {
     /// <summary>
     /// Config section backing ISmtpAccount; host, port and ssl default to the Gmail values.
     /// </summary>
-    internal sealed class SmtpClientConfig : ConfigurationSection, ISmtpAccount {
+    internal sealed class SmtpClientConfig : ConfigurationSection, ISmtpAccount, ISmtpClientConfig {
         /// <summary>
         /// Loaded once, when the type is first used; if the section is missing this is null, and
         /// SmtpMailSender then fails when it reads Enabled.
         /// </summary>
         internal static readonly SmtpClientConfig Configuration = ConfigurationManager.GetSection("SmtpClientConfig") as SmtpClientConfig;
+
+        /// <summary>
+        /// The same section as the client settings that SmtpClientAppConfigFactory hands out.
+        /// </summary>
+        internal static ISmtpClientConfig Config {
+            get { return Configuration; }
+        }
+
+        int? ISmtpClientConfig.Port {
+            get { return Port; }
+        }
+
+        bool ISmtpClientConfig.EnableSsl {
+            get { return UseSsl; }
+        }
 
         [ConfigurationProperty("host", DefaultValue = SmtpDefaultValues.GmailHost)]
         public string Host {

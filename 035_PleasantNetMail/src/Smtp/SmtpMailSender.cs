@@ -138,7 +138,7 @@ namespace Pleasant.Net.Mail.Smtp {
 
                 // The chosen address must also pass Email.CheckEmailAddress; a username that is
                 // not an address fails here.
-                if (String.IsNullOrEmpty(from) || !Email.CheckEmailAddress(from)) {
+                if (String.IsNullOrEmpty(from) || !from.CheckEmailAddress()) {
                     ValidationResult result = new ValidationResult("No default From address configured.", new[] { "From" });
                     MailSenderException ex = new MailSenderException("No From address provided on email and no default From address configured.");
                     ex.Data["ValidationResults"] = result.ToEnumerable();

@@ -6,7 +6,7 @@ using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 
-namespace Prisavo.Net.Mail.Logging
+namespace Pleasant.Net.Mail.Logging
 {
     /// <summary>
     /// Model base class for the MailMessageLog entity.
@@ -145,7 +145,7 @@ namespace Prisavo.Net.Mail.Logging
         /// Inverse mapping leaves the MessageId link to the attachment side, so the handlers below
         /// must keep each item's Message reference in step.
         /// </summary>
-        [HasMany(typeof(AttachmentLog), ColumnKey = "MessageId", CustomAccess = "Prisavo.Net.Mail.Logging.MailLoggingModelInternalPropertyAccessor, Prisavo.Net.Mail", Inverse = true, Lazy = true, RelationType = RelationType.Bag, CollectionType = typeof(ObservableBagType<IAttachmentLog>))]
+        [HasMany(typeof(AttachmentLog), ColumnKey = "MessageId", CustomAccess = "Pleasant.Net.Mail.Logging.MailLoggingModelInternalPropertyAccessor, Pleasant.Net.Mail", Inverse = true, Lazy = true, RelationType = RelationType.Bag, CollectionType = typeof(ObservableBagType<IAttachmentLog>))]
         public virtual IObservableList<IAttachmentLog> AttachmentLogs
         {
             // This is read-only, so callers edit the returned collection in place rather than

@@ -5,12 +5,12 @@ using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 
-namespace Prisavo.Net.Mail.Smtp
+namespace Pleasant.Net.Mail.Smtp
 {
     /// <summary>
     /// Model base class for the SmtpConfig entity.
     /// </summary>
-    public abstract class SmtpConfigBase : ModellerRecordBase, ISmtpClientConfig
+    public abstract class SmtpConfigBase : ModellerRecordBase, ISmtpClientConfig, ISmtpConfig
     {
         /// <summary>
         /// These names are passed to NotifyPropertyChanged and must stay equal to the property

@@ -4,39 +4,38 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using NHibernate;
 using NHibernate.Properties;
-using Prisavo;
 using MelveTec;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
-namespace Prisavo.VirtualFileSystem
+namespace Pleasant.VirtualFileSystem
 {
 		/// <summary>
 		/// Lazy loading makes NHibernate hand out proxies of this class, so members reached through
 		/// a proxy must stay overridable.
 		/// </summary>
 		[Castle.ActiveRecord.ActiveRecordAttribute(Lazy = true)]
-		public class VirtualDirectory : Prisavo.VirtualFileSystem.VirtualDirectoryBase
+		public class VirtualDirectory : Pleasant.VirtualFileSystem.VirtualDirectoryBase
 		{
 				public VirtualDirectory()
 				{
 				}
 		}
 		[Castle.ActiveRecord.ActiveRecordAttribute(Lazy = true)]
-		public class VirtualFile : Prisavo.VirtualFileSystem.VirtualFileBase
+		public class VirtualFile : Pleasant.VirtualFileSystem.VirtualFileBase
 		{
 				public VirtualFile()
 				{
 				}
 		}
 		[Castle.ActiveRecord.ActiveRecordAttribute(Lazy = true)]
-		public class VirtualFileData : Prisavo.VirtualFileSystem.VirtualFileDataBase
+		public class VirtualFileData : Pleasant.VirtualFileSystem.VirtualFileDataBase
 		{
 				public VirtualFileData()
 				{
 				}
 		}
 		[Castle.ActiveRecord.ActiveRecordAttribute(Lazy = true)]
-		public class VirtualFileMetadata : Prisavo.VirtualFileSystem.VirtualFileMetadataBase
+		public class VirtualFileMetadata : Pleasant.VirtualFileSystem.VirtualFileMetadataBase
 		{
 				public VirtualFileMetadata()
 				{
@@ -153,7 +152,7 @@ namespace Prisavo.VirtualFileSystem
 						set;
 				}
 		}
-		public interface IVirtualDirectory : Prisavo.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
+		public interface IVirtualDirectory : Pleasant.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
 		{
 				new Guid Id
 				{
@@ -204,7 +203,7 @@ namespace Prisavo.VirtualFileSystem
 				/// </summary>
 				void SetParent(IVirtualDirectory value, SetOptions options);
 		}
-		public interface IVirtualFile : Prisavo.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
+		public interface IVirtualFile : Pleasant.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
 		{
 				new Guid Id
 				{
@@ -278,7 +277,7 @@ namespace Prisavo.VirtualFileSystem
 				void SetDirectory(IVirtualDirectory value, SetOptions options);
 				void SetData(IVirtualFileData value, SetOptions options);
 		}
-		public interface IVirtualFileData : Prisavo.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
+		public interface IVirtualFileData : Pleasant.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
 		{
 				new Guid Id
 				{
@@ -307,7 +306,7 @@ namespace Prisavo.VirtualFileSystem
 						set;
 				}
 		}
-		public interface IVirtualFileMetadata : Prisavo.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
+		public interface IVirtualFileMetadata : Pleasant.VirtualFileSystem.IModellerRecordBase, MelveTec.IModellerRecordBase, INotifyPropertyChanged
 		{
 				new Guid Id
 				{

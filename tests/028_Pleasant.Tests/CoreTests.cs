@@ -62,6 +62,8 @@ namespace Pleasant.Tests
             Assert.Equal(new[] { "c", "b" }, graph.GetSortedDependants("b"));
             Assert.Equal(new[] { "c", "b", "d" }.OrderBy(x => x), graph.GetSortedDependants("a", false).OrderBy(x => x));
 
+            needs["a"] = new[] { "a" };
+            Assert.Equal(sorted, graph.GetSorted());
             needs["a"] = new[] { "c" };
             Assert.Throws<InvalidOperationException>(() => graph.GetSorted());
         }

@@ -31,7 +31,8 @@ namespace Pleasant.Algorithms
 		}
 
 		// Depth first: an item is added after all it depends on; done[item] is false while its
-		// dependencies are being visited, so meeting it again then is a cycle.
+		// dependencies are being visited, so meeting it again then is a cycle. An item's dependency
+		// on itself (a table whose foreign key references the table) orders nothing and is skipped.
 		private void Visit(T item, List<T> sorted, Dictionary<T, bool> done)
 		{
 			if (done.TryGetValue(item, out var finished))
@@ -40,7 +41,7 @@ namespace Pleasant.Algorithms
 				return;
 			}
 			done[item] = false;
-			foreach (var dependency in _dependencies(item))
+			foreach (var dependency in _dependencies(item).Where(d => !EqualityComparer<T>.Default.Equals(d, item)))
 				Visit(dependency, sorted, done);
 			done[item] = true;
 			sorted.Add(item);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace Pleasant.Extensions
 {
@@ -23,6 +24,12 @@ namespace Pleasant.Extensions
             var index = text.IndexOf(marker, StringComparison.Ordinal);
             if (index < 0) return nullIfMissing ? null : text;
             return text.Substring(index + marker.Length);
+        }
+
+        /// <summary>True when word stands in the text as a whole word (not as part of a longer one).</summary>
+        public static bool ContainsWord(this string text, string word)
+        {
+            return Regex.IsMatch(text, @"(^|\W)" + Regex.Escape(word) + @"($|\W)");
         }
 
         public static IEnumerable<string> WhereNotNullOrEmpty(this IEnumerable<string> items)

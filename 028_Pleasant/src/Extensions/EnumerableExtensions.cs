@@ -26,6 +26,23 @@ namespace Pleasant.Extensions
 			var list = items.ToList();
 			return list.Take(Math.Max(0, list.Count - count));
 		}
+
+		/// <summary>
+		/// The items and, recursively, the children of each, every one once: a child met again (a
+		/// cycle) is not followed again.
+		/// </summary>
+		public static IEnumerable<T> SelectManyRecursiveCyclic<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> children)
+		{
+			var seen = new HashSet<T>();
+			var open = new Queue<T>(items);
+			while (open.Count > 0)
+			{
+				var item = open.Dequeue();
+				if (!seen.Add(item)) continue;
+				yield return item;
+				foreach (var child in children(item)) open.Enqueue(child);
+			}
+		}
 	}
 
 	public static class StringBytesExtensions

@@ -91,6 +91,26 @@ namespace Pleasant.Users
         }
     } 
 
+    private DateTimeOffset? _recordCreatedAt;
+    private DateTimeOffset? _recordModifiedAt;
+
+    /// <summary>
+    /// Times of the first and the last save, which MelveTec sets on every record it tracks.
+    /// </summary>
+    [Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", OptimisticLock = false)]
+    public virtual DateTimeOffset? RecordCreatedAt
+    {
+        get { return this._recordCreatedAt; }
+        set { if (this._recordCreatedAt != value) { this._recordCreatedAt = value; NotifyPropertyChanged("RecordCreatedAt"); } }
+    }
+
+    [Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", OptimisticLock = false)]
+    public virtual DateTimeOffset? RecordModifiedAt
+    {
+        get { return this._recordModifiedAt; }
+        set { if (this._recordModifiedAt != value) { this._recordModifiedAt = value; NotifyPropertyChanged("RecordModifiedAt"); } }
+    }
+
     public virtual void Hide()
     {
         // Adds the Hidden flag and keeps any other flags. Calling Hide twice leaves the state

@@ -45,6 +45,11 @@ namespace Pleasant.Users
         public string Description { get; private set; }
 
         /// <summary>
+        /// The category levels the permission is listed under; none unless a derived class sets them.
+        /// </summary>
+        public virtual string[] Category { get; protected set; }
+
+        /// <summary>
         /// A GUID that uniquely identifies this permission.
         /// </summary>
         public virtual string Identifier

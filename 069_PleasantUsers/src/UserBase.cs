@@ -5,7 +5,6 @@ using NHibernate;
 using NHibernate.Criterion;
 using Castle.ActiveRecord;
 using SelviTia.Support;
-using SelviTia.Support.TestSupport;
 using SelviTia.Support.Wpf;
 using Pleasant.Extensions;
 using MelveTec;
@@ -174,7 +173,7 @@ namespace Pleasant.Users
 					// username.
 					var adminUser = scope.Repository.Criteria<IUser>(
 						Restrictions.Eq(UsernameProperty, "admin")
-					).SingleOrDefault();
+					).SingleOrDefault<IUser>();
 					adminUser.DirectRoles.Add(role);
 					scope.Repository.SaveAndFlush(adminUser);
 				}
@@ -189,7 +188,7 @@ namespace Pleasant.Users
 				// matches.
 				var user = scope.Repository.Criteria<IUser>(
 					Restrictions.Eq(UsernameProperty, username).IgnoreCase()
-				).SingleOrDefault();
+				).SingleOrDefault<IUser>();
 				// An unknown user and a wrong password both give null, so the caller cannot tell
 				// them apart.
 				if(user == null)

@@ -3,11 +3,9 @@ using Castle.ActiveRecord;
 using NHibernate;
 using NHibernate.Criterion;
 using SelviTia.Support;
-using SelviTia.Support.TestSupport;
 using MelveTec;
 using Newtonsoft.Json;
 using Pleasant.Extensions;
-using Pleasant.OAuth2.Server;
 
 namespace Pleasant.Users.OAuth2
 {

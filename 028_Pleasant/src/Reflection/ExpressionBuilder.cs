@@ -49,6 +49,15 @@ namespace Pleasant.Reflection
 		}
 
 		/// <summary>
+		/// Turns m =&gt; m.A.B into (m, value) =&gt; m.A.B = value.
+		/// </summary>
+		public static Expression<Action<T, TValue>> ConvertPropertyGetterIntoSetter<T, TValue>(this Expression<Func<T, TValue>> getter, bool ignoreConvert)
+		{
+			var setter = ConvertPropertyGetterIntoSetter(typeof(TValue), getter, ignoreConvert);
+			return Expression.Lambda<Action<T, TValue>>(setter.Body, setter.Parameters);
+		}
+
+		/// <summary>
 		/// x =&gt; x.A.B.C for the path "A.B.C"; with convert the result is converted to TResult.
 		/// </summary>
 		public static Expression<Func<T, TResult>> PropertyChain<T, TResult>(string path, bool convert)

@@ -1,3 +1,5 @@
+using System.Reflection;
+
 namespace Pleasant.Reflection
 {
 	public static class ReflectionExtensions
@@ -8,6 +10,19 @@ namespace Pleasant.Reflection
 		public static TResult InvokeMethod<TResult>(this object target, string methodName, params object[] args)
 		{
 			return Core.CoreReflection.InvokeReflectedMethod<TResult>(target, methodName, args);
+		}
+
+		/// <summary>
+		/// The value of an instance property of the object, public or not, by name.
+		/// </summary>
+		public static object GetPropertyValue(this object target, string propertyName)
+		{
+			return target.GetType().GetProperty(propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target, null);
+		}
+
+		public static T GetPropertyValue<T>(this object target, string propertyName)
+		{
+			return (T)target.GetPropertyValue(propertyName);
 		}
 	}
 }

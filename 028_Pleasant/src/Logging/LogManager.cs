@@ -24,6 +24,8 @@ namespace Pleasant.Logging
 
 		public static ILog GetLogger(Type type) => GetLogger(type.FullName);
 
+		public static ILog GetLogger<T>() => GetLogger(typeof(T));
+
 		/// <summary>A logger named after the calling class.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ILog GetCurrentClassLogger()

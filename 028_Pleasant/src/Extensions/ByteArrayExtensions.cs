@@ -4,6 +4,8 @@ namespace Pleasant.Extensions
 {
     public static class ByteArrayExtensions
     {
+        public static byte[] SHA1Bytes(this byte[] data) => Hashing.SHA1Bytes(data);
+
         public static string SHA1Base64String(this byte[] data) => Hashing.SHA1Base64String(data);
 
         /// <summary>See <see cref="Bundler.Bundle(byte[][])"/>.</summary>

@@ -19,6 +19,28 @@ namespace Pleasant.Extensions
 
 		public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
 
+		/// <summary>
+		/// The items and, depth first, all that the selector reaches from them; each item comes once,
+		/// so a selector that leads back to an item already seen ends there.
+		/// </summary>
+		public static IEnumerable<T> SelectManyRecursiveCyclic<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> selector)
+		{
+			var seen = new HashSet<T>();
+			var pending = new Stack<T>(items.Reverse());
+			while (pending.Count > 0)
+			{
+				var item = pending.Pop();
+				if (!seen.Add(item))
+					continue;
+				yield return item;
+				foreach (var child in selector(item).Reverse())
+					pending.Push(child);
+			}
+		}
+
+		/// <summary>The item and all that the selector reaches from it, as above.</summary>
+		public static IEnumerable<T> SelectManyRecursiveCyclic<T>(this T item, Func<T, IEnumerable<T>> selector) => new[] { item }.SelectManyRecursiveCyclic(selector);
+
 	}
 
 	public static class StringBytesExtensions

@@ -24,5 +24,13 @@ namespace Pleasant.Reflection
 		{
 			return (T)target.GetPropertyValue(propertyName);
 		}
+
+		/// <summary>
+		/// Sets an instance property of the object, public or not, by name.
+		/// </summary>
+		public static void SetPropertyValue(this object target, string propertyName, object value)
+		{
+			target.GetType().GetProperty(propertyName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value, null);
+		}
 	}
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
+using ClaimTypes = System.Security.Claims.ClaimTypes;
 
 namespace BeltaTor
 {
@@ -152,6 +153,14 @@ namespace BeltaTor
       configuration.ThrowIfDirectorySupportDisabled();
       if (configuration.DirectorySupportStatus == DirectorySupportStatus.Trial)
         throw new IdentityOperationException(BeltaTor_Resources.DirectorySupportTrial);
+    }
+
+    /// <summary>
+    /// The user slots left under the configuration's user limit.
+    /// </summary>
+    public static int RemainingUserSlots(this IIdentityConfiguration configuration)
+    {
+      return IdentityModel.RemainingUserSlots(configuration);
     }
   }
 }

@@ -80,7 +80,7 @@ namespace BeltaTor
                 InitializeOptions(repo, options);
                 // Options are stored under the fixed UserOptionsId, so only one options row is
                 // seeded.
-                repo.CreateAndFlush(options, Identity.Model.UserOptions.UserOptionsId);
+                repo.CreateAndFlush(options, BeltaTor.Model.IdentityModel.UserOptionsId);
             }
         }
 

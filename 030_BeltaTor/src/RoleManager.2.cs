@@ -328,6 +328,55 @@ namespace BeltaTor
         }
 
         /// <summary>
+        /// A role may not take one of its ancestors as a child, and the change may not take user
+        /// administration from the acting user.
+        /// </summary>
+        protected virtual void ValidateNewRoles(TRole role, IEnumerable<TRole> childRoles)
+        {
+            if (((IRole)role).SelectManyRecursiveCyclic(x => x.ParentRoles).Any(x => childRoles.Contains(x)))
+            {
+                throw new IdentityOperationException(BeltaTor_Resources.SelfCannotBeParent);
+            }
+            if (WillRemoveAdministerUsersFromActiveUser(role, childRoles, role.GetDirectPermissions().Select(x => x.Identifier)))
+            {
+                throw new IdentityOperationException(BeltaTor_Resources.UnableToRemovePermissionsFromAdmin);
+            }
+        }
+
+        /// <summary>
+        /// The new permissions may not take user administration from the acting user.
+        /// </summary>
+        protected virtual void ValidateNewPermissions(TRole role, IEnumerable<string> permissionIdentifiers)
+        {
+            if (WillRemoveAdministerUsersFromActiveUser(role, role.ChildRoles, permissionIdentifiers))
+            {
+                throw new IdentityOperationException(BeltaTor_Resources.UnableToRemovePermissionsFromAdmin);
+            }
+        }
+
+        /// <summary>
+        /// True when the acting user administers users now and would not once the role had these
+        /// children and permissions.
+        /// </summary>
+        private static bool WillRemoveAdministerUsersFromActiveUser(TRole role, IEnumerable<IRole> childRoles, IEnumerable<string> permissionIdentifiers)
+        {
+            var administerUsers = new AdministerUsersPermission();
+            var principal = ClaimsPrincipal.Current;
+            var userId = principal == null ? null : principal.GetUserId();
+            if (userId == null || !principal.HasPermission(administerUsers))
+            {
+                return false;
+            }
+            using (DataScope scope = new DataScope(RepoSource.Inherit<TRole>()))
+            {
+                var user = scope.Repository.SingleOrDefault<IUser>(userId.Value);
+                return user != null && !user.DirectRoles
+                    .SelectManyRecursiveCyclic(x => x.Equals(role) ? childRoles : x.ChildRoles)
+                    .Any(x => x.Equals(role) ? permissionIdentifiers.Contains(administerUsers.Identifier) : x.HasPermission(administerUsers));
+            }
+        }
+
+        /// <summary>
         /// Explicitly sets the permissions for a role, expanding effective rights as needed.
         /// </summary>
         /// <param name="role">The role to manipulate.</param>

@@ -1,3 +1,4 @@
+using LinqKit;
 using MelveTec;
 using Pleasant.Extensions;
 using System;
@@ -120,6 +121,14 @@ namespace BeltaTor
             if (user == null) return default(TUser);
             if (!lockUser) return user;
             return GetLockedUser(repo, user.Id);
+        }
+        protected virtual TUser ExecuteFindByExternalLogin(DataRepository repo, ExternalLoginInfo loginInfo)
+        {
+            // The query narrows by the serialized text; the login itself is then matched exactly.
+            return repo.Linq<TUser>()
+                .Where(u => HasLoginExpr.Invoke(u, loginInfo))
+                .ToList()
+                .SingleOrDefault(u => u.GetExternalLogins().Any(x => x.Provider == loginInfo.Provider && x.Key == loginInfo.Key));
         }
         #endregion
     }

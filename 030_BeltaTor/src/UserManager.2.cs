@@ -407,6 +407,26 @@ namespace BeltaTor
         }
 
         /// <summary>
+        /// Counts the failure when the policy locks accounts out; the count reaching the policy's
+        /// maximum locks the user for the policy's duration, or until reset when it has none.
+        /// Returns true when this failure locked the user.
+        /// </summary>
+        protected virtual bool ExecuteAccessFailed(TUser user, TPolicy policy)
+        {
+            if (!policy.LockoutEnabled || user.IsLockedOut())
+            {
+                return false;
+            }
+            user.Info.LockoutFailureCount++;
+            if (user.Info.LockoutFailureCount < policy.LockoutMaxFailures)
+            {
+                return false;
+            }
+            user.Info.LockoutEndDate = policy.LockoutDuration == null ? DateTimeOffset.MaxValue : DateTimeOffset.Now.Add(policy.LockoutDuration.Value);
+            return true;
+        }
+
+        /// <summary>
         /// Reset the lockout on a user making any stale failed access attempts forgiven
         /// </summary>
         /// <param name="user"></param>

@@ -163,10 +163,13 @@ namespace Castle.ActiveRecord
         public string ColumnType { get; private set; }
     }
 
-    // Named by 029's SearchField when it tells mapped members apart; no entity carries them, and
-    // the generator maps none.
+    /// <summary>A component: the members of MapType (else the property's type) are columns of the owner's table.</summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public class NestedAttribute : Attribute { }
+    public class NestedAttribute : Attribute
+    {
+        public PropertyAccess Access { get; set; }
+        public Type MapType { get; set; }
+    }
 
     [AttributeUsage(AttributeTargets.Property)]
     public class OneToOneAttribute : Attribute { }

@@ -47,7 +47,7 @@ namespace BeltaTor.DirectoryServices
             }
             // Directory support can be switched off in configuration, which blocks every new
             // connection regardless of the directory settings.
-            if (configuration.DirectorySupportStatus == DirectorySupportStatus.Unsupported)
+            if (configuration.DirectorySupportStatus == DirectorySupportStatus.Disabled)
             {
                 throw new IdentityOperationException(BeltaTor_Resources.DirectoryOpsDisabled);
             }

@@ -49,7 +49,7 @@ namespace BeltaTor.Migration
                     IDirectoryConnection connection = directoryConnectionFactory.CreateDirectoryConnection(userDirectory, identityConfiguration);
                     // Returning here leaves FlushAndComplete uncalled, so the new credentials are
                     // never committed.
-                    if (!connection.Bind())
+                    if (!connection.Bind(null))
                     {
                         Log.Error("Unable to bind to " + userDirectory.Name);
                         return false;

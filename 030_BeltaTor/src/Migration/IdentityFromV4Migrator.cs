@@ -69,7 +69,7 @@ namespace BeltaTor.Migration
             }
 
             // Create the new Column
-            Database.CreateColumn(tableName, new MetaColumn("ConnectionType", MetaColumnType.String255, isNullable: true));
+            Database.CreateColumn(tableName, new MetaColumn("ConnectionType", MetaColumnType.String255, nullable: true));
 
             DataTable dataUserDirectory;
 
@@ -120,7 +120,7 @@ namespace BeltaTor.Migration
 
             // The column is made non-nullable only after every row has a value, otherwise the
             // constraint change would fail on the rows still null.
-            Database.AlterNotNullConstraint(tableName, "ConnectionType", isNullable: false);
+            Database.AlterNotNullConstraint(tableName, "ConnectionType", nullable: false);
         }
 
         public void MigrateUserDirectoryObfuscatePassword()
@@ -157,7 +157,7 @@ namespace BeltaTor.Migration
             //Drop the the out of date unobfuscated password column create a new column that is of binary format
             Database.DropColumn(tableName, "Password");
 
-            Database.CreateColumn(tableName, new MetaColumn("Password", MetaColumnType.Binary, isNullable: true));
+            Database.CreateColumn(tableName, new MetaColumn("Password", MetaColumnType.Binary, nullable: true));
 
             foreach (DataRow u in dataUserDirectory.Select())
             {
@@ -185,12 +185,12 @@ namespace BeltaTor.Migration
             // instead of failing.
             if (!Database.ColumnExists(roleTable, "UniqueDirectoryId"))
             {
-                Database.CreateColumn(roleTable, new MetaColumn("UniqueDirectoryId", MetaColumnType.String255, isNullable: true));
+                Database.CreateColumn(roleTable, new MetaColumn("UniqueDirectoryId", MetaColumnType.String255, nullable: true));
             }
 
             if (!Database.ColumnExists(userTable, "UniqueDirectoryId"))
             {
-                Database.CreateColumn(userTable, new MetaColumn("UniqueDirectoryId", MetaColumnType.String255, isNullable: true));
+                Database.CreateColumn(userTable, new MetaColumn("UniqueDirectoryId", MetaColumnType.String255, nullable: true));
             }
 
             var configuration = new IdentityUserDirectoryMigrationConfiguration();
@@ -268,7 +268,7 @@ namespace BeltaTor.Migration
             {
                 var connection = directoryConnectionFactory.CreateDirectoryConnection(userDirectory, config);
 
-                if (connection.Bind())
+                if (connection.Bind(null))
                 {
                     return connection;
                 }

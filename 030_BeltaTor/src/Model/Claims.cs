@@ -5,6 +5,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Security.Claims;
 using Pleasant.Extensions;
+using Authorization = Pleasant.Authorization;
+using DependencyInjection = Pleasant.DependencyInjection;
 
 namespace BeltaTor.Model
 {

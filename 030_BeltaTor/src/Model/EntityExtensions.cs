@@ -32,7 +32,7 @@ namespace BeltaTor.Model
 			// T.
 			if (!EntityFactory.GetRegisteredType<T>().IsInstanceOfType(entity))
 			{
-				throw new Remotion.Linq.Utilities.ArgumentTypeException("Entity being converted may not have been created with EntityFactory.", nameof(entity), EntityFactory.GetRegisteredType<T>(), entity.GetType());
+				throw new ArgumentTypeException("Entity being converted may not have been created with EntityFactory.", nameof(entity), EntityFactory.GetRegisteredType<T>(), entity.GetType());
 			}
 
 			var result = entity as T;

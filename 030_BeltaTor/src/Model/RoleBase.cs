@@ -1,6 +1,7 @@
 namespace BeltaTor.Model
 {
     using Castle.ActiveRecord;
+    using LinqKit;
     using Pleasant.Authorization;
     using Pleasant.Extensions;
     using Pleasant.Watchers;

@@ -1,4 +1,3 @@
-using Pleasant.Modelling;
 using System;
 using System.Linq.Expressions;
 using MelveTec;
@@ -7,7 +6,6 @@ using System.Security.Cryptography;
 using BeltaTor;
 using Pleasant.DependencyInjection;
 using Pleasant.Configuration;
-using Pleasant.Localization;
 
 namespace BeltaTor.Model
 {

@@ -1,7 +1,5 @@
 using Castle.ActiveRecord;
 using MelveTec;
-using Pleasant.DirectoryServices;
-using Pleasant.Modelling;
 using System;
 using System.Linq;
 

@@ -1,7 +1,6 @@
 using System;
 
 using Pleasant.DependencyInjection;
-using BeltaTor.Services;
 using Pleasant.Logging;
 
 namespace BeltaTor.Security {

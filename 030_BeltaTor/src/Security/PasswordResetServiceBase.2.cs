@@ -11,6 +11,7 @@ using BeltaTor.Model;
 using BeltaTor.Validation;
 using Pleasant.Logging;
 using BeltaTor.Localization;
+using DataValidation = Pleasant.DataValidation;
 
 namespace BeltaTor.Security
 {

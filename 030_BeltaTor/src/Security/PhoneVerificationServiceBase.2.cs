@@ -5,11 +5,9 @@ using Pleasant.Authorization;
 using MelveTec;
 using Pleasant.Events.Domain;
 using Pleasant.Extensions;
-using BeltaTor.Errors;
 using BeltaTor.Events.Security;
 using BeltaTor.Model;
 using BeltaTor.Validation;
-using Pleasant.Localization;
 using Pleasant.Logging;
 
 namespace BeltaTor.Security

@@ -28,7 +28,7 @@ namespace BeltaTor.Validation
             {
                 // An empty email is allowed only when email is optional and confirmation is not
                 // required.
-                if (configuration.EmailSupportStatus == EmailSupportStatus.Optional
+                if (configuration.EmailSupportStatus == EmailSupportStatus.NotRequired
                     && !configuration.EmailConfirmationRequired)
                 {
                     return Enumerable.Empty<IdentityValidationMessage>();

@@ -308,7 +308,7 @@ namespace BeltaTor.DirectoryServices.Ldap {
             }
 
             var passwEncodeAct = default(Action<string, DirectoryAttributeModification>);
-            if(_schema.PasswordSendFormat == DirectoryPasswordFormat.Default) {
+            if(_schema.PasswordSendFormat == DirectoryPasswordFormat.QuotedUnicode) {
                 // "unicodePwd": https://msdn.microsoft.com/en-us/library/cc223248.aspx
                 passwEncodeAct =
                     (pw, mod) => mod.Add(Encoding.Unicode.GetBytes($"\"{pw}\""));

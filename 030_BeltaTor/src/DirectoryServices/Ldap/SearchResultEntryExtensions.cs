@@ -24,11 +24,11 @@ namespace BeltaTor.DirectoryServices.Ldap
             // own key.
             return new DirectoryUser(
                 uniqueDirectoryId: GetUniqueDirectoryId(entry, schema),
-                username: entry.FirstAttributeValueFromEntry(schema.FieldMappings.UserName),
+                userName: entry.FirstAttributeValueFromEntry(schema.FieldMappings.UserName),
                 displayName: entry.FirstAttributeValueFromEntry(schema.FieldMappings.DisplayName),
                 email: entry.FirstAttributeValueFromEntry(schema.FieldMappings.Email),
                 phone: entry.FirstAttributeValueFromEntry(schema.FieldMappings.Phone),
-                additionalAttributes: schema.FieldMappings.AdditionalUserFields.ToDictionary(k => k.Key, v => entry.FirstAttributeValueFromEntry(v.Value)),
+                additionalFields: schema.FieldMappings.AdditionalUserFields.ToDictionary(k => k.Key, v => entry.FirstAttributeValueFromEntry(v.Value)),
                 distinguishedName: entry.DistinguishedName);
         }
 

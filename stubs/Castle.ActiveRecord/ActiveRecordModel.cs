@@ -29,8 +29,8 @@ namespace Castle.ActiveRecord.Framework.Internal
         /// <summary>Models whose Parent this is.</summary>
         public IList<ActiveRecordModel> Subclasses { get; } = new List<ActiveRecordModel>();
 
-        /// <summary>Components ([Nested]) are not mapped, so no model is nested.</summary>
-        public bool IsNestedType => false;
+        /// <summary>A component type: another model's [Nested] member maps it into that model's table.</summary>
+        public bool IsNestedType { get; private set; }
 
         public bool IsJoinedSubClass => Parent != null && IsJoinedHierarchy(Parent);
 
@@ -75,6 +75,12 @@ namespace Castle.ActiveRecord.Framework.Internal
                         }
                     }
                 }
+            }
+            var nested = models.SelectMany(m => m.Members).Select(p => p.GetCustomAttribute<NestedAttribute>(false))
+                .Where(a => a != null).Select(a => a.MapType).ToList();
+            foreach (var model in models)
+            {
+                model.IsNestedType = nested.Contains(model.Type);
             }
             return models;
         }

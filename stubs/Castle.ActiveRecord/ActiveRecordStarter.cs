@@ -45,7 +45,7 @@ namespace Castle.ActiveRecord
             {
                 var cfg = new Configuration();
                 cfg.AddProperties(properties.ToDictionary(p => p.Key, p => p.Value));
-                foreach (var model in models.Where(m => m.Parent == null))
+                foreach (var model in models.Where(m => m.Parent == null && !m.IsNestedType))
                 {
                     var visitor = new XmlGenerationVisitor();
                     visitor.CreateXml(model);

@@ -40,7 +40,8 @@ namespace Castle.ActiveRecord.Framework.Internal
         {
             return property.IsDefined(typeof(PropertyAttribute), false) || property.IsDefined(typeof(PrimaryKeyAttribute), false)
                 || property.IsDefined(typeof(BelongsToAttribute), false) || property.IsDefined(typeof(RelationAttribute), false)
-                || property.IsDefined(typeof(VersionAttribute), false) || property.IsDefined(typeof(JoinedKeyAttribute), false);
+                || property.IsDefined(typeof(VersionAttribute), false) || property.IsDefined(typeof(JoinedKeyAttribute), false)
+                || property.IsDefined(typeof(NestedAttribute), false);
         }
 
         private static XElement ClassElement(string kind, ActiveRecordModel model)
@@ -67,14 +68,21 @@ namespace Castle.ActiveRecord.Framework.Internal
             }
             foreach (var p in model.Members)
             {
-                var property = p.GetCustomAttribute<PropertyAttribute>(false);
-                if (property != null)
+                AddProperty(element, p);
+                var nested = p.GetCustomAttribute<NestedAttribute>(false);
+                if (nested != null)
                 {
-                    element.Add(new XElement(Hbm + "property",
-                        Attr("name", p.Name), Attr("access", Access(p, property.Access, null)), Attr("type", property.ColumnType),
-                        Attr("unique", property.Unique ? "true" : null), Attr("optimistic-lock", property.OptimisticLock ? null : "false"),
-                        new XElement(Hbm + "column", Attr("name", property.Column ?? p.Name), Attr("not-null", property.NotNull ? "true" : null),
-                            Attr("unique-key", property.UniqueKey), Attr("index", property.Index), Attr("default", property.Default))));
+                    var type = nested.MapType ?? p.PropertyType;
+                    var component = new XElement(Hbm + "component",
+                        Attr("name", p.Name), Attr("class", TypeName(type)), Attr("access", Access(p, nested.Access, null)));
+                    for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                    {
+                        foreach (var member in t.GetProperties(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                        {
+                            AddProperty(component, member);
+                        }
+                    }
+                    element.Add(component);
                 }
                 var belongsTo = p.GetCustomAttribute<BelongsToAttribute>(false);
                 if (belongsTo != null)
@@ -110,6 +118,19 @@ namespace Castle.ActiveRecord.Framework.Internal
                     AddMembers(subclass, sub);
                     element.Add(subclass);
                 }
+            }
+        }
+
+        private static void AddProperty(XElement element, PropertyInfo p)
+        {
+            var property = p.GetCustomAttribute<PropertyAttribute>(false);
+            if (property != null)
+            {
+                element.Add(new XElement(Hbm + "property",
+                    Attr("name", p.Name), Attr("access", Access(p, property.Access, null)), Attr("type", property.ColumnType),
+                    Attr("unique", property.Unique ? "true" : null), Attr("optimistic-lock", property.OptimisticLock ? null : "false"),
+                    new XElement(Hbm + "column", Attr("name", property.Column ?? p.Name), Attr("not-null", property.NotNull ? "true" : null),
+                        Attr("unique-key", property.UniqueKey), Attr("index", property.Index), Attr("default", property.Default))));
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Owin;
-using Prisavo;
 using BeltaTor;
 
 namespace BeltaTor.Owin

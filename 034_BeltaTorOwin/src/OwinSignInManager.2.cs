@@ -1,7 +1,6 @@
 using System;
 using System.Security.Claims;
 using Microsoft.Owin.Security;
-using Prisavo;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;

@@ -1,5 +1,6 @@
 // Stand-in for Autofac.Integration.Owin (Autofac.Owin, Autofac.Mvc5.Owin; not served here). UseAutofacMiddleware
-// begins an Autofac lifetime scope for each request, tagged MatchingScopeLifetimeTags.RequestLifetimeScopeTag, and
+// begins an Autofac lifetime scope for each request, tagged MatchingScopeLifetimeTags.RequestLifetimeScopeTag and
+// holding the request's IOwinContext, and
 // runs in it the OWIN middleware registered in the container (in the order registered, each built from the
 // request's scope with the next middleware), then the rest of the pipeline; the scope ends with the request.
 // UseAutofacMvc hands that scope to MVC: the Autofac.Integration.Mvc resolver takes the scope it finds in
@@ -43,7 +44,7 @@ namespace Autofac.Integration.Owin
 
         public override async Task Invoke(IOwinContext context)
         {
-            using (var scope = _container.BeginLifetimeScope(MatchingScopeLifetimeTags.RequestLifetimeScopeTag))
+            using (var scope = _container.BeginLifetimeScope(MatchingScopeLifetimeTags.RequestLifetimeScopeTag, b => b.RegisterInstance(context).As<IOwinContext>()))
             {
                 context.Set(OwinContextExtensions.ScopeKey, scope);
                 var next = Next;

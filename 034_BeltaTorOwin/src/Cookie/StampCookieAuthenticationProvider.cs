@@ -17,7 +17,7 @@ namespace BeltaTor.Owin.Cookie
     /// Rejects a cookie unless its security stamp matches the stored user, and rebuilds claims when
     /// the access stamp changed or a periodic check finds a drift.
     /// </summary>
-    internal class StampCookieAuthenticationProvider : CookieAuthenticationProvider 
+    public class StampCookieAuthenticationProvider : CookieAuthenticationProvider 
     {
         private static readonly ILog Log = LogManager.GetCurrentClassLogger();
         private readonly TimeSpan _claimsMismatchDetectionRate = TimeSpan.FromMinutes(5);
@@ -50,6 +50,10 @@ namespace BeltaTor.Owin.Cookie
                         if (Log.IsDebugEnabled)
                             Log.Debug("Claims regeneration required because of AccessStamp update.");
                     }
+                    else if (RequiresUpdateOfAdditionalClaims(context))
+                    {
+                        regenerateIdentity = true;
+                    }
                     else if (_claimsMismatchDetection)
                     {
                         // Runs only when the access stamp still matches, because a stamp change
@@ -59,7 +63,7 @@ namespace BeltaTor.Owin.Cookie
 
                     if (regenerateIdentity || mismatchCheckAttempted)
                     {
-                        var regeneratedIdentity = context.OwinContext.GetDependencyResolver().GetInstance<IClaimsIdentityFactory>().Build(userLocator, "ApplicationCookie");
+                        var regeneratedIdentity = GenerateNewIdentity(context);
 
                         if (mismatchCheckAttempted)
                         {
@@ -106,6 +110,28 @@ namespace BeltaTor.Owin.Cookie
                 }
             }
             return Task.FromResult(0);
+        }
+
+        /// <summary>
+        /// Claims that the cookie carries besides the user's own may need a new identity on some
+        /// requests; none do here.
+        /// </summary>
+        protected virtual bool RequiresUpdateOfAdditionalClaims(CookieValidateIdentityContext context)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The identity the stored user has now, built as at sign-in (within the data scope of the
+        /// validation).
+        /// </summary>
+        protected virtual ClaimsIdentity GenerateNewIdentity(CookieValidateIdentityContext context)
+        {
+            using (var scope = new DataScope(RepoSource.Inherit<IUser>()))
+            {
+                var user = scope.Repository.Single<IUser>(context.Identity.GetUserId() ?? Guid.Empty);
+                return context.OwinContext.GetDependencyResolver().GetInstance<IClaimsIdentityFactory>().Build(user, DefaultAuthenticationTypes.ApplicationCookie);
+            }
         }
 
         /// <summary>

@@ -396,7 +396,28 @@ namespace BeltaTor
             DomainEvents.Raise(new AccessFailedEvent(ClaimsPrincipal.Current, user));
             if (isLocked)
             {
+                NotifyLockout(entity, configuration);
                 DomainEvents.Raise(new UserLockedOutEvent(ClaimsPrincipal.Current, user, user.Info.LockoutEndDate));
+            }
+        }
+
+        /// <summary>
+        /// Tells the users who administer users of a lockout, when the user's policy asks for alerts.
+        /// </summary>
+        protected virtual void NotifyLockout(TUser user, IIdentityConfiguration configuration)
+        {
+            if (LockoutNotificationService == null || !user.GetAppliedPolicy<TPolicy>(configuration).LockoutAlertEnabled)
+            {
+                return;
+            }
+            var administerUsers = new AdministerUsersPermission();
+            using (var scope = new DataScope(RepoSource.Inherit<TUser>()))
+            {
+                var recipients = scope.Repository.Linq<IRole>()
+                    .Where(x => x.PermissionData != null && x.PermissionData.Contains(administerUsers.Identifier)).ToList()
+                    .Where(x => x.HasPermission(administerUsers))
+                    .SelectMany(x => x.GetEffectiveUsers<IUser>()).Distinct().ToList();
+                LockoutNotificationService.SendNotification(user, recipients);
             }
         }
 

@@ -67,7 +67,6 @@ namespace BeltaTor.Owin.Tests
         /// <summary>A local user made through the user manager, with a policy of its own when one is given.</summary>
         public static IUser CreateUser(string password, Action<IUserPolicy> policy = null, string userName = null)
         {
-            Pipeline.GetHashCode();
             using (var scope = new TransactionDataScope(RepoSource.New<IUser>()))
             {
                 var user = scope.Repository.New<IUser>();

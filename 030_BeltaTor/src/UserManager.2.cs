@@ -396,7 +396,28 @@ namespace BeltaTor
             DomainEvents.Raise(new AccessFailedEvent(ClaimsPrincipal.Current, user));
             if (isLocked)
             {
+                NotifyLockout(entity, configuration);
                 DomainEvents.Raise(new UserLockedOutEvent(ClaimsPrincipal.Current, user, user.Info.LockoutEndDate));
+            }
+        }
+
+        /// <summary>
+        /// Tells the users who administer users of a lockout, when the user's policy asks for alerts.
+        /// </summary>
+        protected virtual void NotifyLockout(TUser user, IIdentityConfiguration configuration)
+        {
+            if (LockoutNotificationService == null || !user.GetAppliedPolicy<TPolicy>(configuration).LockoutAlertEnabled)
+            {
+                return;
+            }
+            var administerUsers = new AdministerUsersPermission();
+            using (var scope = new DataScope(RepoSource.Inherit<TUser>()))
+            {
+                var recipients = scope.Repository.Linq<IRole>()
+                    .Where(x => x.PermissionData != null && x.PermissionData.Contains(administerUsers.Identifier)).ToList()
+                    .Where(x => x.HasPermission(administerUsers))
+                    .SelectMany(x => x.GetEffectiveUsers<IUser>()).Distinct().ToList();
+                LockoutNotificationService.SendNotification(user, recipients);
             }
         }
 
@@ -404,6 +425,26 @@ namespace BeltaTor
         {
             var policy = user.GetAppliedPolicy<TPolicy>(configuration);
             return ExecuteAccessFailed(user, policy);
+        }
+
+        /// <summary>
+        /// Counts the failure when the policy locks accounts out; the count reaching the policy's
+        /// maximum locks the user for the policy's duration, or until reset when it has none.
+        /// Returns true when this failure locked the user.
+        /// </summary>
+        protected virtual bool ExecuteAccessFailed(TUser user, TPolicy policy)
+        {
+            if (!policy.LockoutEnabled || user.IsLockedOut())
+            {
+                return false;
+            }
+            user.Info.LockoutFailureCount++;
+            if (user.Info.LockoutFailureCount < policy.LockoutMaxFailures)
+            {
+                return false;
+            }
+            user.Info.LockoutEndDate = policy.LockoutDuration == null ? DateTimeOffset.MaxValue : DateTimeOffset.Now.Add(policy.LockoutDuration.Value);
+            return true;
         }
 
         /// <summary>

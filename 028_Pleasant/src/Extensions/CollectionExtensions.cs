@@ -17,6 +17,12 @@ namespace Pleasant.Extensions
                 collection.Remove(item);
         }
 
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                collection.Add(item);
+        }
+
         public static void AddIfNotContains<T>(this ICollection<T> collection, T item)
         {
             if (!collection.Contains(item))

@@ -33,7 +33,7 @@ namespace MelveTec
 		public bool Nullable { get; set; }
 		public MetaDefaultValue DefaultValue { get; set; }
 
-		public MetaColumn(string name, MetaColumnType type, bool nullable, MetaDefaultValue defaultValue = null)
+		public MetaColumn(string name, MetaColumnType type, bool nullable = false, MetaDefaultValue defaultValue = null)
 		{
 			Name = name;
 			Type = type;

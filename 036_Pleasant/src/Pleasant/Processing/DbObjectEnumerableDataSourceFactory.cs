@@ -36,6 +36,11 @@ namespace Pleasant.Processing
         {
         }
 
+        public DbObjectEnumerableDataSourceFactory(IEnumerable<T> items)
+            : this(items.Select(item => item.Id))
+        {
+        }
+
         #region IDataSourceFactory Members
         public IEnumerableDataSource Create()
         {

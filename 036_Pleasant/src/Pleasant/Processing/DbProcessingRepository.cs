@@ -107,5 +107,17 @@ namespace Pleasant.Processing
         }
 
         #endregion
+
+        /// <summary>
+        /// The triggers of the current data scope whose trigger type and processors are all
+        /// registered; the others can neither be shown nor run.
+        /// </summary>
+        private IQueryable<T> Query<T>() where T : class, ITriggerInstance
+        {
+            return DataScope.CurrentRepository.Linq<T>().ToList()
+                .Where(t => !(t is IManualTrigger manual) || _registeredTriggerTypes.Contains(manual.TriggerType))
+                .Where(t => t.Processors.All(p => _registeredProcessorTypes.Contains(p.ProcessorType)))
+                .AsQueryable();
+        }
     }
 }

@@ -8,6 +8,6 @@ namespace Pleasant.Processing
     [Injectable(Cardinality = InjectableCardinality.ExactlyOne)]
     public interface IProcessingRepositoryFactory
     {
-        IProcessingRepository Create();
+        Tasks.IProcessingRepository Create();
     }
 }

@@ -1,4 +1,6 @@
 using Pleasant.Logging;
+using System.Threading;
+using System.Threading.Tasks;
 using Quartz;
 using Quartz.Listener;
 
@@ -18,7 +20,7 @@ namespace Pleasant.Processing
             get { return this.GetType().FullName; }
         }
 
-        public override void JobExecutionVetoed(IJobExecutionContext context)
+        public override Task JobExecutionVetoed(IJobExecutionContext context, CancellationToken cancellationToken = default)
         {
             string chainName = context.ChainName();
             string jobName = context.JobDetail.Key.Name;
@@ -28,10 +30,10 @@ namespace Pleasant.Processing
 
             _logger.Info(message);
 
-            base.JobExecutionVetoed(context);
+            return base.JobExecutionVetoed(context, cancellationToken);
         }
 
-        public override void JobToBeExecuted(IJobExecutionContext context)
+        public override Task JobToBeExecuted(IJobExecutionContext context, CancellationToken cancellationToken = default)
         {
             string chainName = context.ChainName();
             string jobName = context.JobDetail.Key.Name;
@@ -41,10 +43,10 @@ namespace Pleasant.Processing
 
             _logger.Info(message);
             
-            base.JobToBeExecuted(context);
+            return base.JobToBeExecuted(context, cancellationToken);
         }
 
-        public override void JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException)
+        public override Task JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException, CancellationToken cancellationToken = default)
         {
             string chainName = context.ChainName();
             string jobName = context.JobDetail.Key.Name;
@@ -69,7 +71,7 @@ namespace Pleasant.Processing
                 _logger.Info(message);
             }
 
-            base.JobWasExecuted(context, jobException);
+            return base.JobWasExecuted(context, jobException, cancellationToken);
         }
     }
 }

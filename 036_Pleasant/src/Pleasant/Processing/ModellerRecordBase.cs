@@ -1,5 +1,4 @@
 using Castle.ActiveRecord;
-using Castle.MicroKernel.Registration;
 using MelveTec;
 using SelviTia.Support;
 using SelviTia.Support.UserTypes;

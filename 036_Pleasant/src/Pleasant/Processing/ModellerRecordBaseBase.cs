@@ -8,7 +8,6 @@ using Castle.ActiveRecord;
 using MelveTec;
 using SelviTia.Support.UserTypes;
 
-using Castle.MicroKernel.Registration;
 using System.Diagnostics.CodeAnalysis;
 
 

@@ -6,7 +6,7 @@ using Pleasant.Processing.Model;
 
 namespace Pleasant.Processing
 {
-    public class ProcessingEngine : IProcessingEngine
+    public class ProcessingEngine : Tasks.IProcessingEngine
     {
         private static readonly ILog Log = LogManager.GetCurrentClassLogger();
 

@@ -43,7 +43,7 @@ namespace Pleasant.Processing
             Scheduler.Shutdown(ShutdownShouldWaitForTasks);
         }
 
-        protected virtual void StartupConfiguration(IProcessingRepository repository) { }
+        protected virtual void StartupConfiguration(Tasks.IProcessingRepository repository) { }
 
         /// <summary>
         /// By default shutdown does not wait for running jobs; override to wait.

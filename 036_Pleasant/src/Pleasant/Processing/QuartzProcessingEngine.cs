@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using CommonServiceLocator;
 using Obtics.Collections;
 using Pleasant.Extensions;
@@ -82,12 +83,12 @@ namespace Pleasant.Processing
             Log.Debug("Processing Engine starting up.");
 
             var factory = new StdSchedulerFactory(QuartzProperties);
-            Scheduler   = factory.GetScheduler();
+            Scheduler   = factory.GetScheduler().GetAwaiter().GetResult();
 
             // The scheduler is started before activation so that triggers re-armed from the
             // repository are live at once. Listeners are added afterwards, so a trigger firing
             // during this loop may not reach them.
-            Scheduler.Start();
+            Scheduler.Start().GetAwaiter().GetResult();
 
             // Re-arms every stored trigger. Quartz here runs with its default in-memory store, so
             // jobs and schedules are lost on shutdown.
@@ -129,7 +130,7 @@ namespace Pleasant.Processing
                 return;
             }
 
-            Scheduler.Shutdown(waitForProcessors);
+            Scheduler.Shutdown(waitForProcessors).GetAwaiter().GetResult();
             Scheduler = null;
         }
 
@@ -158,7 +159,7 @@ namespace Pleasant.Processing
         {
             // Process (on a per-job basis)
             var jobKey    = GetJobKey(trigger);
-            var jobDetail = Scheduler.GetJobDetail(jobKey);
+            var jobDetail = Scheduler.GetJobDetail(jobKey).GetAwaiter().GetResult();
 
             if (jobDetail == null)
             {
@@ -173,7 +174,7 @@ namespace Pleasant.Processing
                                       .StoreDurably(true)
                                       .Build();
 
-                Scheduler.AddJob(jobDetail, true);
+                Scheduler.AddJob(jobDetail, true).GetAwaiter().GetResult();
             }
             else
             {
@@ -193,7 +194,7 @@ namespace Pleasant.Processing
             // Removes any previous schedule first so that re-registering replaces it rather than
             // colliding on the same key. A disabled trigger therefore ends up with no schedule at
             // all.
-            Scheduler.UnscheduleJob(triggerKey);
+            Scheduler.UnscheduleJob(triggerKey).GetAwaiter().GetResult();
 
             if (!trigger.Enabled)
             {
@@ -214,7 +215,7 @@ namespace Pleasant.Processing
                                                .Build();
 
 
-            Scheduler.ScheduleJob(quartzSchedule);
+            Scheduler.ScheduleJob(quartzSchedule).GetAwaiter().GetResult();
             Log.DebugFormat("Updating Quartz Schedule for trigger: {0} ({1}) [{2}]", trigger.Name, scheduledTrigger.CronExpression, GetNextFireTime(scheduledTrigger.Id));
         }
 
@@ -238,7 +239,7 @@ namespace Pleasant.Processing
 
         protected virtual void Deactivate(ITriggerInstance trigger)
         {
-            Scheduler.DeleteJob(GetJobKey(trigger));
+            Scheduler.DeleteJob(GetJobKey(trigger)).GetAwaiter().GetResult();
             Log.DebugFormat("Processing chain unregistered: {0}", trigger.Name);
         }
 
@@ -264,7 +265,7 @@ namespace Pleasant.Processing
         /// </summary>
         public DateTimeOffset? GetNextFireTime(Guid triggerId)
         {
-            var trigger = Scheduler.GetTrigger(GetTriggerKey(triggerId));
+            var trigger = Scheduler.GetTrigger(GetTriggerKey(triggerId)).GetAwaiter().GetResult();
 
             if (trigger == null)
             {
@@ -283,7 +284,7 @@ namespace Pleasant.Processing
 
         public DateTimeOffset? GetLastFireTime(Guid triggerId)
         {
-            var trigger = Scheduler.GetTrigger(GetTriggerKey(triggerId));
+            var trigger = Scheduler.GetTrigger(GetTriggerKey(triggerId)).GetAwaiter().GetResult();
 
             if (trigger == null)
             {
@@ -334,16 +335,16 @@ namespace Pleasant.Processing
             {
                 Log.DebugFormat("Firing processor chain: {0} ({1}) [{2}]", trigger.Name, trigger.Processors.Count, trigger.Id);
                 var jobKey = GetJobKey(trigger);
-                Scheduler.TriggerJob(jobKey, trigger.CreateJobDataMap(data, Repository));
+                Scheduler.TriggerJob(jobKey, trigger.CreateJobDataMap(data, Repository)).GetAwaiter().GetResult();
             }
         }
 
-        public void FireTrigger<TTrigger>(IEnumerableDataSourceFactory data) where TTrigger : Pleasant.Processing.Triggers.ITrigger
+        public void FireTrigger<TTrigger>(IEnumerableDataSourceFactory data) where TTrigger : ITrigger
         {
             FireTrigger(typeof(TTrigger), data);
         }
 
-        public void FireTrigger<TTrigger>() where TTrigger : Trigger
+        public void FireTrigger<TTrigger>() where TTrigger : Triggers.Trigger
         {
             FireTrigger(typeof(TTrigger), null);
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using Newtonsoft.Json;
+using System.Threading.Tasks;
 using Quartz;
 
 namespace Pleasant.Processing
@@ -15,7 +16,7 @@ namespace Pleasant.Processing
     {
         private static readonly ILog Log = LogManager.GetCurrentClassLogger();
 
-        public void Execute(IJobExecutionContext context)
+        public Task Execute(IJobExecutionContext context)
         {
             try
             {
@@ -31,6 +32,7 @@ namespace Pleasant.Processing
                 // exception.
                 throw new JobExecutionException(e);
             }
+            return Task.CompletedTask;
         }
 
         private void ExecuteInternal(IProcessingRepository repo, Guid triggerId, IEnumerableDataSourceFactory data)

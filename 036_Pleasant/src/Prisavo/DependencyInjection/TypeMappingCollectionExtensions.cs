@@ -1,9 +1,7 @@
-using Prisavo.Processing;
-using Prisavo.Processing.Processors;
-using Prisavo.Processing.Triggers;
+using Pleasant.Processing;
 using System;
 
-namespace Prisavo.DependencyInjection
+namespace Pleasant.DependencyInjection
 {
   public static class TypeMappingCollectionExtensions
   {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   public interface IExecutionLog
   {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Prisavo.Collections;
+using Pleasant.Collections;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   /// <summary>
   /// Disposable so the source behind the data can be released after enumeration.

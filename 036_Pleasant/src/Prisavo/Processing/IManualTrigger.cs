@@ -1,7 +1,7 @@
 using System;
-using Prisavo.Processing.Triggers;
+using Pleasant.Processing.Triggers;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   public interface IManualTrigger : ITriggerInstance
   {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using MelveTec;
 using Pleasant.Watchers;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   /// <summary>
   /// Extends the database record base with change notification and the record's key, audit dates

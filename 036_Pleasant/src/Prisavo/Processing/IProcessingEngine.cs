@@ -1,10 +1,9 @@
 using Pleasant.DependencyInjection;
 using System;
 using System.Collections.Generic;
-using Prisavo.Processing.DataSources;
-using Prisavo.Processing.Triggers;
+using Pleasant.Processing.Triggers;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   [Injectable(InjectableCardinality.ZeroOrMulitple)]
   public interface IProcessingEngine

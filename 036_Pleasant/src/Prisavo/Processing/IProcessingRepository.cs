@@ -1,9 +1,9 @@
 using Pleasant.DependencyInjection;
-using Prisavo.Processing.Triggers;
+using Pleasant.Processing.Triggers;
 using System;
 using System.Collections.Generic;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   [Injectable(InjectableCardinality.ZeroOrMulitple)]
   public interface IProcessingRepository

@@ -1,7 +1,7 @@
 using Pleasant.DependencyInjection;
 using System;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   [DependencyInjection.Injectable( DependencyInjection.InjectableCardinality.ExactlyOne )]
   public interface IProcessor

@@ -1,7 +1,7 @@
 using SelviTia.Support;
 using System;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   public interface IProcessorInstance : IModellerRecordBase
   {

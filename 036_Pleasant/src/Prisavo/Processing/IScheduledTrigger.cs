@@ -3,7 +3,7 @@ using System;
 using Pleasant.Watchers;
 
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   public interface IScheduledTrigger : ITriggerInstance
   {

@@ -1,5 +1,5 @@
 using SelviTia.Support;
-using Prisavo.Processing.Triggers;
+using Pleasant.Processing.Triggers;
 using SelviTia.Support.Wpf;
 using System;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Linq.Expressions;
 using System.Reflection.Emit;
 
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   public enum TriggerFormat
   {

@@ -2,7 +2,7 @@ using SelviTia.Support;
 using System;
 using System.Collections.Generic;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   public class ProcessingModelHelper
   {   
@@ -19,7 +19,7 @@ namespace Prisavo.Processing
     /// </summary>
     public static IEnumerable<KeyValuePair<Type, Type>> GetConcreteTypeMap( )
     {
-      return new KeyValuePair<Type, Type>[ ] { new KeyValuePair<Type, Type>( typeof( Prisavo.Processing.IManualTrigger ), typeof( ManualTrigger ) ),  new KeyValuePair<Type, Type>( typeof( Prisavo.Processing.IProcessorInstance ), typeof( ProcessorInstance ) ),  new KeyValuePair<Type, Type>( typeof( Prisavo.Processing.IScheduledTrigger ), typeof( ScheduledTrigger ) ),  new KeyValuePair<Type, Type>( typeof( Prisavo.Processing.ITriggerInstance ), typeof( TriggerInstance ) ) };
+      return new KeyValuePair<Type, Type>[ ] { new KeyValuePair<Type, Type>( typeof( Pleasant.Processing.IManualTrigger ), typeof( ManualTrigger ) ),  new KeyValuePair<Type, Type>( typeof( Pleasant.Processing.IProcessorInstance ), typeof( ProcessorInstance ) ),  new KeyValuePair<Type, Type>( typeof( Pleasant.Processing.IScheduledTrigger ), typeof( ScheduledTrigger ) ),  new KeyValuePair<Type, Type>( typeof( Pleasant.Processing.ITriggerInstance ), typeof( TriggerInstance ) ) };
     }
 
     static Type[ ] GetAuditTables( )

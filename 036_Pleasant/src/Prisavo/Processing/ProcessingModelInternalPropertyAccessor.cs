@@ -1,7 +1,7 @@
 using System;
 using NHibernate.Properties;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   /// <summary>
   /// Maps each mapped property name to a member with "Internal" appended, e.g. "Trigger" is read

@@ -5,6 +5,6 @@ using MelveTec;
 using Castle.ActiveRecord.Framework.Config;
 
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
 }

@@ -4,7 +4,7 @@ using System;
 using MelveTec;
 using Pleasant.Watchers;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   [ActiveRecord( Lazy = true )]
   public class ProcessorInstance : ProcessorInstanceBase
@@ -26,7 +26,7 @@ namespace Prisavo.Processing
         }
         if ( !typeof( IProcessor ).IsAssignableFrom( processorType ) )
         {
-          throw new Exception( "ProcessorType must implement Prisavo.Processing.IProcessor." );
+          throw new Exception( "ProcessorType must implement Pleasant.Processing.IProcessor." );
         }
         if ( processorType.IsInterface || processorType.IsAbstract )
         {

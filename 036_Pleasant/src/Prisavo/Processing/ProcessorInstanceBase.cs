@@ -1,4 +1,4 @@
-namespace Prisavo.Processing {  
+namespace Pleasant.Processing {  
   using System;
   using Pleasant.Watchers;
   using Castle.ActiveRecord;
@@ -49,8 +49,8 @@ namespace Prisavo.Processing {
       }
     }
     
-    [Castle.ActiveRecord.BelongsToAttribute("TriggerId", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcase, Type=typeof(Prisavo.Processing.TriggerInstance))]
-    public virtual Prisavo.Processing.ITriggerInstance Trigger {
+    [Castle.ActiveRecord.BelongsToAttribute("TriggerId", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcase, Type=typeof(Pleasant.Processing.TriggerInstance))]
+    public virtual Pleasant.Processing.ITriggerInstance Trigger {
       get {
         return this._trigger;
       }
@@ -59,9 +59,9 @@ namespace Prisavo.Processing {
       }
     }
     
-    public virtual void SetTrigger(Prisavo.Processing.ITriggerInstance value, SelviTia.Support.SetOptions options) {
+    public virtual void SetTrigger(Pleasant.Processing.ITriggerInstance value, SelviTia.Support.SetOptions options) {
       if ((this._trigger != value)) {
-        Prisavo.Processing.ITriggerInstance old = this._trigger;
+        Pleasant.Processing.ITriggerInstance old = this._trigger;
         // The field is set before the collections change. If Add or Remove calls back into
         // SetTrigger, the inequality check returns at once and the calls do not loop.
         this._trigger = value;
@@ -70,12 +70,12 @@ namespace Prisavo.Processing {
         // ProcessorInstance at runtime.
         if ((options.Bidirectional != SelviTia.Support.BooleanOrDefault.True)) {
           if (((old != null) 
-                  && old.Processors.Contains(((Prisavo.Processing.ProcessorInstance)(this))))) {
-            old.Processors.Remove(((Prisavo.Processing.ProcessorInstance)(this)));
+                  && old.Processors.Contains(((Pleasant.Processing.ProcessorInstance)(this))))) {
+            old.Processors.Remove(((Pleasant.Processing.ProcessorInstance)(this)));
           }
           if (((value != null) 
-                  && !value.Processors.Contains(((Prisavo.Processing.ProcessorInstance)(this))))) {
-            value.Processors.Add(((Prisavo.Processing.ProcessorInstance)(this)));
+                  && !value.Processors.Contains(((Pleasant.Processing.ProcessorInstance)(this))))) {
+            value.Processors.Add(((Pleasant.Processing.ProcessorInstance)(this)));
           }
         }
         this.NotifyPropertyChanged("Trigger");
@@ -99,16 +99,16 @@ namespace Prisavo.Processing {
     }
   }
   
-  public abstract partial class ProcessorInstanceBase : MelveTec.ModellerRecordBase, Prisavo.Processing.IProcessorInstance {
+  public abstract partial class ProcessorInstanceBase : MelveTec.ModellerRecordBase, Pleasant.Processing.IProcessorInstance {
     
-    public virtual Prisavo.Processing.IProcessor Instance {
+    public virtual Pleasant.Processing.IProcessor Instance {
       get {
         if (this.ProcessorType == null) {
           return null;
         }
         // Each read asks the service locator again, so one Serialize call resolves the processor
         // several times.
-        return ((Prisavo.Processing.IProcessor)(ServiceLocator.Current.GetInstance(this.ActualProcessorType)));
+        return ((Pleasant.Processing.IProcessor)(ServiceLocator.Current.GetInstance(this.ActualProcessorType)));
       }
     }
 

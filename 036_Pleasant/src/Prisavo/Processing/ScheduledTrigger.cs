@@ -4,7 +4,7 @@ using MelveTec;
 using Pleasant.Watchers;
 using Castle.ActiveRecord;
 
-namespace Prisavo.Processing
+namespace Pleasant.Processing
 {
   /// <summary>
   /// Persisted as a joined subclass of TriggerInstance, sharing its key.

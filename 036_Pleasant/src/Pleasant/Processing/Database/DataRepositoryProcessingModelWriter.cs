@@ -98,71 +98,71 @@ namespace Pleasant.Processing.Database {
 		/// Returns a deferred LINQ query, so it runs only when enumerated and inside whatever
 		/// session the repository holds at that time.
 		/// </summary>
-		IQueryable<Pleasant.Processing.Model.ITaskActionConfiguration> IProcessingModelReaderBase.TaskActionConfigurations {
-			get { return _repo.Linq<Pleasant.Processing.Model.ITaskActionConfiguration>(); }
+		IQueryable<ITaskActionConfiguration> IProcessingModelReaderBase.TaskActionConfigurations {
+			get { return _repo.Linq<ITaskActionConfiguration>(); }
 		}
 
 		ICriteria IProcessingModelReaderBase.TaskActionConfigurationCriteriaQuery() {
-			return _repo.Criteria<Pleasant.Processing.Model.ITaskActionConfiguration>();
+			return _repo.Criteria<ITaskActionConfiguration>();
 		}
 
 		/// <summary>
 		/// The list is wrapped read-only, so callers cannot add to or remove from the result.
 		/// </summary>
-		IReadOnlyList<Pleasant.Processing.Model.ITaskActionConfiguration> IProcessingModelReaderBase.ListTaskActionConfigurations() {
-			return new ReadOnlyCollection<Pleasant.Processing.Model.ITaskActionConfiguration>(_repo.List<Pleasant.Processing.Model.ITaskActionConfiguration>());
+		IReadOnlyList<ITaskActionConfiguration> IProcessingModelReaderBase.ListTaskActionConfigurations() {
+			return new ReadOnlyCollection<ITaskActionConfiguration>(_repo.List<ITaskActionConfiguration>());
 		}
 
 		bool IProcessingModelReaderBase.AnyTaskActionConfigurations() {
-			return _repo.Any<Pleasant.Processing.Model.ITaskActionConfiguration>();
+			return _repo.Any<ITaskActionConfiguration>();
 		}
 
 		long IProcessingModelReaderBase.CountTaskActionConfigurations() {
-			return _repo.Count<Pleasant.Processing.Model.ITaskActionConfiguration>();
+			return _repo.Count<ITaskActionConfiguration>();
 		}
 
 		/// <summary>
 		/// Single with no id expects exactly one row in the table; what happens with none or
 		/// several is up to the repository.
 		/// </summary>
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration() {
-			return _repo.Single<Pleasant.Processing.Model.ITaskActionConfiguration>();
+		ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration() {
+			return _repo.Single<ITaskActionConfiguration>();
 		}
 
 		/// <summary>
 		/// A missing id yields a new unsaved entity instead of null. Callers that must tell "not
 		/// found" apart should use SingleOrDefault, which returns null.
 		/// </summary>
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration(System.Guid id) {
-			var result = _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskActionConfiguration>(id);
-			return result ?? _repo.New<Pleasant.Processing.Model.ITaskActionConfiguration>();
+		ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration(System.Guid id) {
+			var result = _repo.SingleOrDefault<ITaskActionConfiguration>(id);
+			return result ?? _repo.New<ITaskActionConfiguration>();
 		}
 
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskActionConfiguration(System.Guid id) {
-			return _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskActionConfiguration>(id);
+		ITaskActionConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskActionConfiguration(System.Guid id) {
+			return _repo.SingleOrDefault<ITaskActionConfiguration>(id);
 		}
 
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelReaderBase.NewTaskActionConfiguration() {
-			return _repo.New<Pleasant.Processing.Model.ITaskActionConfiguration>();
+		ITaskActionConfiguration IProcessingModelReaderBase.NewTaskActionConfiguration() {
+			return _repo.New<ITaskActionConfiguration>();
 		}
 
 		/// <summary>
 		/// Returns a proxy for the id without a query, so a missing row may only show up when the
 		/// proxy is first used.
 		/// </summary>
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelReader.TaskActionConfigurationProxy(System.Guid id) {
-			return _repo.GetProxy<Pleasant.Processing.Model.ITaskActionConfiguration>(id);
+		ITaskActionConfiguration IProcessingModelReader.TaskActionConfigurationProxy(System.Guid id) {
+			return _repo.GetProxy<ITaskActionConfiguration>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriterBase.Create(ITaskActionConfiguration entity) {
 			_repo.Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriterBase.Update(ITaskActionConfiguration entity) {
 			_repo.Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriterBase.Delete(ITaskActionConfiguration entity) {
 			_repo.Delete(entity);
 		}
 
@@ -171,43 +171,43 @@ namespace Pleasant.Processing.Database {
 		/// happens when the id does not exist.
 		/// </summary>
 		void IProcessingModelWriterBase.DeleteTaskActionConfigurationById(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskActionConfiguration>(id);
+			var entity = _repo.Single<ITaskActionConfiguration>(id);
 			_repo.Delete(entity);
 		}
 
-		void IProcessingModelWriter.Create(Pleasant.Processing.Model.ITaskActionConfiguration entity, System.Guid id) {
+		void IProcessingModelWriter.Create(ITaskActionConfiguration entity, System.Guid id) {
 			_repo.Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskActionConfiguration entity) {
 			_repo.CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskActionConfiguration entity, System.Guid id) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskActionConfiguration entity, System.Guid id) {
 			_repo.CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriter.UpdateAndFlush(ITaskActionConfiguration entity) {
 			_repo.UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriter.Save(ITaskActionConfiguration entity) {
 			_repo.Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriter.SaveAndFlush(ITaskActionConfiguration entity) {
 			_repo.SaveAndFlush(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelWriter.Merge(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		ITaskActionConfiguration IProcessingModelWriter.Merge(ITaskActionConfiguration entity) {
 			return _repo.Merge(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskActionConfiguration IProcessingModelWriter.MergeAndFlush(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		ITaskActionConfiguration IProcessingModelWriter.MergeAndFlush(ITaskActionConfiguration entity) {
 			return _repo.MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(Pleasant.Processing.Model.ITaskActionConfiguration entity) {
+		void IProcessingModelWriter.DeleteAndFlush(ITaskActionConfiguration entity) {
 			_repo.DeleteAndFlush(entity);
 		}
 
@@ -216,7 +216,7 @@ namespace Pleasant.Processing.Database {
 		/// rather than at commit.
 		/// </summary>
 		void IProcessingModelWriter.DeleteTaskActionConfigurationByIdAndFlush(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskActionConfiguration>(id);
+			var entity = _repo.Single<ITaskActionConfiguration>(id);
 			_repo.Delete(entity);
 			_repo.Flush();
 		}
@@ -225,110 +225,110 @@ namespace Pleasant.Processing.Database {
 		/// With no level given, the lock still allows other reads and writes.
 		/// </summary>
 		void IProcessingModelWriter.LockTaskActionConfigurationTable() {
-			_repo.Lock<Pleasant.Processing.Model.ITaskActionConfiguration>(TableLockLevel.AllowReadsAndWrites);
+			_repo.Lock<ITaskActionConfiguration>(TableLockLevel.AllowReadsAndWrites);
 		}
 
 		void IProcessingModelWriter.LockTaskActionConfigurationTable(TableLockLevel lockLevel) {
-			_repo.Lock<Pleasant.Processing.Model.ITaskActionConfiguration>(lockLevel);
+			_repo.Lock<ITaskActionConfiguration>(lockLevel);
 		}
 		/// <summary>
 		/// Same forwarding pattern as the task action members above, applied to task
 		/// configurations.
 		/// </summary>
-		IQueryable<Pleasant.Processing.Model.ITaskConfiguration> IProcessingModelReaderBase.TaskConfigurations {
-			get { return _repo.Linq<Pleasant.Processing.Model.ITaskConfiguration>(); }
+		IQueryable<ITaskConfiguration> IProcessingModelReaderBase.TaskConfigurations {
+			get { return _repo.Linq<ITaskConfiguration>(); }
 		}
 
 		ICriteria IProcessingModelReaderBase.TaskConfigurationCriteriaQuery() {
-			return _repo.Criteria<Pleasant.Processing.Model.ITaskConfiguration>();
+			return _repo.Criteria<ITaskConfiguration>();
 		}
 
-		IReadOnlyList<Pleasant.Processing.Model.ITaskConfiguration> IProcessingModelReaderBase.ListTaskConfigurations() {
-			return new ReadOnlyCollection<Pleasant.Processing.Model.ITaskConfiguration>(_repo.List<Pleasant.Processing.Model.ITaskConfiguration>());
+		IReadOnlyList<ITaskConfiguration> IProcessingModelReaderBase.ListTaskConfigurations() {
+			return new ReadOnlyCollection<ITaskConfiguration>(_repo.List<ITaskConfiguration>());
 		}
 
 		bool IProcessingModelReaderBase.AnyTaskConfigurations() {
-			return _repo.Any<Pleasant.Processing.Model.ITaskConfiguration>();
+			return _repo.Any<ITaskConfiguration>();
 		}
 
 		long IProcessingModelReaderBase.CountTaskConfigurations() {
-			return _repo.Count<Pleasant.Processing.Model.ITaskConfiguration>();
+			return _repo.Count<ITaskConfiguration>();
 		}
 
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration() {
-			return _repo.Single<Pleasant.Processing.Model.ITaskConfiguration>();
+		ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration() {
+			return _repo.Single<ITaskConfiguration>();
 		}
 
 		/// <summary>
 		/// A missing id yields a new unsaved configuration instead of null.
 		/// </summary>
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration(System.Guid id) {
-			var result = _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskConfiguration>(id);
-			return result ?? _repo.New<Pleasant.Processing.Model.ITaskConfiguration>();
+		ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration(System.Guid id) {
+			var result = _repo.SingleOrDefault<ITaskConfiguration>(id);
+			return result ?? _repo.New<ITaskConfiguration>();
 		}
 
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskConfiguration(System.Guid id) {
-			return _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskConfiguration>(id);
+		ITaskConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskConfiguration(System.Guid id) {
+			return _repo.SingleOrDefault<ITaskConfiguration>(id);
 		}
 
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelReaderBase.NewTaskConfiguration() {
-			return _repo.New<Pleasant.Processing.Model.ITaskConfiguration>();
+		ITaskConfiguration IProcessingModelReaderBase.NewTaskConfiguration() {
+			return _repo.New<ITaskConfiguration>();
 		}
 
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelReader.TaskConfigurationProxy(System.Guid id) {
-			return _repo.GetProxy<Pleasant.Processing.Model.ITaskConfiguration>(id);
+		ITaskConfiguration IProcessingModelReader.TaskConfigurationProxy(System.Guid id) {
+			return _repo.GetProxy<ITaskConfiguration>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriterBase.Create(ITaskConfiguration entity) {
 			_repo.Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriterBase.Update(ITaskConfiguration entity) {
 			_repo.Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriterBase.Delete(ITaskConfiguration entity) {
 			_repo.Delete(entity);
 		}
 
 		void IProcessingModelWriterBase.DeleteTaskConfigurationById(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskConfiguration>(id);
+			var entity = _repo.Single<ITaskConfiguration>(id);
 			_repo.Delete(entity);
 		}
 
-		void IProcessingModelWriter.Create(Pleasant.Processing.Model.ITaskConfiguration entity, System.Guid id) {
+		void IProcessingModelWriter.Create(ITaskConfiguration entity, System.Guid id) {
 			_repo.Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity) {
 			_repo.CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskConfiguration entity, System.Guid id) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity, System.Guid id) {
 			_repo.CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriter.UpdateAndFlush(ITaskConfiguration entity) {
 			_repo.UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriter.Save(ITaskConfiguration entity) {
 			_repo.Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriter.SaveAndFlush(ITaskConfiguration entity) {
 			_repo.SaveAndFlush(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelWriter.Merge(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		ITaskConfiguration IProcessingModelWriter.Merge(ITaskConfiguration entity) {
 			return _repo.Merge(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskConfiguration IProcessingModelWriter.MergeAndFlush(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		ITaskConfiguration IProcessingModelWriter.MergeAndFlush(ITaskConfiguration entity) {
 			return _repo.MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(Pleasant.Processing.Model.ITaskConfiguration entity) {
+		void IProcessingModelWriter.DeleteAndFlush(ITaskConfiguration entity) {
 			_repo.DeleteAndFlush(entity);
 		}
 
@@ -336,7 +336,7 @@ namespace Pleasant.Processing.Database {
 		/// Flushes right after the delete so that failures surface at this call.
 		/// </summary>
 		void IProcessingModelWriter.DeleteTaskConfigurationByIdAndFlush(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskConfiguration>(id);
+			var entity = _repo.Single<ITaskConfiguration>(id);
 			_repo.Delete(entity);
 			_repo.Flush();
 		}
@@ -345,110 +345,110 @@ namespace Pleasant.Processing.Database {
 		/// With no level given, the lock still allows other reads and writes.
 		/// </summary>
 		void IProcessingModelWriter.LockTaskConfigurationTable() {
-			_repo.Lock<Pleasant.Processing.Model.ITaskConfiguration>(TableLockLevel.AllowReadsAndWrites);
+			_repo.Lock<ITaskConfiguration>(TableLockLevel.AllowReadsAndWrites);
 		}
 
 		void IProcessingModelWriter.LockTaskConfigurationTable(TableLockLevel lockLevel) {
-			_repo.Lock<Pleasant.Processing.Model.ITaskConfiguration>(lockLevel);
+			_repo.Lock<ITaskConfiguration>(lockLevel);
 		}
 		/// <summary>
 		/// Same forwarding pattern, applied to execution locks.
 		/// </summary>
-		IQueryable<Pleasant.Processing.Model.ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks {
-			get { return _repo.Linq<Pleasant.Processing.Model.ITaskExecutionLock>(); }
+		IQueryable<ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks {
+			get { return _repo.Linq<ITaskExecutionLock>(); }
 		}
 
 		ICriteria IProcessingModelReaderBase.TaskExecutionLockCriteriaQuery() {
-			return _repo.Criteria<Pleasant.Processing.Model.ITaskExecutionLock>();
+			return _repo.Criteria<ITaskExecutionLock>();
 		}
 
-		IReadOnlyList<Pleasant.Processing.Model.ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks() {
-			return new ReadOnlyCollection<Pleasant.Processing.Model.ITaskExecutionLock>(_repo.List<Pleasant.Processing.Model.ITaskExecutionLock>());
+		IReadOnlyList<ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks() {
+			return new ReadOnlyCollection<ITaskExecutionLock>(_repo.List<ITaskExecutionLock>());
 		}
 
 		bool IProcessingModelReaderBase.AnyTaskExecutionLocks() {
-			return _repo.Any<Pleasant.Processing.Model.ITaskExecutionLock>();
+			return _repo.Any<ITaskExecutionLock>();
 		}
 
 		long IProcessingModelReaderBase.CountTaskExecutionLocks() {
-			return _repo.Count<Pleasant.Processing.Model.ITaskExecutionLock>();
+			return _repo.Count<ITaskExecutionLock>();
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock() {
-			return _repo.Single<Pleasant.Processing.Model.ITaskExecutionLock>();
+		ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock() {
+			return _repo.Single<ITaskExecutionLock>();
 		}
 
 		/// <summary>
 		/// A missing id yields a new unsaved lock object. It is not persisted until Create or Save
 		/// is called.
 		/// </summary>
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(System.Guid id) {
-			var result = _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskExecutionLock>(id);
-			return result ?? _repo.New<Pleasant.Processing.Model.ITaskExecutionLock>();
+		ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(System.Guid id) {
+			var result = _repo.SingleOrDefault<ITaskExecutionLock>(id);
+			return result ?? _repo.New<ITaskExecutionLock>();
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(System.Guid id) {
-			return _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskExecutionLock>(id);
+		ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(System.Guid id) {
+			return _repo.SingleOrDefault<ITaskExecutionLock>(id);
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock() {
-			return _repo.New<Pleasant.Processing.Model.ITaskExecutionLock>();
+		ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock() {
+			return _repo.New<ITaskExecutionLock>();
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(System.Guid id) {
-			return _repo.GetProxy<Pleasant.Processing.Model.ITaskExecutionLock>(id);
+		ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(System.Guid id) {
+			return _repo.GetProxy<ITaskExecutionLock>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriterBase.Create(ITaskExecutionLock entity) {
 			_repo.Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriterBase.Update(ITaskExecutionLock entity) {
 			_repo.Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriterBase.Delete(ITaskExecutionLock entity) {
 			_repo.Delete(entity);
 		}
 
 		void IProcessingModelWriterBase.DeleteTaskExecutionLockById(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskExecutionLock>(id);
+			var entity = _repo.Single<ITaskExecutionLock>(id);
 			_repo.Delete(entity);
 		}
 
-		void IProcessingModelWriter.Create(Pleasant.Processing.Model.ITaskExecutionLock entity, System.Guid id) {
+		void IProcessingModelWriter.Create(ITaskExecutionLock entity, System.Guid id) {
 			_repo.Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity) {
 			_repo.CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskExecutionLock entity, System.Guid id) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity, System.Guid id) {
 			_repo.CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLock entity) {
 			_repo.UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriter.Save(ITaskExecutionLock entity) {
 			_repo.Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLock entity) {
 			_repo.SaveAndFlush(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelWriter.Merge(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		ITaskExecutionLock IProcessingModelWriter.Merge(ITaskExecutionLock entity) {
 			return _repo.Merge(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(ITaskExecutionLock entity) {
 			return _repo.MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(Pleasant.Processing.Model.ITaskExecutionLock entity) {
+		void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLock entity) {
 			_repo.DeleteAndFlush(entity);
 		}
 
@@ -457,115 +457,115 @@ namespace Pleasant.Processing.Database {
 		/// transaction commits.
 		/// </summary>
 		void IProcessingModelWriter.DeleteTaskExecutionLockByIdAndFlush(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskExecutionLock>(id);
+			var entity = _repo.Single<ITaskExecutionLock>(id);
 			_repo.Delete(entity);
 			_repo.Flush();
 		}
 
 		void IProcessingModelWriter.LockTaskExecutionLockTable() {
-			_repo.Lock<Pleasant.Processing.Model.ITaskExecutionLock>(TableLockLevel.AllowReadsAndWrites);
+			_repo.Lock<ITaskExecutionLock>(TableLockLevel.AllowReadsAndWrites);
 		}
 
 		void IProcessingModelWriter.LockTaskExecutionLockTable(TableLockLevel lockLevel) {
-			_repo.Lock<Pleasant.Processing.Model.ITaskExecutionLock>(lockLevel);
+			_repo.Lock<ITaskExecutionLock>(lockLevel);
 		}
 		/// <summary>
 		/// Same forwarding pattern, applied to execution logs.
 		/// </summary>
-		IQueryable<Pleasant.Processing.Model.ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs {
-			get { return _repo.Linq<Pleasant.Processing.Model.ITaskExecutionLog>(); }
+		IQueryable<ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs {
+			get { return _repo.Linq<ITaskExecutionLog>(); }
 		}
 
 		ICriteria IProcessingModelReaderBase.TaskExecutionLogCriteriaQuery() {
-			return _repo.Criteria<Pleasant.Processing.Model.ITaskExecutionLog>();
+			return _repo.Criteria<ITaskExecutionLog>();
 		}
 
-		IReadOnlyList<Pleasant.Processing.Model.ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs() {
-			return new ReadOnlyCollection<Pleasant.Processing.Model.ITaskExecutionLog>(_repo.List<Pleasant.Processing.Model.ITaskExecutionLog>());
+		IReadOnlyList<ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs() {
+			return new ReadOnlyCollection<ITaskExecutionLog>(_repo.List<ITaskExecutionLog>());
 		}
 
 		bool IProcessingModelReaderBase.AnyTaskExecutionLogs() {
-			return _repo.Any<Pleasant.Processing.Model.ITaskExecutionLog>();
+			return _repo.Any<ITaskExecutionLog>();
 		}
 
 		long IProcessingModelReaderBase.CountTaskExecutionLogs() {
-			return _repo.Count<Pleasant.Processing.Model.ITaskExecutionLog>();
+			return _repo.Count<ITaskExecutionLog>();
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog() {
-			return _repo.Single<Pleasant.Processing.Model.ITaskExecutionLog>();
+		ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog() {
+			return _repo.Single<ITaskExecutionLog>();
 		}
 
 		/// <summary>
 		/// A missing id yields a new unsaved log entry instead of null.
 		/// </summary>
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(System.Guid id) {
-			var result = _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskExecutionLog>(id);
-			return result ?? _repo.New<Pleasant.Processing.Model.ITaskExecutionLog>();
+		ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(System.Guid id) {
+			var result = _repo.SingleOrDefault<ITaskExecutionLog>(id);
+			return result ?? _repo.New<ITaskExecutionLog>();
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(System.Guid id) {
-			return _repo.SingleOrDefault<Pleasant.Processing.Model.ITaskExecutionLog>(id);
+		ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(System.Guid id) {
+			return _repo.SingleOrDefault<ITaskExecutionLog>(id);
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog() {
-			return _repo.New<Pleasant.Processing.Model.ITaskExecutionLog>();
+		ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog() {
+			return _repo.New<ITaskExecutionLog>();
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(System.Guid id) {
-			return _repo.GetProxy<Pleasant.Processing.Model.ITaskExecutionLog>(id);
+		ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(System.Guid id) {
+			return _repo.GetProxy<ITaskExecutionLog>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriterBase.Create(ITaskExecutionLog entity) {
 			_repo.Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriterBase.Update(ITaskExecutionLog entity) {
 			_repo.Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriterBase.Delete(ITaskExecutionLog entity) {
 			_repo.Delete(entity);
 		}
 
 		void IProcessingModelWriterBase.DeleteTaskExecutionLogById(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskExecutionLog>(id);
+			var entity = _repo.Single<ITaskExecutionLog>(id);
 			_repo.Delete(entity);
 		}
 
-		void IProcessingModelWriter.Create(Pleasant.Processing.Model.ITaskExecutionLog entity, System.Guid id) {
+		void IProcessingModelWriter.Create(ITaskExecutionLog entity, System.Guid id) {
 			_repo.Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity) {
 			_repo.CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(Pleasant.Processing.Model.ITaskExecutionLog entity, System.Guid id) {
+		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity, System.Guid id) {
 			_repo.CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLog entity) {
 			_repo.UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriter.Save(ITaskExecutionLog entity) {
 			_repo.Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLog entity) {
 			_repo.SaveAndFlush(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelWriter.Merge(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		ITaskExecutionLog IProcessingModelWriter.Merge(ITaskExecutionLog entity) {
 			return _repo.Merge(entity);
 		}
 
-		Pleasant.Processing.Model.ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(ITaskExecutionLog entity) {
 			return _repo.MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(Pleasant.Processing.Model.ITaskExecutionLog entity) {
+		void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLog entity) {
 			_repo.DeleteAndFlush(entity);
 		}
 
@@ -573,17 +573,17 @@ namespace Pleasant.Processing.Database {
 		/// Flushes right after the delete so that failures surface at this call.
 		/// </summary>
 		void IProcessingModelWriter.DeleteTaskExecutionLogByIdAndFlush(System.Guid id) {
-			var entity = _repo.Single<Pleasant.Processing.Model.ITaskExecutionLog>(id);
+			var entity = _repo.Single<ITaskExecutionLog>(id);
 			_repo.Delete(entity);
 			_repo.Flush();
 		}
 
 		void IProcessingModelWriter.LockTaskExecutionLogTable() {
-			_repo.Lock<Pleasant.Processing.Model.ITaskExecutionLog>(TableLockLevel.AllowReadsAndWrites);
+			_repo.Lock<ITaskExecutionLog>(TableLockLevel.AllowReadsAndWrites);
 		}
 
 		void IProcessingModelWriter.LockTaskExecutionLogTable(TableLockLevel lockLevel) {
-			_repo.Lock<Pleasant.Processing.Model.ITaskExecutionLog>(lockLevel);
+			_repo.Lock<ITaskExecutionLog>(lockLevel);
 		}
 	}
 }

@@ -4,6 +4,7 @@ namespace Pleasant.Processing.Database
 	using System.Linq;
 	using Model;
 	using Newtonsoft.Json;
+	using Pleasant.Extensions;
 
 	internal static class DbModelHelpers
 	{

@@ -114,7 +114,7 @@ namespace Pleasant.Processing.Database
 					// Build task actions.
 					var actions = dbConfig.Actions
 						.Select(DbModelHelpers.BuildConfig)
-						.Select(x => new AutomatedTaskExecutionAction(resolver.GetProcessor(x.Processor), x.Parameters))
+						.Select(x => new AutomatedTaskExecutionAction(resolver.GetProcessor(x.ProcessorType), x.Parameters))
 						.ToList();
 
 					// Each processor must exist and its parameter type must match the built
@@ -180,7 +180,7 @@ namespace Pleasant.Processing.Database
 
 				// Manual runs stop at the first busy row; scheduled runs go on and may create a
 				// new row to run alongside.
-				if (triggerMode == AutomatedTaskTriggerMode.Manual)
+				if (triggerMode == AutomatedTaskTriggerMode.Triggered)
 				{
 					throw new ProcessingExecutionLockedException(taskId, name);
 				}

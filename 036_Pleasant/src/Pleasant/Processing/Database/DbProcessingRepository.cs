@@ -12,7 +12,7 @@ namespace Pleasant.Processing.Database
     /// Database-backed task store that validates every task against the resolved triggers and
     /// processors and keeps the scheduler registration in step with each save or delete.
     /// </summary>
-    public class DbProcessingRepository : IProcessingRepository
+    public class DbProcessingRepository : Tasks.IProcessingRepository
     {
         public DbProcessingRepository(IProcessingScheduler scheduler, IProcessingExecutionManager executionManager, IAutomatedTaskValidator validator,
             IProcessingResolver resolver, IProcessingModelSession session)
@@ -100,7 +100,7 @@ namespace Pleasant.Processing.Database
             }
         }
 
-        public IEnumerable<IExecutionLog> RecentLogs(Guid taskId)
+        public IEnumerable<Model.IExecutionLog> RecentLogs(Guid taskId)
         {
             using (IProcessingModelReader reader = Session.CreateReader())
             {
@@ -193,7 +193,7 @@ namespace Pleasant.Processing.Database
         private IAutomatedTaskSummary BuildSummary(ITaskConfiguration model, IAutomatedTaskDetail task)
         {
             bool isExecuting = ExecutionManager.IsExecuting(model.Id);
-            IExecutionLog lastExecution = model.ExecutionLogs
+            Model.IExecutionLog lastExecution = model.ExecutionLogs
                 .OrderByDescending(x => x.StartDate)
                 .Select(DbExecutionLog.FromModel)
                 .FirstOrDefault();

@@ -36,7 +36,7 @@ namespace Pleasant.Processing.Database
 		/// Every call opens a new resolver scope and session; the repository receives both and the
 		/// caller must dispose of it.
 		/// </summary>
-		public IProcessingRepository Create()
+		public Tasks.IProcessingRepository Create()
 		{
 			return new DbProcessingRepository(
 				this.Scheduler.Invoke(),

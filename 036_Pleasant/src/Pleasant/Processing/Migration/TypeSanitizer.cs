@@ -7,13 +7,13 @@ namespace Pleasant.Processing.Migration
 {
     public static class TypeSanitizer
     {
-        public static void UpdateDatabase(Database db)
+        public static void UpdateDatabase(MelveTec.Database db)
         {
             SanitizeTypeColumn(db, "ManualTrigger", "TriggerType");
             SanitizeTypeColumn(db, "ProcessorInstance", "ProcessorType");
         }
 
-        private static void SanitizeTypeColumn(Database db, string tableName, string columnName)
+        private static void SanitizeTypeColumn(MelveTec.Database db, string tableName, string columnName)
         {
             MetaTableName table = new MetaTableName(null, tableName);
             // Missing tables or columns are skipped, so the migration can run on any schema and
@@ -63,7 +63,7 @@ namespace Pleasant.Processing.Migration
             }
         }
 
-        private static string SanitizeTypeString(string type)
+        internal static string SanitizeTypeString(string type)
         {
             if (type == null)
             {

@@ -1,5 +1,7 @@
 using System;
 using Pleasant.Logging;
+using System.Threading;
+using System.Threading.Tasks;
 using Quartz;
 using Quartz.Listener;
 
@@ -11,29 +13,29 @@ namespace Pleasant.Processing.Quartz
 
         public override string Name => this.GetType().FullName;
 
-        public override void JobExecutionVetoed(IJobExecutionContext context)
+        public override Task JobExecutionVetoed(IJobExecutionContext context, CancellationToken cancellationToken = default)
         {
             // Each handler ignores jobs other than task jobs, such as the repository monitor.
             if (!(context.JobInstance is QuartzProcessorJob))
-                return;
+                return Task.CompletedTask;
 
             Logger.InfoFormat("Task '{0}' [{1}] execution was vetoed.", context.TaskName(), context.TaskId());
-            base.JobExecutionVetoed(context);
+            return base.JobExecutionVetoed(context, cancellationToken);
         }
 
-        public override void JobToBeExecuted(IJobExecutionContext context)
+        public override Task JobToBeExecuted(IJobExecutionContext context, CancellationToken cancellationToken = default)
         {
             if (!(context.JobInstance is QuartzProcessorJob))
-                return;
+                return Task.CompletedTask;
 
             Logger.InfoFormat("Task '{0}' [{1}] execution is starting.", context.TaskName(), context.TaskId());
-            base.JobToBeExecuted(context);
+            return base.JobToBeExecuted(context, cancellationToken);
         }
 
-        public override void JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException)
+        public override Task JobWasExecuted(IJobExecutionContext context, JobExecutionException jobException, CancellationToken cancellationToken = default)
         {
             if (!(context.JobInstance is QuartzProcessorJob))
-                return;
+                return Task.CompletedTask;
 
             if (jobException != null)
             {
@@ -45,7 +47,7 @@ namespace Pleasant.Processing.Quartz
             }
             else
                 Logger.InfoFormat("Task '{0}' [{1}] execution is complete.", context.TaskName(), context.TaskId());
-            base.JobWasExecuted(context, jobException);
+            return base.JobWasExecuted(context, jobException, cancellationToken);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using Pleasant.Processing.Model;
+using System.Threading.Tasks;
 using Quartz;
 
 namespace Pleasant.Processing.Quartz
@@ -20,7 +21,7 @@ namespace Pleasant.Processing.Quartz
         private const String ActiveTriggersKey = "EngineActiveTriggers";
         private const String DeactivationActionKey = "EngineDeactivationAction";
 
-        public void Execute(IJobExecutionContext context)
+        public Task Execute(IJobExecutionContext context)
         {
             try
             {
@@ -57,6 +58,7 @@ namespace Pleasant.Processing.Quartz
                 // unhandled.
                 throw new JobExecutionException(ex);
             }
+            return Task.CompletedTask;
         }
 
         public static void Schedule(IScheduler scheduler, String cronString, IProcessingRepositoryFactory repositoryFactory, Action<IAutomatedTask> activate, Action<Guid> deactivate, Func<System.Collections.Generic.ICollection<Guid>> getRegisteredKeys)
@@ -69,7 +71,7 @@ namespace Pleasant.Processing.Quartz
                 .RequestRecovery()
                 .StoreDurably()
                 .Build();
-            scheduler.AddJob(job, replace: true);
+            scheduler.AddJob(job, replace: true).GetAwaiter().GetResult();
 
             var jobData = new JobDataMap();
             jobData.Put(RepositoryFactoryKey, repositoryFactory);
@@ -85,7 +87,7 @@ namespace Pleasant.Processing.Quartz
                 .StartNow()
                 .UsingJobData(jobData)
                 .Build();
-            scheduler.ScheduleJob(trigger);
+            scheduler.ScheduleJob(trigger).GetAwaiter().GetResult();
         }
     }
 }

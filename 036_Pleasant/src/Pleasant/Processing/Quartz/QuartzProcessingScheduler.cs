@@ -51,8 +51,8 @@ namespace Pleasant.Processing.Quartz
 				quartzConfig["quartz.threadPool.threadCount"] = "1";
 			}
 			var factory = new StdSchedulerFactory(quartzConfig);
-			Scheduler = factory.GetScheduler();
-			Scheduler.Start();
+			Scheduler = factory.GetScheduler().GetAwaiter().GetResult();
+			Scheduler.Start().GetAwaiter().GetResult();
 
 			Configuration.JobListeners.ForEach(AddGlobalListener);
 			Configuration.TriggerListeners.ForEach(AddGlobalListener);
@@ -77,8 +77,8 @@ namespace Pleasant.Processing.Quartz
 			Log.Debug("Processing Engine shutting down.");
 			// Clearing removes all stored jobs and triggers before shutdown, so a later Initialize
 			// starts from an empty schedule.
-			Scheduler?.Clear();
-			Scheduler?.Shutdown(waitForTasks);
+			Scheduler?.Clear().GetAwaiter().GetResult();
+			Scheduler?.Shutdown(waitForTasks).GetAwaiter().GetResult();
 
 			RegisteredTasks.Clear();
 			// Resetting to null lets Initialize be called again; a second Initialize without
@@ -116,12 +116,12 @@ namespace Pleasant.Processing.Quartz
 			// which pass null.
 			Scheduler?.TriggerJob(jobKey, 
                                     taskId.CreateJobDataMap(taskInfo.Item1, data)
-                                        .AddExecutionManager(ExecutionManager));
+                                        .AddExecutionManager(ExecutionManager)).GetAwaiter().GetResult();
 		}
 
 		public DateTimeOffset? NextScheduledExecution(Guid taskId)
 		{
-			var offset = Scheduler?.GetTrigger(GetTriggerKey(taskId))
+			var offset = Scheduler?.GetTrigger(GetTriggerKey(taskId)).GetAwaiter().GetResult()
 				?.GetNextFireTimeUtc();
 			// Quartz reports fire times in UTC; this converts to the local offset for display.
 			return offset.HasValue ? TimeZoneInfo.ConvertTime(offset.Value, TimeZoneInfo.Local) : (DateTimeOffset?)null;
@@ -140,7 +140,7 @@ namespace Pleasant.Processing.Quartz
             RegisteredTasks[task.Id] = taskInfo;
 
 			JobKey jobKey = GetJobKey(task.Id);
-			IJobDetail job = Scheduler.GetJobDetail(jobKey);
+			IJobDetail job = Scheduler.GetJobDetail(jobKey).GetAwaiter().GetResult();
 
 			if (job == null)
 			{
@@ -152,7 +152,7 @@ namespace Pleasant.Processing.Quartz
 					.StoreDurably(true)
 					.Build();
 
-				Scheduler.AddJob(job, replace: true);
+				Scheduler.AddJob(job, replace: true).GetAwaiter().GetResult();
 			}
 
 			TriggerKey triggerKey = GetTriggerKey(task.Id);
@@ -160,14 +160,14 @@ namespace Pleasant.Processing.Quartz
 			if (!task.Enabled || task.TriggerMode == AutomatedTaskTriggerMode.Triggered)
 			{
 				// Removing the trigger leaves the job itself, so manual runs keep working.
-				Scheduler.UnscheduleJob(triggerKey);
+				Scheduler.UnscheduleJob(triggerKey).GetAwaiter().GetResult();
 				Log.DebugFormat("Quartz Job not scheduled: {0} ({1})", task.Name,
 					task.Enabled ? task.TriggerMode.ToString() : "Disabled");
 				return;
 			}
 				
 
-			ITrigger trigger = TriggerBuilder.Create()
+			global::Quartz.ITrigger trigger = TriggerBuilder.Create()
 				.WithIdentity(triggerKey)
 				.ForJob(job)
 				.WithSchedule(CronScheduleBuilder.CronSchedule(task.CronExpression)
@@ -179,7 +179,7 @@ namespace Pleasant.Processing.Quartz
 
 			// Replacing any existing trigger with the same key applies a changed cron expression
 			// in place.
-			Scheduler.ScheduleJob(job, new global::Quartz.Collection.HashSet<ITrigger>(trigger.ToEnumerable()), replace: true);
+			Scheduler.ScheduleJob(job, trigger.ToEnumerable().ToList(), replace: true).GetAwaiter().GetResult();
 
 			Log.DebugFormat("Updating Quartz Schedule for trigger: {0} ({1}) [{2}]", task.Name, task.CronExpression, NextScheduledExecution(task.Id));
 		}
@@ -188,7 +188,7 @@ namespace Pleasant.Processing.Quartz
 		{
 			// Deleting the job also removes its triggers, and this happens even if the id was
 			// never registered.
-			Scheduler.DeleteJob(GetJobKey(triggerId));
+			Scheduler.DeleteJob(GetJobKey(triggerId)).GetAwaiter().GetResult();
 			if (!RegisteredTasks.ContainsKey(triggerId)) return;
 			var taskInfo = RegisteredTasks[triggerId];
 			RegisteredTasks.Remove(triggerId);

@@ -2,6 +2,7 @@ using System;
 using Pleasant.Extensions;
 using Pleasant.Logging;
 using Pleasant.Processing.Model;
+using System.Threading.Tasks;
 using Quartz;
 
 namespace Pleasant.Processing.Quartz
@@ -15,7 +16,7 @@ namespace Pleasant.Processing.Quartz
     {
         private static readonly ILog Log = LogManager.GetCurrentClassLogger();
 
-        public void Execute(IJobExecutionContext context)
+        public Task Execute(IJobExecutionContext context)
         {
             try
             {
@@ -37,6 +38,7 @@ namespace Pleasant.Processing.Quartz
             {
                 throw new JobExecutionException(ex);
             }
+            return Task.CompletedTask;
         }
     }
 }

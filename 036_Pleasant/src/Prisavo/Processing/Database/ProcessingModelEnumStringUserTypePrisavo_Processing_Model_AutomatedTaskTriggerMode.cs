@@ -1,6 +1,6 @@
-using Prisavo.Processing.Model;
+using Pleasant.Processing.Model;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Persists AutomatedTaskTriggerMode as its member name string; referred to by full type name

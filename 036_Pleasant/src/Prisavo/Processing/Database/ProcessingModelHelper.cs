@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SelviTia.Support;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
         /// <summary>
         /// Lists this model's types and relations for registration with the shared model support.
@@ -37,10 +37,10 @@ namespace Prisavo.Processing.Database
         {
             return new KeyValuePair<Type, Type>[]
             {
-                new KeyValuePair<Type, Type>(typeof(Prisavo.Processing.Database.ITaskActionConfiguration), typeof(Prisavo.Processing.Database.TaskActionConfiguration))
-                , new KeyValuePair<Type, Type>(typeof(Prisavo.Processing.Database.ITaskConfiguration), typeof(Prisavo.Processing.Database.TaskConfiguration))
-                , new KeyValuePair<Type, Type>(typeof(Prisavo.Processing.Database.ITaskExecutionLock), typeof(Prisavo.Processing.Database.TaskExecutionLock))
-                , new KeyValuePair<Type, Type>(typeof(Prisavo.Processing.Database.ITaskExecutionLog), typeof(Prisavo.Processing.Database.TaskExecutionLog))
+                new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskActionConfiguration), typeof(Pleasant.Processing.Database.TaskActionConfiguration))
+                , new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskConfiguration), typeof(Pleasant.Processing.Database.TaskConfiguration))
+                , new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskExecutionLock), typeof(Pleasant.Processing.Database.TaskExecutionLock))
+                , new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskExecutionLog), typeof(Pleasant.Processing.Database.TaskExecutionLog))
             };
         }
 
@@ -52,9 +52,9 @@ namespace Prisavo.Processing.Database
         {
             return new RelationInfo[]
             {
-                new RelationInfo(typeof(Prisavo.Processing.Database.TaskActionConfiguration), typeof(Prisavo.Processing.Database.TaskConfiguration), RelationTypeEnum.ManyToOne, "Task", "Actions", false),
-                new RelationInfo(typeof(Prisavo.Processing.Database.TaskExecutionLock), typeof(Prisavo.Processing.Database.TaskConfiguration), RelationTypeEnum.ManyToOne, "Task", "Locks", false),
-                new RelationInfo(typeof(Prisavo.Processing.Database.TaskExecutionLog), typeof(Prisavo.Processing.Database.TaskConfiguration), RelationTypeEnum.ManyToOne, "Task", "ExecutionLogs", false),
+                new RelationInfo(typeof(Pleasant.Processing.Database.TaskActionConfiguration), typeof(Pleasant.Processing.Database.TaskConfiguration), RelationTypeEnum.ManyToOne, "Task", "Actions", false),
+                new RelationInfo(typeof(Pleasant.Processing.Database.TaskExecutionLock), typeof(Pleasant.Processing.Database.TaskConfiguration), RelationTypeEnum.ManyToOne, "Task", "Locks", false),
+                new RelationInfo(typeof(Pleasant.Processing.Database.TaskExecutionLog), typeof(Pleasant.Processing.Database.TaskConfiguration), RelationTypeEnum.ManyToOne, "Task", "ExecutionLogs", false),
             };
         }
         

@@ -1,7 +1,7 @@
 using Castle.ActiveRecord;
 using NHibernate.Properties;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Maps a property name to its "Internal" twin, e.g. Actions to ActionsInternal, so NHibernate

@@ -1,7 +1,7 @@
 using System.Data;
 using MelveTec.Typed;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Session bound to the processing model reader and writer interfaces; the base class does the

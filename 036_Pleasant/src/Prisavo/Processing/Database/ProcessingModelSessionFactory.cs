@@ -2,7 +2,7 @@ using System.Data;
 using SelviTia.Support;
 using MelveTec.Typed;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Factory that ties the model metadata and the concrete session, writer and stateless writer

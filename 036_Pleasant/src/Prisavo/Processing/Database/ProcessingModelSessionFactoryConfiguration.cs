@@ -1,6 +1,6 @@
 using MelveTec.Typed;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// The session factory config.

@@ -1,6 +1,6 @@
 using MelveTec.Typed;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Builder handed to the registration callback; its Build result is the configuration being

@@ -8,7 +8,7 @@ using NHibernate;
 using MelveTec;
 using MelveTec.Typed;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Typed writer for this model; every member forwards to the generic base, so behaviour lives

@@ -3,7 +3,7 @@ using MelveTec;
 using MelveTec.Typed;
 using Pleasant.DependencyInjection;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     public static class ProcessingModelTypeMappingExtensions
     {

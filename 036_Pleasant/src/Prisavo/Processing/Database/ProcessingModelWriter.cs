@@ -7,7 +7,7 @@ using NHibernate.Criterion;
 using MelveTec;
 using MelveTec.Typed;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Typed writer over four stored entity kinds; each interface member forwards to the generic

@@ -1,4 +1,4 @@
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     using Castle.ActiveRecord;
 

@@ -2,12 +2,12 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Castle.ActiveRecord;
 using MelveTec.Typed;
-using Prisavo.Processing.Model;
+using Pleasant.Processing.Model;
 using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Persisted job definition with its ordered actions, run locks and run logs, each kept in an
@@ -123,8 +123,8 @@ public TaskConfigurationBase()
         /// Stored as the enum member's name rather than its number, so renaming a member breaks
         /// existing rows.
         /// </summary>
-        [PropertyAttribute(ColumnType = "Prisavo.Processing.Database.ProcessingModelEnumStringUserTypePrisavo_Processing_Model_AutomatedTaskTriggerMode, Prisavo.Processing", Access = PropertyAccess.FieldCamelcaseUnderscore, NotNull = true)]
-        public virtual Prisavo.Processing.Model.AutomatedTaskTriggerMode TriggerMode
+        [PropertyAttribute(ColumnType = "Pleasant.Processing.Database.ProcessingModelEnumStringUserTypePrisavo_Processing_Model_AutomatedTaskTriggerMode, Pleasant.Processing", Access = PropertyAccess.FieldCamelcaseUnderscore, NotNull = true)]
+        public virtual Pleasant.Processing.Model.AutomatedTaskTriggerMode TriggerMode
         {
             get
             {
@@ -171,7 +171,7 @@ public TaskConfigurationBase()
         /// Actions are an indexed list ordered by CallOrder and owned by the task: removing an
         /// action from the list deletes its row.
         /// </summary>
-        [HasManyAttribute(typeof(TaskActionConfiguration), Cascade = ManyRelationCascadeEnum.AllDeleteOrphan, ColumnKey = "TaskId", CustomAccess="Prisavo.Processing.Database.ProcessingModelInternalPropertyAccessor, Prisavo.Processing", Index="CallOrder", OptimisticLock = false, RelationType=RelationType.List, CollectionType=typeof(ObservableListType<ITaskActionConfiguration>), Lazy=true)]
+        [HasManyAttribute(typeof(TaskActionConfiguration), Cascade = ManyRelationCascadeEnum.AllDeleteOrphan, ColumnKey = "TaskId", CustomAccess="Pleasant.Processing.Database.ProcessingModelInternalPropertyAccessor, Pleasant.Processing", Index="CallOrder", OptimisticLock = false, RelationType=RelationType.List, CollectionType=typeof(ObservableListType<ITaskActionConfiguration>), Lazy=true)]
         public virtual IObservableList<ITaskActionConfiguration> Actions
         {
             get
@@ -190,7 +190,7 @@ public TaskConfigurationBase()
         /// Locks are a bag owned by the lock side (Inverse), so the lock's Task decides the TaskId;
         /// deleting the task deletes its locks, but removing one from the bag deletes nothing.
         /// </summary>
-        [HasManyAttribute(typeof(TaskExecutionLock), Cascade = ManyRelationCascadeEnum.Delete, ColumnKey = "TaskId", CustomAccess="Prisavo.Processing.Database.ProcessingModelInternalPropertyAccessor, Prisavo.Processing", Inverse=true, OptimisticLock = false, RelationType=RelationType.Bag, CollectionType=typeof(ObservableBagType<ITaskExecutionLock>), Lazy=true)]
+        [HasManyAttribute(typeof(TaskExecutionLock), Cascade = ManyRelationCascadeEnum.Delete, ColumnKey = "TaskId", CustomAccess="Pleasant.Processing.Database.ProcessingModelInternalPropertyAccessor, Pleasant.Processing", Inverse=true, OptimisticLock = false, RelationType=RelationType.Bag, CollectionType=typeof(ObservableBagType<ITaskExecutionLock>), Lazy=true)]
         public virtual IObservableList<ITaskExecutionLock> Locks
         {
             get
@@ -209,7 +209,7 @@ public TaskConfigurationBase()
         /// Logs are inverse too, so each log's Task writes TaskId; removing a log from the bag
         /// deletes it as an orphan.
         /// </summary>
-        [HasManyAttribute(typeof(TaskExecutionLog), Cascade = ManyRelationCascadeEnum.AllDeleteOrphan, ColumnKey = "TaskId", CustomAccess="Prisavo.Processing.Database.ProcessingModelInternalPropertyAccessor, Prisavo.Processing", Inverse=true, OptimisticLock = false, RelationType=RelationType.Bag, CollectionType=typeof(ObservableBagType<ITaskExecutionLog>), Lazy=true)]
+        [HasManyAttribute(typeof(TaskExecutionLog), Cascade = ManyRelationCascadeEnum.AllDeleteOrphan, ColumnKey = "TaskId", CustomAccess="Pleasant.Processing.Database.ProcessingModelInternalPropertyAccessor, Pleasant.Processing", Inverse=true, OptimisticLock = false, RelationType=RelationType.Bag, CollectionType=typeof(ObservableBagType<ITaskExecutionLog>), Lazy=true)]
         public virtual IObservableList<ITaskExecutionLog> ExecutionLogs
         {
             get

@@ -1,6 +1,6 @@
 using Castle.ActiveRecord;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Concrete mapped run-lock entity; Lazy allows proxies.

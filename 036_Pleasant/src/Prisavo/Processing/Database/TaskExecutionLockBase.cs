@@ -6,7 +6,7 @@ using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// One run lock of a job; it owns the TaskId foreign key for the inverse Locks bag.

@@ -1,6 +1,6 @@
 using Castle.ActiveRecord;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// Concrete mapped run-log entity; Lazy allows proxies.

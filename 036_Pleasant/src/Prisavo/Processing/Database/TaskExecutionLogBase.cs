@@ -6,7 +6,7 @@ using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 
-namespace Prisavo.Processing.Database
+namespace Pleasant.Processing.Database
 {
     /// <summary>
     /// One run of a job: start time, optional end time, error flag and serialized entries.

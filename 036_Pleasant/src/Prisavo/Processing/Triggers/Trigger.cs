@@ -1,8 +1,8 @@
 using System;
 
-namespace Prisavo.Processing.Triggers
+namespace Pleasant.Processing.Triggers
 {
-  public interface ITrigger
+  public interface ITrigger : Pleasant.Processing.ITrigger
   {
     string Name { get; }
     string Description { get; }

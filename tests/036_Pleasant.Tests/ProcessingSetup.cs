@@ -71,9 +71,9 @@ namespace Pleasant.Processing.Tests
         }
 
         /// <summary>An engine holding the model, registered for its entity types.</summary>
-        public static DatabaseEngine Engine(ConnectionInfo connection, ModelInformation model)
+        public static DatabaseEngine Engine(ConnectionInfo connection, ModelInformation model, long version = 1)
         {
-            var engine = new DatabaseEngine(c => c.ConnectTo(connection).WithModelAndStructure(new Structure(model)).RegisterEngine(true));
+            var engine = new DatabaseEngine(c => c.ConnectTo(connection).WithModelAndStructure(new Structure(model, version)).RegisterEngine(true));
             engine.Initialize();
             return engine;
         }
@@ -81,8 +81,9 @@ namespace Pleasant.Processing.Tests
         private class Structure : ModelDatabaseStructure
         {
             private readonly ModelInformation _model;
-            public Structure(ModelInformation model) { _model = model; }
-            public override long Version => 1;
+            private readonly long _version;
+            public Structure(ModelInformation model, long version) { _model = model; _version = version; }
+            public override long Version => _version;
             public override long MinCompatibleVersion => 1;
             public override ModelInformation GetModelInformation() => _model;
         }
@@ -130,11 +131,13 @@ namespace Pleasant.Processing.Tests
 
         public override string Name => "Collect";
         public override string Description => "Keeps each word with the suffix";
-        public override bool Accepts(Type type) => AcceptsAny(type, typeof(string));
+        public override bool Accepts(Type type) => AcceptsNull(type) || AcceptsAny(type, typeof(string));
         public override Type YieldsFor(Type input) => null;
 
         public override IEnumerableDataSourceFactory Execute(Suffix parameters, IEnumerableDataSourceFactory dataSourceFactory)
         {
+            if (dataSourceFactory == null)
+                return null;
             using (var source = dataSourceFactory.Create())
             {
                 foreach (string word in source.GetData())

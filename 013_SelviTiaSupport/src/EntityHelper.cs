@@ -8,7 +8,7 @@ namespace SelviTia.Support
         /// Reference equality that sees through a loaded NHibernate proxy, so a proxy and the
         /// entity it stands for are equal.
         /// </summary>
-        public static bool EntityReferenceEquals(object a, object b)
+        public static bool EntityReferenceEquals(this object a, object b)
         {
             if (ReferenceEquals(a, b))
                 return true;

@@ -56,10 +56,10 @@ namespace Pleasant.Templating
             {
                 // With RethrowErrors set, render errors throw instead of being written into the
                 // output.
-                return new DotLiquid.RenderParameters { RethrowErrors = true };
+                return new DotLiquid.RenderParameters(System.Globalization.CultureInfo.CurrentCulture) { RethrowErrors = true };
             }
             var safeProperties = RegisterSafeTypes(viewModel.GetType());
-            var renderParameters = new DotLiquid.RenderParameters
+            var renderParameters = new DotLiquid.RenderParameters(System.Globalization.CultureInfo.CurrentCulture)
             {
                 RethrowErrors = true,
                 LocalVariables = new DotLiquid.Hash((h, s) => h.Get<DotLiquid.DropBase>("data").InvokeDrop(s))

@@ -3,14 +3,14 @@ namespace Pleasant.Templating
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using DB;
+    using MelveTec;
     using SelviTia.Support;
     using SelviTia.Support.Wpf;
 
     /// <summary>
     /// Adds change notification on top of the database record contract.
     /// </summary>
-    public interface IModellerRecordBase : DB.IModellerRecordBase, INotifyPropertyChanged
+    public interface IModellerRecordBase : MelveTec.IModellerRecordBase, INotifyPropertyChanged
     {
         Guid Id { get; set; }
         DateTimeOffset? RecordCreatedAt { get; set; }

@@ -17,5 +17,11 @@ namespace Pleasant.Templating
         {
             get { return StringComparer.OrdinalIgnoreCase; }
         }
+
+        /// <summary>Operators compare like member names, ignoring case.</summary>
+        public bool OperatorEquals(string testedOperator, string referenceOperator)
+        {
+            return StringComparer.Equals(testedOperator, referenceOperator);
+        }
     }
 }

@@ -26,6 +26,7 @@ namespace Pleasant.DependencyInjection
 			typeMappings.Register<IBinFolderProvider, ProductFolderProvider>();
 			typeMappings.Register<IUserIdentifierProvider, IsolatedStorageUserIdentifierProvider>(InstanceScope.Singleton);
 			typeMappings.Register<ITempFileGenerator, TempFileGenerator>();
+			typeMappings.Register<Net.IMediaTypeList, Net.MediaTypeList>();
 			typeMappings.Register<IPermissionList, RegisteredPermissionList>();
 			typeMappings.Register<ICentralizedLogSender, NullCentralizedLogSender>();
 			typeMappings.Register<IAmbientContext, ThreadAmbientContext>(InstanceScope.Singleton);

@@ -1,4 +1,3 @@
-using Pleasant.Templating.ContentParts;
 
 namespace Pleasant.Templating
 {

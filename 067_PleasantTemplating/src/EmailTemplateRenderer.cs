@@ -5,7 +5,6 @@ using System.Net.Mime;
 using System.Text.RegularExpressions;
 using Pleasant.Logging;
 using Pleasant.Net;
-using Pleasant.Templating.ContentParts;
 
 namespace Pleasant.Templating
 {

@@ -6,6 +6,12 @@ namespace Pleasant.Templating.TypeMapping
     {
         public TypeMappingModuleLevel Level => new DefaultModuleLevel();
 
+        public void Build(TypeMappingCollection typeMappings)
+        {
+            // Template processors find the e-mail renderer by its layout and output type.
+            typeMappings.RegisterLayoutAndRenderer<EmailTemplateLayout, EmailTemplateRenderer, System.Net.Mail.MailMessage>();
+        }
+
         /// <summary>
         /// No extra mappings are registered for debug builds.
         /// </summary>

@@ -75,15 +75,20 @@ namespace Pleasant.Templating.Tests
         {
         }
 
-        /// <summary>An engine with the templating model on a new PostgreSQL database.</summary>
-        public static DatabaseEngine Engine()
+        public static ConnectionInfo NewDatabase()
         {
             var name = "templating_" + Guid.NewGuid().ToString("N");
             using (var admin = Database.Create("PostgreSQL", Server + ";Pooling=false"))
             {
                 admin.CreateDatabase(name);
             }
-            var connection = new ConnectionInfo("PostgreSQL", Database.SetConnectionStringVariable(Server, "Database", name) + ";Pooling=false");
+            return new ConnectionInfo("PostgreSQL", Database.SetConnectionStringVariable(Server, "Database", name) + ";Pooling=false");
+        }
+
+        /// <summary>An engine with the templating model on a new PostgreSQL database.</summary>
+        public static DatabaseEngine Engine()
+        {
+            var connection = NewDatabase();
             var engine = new DatabaseEngine(c => c.ConnectTo(connection).WithModelAndStructure(new Structure()).RegisterEngine(true));
             engine.Initialize();
             return engine;
@@ -147,6 +152,31 @@ namespace Pleasant.Templating.Tests
             var engine = Service.Get<ITemplateEngine>();
             Assert.Equal("Dear Sample User", engine.RenderSample<NoticeData>("Dear {{ data.User }}"));
             Assert.Throws<DotLiquid.Exceptions.SyntaxException>(() => engine.RenderSample<NoticeData>("{% if %}"));
+        }
+    
+        [Fact]
+        public void MigratorV3_renames_the_type_columns_and_strips_versions_from_the_type_names()
+        {
+            using (var db = Database.Create(TemplatingTestModule.NewDatabase()))
+            {
+                var table = new MetaTableName(null, "Template");
+                db.CreateTable(new MetaTable(table) { Columns = { new MetaColumn("Id", MetaColumnType.Guid), new MetaColumn("LayoutType", MetaColumnType.String255), new MetaColumn("DataType", MetaColumnType.String255, true) } });
+                using (var command = db.CreateCommand())
+                {
+                    command.CommandText = "insert into " + db.QuoteTable(table) + " values (" + command.Parameter(Guid.NewGuid()) + ", "
+                        + command.Parameter("A.Layout, A, Version=1.2.3.4, Culture=neutral, PublicKeyToken=abc") + ", " + command.Parameter(DBNull.Value) + ")";
+                    command.ExecuteNonQuery();
+                }
+
+                new Migration.MigratorV3(db).Update();
+
+                Assert.Equal(new[] { "Id", "LayoutTypeString", "DataTypeString" }, db.GetColumnNames(table));
+                using (var command = db.CreateCommand())
+                {
+                    command.CommandText = "select " + db.QuoteColumn("LayoutTypeString") + " from " + db.QuoteTable(table);
+                    Assert.Equal("A.Layout, A", command.ExecuteScalar());
+                }
+            }
         }
     }
 }

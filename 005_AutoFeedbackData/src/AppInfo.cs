@@ -17,7 +17,7 @@ namespace AutoFeedback.Data
     /// </summary>
     public static AutoFeedback.Data.IAppInfo FindOrCreate(MelveTec.DataRepository repo, string name, string version)
     {
-      AutoFeedback.Data.IAppInfo app = repo.FindOne<AutoFeedback.Data.IAppInfo>(NHibernate.Criterion.Restrictions.Eq("Name", name), NHibernate.Criterion.Restrictions.Eq("Version", version));
+      AutoFeedback.Data.IAppInfo app = repo.Criteria<AutoFeedback.Data.IAppInfo>(NHibernate.Criterion.Restrictions.Eq("Name", name), NHibernate.Criterion.Restrictions.Eq("Version", version)).UniqueResult<AutoFeedback.Data.IAppInfo>();
       if ((app == null))
       {
         app = SelviTia.Support.EntityFactory.Create<IAppInfo>();

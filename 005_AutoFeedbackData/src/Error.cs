@@ -17,7 +17,7 @@ namespace AutoFeedback.Data
     /// </summary>
     public static AutoFeedback.Data.IError FindOrCreate(MelveTec.DataRepository repo, AutoFeedback.Data.IAppInfo appInfo, string message)
     {
-      AutoFeedback.Data.IError error = repo.FindOne<AutoFeedback.Data.IError>(NHibernate.Criterion.Restrictions.Eq("AppInfo", appInfo), NHibernate.Criterion.Restrictions.Eq("Message", message));
+      AutoFeedback.Data.IError error = repo.Criteria<AutoFeedback.Data.IError>(NHibernate.Criterion.Restrictions.Eq("AppInfo", appInfo), NHibernate.Criterion.Restrictions.Eq("Message", message)).UniqueResult<AutoFeedback.Data.IError>();
       if ((error == null))
       {
         // The factory builds the concrete Error mapped for IError.

@@ -17,7 +17,7 @@ namespace AutoFeedback.Data
     /// </summary>
     public static AutoFeedback.Data.IFeatureUsage FindOrCreate(MelveTec.DataRepository repo, AutoFeedback.Data.IAppInfo appInfo, string name)
     {
-      AutoFeedback.Data.IFeatureUsage featureUsage = repo.FindOne<AutoFeedback.Data.IFeatureUsage>(NHibernate.Criterion.Restrictions.Eq("AppInfo", appInfo), NHibernate.Criterion.Restrictions.Eq("Name", name));
+      AutoFeedback.Data.IFeatureUsage featureUsage = repo.Criteria<AutoFeedback.Data.IFeatureUsage>(NHibernate.Criterion.Restrictions.Eq("AppInfo", appInfo), NHibernate.Criterion.Restrictions.Eq("Name", name)).UniqueResult<AutoFeedback.Data.IFeatureUsage>();
       if ((featureUsage == null))
       {
         featureUsage = SelviTia.Support.EntityFactory.Create<IFeatureUsage>();

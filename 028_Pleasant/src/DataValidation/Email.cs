@@ -2,16 +2,15 @@ using System.Text.RegularExpressions;
 
 namespace Pleasant.DataValidation
 {
-	/// <summary>
-	/// The form of an e-mail address: one @, a local part and a domain with a dot, no spaces.
-	/// </summary>
+	/// <summary>Checks the form of e-mail addresses.</summary>
 	public static class Email
 	{
-		private static readonly Regex AddressPattern = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s.]+$", RegexOptions.Compiled);
+		private static readonly Regex Address = new Regex(@"^[^@\s""(),:;<>\[\]\\]+@([A-Za-z0-9]([A-Za-z0-9-]*[A-Za-z0-9])?\.)+[A-Za-z]{2,}$");
 
-		public static bool CheckEmailAddress(string address)
+		/// <summary>True when the text is one address of the form mailbox@domain.tld.</summary>
+		public static bool CheckEmailAddress(this string address)
 		{
-			return address != null && AddressPattern.IsMatch(address);
+			return address != null && Address.IsMatch(address);
 		}
 	}
 }

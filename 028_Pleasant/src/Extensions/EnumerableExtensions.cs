@@ -20,6 +20,28 @@ namespace Pleasant.Extensions
 		public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
 
 
+		/// <summary>The value, or what transform makes of it when the condition holds.</summary>
+		public static T Conditionally<T>(this T value, bool condition, Func<T, T> transform) => condition ? transform(value) : value;
+
+		/// <summary>The lists one after another, with the separator between each two.</summary>
+		public static IEnumerable<T> ListJoin<T>(this IEnumerable<IEnumerable<T>> lists, T separator) =>
+			lists.SelectMany((list, index) => index == 0 ? list : separator.ToEnumerable().Concat(list));
+
+		/// <summary>
+		/// Each combination with the item added at its end; unless the item is mandatory, also
+		/// each combination without it.
+		/// </summary>
+		public static IEnumerable<IEnumerable<T>> CombineItem<T>(this IEnumerable<IEnumerable<T>> combinations, T item, bool mandatory) =>
+			combinations.SelectMany(c => (mandatory ? Enumerable.Empty<IEnumerable<T>>() : c.ToEnumerable()).ConcatItem(c.ConcatItem(item)));
+
+		/// <summary>
+		/// Each combination with the item put in at every place, first to last; unless the item is
+		/// mandatory, also each combination without it.
+		/// </summary>
+		public static IEnumerable<IEnumerable<T>> PermuteItem<T>(this IEnumerable<IEnumerable<T>> combinations, T item, bool mandatory) =>
+			combinations.SelectMany(c => (mandatory ? Enumerable.Empty<IEnumerable<T>>() : c.ToEnumerable())
+				.Concat(Enumerable.Range(0, c.Count() + 1).Select(i => c.Take(i).ConcatItem(item).Concat(c.Skip(i)))));
+
 		/// <summary>The items less the last count of them.</summary>
 		public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> items, int count)
 		{

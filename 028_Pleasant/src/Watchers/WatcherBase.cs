@@ -33,5 +33,8 @@ namespace Pleasant.Watchers
 
         protected void RegisterForNotify(string destinationProperty, params string[] sourceWatchers) =>
             _watcherManager.RegisterForNotify(destinationProperty, sourceWatchers);
+
+        protected void RegisterForNotify(EventHandler<WatcherEventArgs> changedDelegate, params string[] sourceWatchers) =>
+            _watcherManager.RegisterForNotify(changedDelegate, sourceWatchers);
     }
 }

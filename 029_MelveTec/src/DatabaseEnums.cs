@@ -154,4 +154,14 @@ namespace MelveTec
 		SQLite,
 		MSSQL
 	}
+
+	/// <summary>
+	/// The state flags of a record; a hidden record stays in its table.
+	/// </summary>
+	[Flags]
+	public enum RecordState
+	{
+		None = 0,
+		Hidden = 1
+	}
 }

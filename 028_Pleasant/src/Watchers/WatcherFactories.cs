@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 
 namespace Pleasant.Watchers
 {
@@ -128,8 +129,14 @@ namespace Pleasant.Watchers
         protected override IEnumerable<object> Values(object root)
         {
             var property = TypeDescriptor.GetProperties(root)[_propertyName];
-            if (property == null) throw new ArgumentException(root.GetType().FullName + " has no property " + _propertyName);
-            return new[] { property.GetValue(root) };
+            if (property != null) return new[] { property.GetValue(root) };
+            // A non-public property, which may be declared on a base class.
+            for (var type = root.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetProperty(_propertyName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null) return new[] { info.GetValue(root) };
+            }
+            throw new ArgumentException(root.GetType().FullName + " has no property " + _propertyName);
         }
     }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Prisavo.Web.Mvc.Config
+namespace Pleasant.Web.Mvc.Config
 {
 	/// <summary>
 	/// The levels grow stricter in order: none, signed-in user, then a specific permission.
@@ -13,7 +13,7 @@ namespace Prisavo.Web.Mvc.Config
 		Permission
 	}
 
-	public interface IPrisavoWebMvcConfig
+	public interface IPleasantWebMvcConfig
 	{
 		RequiredAuthorization RequiredAuthorization { get; }
 

@@ -46,8 +46,15 @@ namespace Pleasant.Algorithms
 			sorted.Add(item);
 		}
 
-		/// <summary>The items that depend on item, directly or not, in sorted order.</summary>
-		public IEnumerable<T> GetDependants(T item, bool includeSelf = true) => GetSortedDependants(item, includeSelf);
+		/// <summary>
+		/// The items that depend on item, directly or not, in the order the items were given; the
+		/// dependencies may form cycles (as foreign keys between tables may).
+		/// </summary>
+		public IEnumerable<T> GetDependants(T item, bool includeSelf = true)
+		{
+			var comparer = EqualityComparer<T>.Default;
+			return _items.Where(x => comparer.Equals(x, item) ? includeSelf : DependsOn(x, item, comparer)).ToList();
+		}
 
 		/// <summary>The items that depend on item, directly or not, each before what it depends on; item itself last.</summary>
 		public IEnumerable<T> GetSortedDependants(T item, bool includeSelf = true)

@@ -29,12 +29,22 @@ namespace SelviTia.Support.Wpf
             get { return _list; }
             set
             {
+                // NHibernate wraps the list in its persistent collection when the record is saved:
+                // the same items, which is no change to tell of.
+                var sameItems = _list != null && Loaded(_list) && Loaded(value) && _list.SequenceEqual(value);
                 if (_list != null)
                     _list.CollectionChanged -= InnerCollectionChanged;
                 _list = value;
                 _list.CollectionChanged += InnerCollectionChanged;
-                InnerCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                if (!sameItems)
+                    InnerCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
+        }
+
+        static bool Loaded(IObservableList<T> list)
+        {
+            var persistent = list as NHibernate.Collection.IPersistentCollection;
+            return persistent == null || persistent.WasInitialized;
         }
 
         void InnerCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -434,6 +434,18 @@ namespace KeywordBuilder.Data
 			}
 		}
 
+		/// <summary>
+		/// The keyword list as output, without match-type marks: the results of every cluster,
+		/// then the included phrases, lowercased for comparing.
+		/// </summary>
+		IEnumerable<string> LowercaseMergedResults
+		{
+			get
+			{
+				return GroupedResults.SelectMany(group => group).Concat(IncludedPhrases.Select(p => p.Value)).WhereNotNullOrEmpty().Select(r => r.ToLowerInvariant());
+			}
+		}
+
 		public IEnumerable<ComparisonResult> ComparisonResults
 		{
 			get

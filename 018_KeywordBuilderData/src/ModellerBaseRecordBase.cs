@@ -54,6 +54,36 @@ namespace KeywordBuilder.Data
 			}
 		}
 
+		DateTimeOffset? _recordCreatedAt;
+		[Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", OptimisticLock = false)]
+		public virtual DateTimeOffset? RecordCreatedAt
+		{
+			get { return this._recordCreatedAt; }
+			set
+			{
+				if (_recordCreatedAt != value)
+				{
+					_recordCreatedAt = value;
+					NotifyPropertyChanged("RecordCreatedAt");
+				}
+			}
+		}
+
+		DateTimeOffset? _recordModifiedAt;
+		[Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", OptimisticLock = false)]
+		public virtual DateTimeOffset? RecordModifiedAt
+		{
+			get { return this._recordModifiedAt; }
+			set
+			{
+				if (_recordModifiedAt != value)
+				{
+					_recordModifiedAt = value;
+					NotifyPropertyChanged("RecordModifiedAt");
+				}
+			}
+		}
+
 		int _recordVersion;
 		/// <summary>
 		/// Optimistic concurrency counter, bumped by NHibernate on each update; a save with a stale

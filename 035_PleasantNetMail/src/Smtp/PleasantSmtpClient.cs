@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using System.Net.Mail;
 using Pleasant.Logging;
@@ -70,6 +71,27 @@ namespace Pleasant.Net.Mail.Smtp
             {
                 From = smtpClientConfig.From;
             }
+        }
+
+        /// <summary>
+        /// Sends the HTML file as the message's HTML body, with the plain text as its alternative.
+        /// </summary>
+        public void sendhtmlfile(string htmlFile, string plainText, string recipient, string subject)
+        {
+            var message = new MailMessage { To = { recipient }, Subject = subject, Body = plainText };
+            message.AlternateViews.Add(AlternateView.CreateAlternateViewFromString(File.ReadAllText(htmlFile), null, "text/html"));
+            Send(message);
+        }
+
+        /// <summary>
+        /// Sends the HTML as the message body, with the files attached.
+        /// </summary>
+        public void SendHtmlMessage(string recipient, string subject, string html, string[] attachmentFiles)
+        {
+            var message = new MailMessage { To = { recipient }, Subject = subject, Body = html, IsBodyHtml = true };
+            foreach (var file in attachmentFiles)
+                message.Attachments.Add(new Attachment(file));
+            Send(message);
         }
 
         ///<summary>

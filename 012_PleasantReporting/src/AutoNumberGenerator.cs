@@ -119,7 +119,7 @@ namespace Pleasant.Reporting
                     try
                     {
                         //Now load the record we just created/will have been created
-                        IQuery query = context.CreateHqlQuery("from AutoNumber a where SequenceName=?", sequenceName);
+                        IQuery query = context.Hql(HqlMode.NullParameterCSharpEquality, "from AutoNumber a where SequenceName=?", sequenceName);
                         // An upgrade lock inside the serializable transaction blocks other
                         // allocators until commit, so no two callers read the same value.
                         query.SetLockMode("a", LockMode.Upgrade);

@@ -1,4 +1,5 @@
 using SelviTia.Support;
+using Castle.ActiveRecord;
 
 namespace Pleasant.Reporting
 {

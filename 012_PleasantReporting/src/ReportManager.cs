@@ -4,6 +4,8 @@ using System.Linq;
 using Stimulsoft.Report;
 using Stimulsoft.Report.Dictionary;
 using Pleasant.Net;
+using Pleasant.Net.Mail.Logging;
+using Pleasant.Net.Mail.Smtp;
 using Pleasant.Core;
 using System.Windows;
 using Stimulsoft.Report.Wpf;
@@ -239,7 +241,7 @@ namespace Pleasant.Reporting
         System.IO.TextWriter outputFileStream = new System.IO.StreamWriter(htmlStringModif);
         outputFileStream.WriteLine(htmlString);
         outputFileStream.Close();
-        PleasantSmtpClient pleasant = new PleasantSmtpClient();
+        PleasantSmtpClient pleasant = new PleasantSmtpClient(new SmtpClientAppConfigFactory(), new DefaultMailLogger());
         pleasant.sendhtmlfile(htmlStringModif, "Plain Text here", recipient, subject);
       }
       finally
@@ -278,7 +280,7 @@ namespace Pleasant.Reporting
         htmlString = htmlString.Replace(@"AssociatedFileSet.files\", "");
         inputFileStream.Close();
 
-        PleasantSmtpClient pleasant = new PleasantSmtpClient();
+        PleasantSmtpClient pleasant = new PleasantSmtpClient(new SmtpClientAppConfigFactory(), new DefaultMailLogger());
         pleasant.SendHtmlMessage(recipient, subject, htmlString, System.IO.Directory.GetFiles(tempFileFolder, "*", SearchOption.AllDirectories));
 
       }

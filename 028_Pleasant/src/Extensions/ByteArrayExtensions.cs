@@ -12,5 +12,8 @@ namespace Pleasant.Extensions
         public static byte[] Bundle(this string[] data) => Bundler.Bundle(data);
 
         public static byte[][] Unbundle(this byte[] bundle) => Bundler.Unbundle(bundle);
+
+        /// <summary>The bytes as ISO 8859-1 text: each byte one character.</summary>
+        public static string ToString8859(this byte[] data) => System.Text.Encoding.GetEncoding("iso-8859-1").GetString(data);
     }
 }

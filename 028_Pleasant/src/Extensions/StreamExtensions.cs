@@ -15,6 +15,15 @@ namespace Pleasant.Extensions
             return memoryStream.ToArray();
         }
 
+        /// <summary>The rest of the stream in memory, positioned at its start.</summary>
+        public static MemoryStream ReadToMemoryStream(this Stream stream)
+        {
+            var memoryStream = new MemoryStream();
+            stream.CopyTo(memoryStream);
+            memoryStream.Position = 0;
+            return memoryStream;
+        }
+
         /// <summary>
         /// Needs a seekable stream, since Length and Position are read.
         /// </summary>

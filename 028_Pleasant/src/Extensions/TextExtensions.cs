@@ -25,6 +25,17 @@ namespace Pleasant.Extensions
             return text.Substring(index + marker.Length);
         }
 
+        /// <summary>The last count characters of the text (all of it when it is shorter).</summary>
+        public static string Last(this string text, int count) => text.Substring(Math.Max(0, text.Length - count));
+
+        public static int CountOccurrences(this string text, char character)
+        {
+            int count = 0;
+            foreach (var c in text)
+                if (c == character) count++;
+            return count;
+        }
+
         public static IEnumerable<string> WhereNotNullOrEmpty(this IEnumerable<string> items)
         {
             foreach (var item in items)

@@ -80,6 +80,14 @@ namespace AutoFeedback.Client
             Send(new FeatureUsage(AssemblyName, _versionInfoProvider.Version.ToString(), _userIdentifierProvider.UniqueIdentifier, name));
         }
 
+        /// <summary>
+        /// Reports an error through the program's sender, for callers that have no sender at hand.
+        /// </summary>
+        public static void SendError(string message)
+        {
+            Pleasant.DependencyInjection.Service.Get<AutoFeedbackSender>().SendLogMessage(message);
+        }
+
         public void SendLogMessage(string message)
         {
             Send(new Error(AssemblyName, _versionInfoProvider.Version.ToString(), _userIdentifierProvider.UniqueIdentifier, message));

@@ -11,6 +11,7 @@ using Pleasant.Extensions;
 using Pleasant.Wpf.Components;
 using Common.Logging;
 using Pleasant.Core;
+using Pleasant.Special;
 
 namespace Pleasant.Wpf.Database
 {
@@ -197,7 +198,7 @@ namespace Pleasant.Wpf.Database
 
             // Each activation opens a scope tied to the model, and the next deactivation releases
             // it.
-            _ScopeSetThroughActivation = new DataScope( ModelDataContext, true );
+            _ScopeSetThroughActivation = new DataScope( RepoSource.Existing( ModelDataContext ), true );
         }
 
         public void Show() {
@@ -205,7 +206,7 @@ namespace Pleasant.Wpf.Database
             log.Trace( ( Title ?? GetType().FullName )  + "'s Show event" );
             // Keeps the model's scope active while the window is shown, so loading done during
             // Show sees this context.
-            using ( new DataScope( ModelDataContext ) ) {
+            using ( new DataScope( RepoSource.Existing( ModelDataContext ) ) ) {
                 base.Show();
                 
             }
@@ -215,7 +216,7 @@ namespace Pleasant.Wpf.Database
             ILog log = LogManager.GetCurrentClassLogger();
             log.Trace( ( Title ?? GetType().FullName )  + "'s ShowDialog event" );
             // The scope stays open for the whole modal loop, until ShowDialog returns.
-            using ( new DataScope( ModelDataContext ) ) {
+            using ( new DataScope( RepoSource.Existing( ModelDataContext ) ) ) {
                 return base.ShowDialog();
                 
             }

@@ -10,11 +10,12 @@ using System.Windows.Documents;
 using System.Collections;
 
 using Pleasant.Collections;
+using Pleasant.Wpf.Collections;
 using Pleasant.Core;
 using System.Collections.Specialized;
 namespace Pleasant.Wpf.Database
 {
-    public class PleasantDataGrid : DataGrid
+    public class PleasantDataGrid : System.Windows.Controls.DataGrid
     {
         bool _isEditingCell;
         public static readonly DependencyProperty AllowExportToCsvProperty =

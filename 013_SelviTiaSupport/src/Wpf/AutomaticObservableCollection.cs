@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 
 namespace SelviTia.Support.Wpf
@@ -10,14 +11,17 @@ namespace SelviTia.Support.Wpf
     /// The public face of a generated relation collection. The inner list can be swapped (NHibernate
     /// puts its persistent collection there) without losing subscribers; edits made through this
     /// wrapper raise ItemAdded and ItemRemoved, which the entity uses to set the other side.
+    /// Like an ObservableCollection it tells of Count and the indexer changing (editable views
+    /// of a grid ask for both notifications).
     /// </summary>
-    public class AutomaticObservableCollection<T> : IObservableList<T>, IObservableCollection<T>
+    public class AutomaticObservableCollection<T> : IObservableList<T>, IObservableCollection<T>, INotifyPropertyChanged
     {
         IObservableList<T> _list;
 
         public event Action<T> ItemAdded;
         public event Action<T> ItemRemoved;
         public event NotifyCollectionChangedEventHandler CollectionChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public AutomaticObservableCollection(IObservableList<T> list)
         {
@@ -52,6 +56,12 @@ namespace SelviTia.Support.Wpf
             var handler = CollectionChanged;
             if (handler != null)
                 handler(this, e);
+            var propertyHandler = PropertyChanged;
+            if (propertyHandler != null)
+            {
+                propertyHandler(this, new PropertyChangedEventArgs("Count"));
+                propertyHandler(this, new PropertyChangedEventArgs("Item[]"));
+            }
         }
 
         void OnAdded(T item)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Microsoft.Win32;
-using Pleasant.Data;
 using Pleasant.Net;
 using Pleasant.Security.Wpf;
 using Pleasant.Tips;
@@ -32,13 +31,13 @@ namespace KeywordBuilder
 
         private void miAbout_Click(object sender, RoutedEventArgs e)
         {
-            var about = new AboutBox("Pleasant KeywordBuilder", Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ForumPage));
+            var about = new AboutBox("Pleasant KeywordBuilder", Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Support));
             about.Show();
         }
 
         private void miViewHelp_Click(object sender, RoutedEventArgs e)
         {
-            WebHelper.OpenInBrowser(Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.HelpPage));
+            WebHelper.OpenInBrowser(Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Support));
         }
 
         private void miViewTips_Click(object sender, RoutedEventArgs e)
@@ -72,7 +71,7 @@ namespace KeywordBuilder
 
         private void miNewVersion_Click(object sender, RoutedEventArgs e)
         {
-            WebHelper.OpenInBrowser(Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.NewVersionPage));
+            WebHelper.OpenInBrowser(Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.CheckForUpdates));
         }
 
         private void SendButton_Click(object sender, RoutedEventArgs e)
@@ -89,7 +88,7 @@ namespace KeywordBuilder
 
         private void miPurchaseKey_Click(object sender, RoutedEventArgs e)
         {
-            WebHelper.OpenInBrowser(Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.PurchasePage));
+            WebHelper.OpenInBrowser(Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy));
         }
 
         private void miEnterKey_Click(object sender, RoutedEventArgs e)

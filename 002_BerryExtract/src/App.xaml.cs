@@ -18,11 +18,12 @@ namespace BerryExtract
 
         protected override void OnStartup(StartupEventArgs e)
         {
+            Pleasant.Autofac.PleasantAutofac.Initialize(new Pleasant.DependencyInjection.NullModuleLevel(), new Pleasant.DependencyInjection.DefaultModuleLevel(), new Pleasant.DependencyInjection.ApplicationModuleLevel());
             // Enable useful exception handing
             ExceptionDialog.AttachExceptionHandlers(this);
 
             RegistrationInfo = new Registration("BerryExtract", "KeyFile.txt", "<RSAKeyValue><Modulus>2DEpAMy4IGvrHu8Q/P7R5GlplJu0+4I9t+GqB3c25bJjm+/TYbdmu3RhN3mnmdlAuyiHSwr+Ef3jO9Xxaefz2keVyuL0OGW0JlIdoDyM1/JXS/dFGVK4Ct83943Tv8mxiPN2fUfYiFOL/kF3ZlR17KbfVHf15imNfJZVTPwpVOoQ/p9frQ9UaA7oHaoyI7tJvnVad9oEM5F71viO+FPZkqIbsDsjX1nSGrXsizHaF037wHYAGQva2cXBEs7HYVbkN1x5G9y6g9jTGtZsVlVGtKoWRACIgdRdCuktBk3ahJuRVcS1+RXXPwiVENAP438h+6LHzySzeRjoqnbzcVf1tQ==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>");
-            RegistrationHandler.Initialize(new TrialInfinite(), RegistrationInfo, false, "Berry Extract", BerryExtract.Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.Home));
+            RegistrationHandler.Initialize(new TrialInfinite(), RegistrationInfo, false, "Berry Extract", BerryExtract.Properties.AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Main));
             // Subscribed before the chat starts and the window opens, so a licence change during
             // startup is still reported.
             RegistrationHandler.Instance.StatusChanged += RegistrationHandler_StatusChanged;

@@ -42,7 +42,7 @@ namespace BerryExtract
             // date reset must follow it.
             InitializeComponent();
             // Menus
-            new Pleasant.Security.Wpf.RegistrationMenu(this.miLicenseMenu, AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductPurchase));
+            new Pleasant.Security.Wpf.RegistrationMenu(this.miLicenseMenu, AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy));
             
             // Registration
             CheckRegistrationInfo();
@@ -85,13 +85,13 @@ namespace BerryExtract
 
         private void miAbout_Click(object sender, RoutedEventArgs e)
         {
-            Window box = new Pleasant.Wpf.Components.AboutBox("Berry Extract", AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductPage));
+            Window box = new Pleasant.Wpf.Components.AboutBox("Berry Extract", AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Main));
             box.Show();
         }
 
         private void miViewHelp_Click(object sender, RoutedEventArgs e)
         {
-            Pleasant.Net.WebHelper.OpenInBrowser(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.Help));
+            Pleasant.Net.WebHelper.OpenInBrowser(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Support));
         }
 
         private void miViewTips_Click(object sender, RoutedEventArgs e)
@@ -124,7 +124,7 @@ namespace BerryExtract
         }
         private void miNewVersion_Click(object sender, RoutedEventArgs e)
         {
-            Pleasant.Net.WebHelper.OpenInBrowser(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgrade));
+            Pleasant.Net.WebHelper.OpenInBrowser(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.CheckForUpdates));
         }
         private void SendButton_Click(object sender, RoutedEventArgs e)
         {
@@ -133,7 +133,7 @@ namespace BerryExtract
 
         private void miPurchaseKey_Click(object sender, RoutedEventArgs e)
         {
-            Pleasant.Net.WebHelper.OpenInBrowser(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductPurchase));
+            Pleasant.Net.WebHelper.OpenInBrowser(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy));
         }
 
         private void MainWindow_Closed(object sender, EventArgs e)
@@ -200,59 +200,59 @@ namespace BerryExtract
 
         private void miContacts_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("ImportContacts");
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("ImportContacts");
             // Records the feature request before showing the upgrade prompt. The feature itself is
             // never run from this handler.
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation=WindowStartupLocation.CenterOwner, Title="Feature Unavailable" };
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation=WindowStartupLocation.CenterOwner, Title="Feature Unavailable" };
             box.ShowDialog();
         }
 
         private void miSchedule_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("ImportSchedule");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("ImportSchedule");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
              box.ShowDialog();
         }
 
         private void miNotes_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("ImportNotes");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("ImportNotes");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
              box.ShowDialog();
         }
 
         private void miExportPdf_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("ExportPdf");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("ExportPdf");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
              box.ShowDialog();
         }
 
         private void miPictures_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("ExtractPicturesFromMMS");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("ExtractPicturesFromMMS");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
              box.ShowDialog();
         }
 
         private void miLegal_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("LegalVerification");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("LegalVerification");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
              box.ShowDialog();
         }
 
         private void miSearch_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("Search");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("Search");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
              box.ShowDialog();
         }
 
         private void miTheme_Click(object sender, RoutedEventArgs e)
         {
-            AutoFeedback.Client.AutoFeedbackSender.SendFeatureUsage("ColourTheme");
-            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Configuration.ProductUrlAction.ProductUpgradeEdition)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
+            Pleasant.DependencyInjection.Service.Get<AutoFeedback.Client.AutoFeedbackSender>().SendFeatureUsage("ColourTheme");
+            Window box = new Pleasant.Wpf.Components.MessageAndLinkDialog("The feature you are trying to use is unavailable in this version of Berry Extract. Please visit the following link for information on more advanced versions.", new Uri(AppInfo.UrlFactory.GetUrl(Pleasant.Products.ProductUrlAction.Buy)), "More Information") { Owner = this, WindowStartupLocation = WindowStartupLocation.CenterOwner, Title = "Feature Unavailable" };
             box.ShowDialog();
         }
 

@@ -1,4 +1,4 @@
-using Pleasant.Configuration;
+using Pleasant.Products;
 
 
 namespace BerryExtract.Properties

@@ -13,6 +13,8 @@ using SelviTia.Support;
 
 namespace Pleasant.Processing.Mvc.Controllers
 {
+    using Navbar = Pleasant.Web.Mvc.Navbar.Navbar;
+
     [RouteArea("Processing")]
     [Permission("ECF4EE38-3D08-4A29-92E6-19E45C2C3D91")] 
     public class ProcessingController : PleasantController

@@ -3,7 +3,6 @@ using Pleasant.Web.Mvc.ViewModel;
 using Pleasant.Web.Mvc.ViewModel.Attribute;
 using System.ComponentModel.DataAnnotations;
 using Pleasant.Extensions;
-using Pleasant.Extensions.ValueConverters;
 using System.ComponentModel;
 using Pleasant.Web.Mvc;
 

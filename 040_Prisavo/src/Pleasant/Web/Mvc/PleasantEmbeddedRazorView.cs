@@ -38,10 +38,10 @@ namespace Pleasant.Web.Mvc
 			WebPageRenderingBase childPage = page;
 			string path = "~/Views/" + fileName;
 			string vpath = supportedExtensions.Select(e => path + "." + e).Where(
-				p => CoreReflection.InvokeReflectedMethod<bool>(childPage, "FileExists", p, true)).FirstOrDefault();
+				p => childPage.VirtualPathFactory.Exists(p)).FirstOrDefault();
 			if (vpath != null)
 			{
-				StartPage startPage = (StartPage)CoreReflection.InvokeReflectedMethod<Func<object>>(childPage, "GetObjectFactory", vpath).Invoke();
+				StartPage startPage = (StartPage)childPage.VirtualPathFactory.CreateInstance(vpath);
 				// The start page's VirtualPath is the path without extension, so its relative
 				// lookups resolve from "~/Views/".
 				startPage.VirtualPath = path;

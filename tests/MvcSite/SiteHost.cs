@@ -105,12 +105,12 @@ namespace Pleasant.Tests.Web
                 return reader.ReadToEnd();
         }
 
-        /// <summary>The value of the form's anti-forgery token in the page.</summary>
-        public static string Token(string page)
+        /// <summary>The value of the first input of the page with the name, as a form value (its anti-forgery token by default).</summary>
+        public static string Value(string page, string name = "__RequestVerificationToken")
         {
-            var start = page.IndexOf("name=\"__RequestVerificationToken\"", StringComparison.Ordinal);
+            var start = page.IndexOf("name=\"" + name + "\"", StringComparison.Ordinal);
             var value = page.IndexOf("value=\"", start, StringComparison.Ordinal) + 7;
-            return Uri.EscapeDataString(page.Substring(value, page.IndexOf('"', value) - value));
+            return Uri.EscapeDataString(HttpUtility.HtmlDecode(page.Substring(value, page.IndexOf('"', value) - value)));
         }
 
         public void Dispose()
@@ -121,7 +121,10 @@ namespace Pleasant.Tests.Web
         }
     }
 
-    /// <summary>Signs in the user named in the X-Test-User header, with the permissions of X-Test-Permissions.</summary>
+    /// <summary>
+    /// Signs in the user named in the X-Test-User header, with the permissions of X-Test-Permissions, as the site's
+    /// identity cookie would (its name, identifier and provider claims).
+    /// </summary>
     public class TestSignInModule : IHttpModule
     {
         public void Init(HttpApplication application)
@@ -133,7 +136,8 @@ namespace Pleasant.Tests.Web
                     return;
                 var claims = (request.Headers["X-Test-Permissions"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                     .Select(p => new Claim("http://schemas.priretia.com/ws/2014/12/identity/claims/permission", p))
-                    .Concat(new[] { new Claim(ClaimTypes.Name, request.Headers["X-Test-User"]) });
+                    .Concat(new[] { new Claim(ClaimTypes.Name, request.Headers["X-Test-User"]), new Claim(ClaimTypes.NameIdentifier, request.Headers["X-Test-User"]),
+                        new Claim("http://schemas.microsoft.com/accesscontrolservice/2010/07/claims/identityprovider", "Test") });
                 application.Context.User = new ClaimsPrincipal(new ClaimsIdentity(claims, "Test"));
             };
         }

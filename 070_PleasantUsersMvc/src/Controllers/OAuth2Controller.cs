@@ -4,6 +4,7 @@ using System.Threading;
 using System.Web;
 using System.Web.Mvc;
 using Pleasant.Web.Mvc.Filters;
+using Pleasant.Web.Mvc.Attributes;
 
 namespace Pleasant.Users.Mvc.Controllers
 {

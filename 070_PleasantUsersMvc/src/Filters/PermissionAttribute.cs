@@ -4,6 +4,7 @@ using System.Web.Configuration;
 using System.Web.Mvc;
 using MelveTec;
 using Pleasant.Web.Mvc.Filters;
+using Pleasant.Web.Mvc.Attributes;
 
 namespace Pleasant.Users.Mvc.Filters
 {

@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
 using Pleasant.Security;
 using Pleasant.Web.Mvc.ViewModel;
+using CompareAttribute = System.ComponentModel.DataAnnotations.CompareAttribute;
 
 namespace Pleasant.Users.Mvc.Models
 {

@@ -47,7 +47,7 @@ namespace Pleasant.Processing.Mvc.Tests
         }
 
         [Fact]
-        public void A_scheduled_action_built_in_its_form_runs_now_and_its_execution_history_lists_the_run()
+        public void A_scheduled_action_built_in_its_form_runs_now_and_its_execution_history_lists_the_run_an_unknown_one_is_reported()
         {
             var page = _site.Body("Processing/Scheduled", user: "ann", permissions: Admin);
             var stamp = typeof(StampProcessor).AssemblyQualifiedName.Split(',')[0] + ", " + typeof(StampProcessor).Assembly.GetName().Name;
@@ -67,6 +67,7 @@ namespace Pleasant.Processing.Mvc.Tests
             page = _site.Body("Processing/Scheduled/" + id, user: "ann", permissions: Admin);
             var run = _site.Body("Processing/RunNow/" + id, "__RequestVerificationToken=" + SiteHost.Value(page), "ann", Admin);
             Assert.Contains("Stamp: done", run);
+            Assert.Contains("Action not Found", _site.Body("Processing/RunNow/" + Guid.NewGuid(), "__RequestVerificationToken=" + SiteHost.Value(page), "ann", Admin));
             var history = _site.Body("Processing/ExecutionHistory/" + id, user: "ann", permissions: Admin);
             Assert.Contains("Execution History: nightly", history);
             Assert.Contains("Stamp: done", history);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Pleasant.Core;
 
 namespace Pleasant.Conversion
 {
@@ -45,5 +46,11 @@ namespace Pleasant.Conversion
 		/// <summary>The bytes written as hexadecimal digits, two a byte.</summary>
 		public static byte[] FromHexString(string hex) =>
 			Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+
+		/// <summary>The two bytes at offset as an unsigned number, least significant first.</summary>
+		public static ushort GetUInt16(byte[] data, int offset) => CoreConvert.GetUInt16(data, offset, false);
+
+		/// <summary>The four bytes at offset as an unsigned number, least significant first.</summary>
+		public static uint GetUInt(byte[] data, int offset) => unchecked((uint)CoreConvert.GetInteger(data, offset, false));
 	}
 }

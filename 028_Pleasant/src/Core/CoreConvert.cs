@@ -139,6 +139,9 @@ namespace Pleasant.Core
 		public static bool Equals<T, P1, P2, P3>(T self, object other, Func<T, P1> m1, Func<T, P2> m2, Func<T, P3> m3) =>
 			Equals<T>(self, other, x => m1(x), x => m2(x), x => m3(x));
 
+		public static bool Equals<T, P1, P2, P3, P4>(T self, object other, Func<T, P1> m1, Func<T, P2> m2, Func<T, P3> m3, Func<T, P4> m4) =>
+			Equals<T>(self, other, x => m1(x), x => m2(x), x => m3(x), x => m4(x));
+
 		/// <summary>A hash code of all the values, nulls included.</summary>
 		public static int GetHashCode(params object[] values) =>
 			values.Aggregate(17, (hash, value) => unchecked(hash * 31 + (value?.GetHashCode() ?? 0)));

@@ -90,18 +90,22 @@ namespace BeltaTor.Owin.Tests
             return Send("POST", "/Account/SignIn", Form("username", userName, "password", password), cookies);
         }
 
-        public static Response RequestToken(string userName, string password)
+        /// <summary>A token request; with a two-factor provider and token when both are given.</summary>
+        public static Response RequestToken(string userName, string password, string provider = null, string token = null)
         {
-            return Send("POST", "/OAuth2/Token", Form("grant_type", "password", "username", userName, "password", password));
+            var headers = new Dictionary<string, string> { { IdentityBasicOAuthOptions.TwoFactorProviderHeader, provider }, { IdentityBasicOAuthOptions.TwoFactorHeader, token } };
+            return Send("POST", "/OAuth2/Token", Form("grant_type", "password", "username", userName, "password", password), headers: headers);
         }
 
-        public static Response Send(string method, string path, string body = null, IDictionary<string, string> cookies = null, string authorization = null)
+        public static Response Send(string method, string path, string body = null, IDictionary<string, string> cookies = null, string authorization = null, IDictionary<string, string> headers = null)
         {
             var request = new OwinRequest { Method = method, Path = path, Host = "localhost", Body = new MemoryStream(Encoding.UTF8.GetBytes(body ?? "")) };
             foreach (var cookie in cookies ?? new Dictionary<string, string>())
                 request.Cookies[cookie.Key] = cookie.Value;
             if (authorization != null)
                 request.Headers["Authorization"] = authorization;
+            foreach (var header in (headers ?? new Dictionary<string, string>()).Where(x => x.Value != null))
+                request.Headers[header.Key] = header.Value;
             var context = new OwinContext(request, new OwinResponse { Body = new MemoryStream() });
             Pipeline.Invoke(context).GetAwaiter().GetResult();
             context.Response.SendingHeaders();

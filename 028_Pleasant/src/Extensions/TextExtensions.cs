@@ -37,5 +37,11 @@ namespace Pleasant.Extensions
             foreach (var item in items)
                 if (!string.IsNullOrEmpty(item)) yield return item;
         }
+
+        /// <summary>The items one after another, with the separator between each two.</summary>
+        public static string Join(this IEnumerable<string> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
     }
 }

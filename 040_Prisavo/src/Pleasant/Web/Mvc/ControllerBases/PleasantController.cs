@@ -18,7 +18,7 @@ namespace Pleasant.Web.Mvc.ControllerBases
         /// <summary>
         /// Redirects to returnUrl when it is a URL of this site, else to the fallback.
         /// </summary>
-        protected ActionResult RedirectToLocal(string returnUrl, string fallbackUrl = "~/")
+        protected RedirectResult RedirectToLocal(string returnUrl, string fallbackUrl = "~/")
         {
             return Redirect(Url.IsLocalUrl(returnUrl) ? returnUrl : fallbackUrl);
         }

@@ -6,8 +6,8 @@ using Pleasant.Authorization;
 using MelveTec;
 using BeltaTor.Migration;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc;
-using Prisavo.Web.Mvc.Activation;
+using Pleasant.Web.Mvc;
+using Pleasant.Web.Mvc.Activation;
 using BeltaTor.DirectoryServices;
 
 namespace BeltaTor.Mvc

@@ -75,7 +75,7 @@ namespace BeltaTor.Mvc
       var schema = directoryConnectionFactory.GetSchemaSerializer(userDirectory).DeserializeFrom(userDirectory);
       // The schema's runtime type selects the view model, not the view model type itself.
       var viewModel = (VMDirectory_Import)Create(null, schema.GetType());
-      viewModel.LoadFromModel(userDirectory, readOnly: false);
+      viewModel.LoadFromModel(userDirectory, readOnlyFields: false);
 
       // The selector picks a method on the view model, such as the users or groups query. It runs
       // after LoadFromModel so that its settings take precedence.

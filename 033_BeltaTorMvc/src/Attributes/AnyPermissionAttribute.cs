@@ -7,7 +7,7 @@ using System.Web;
 using System.Web.Mvc;
 using Pleasant.Authorization;
 using Pleasant.Extensions;
-using Prisavo.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.Attributes;
 
 namespace BeltaTor.Mvc.Attributes
 {

@@ -12,12 +12,11 @@ using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
-using BeltaTor.Mvc.Extensions;
 using BeltaTor.Mvc.Models.Directory;
-using Prisavo.Web.Mvc;
-using Prisavo.Web.Mvc.AlertMessenger;
-using Prisavo.Web.Mvc.Attributes;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc;
+using Pleasant.Web.Mvc.AlertMessenger;
+using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Controllers
 {
@@ -351,7 +350,7 @@ namespace BeltaTor.Mvc.Controllers
                     // Validation failures are joined with <br/> by InformativeMessage, which is
                     // why the alert has HTML enabled and is preserved so it survives to the next
                     // page render.
-                    AlertMessenger.Send(new AlertMessage(InformativeMessage(failedImport.Error), string.Format(Localization.BeltaTor_Mvc_Resources.FailedToImport, failedImport.UniqueDirectoryId), Prisavo.Web.Mvc.AlertMessenger.AlertMessageType.Error, autoDismiss: true, preserve: true, enableHtml: true));
+                    AlertMessenger.Send(new AlertMessage(InformativeMessage(failedImport.Error), string.Format(Localization.BeltaTor_Mvc_Resources.FailedToImport, failedImport.UniqueDirectoryId), Pleasant.Web.Mvc.AlertMessenger.AlertMessageType.Error, autoDismiss: true, preserve: true, enableHtml: true));
                 }
 
                 return AjaxAlert(null);
@@ -483,7 +482,7 @@ namespace BeltaTor.Mvc.Controllers
                     string.Format(Localization.BeltaTor_Mvc_Resources.UsersUpdated, userCount) + "<br />"
                     + string.Format(Localization.BeltaTor_Mvc_Resources.RolesUpdated, roleCount),
                     Localization.BeltaTor_Mvc_Resources.UpdatesComplete,
-                    Web.Mvc.AlertMessenger.AlertMessageType.Success,
+                    Pleasant.Web.Mvc.AlertMessenger.AlertMessageType.Success,
                     true,
                     true,
                     true));
@@ -494,7 +493,7 @@ namespace BeltaTor.Mvc.Controllers
                 this.AlertMessenger.Send(new AlertMessage(
                     InformativeMessage(repo.Error),
                     string.Format(Localization.BeltaTor_Mvc_Resources.FailedToUpdateUser, repo.UserName),
-                    Web.Mvc.AlertMessenger.AlertMessageType.Error,
+                    Pleasant.Web.Mvc.AlertMessenger.AlertMessageType.Error,
                     true,
                     true,
                     true));
@@ -504,7 +503,7 @@ namespace BeltaTor.Mvc.Controllers
                 this.AlertMessenger.Send(new AlertMessage(
                     InformativeMessage(repo.Error),
                     string.Format(Localization.BeltaTor_Mvc_Resources.FailedToUpdateRole, repo.Name),
-                    Web.Mvc.AlertMessenger.AlertMessageType.Error,
+                    Pleasant.Web.Mvc.AlertMessenger.AlertMessageType.Error,
                     true,
                     true,
                     true));

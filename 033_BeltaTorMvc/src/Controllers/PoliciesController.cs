@@ -9,8 +9,8 @@ using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc.Models.Policy;
-using Prisavo.Web.Mvc.Attributes;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.ViewModel;
 // ReSharper disable AccessToModifiedClosure
 
 namespace BeltaTor.Mvc.Controllers

@@ -9,6 +9,7 @@ using BeltaTor.DirectoryServices;
 using BeltaTor.Mvc.Models.Directory;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Model;
+using Routing = System.Web.Mvc.Routing;
 
 namespace BeltaTor.Mvc.Controllers
 {
@@ -40,7 +41,7 @@ namespace BeltaTor.Mvc.Controllers
       }
       sb.Append("</ul>");
 
-      AlertMessenger.Send(BeltaTor_Mvc_Resources.ValidationErrorsDuringSync, sb.ToString(), Web.Mvc.AlertMessenger.AlertMessageType.Error);
+      AlertMessenger.Send(BeltaTor_Mvc_Resources.ValidationErrorsDuringSync, sb.ToString(), Pleasant.Web.Mvc.AlertMessenger.AlertMessageType.Error);
     }
 
     public ReconnectionController(IIdentityConfigurationSource identityConfigurationSource, IIdentityMvcConfigurationSource mvcConfigSource, IDirectoryManager directoryManager, IDirectoryConnectionFactory directoryConnectionFactory, DirectoryImportViewModelFactory directoryImportViewModelFactory)
@@ -160,7 +161,7 @@ namespace BeltaTor.Mvc.Controllers
           user.UserName = request.DirectoryObjectName;
           // The sync runs inside the transaction, before FlushAndComplete. If it throws, the scope
           // is never completed and the new id and name are not flushed.
-          directoryManager.SyncUser(user, force: true, includeRoles: true);
+          directoryManager.SyncUser(user, null, syncFields: true, syncRoles: true);
           scope.FlushAndComplete();
           AlertMessenger.Success(string.Format(BeltaTor_Mvc_Resources.ReconnectedToDirectory, oldUserName, user.DirectoryQualifiedName()));
         }
@@ -268,10 +269,10 @@ namespace BeltaTor.Mvc.Controllers
           var oldName = role.Name;
           // Only the unique directory id is replaced here. The role's name is left to the sync.
           role.UniqueDirectoryId = request.UniqueDirectoryId;
-          directoryManager.SyncRole(role);
+          directoryManager.SyncRole(role, null);
           // Memberships depend on the relinked group, so all users of the directory are resynced
           // with their roles. force is false here, unlike the single-user path.
-          directoryManager.SyncUsers(role.Directory, force: false, includeRoles: true);
+          directoryManager.SyncUsers(role.Directory, null, syncFields: false, syncRoles: true);
           scope.FlushAndComplete();
           AlertMessenger.Success(string.Format(BeltaTor_Mvc_Resources.ReconnectedToDirectory, oldName, role.DirectoryQualifiedName()));
         }

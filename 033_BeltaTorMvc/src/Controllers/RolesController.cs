@@ -7,8 +7,8 @@ using Kendo.Mvc.UI;
 using MelveTec;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Models.Role;
-using Prisavo.Web.Mvc.Attributes;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Controllers
 {
@@ -36,7 +36,7 @@ namespace BeltaTor.Mvc.Controllers
         {
             // The import option is shown whenever directory support has any status other than
             // Unsupported.
-            ViewBag.DisplayImport = IdentityConfiguration.DirectorySupportStatus != DirectorySupportStatus.Unsupported;
+            ViewBag.DisplayImport = IdentityConfiguration.DirectorySupportStatus != DirectorySupportStatus.Disabled;
             ViewBag.DirectorySupportStatus = IdentityConfiguration.DirectorySupportStatus;
 
             return View();

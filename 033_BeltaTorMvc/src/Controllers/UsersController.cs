@@ -5,13 +5,14 @@ using System.Web.Mvc;
 using System.Web.Mvc.Routing;
 
 using Pleasant.Extensions;
-using Prisavo.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.Attributes;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Models.User;
 using BeltaTor.Mvc.Localization;
 using MelveTec;
 using Kendo.Mvc.UI;
 using Kendo.Mvc.Extensions;
+using DB = MelveTec;
 
 namespace BeltaTor.Mvc.Controllers
 {
@@ -166,8 +167,8 @@ namespace BeltaTor.Mvc.Controllers
 			// The read scope is open while the initial roles are loaded for the empty form.
 			using (new ReadTransactionDataScope(DB.RepoSource.Inherit<IRole>()))
 			{
-				ViewBag.EmailIsUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.AddAsUserName;
-				ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.Optional;
+				ViewBag.EmailIsUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.EmailIsUserName;
+				ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.NotRequired;
 				ViewBag.CreateAnother = false;
 
 				var vm = new VMUser_Create(IdentityConfiguration.GetInitialRoles<IRole>());
@@ -181,9 +182,9 @@ namespace BeltaTor.Mvc.Controllers
 		{
             // With e-mail used as the user name, the form has no user-name input of its own, so a
             // binding error on UserName would block the save; only that key's errors are dropped.
-            var isEmailUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.AddAsUserName;
+            var isEmailUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.EmailIsUserName;
             ViewBag.EmailIsUserName = isEmailUserName;
-			ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.Optional;
+			ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.NotRequired;
 			ViewBag.CreateAnother = createAnother;
 
             if(isEmailUserName && ModelState.ContainsKey("UserName"))

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Prisavo.Web.Mvc.Navbar;
-using Prisavo.Web.Mvc.Navbar.Fluent;
+using Pleasant.Web.Mvc.Navbar;
+using Pleasant.Web.Mvc.Navbar.Fluent;
 using System.Dynamic;
 using BeltaTor.Mvc.Localization;
 
@@ -37,7 +37,7 @@ namespace BeltaTor.Mvc.Navbar
             {
                 // Runs after the primary navbar so the Right and Admin groups already exist to
                 // edit.
-                yield return typeof(Web.Mvc.Navbar.PrimaryNavbarProvider);
+                yield return typeof(Pleasant.Web.Mvc.Navbar.PrimaryNavbarProvider);
             }
         }
         public void Build(NavbarFactory navbar)

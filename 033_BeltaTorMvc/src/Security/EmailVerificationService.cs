@@ -6,6 +6,7 @@ using Pleasant.Templating;
 using BeltaTor.Security;
 using BeltaTor.Validation;
 using Microsoft.Owin.Security.DataProtection;
+using IDataProtector = Microsoft.Owin.Security.DataProtection.IDataProtector;
 using System.Web.Mvc;
 using Pleasant.Logging;
 using Pleasant.Extensions;

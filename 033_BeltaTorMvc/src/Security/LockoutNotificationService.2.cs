@@ -4,9 +4,9 @@ namespace BeltaTor.Mvc.Security
 	using System.Collections.Generic;
 	using System.Linq;
 	using Pleasant.Extensions;
-	using Logging;
-	using Processing;
-	using Templating;
+	using Pleasant.Logging;
+	using Pleasant.Processing;
+	using Pleasant.Templating;
 	using Pleasant.EnvironmentInfo;
 
 	/// <summary>
@@ -68,7 +68,7 @@ namespace BeltaTor.Mvc.Security
 		/// or
 		/// recipients
 		/// </exception>
-		public void SendNotification(Identity.Model.IUser lockedOutUser, IEnumerable<Identity.Model.IUser> recipients)
+		public void SendNotification(BeltaTor.Model.IUser lockedOutUser, IEnumerable<BeltaTor.Model.IUser> recipients)
 		{
 			// Null arguments throw before anything is logged or sent; failures inside the send
 			// path below are swallowed instead.

@@ -9,10 +9,11 @@ namespace BeltaTor.Mvc.Security
 	using BeltaTor.Owin;
 	using BeltaTor.Security;
 	using BeltaTor.Validation;
-	using Logging;
-	using Processing;
-	using Templating;
+	using Pleasant.Logging;
+	using Pleasant.Processing;
+	using Pleasant.Templating;
 	using global::Microsoft.Owin.Security.DataProtection;
+	using IDataProtector = global::Microsoft.Owin.Security.DataProtection.IDataProtector;
 
 	/// <summary>
 	/// An IPasswordResetService implementation that supports a sending email

@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using BeltaTor.Model;
-using BeltaTor.Services;
-using Prisavo.Templating;
+using Pleasant.Templating;
 
 namespace BeltaTor.Mvc.Security
 {

@@ -1,20 +1,18 @@
 using Pleasant.DependencyInjection;
 using Pleasant.Extensions;
 using BeltaTor.Model;
-using BeltaTor.Services;
-using Prisavo.Templating;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Templating;
+using Pleasant.Web.Mvc.ViewModel;
 using BeltaTor.Mvc.Models.Directory.Ldap;
 using BeltaTor.Mvc.Models.Directory;
 using BeltaTor.DirectoryServices;
 using System.Security.Cryptography.X509Certificates;
 using MelveTec;
-using Prisavo.Web.Mvc;
-using Prisavo.Web.Mvc.Navbar;
-using Prisavo.Web.Mvc.Activation;
+using Pleasant.Web.Mvc;
+using Pleasant.Web.Mvc.Navbar;
+using Pleasant.Web.Mvc.Activation;
 using BeltaTor.Mvc;
 using BeltaTor.Mvc.Navbar;
-using Prisavo.Templating.Email;
 using BeltaTor.Mvc.Security;
 
 namespace BeltaTor.Mvc.TypeMapping

@@ -6,25 +6,21 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Mvc.Routing;
 using Microsoft.Owin.Security;
-using Pleasant.Data.Dictionary;
 using MelveTec;
-using MelveTec.Expressions.Extensions;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
-using BeltaTor.Mvc.Routing;
 using BeltaTor.Mvc.Models;
 using BeltaTor.Mvc.Models.Account;
 using BeltaTor.Mvc.Models.SignIn;
 using BeltaTor.Mvc.Models.TwoFactor;
 using Pleasant.Web.Mvc;
-using Pleasant.Data;
-using Pleasant.Data.Query;
 
 using BeltaTor.Mvc.Attributes;
 using BeltaTor.Security;
 using BeltaTor.TwoFactor;
 using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.AlertMessenger;
 using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Controllers.Account
@@ -161,19 +157,19 @@ namespace BeltaTor.Mvc.Controllers.Account
             // The resource string takes three placeholders: {0} opens the anchor and sets its
             // href, {1} closes the start tag, and {2} closes the anchor. Translators can then
             // place the link text anywhere in the sentence.
-            AlertMessenger.Send(BeltaTor_Mvc_Resources.AccountConfirm, string.Format(BeltaTor_Mvc_Resources.AccountEmailConfirmMessage,
+            AlertMessenger.Send(new AlertMessage(string.Format(BeltaTor_Mvc_Resources.AccountEmailConfirmMessage,
                         "<a href=\"", //0 link href start
                                     Url.Action("SendConfirmEmail", "Account", new { area = "", ReturnUrl = returnUrl }),
                         "\">",  //1 break between start tag and name
                         "</a>" //2 link end
-                                ));
+                                ), BeltaTor_Mvc_Resources.AccountConfirm, AlertMessageType.Alert, enableHtml: true));
             return null;
         }
 
         [NonAction]
         protected virtual ActionResult HandleSignInRequiresEmailConfirmationNoEmailSetResult(string returnUrl, bool rememberMe)
         {
-            AlertMessenger.Send(BeltaTor_Mvc_Resources.AccountConfirm, string.Format(BeltaTor_Mvc_Resources.AccountEmailConfirmNoEmailMessage));
+            AlertMessenger.Send(BeltaTor_Mvc_Resources.AccountConfirm, string.Format(BeltaTor_Mvc_Resources.AccountEmailConfirmNoEmailMessage), AlertMessageType.Alert);
             return null;
         }
 
@@ -529,8 +525,8 @@ namespace BeltaTor.Mvc.Controllers.Account
 
             // Email acts as the user name only in AsUsername mode. It is required whenever
             // confirmation is needed or email support is not disabled.
-            ViewBag.EmailIsUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.AsUsername;
-            ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.Disabled;
+            ViewBag.EmailIsUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.EmailIsUserName;
+            ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.NotRequired;
 
             ViewBag.ReturnUrl = returnUrl;
             return View(vm);
@@ -564,8 +560,8 @@ namespace BeltaTor.Mvc.Controllers.Account
             {
                 // The ViewBag flags are set again because the GET action's values do not survive
                 // into this request.
-                ViewBag.EmailIsUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.AsUsername;
-                ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.Disabled;
+                ViewBag.EmailIsUserName = IdentityConfiguration.EmailSupportStatus == EmailSupportStatus.EmailIsUserName;
+                ViewBag.EmailIsRequired = IdentityConfiguration.EmailConfirmationRequired || IdentityConfiguration.EmailSupportStatus != EmailSupportStatus.NotRequired;
                 return View(vm);
             });
         }

@@ -6,7 +6,6 @@ using System.Web;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using Microsoft.Owin.Security;
-using BeltaTor.Model.Query;
 using BeltaTor.Mvc.Localization;
 using Pleasant.Web.Mvc.ViewModel;
 using System.Linq.Expressions;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;
-using Prisavo.Localization;
 
 namespace BeltaTor.Mvc.Models.Account
 {

@@ -8,8 +8,8 @@ namespace BeltaTor.Mvc.Models.Account
 	using System.Security.Claims;
 	using System.Web.Mvc;
 	using Localization;
-	using Web.Mvc.ViewModel;
-	using Authorization;
+	using Pleasant.Web.Mvc.ViewModel;
+	using Pleasant.Authorization;
 	using BeltaTor.Model;
 	using System.Linq.Expressions;
 	
@@ -125,8 +125,8 @@ namespace BeltaTor.Mvc.Models.Account
 			// Changing an existing address requires verification to be on and the current one to
 			// be confirmed; e.g. an unconfirmed email with Required verification still yields
 			// false.
-			result.CanChangeEmailAddress = result.EmailVerifyAction != VerifyActionType.Unverified && result.CanModifyEmailAddress && result.EmailConfirmed;
-			result.CanChangePhone = result.PhoneVerifyAction != VerifyActionType.Unverified && result.CanModifyPhone && result.PhoneConfirmed;
+			result.CanChangeEmailAddress = result.EmailVerifyAction != VerifyActionType.Disabled && result.CanModifyEmailAddress && result.EmailConfirmed;
+			result.CanChangePhone = result.PhoneVerifyAction != VerifyActionType.Disabled && result.CanModifyPhone && result.PhoneConfirmed;
 			return result;
 		}
 		#endregion

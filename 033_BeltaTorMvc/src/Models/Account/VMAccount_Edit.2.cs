@@ -149,13 +149,13 @@ namespace BeltaTor.Mvc.Models.Account
             // 2. If the email/phone has been mapped to directory attributes, and it cannot be modified in the directory.
 
             CanModifyEmailAddress =
-                (verifyEmail == VerifyActionType.None || model.Info.EmailConfirmed == false)
+                (verifyEmail == VerifyActionType.Disabled || model.Info.EmailConfirmed == false)
                 && (schema == null || String.IsNullOrEmpty(schema.FieldMappings.Email));
 
             // A confirmed phone stays locked while verification is on, so the user cannot swap in
             // an unverified number.
             CanModifyPhone =
-                (verifyPhone == VerifyActionType.None || model.Info.PhoneConfirmed == false)
+                (verifyPhone == VerifyActionType.Disabled || model.Info.PhoneConfirmed == false)
                 && (schema == null || String.IsNullOrEmpty(schema.FieldMappings.Phone));
 
 	        // If the user doesn't have administative permission, check the settings of the user's policy to determine if they
@@ -176,7 +176,7 @@ namespace BeltaTor.Mvc.Models.Account
             // trigger the confirmation email).
             EmailIsRequired =
                 CanModifyEmailAddress &&
-                (identityConfig.EmailConfirmationRequired || identityConfig.EmailSupportStatus != EmailSupportStatus.Inactive);
+                (identityConfig.EmailConfirmationRequired || identityConfig.EmailSupportStatus != EmailSupportStatus.NotRequired);
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using BeltaTor.Mvc.Localization;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.Account
 {

@@ -4,7 +4,7 @@ using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc.Models.Directory.Ldap;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.Directory {
     /// <summary>

@@ -4,7 +4,6 @@ namespace BeltaTor.Mvc.Models.Directory
     using BeltaTor.DirectoryServices;
     using BeltaTor.Model;
     using BeltaTor.Mvc.Localization;
-    using BeltaTor.Mvc.Services;
     using Pleasant.Web.Mvc.ViewModel;
     using System;
     using System.Collections.Generic;

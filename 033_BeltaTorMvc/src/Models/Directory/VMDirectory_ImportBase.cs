@@ -8,7 +8,7 @@ using Pleasant.Extensions;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.Directory {
     public class VMDirectory_ImportBase : VMBase<VMDirectory_ImportBase, IUserDirectory> {

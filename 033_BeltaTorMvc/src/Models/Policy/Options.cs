@@ -12,7 +12,6 @@ using BeltaTor.Owin;
 using Pleasant.Web.Mvc.Attributes;
 using Pleasant.Web.Mvc.ViewModel;
 using Kendo.Mvc.UI;
-using BeltaTor.Owin.OwinData;
 using System.Net.Mail;
 using Kendo.Mvc.Extensions;
 

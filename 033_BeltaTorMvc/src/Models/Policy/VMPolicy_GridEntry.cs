@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.Policy
 {
@@ -14,7 +14,6 @@ namespace BeltaTor.Mvc.Models.Policy
 
         public VMPolicy_GridEntry()
         {
-            MapBooleanFields(false);
             IdMap = ModelMap(m => m.Id);
             NameMap = ModelMap(m => m.Name);
         }

@@ -3,8 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc.ViewModel;
-using Prisavo.Localization;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.Role
 {
@@ -14,27 +13,23 @@ namespace BeltaTor.Mvc.Models.Role
     [ReadOnly(true)]
     public class VMRole_GridEntry : VMBase<VMRole_GridEntry, IRole>
     {
-        /// <summary>
-        /// These maps are properties, so a new ModelMap is built on every read instead of once in a
-        /// constructor.
-        /// </summary>
-        private ModelMap IdMap =>
-            ModelMap(m => new { m.Id });
+        private ModelMap IdMap =
+            ModelMap(m => m.Id);
 
-        private ModelMap NameMap =>
-            ModelMap(m => new { m.Name });
+        private ModelMap NameMap =
+            ModelMap(m => m.Name);
 
-        private ModelMap HasDirectoryMap =>
-            ModelMap(m => new { m.Directory });
+        private ModelMap HasDirectoryMap =
+            ModelMap(m => m.Directory != null);
 
-        private ModelMap HasStoredCredentialsMap =>
-            ModelMap(m => new { m.StoredCredentials });
+        private ModelMap HasStoredCredentialsMap =
+            ModelMap(m => m.Directory != null && (!string.IsNullOrEmpty(m.Directory.Username) || m.Directory.AllowDefaultCredentials));
 
-        private ModelMap PolicyMap =>
-            ModelMap(m => new { m.Policy });
+        private ModelMap PolicyMap =
+            ModelMap(m => m.Policy != null ? m.Policy.Name : null);
 
-        private ModelMap DisconnectedMap =>
-            ModelMap(m => new { m.Disconnected });
+        private ModelMap DisconnectedMap =
+            ModelMap(m => m.IsDisconnected());
 
         [Display(ResourceType = typeof(Localization.BeltaTor_Mvc_Resources), Name = nameof(Localization.BeltaTor_Mvc_Resources.Name))]
         public string Name { get; set; }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 using Pleasant.Authorization;
 using Pleasant.Extensions;
 

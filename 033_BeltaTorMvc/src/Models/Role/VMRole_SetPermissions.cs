@@ -6,7 +6,7 @@ using System.Linq;
 using System.Web.Mvc;
 using Pleasant.Authorization;
 using MelveTec;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 using BeltaTor.Model;
 
 namespace BeltaTor.Mvc.Models.Role

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using MelveTec;
 using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.Role {
     /// <summary>

@@ -4,7 +4,7 @@ namespace BeltaTor.Mvc.Models.User
     using MelveTec;
     using BeltaTor.Model;
     using BeltaTor.Mvc.Localization;
-    using Prisavo.Web.Mvc.ViewModel;
+    using Pleasant.Web.Mvc.ViewModel;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;

@@ -5,7 +5,7 @@ namespace BeltaTor.Mvc.Models.User
     using BeltaTor.Mvc.Localization;
     using BeltaTor.Mvc.Models.TwoFactor;
     using BeltaTor.TwoFactor;
-    using Prisavo.Web.Mvc.ViewModel;
+    using Pleasant.Web.Mvc.ViewModel;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

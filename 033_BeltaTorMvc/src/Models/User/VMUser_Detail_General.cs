@@ -55,22 +55,22 @@ namespace BeltaTor.Mvc.Models.User
         ModelMap UserNameMap = ModelMap(m => m.UserName);
         ModelMap DisplayNameMap = ModelMap(m => m.DisplayName);
         ModelMap EmailMap = ModelMap(m => m.Email);
-        ModelMap EmailConfirmedMap = ModelMap(m => m.EmailConfirmed);
+        ModelMap EmailConfirmedMap = ModelMap(m => m.Info.EmailConfirmed);
         /// <summary>
         /// The model's names differ here: PhoneNumber maps to Phone, and PhoneNumberConfirmed maps
         /// to PhoneConfirmed below.
         /// </summary>
-        ModelMap PhoneMap = ModelMap(m => m.PhoneNumber);
-        ModelMap PhoneConfirmedMap = ModelMap(m => m.PhoneNumberConfirmed);
-        ModelMap EnabledMap = ModelMap(m => m.Enabled);
-        ModelMap DisconnectedMap = ModelMap(m => m.Disconnected);
-        ModelMap LockedOutMap = ModelMap(m => m.LockedOut); 
-        ModelMap LockoutEndDateMap = ModelMap(m => m.LockoutEndDate); 
-        ModelMap LockedOutUntilResetMap = ModelMap(m => m.LockedOutUntilReset); 
-        ModelMap RequiresPasswordChangeMap = ModelMap(m => m.RequiresPasswordChange); 
-        ModelMap RegistrationConfirmedMap = ModelMap(m => m.RegistrationConfirmed);
-        ModelMap HasStoredCredentialsMap = ModelMap(m => m.HasStoredCredentials);
-        ModelMap DirectoryUserMap = ModelMap(m => m.DirectoryUser);
+        ModelMap PhoneMap = ModelMap(m => m.Phone);
+        ModelMap PhoneConfirmedMap = ModelMap(m => m.Info.PhoneConfirmed);
+        ModelMap EnabledMap = ModelMap(m => !m.Info.Disabled);
+        ModelMap DisconnectedMap = ModelMap(m => m.IsDisconnected());
+        ModelMap LockedOutMap = ModelMap(m => m.IsLockedOut()); 
+        ModelMap LockoutEndDateMap = ModelMap(m => m.Info.LockoutEndDate); 
+        ModelMap LockedOutUntilResetMap = ModelMap(m => m.Info.LockoutEndDate == DateTimeOffset.MaxValue); 
+        ModelMap RequiresPasswordChangeMap = ModelMap(m => m.Info.RequiresPasswordChange); 
+        ModelMap RegistrationConfirmedMap = ModelMap(m => m.Info.RegistrationConfirmed);
+        ModelMap HasStoredCredentialsMap = ModelMap(m => m.HasLocalPassword());
+        ModelMap DirectoryUserMap = ModelMap(m => m.Directory != null);
 
     }    
 }

@@ -32,7 +32,7 @@ namespace BeltaTor.Mvc.Models.User
             var vm = FromModel(policy);
             // Policies are compared by reference. Matching the user's direct policy, or the
             // configured default policy, gives Direct. Any other applied policy gives Inherited.
-            vm.InheritanceType = model.DirectPolicy == policy ? PolicyInheritanceType.Direct : (configuration.GetDefaultPolicy<IUserPolicy>() == policy ? PolicyInheritanceType.Direct : PolicyInheritanceType.Inherited);
+            vm.InheritanceType = model.DirectPolicy == policy ? PolicyInheritanceType.Direct : (configuration.GetDefaultPolicy<IUserPolicy>() == policy ? PolicyInheritanceType.Direct : PolicyInheritanceType.Role);
             return vm;
         }
     }

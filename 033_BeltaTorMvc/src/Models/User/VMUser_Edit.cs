@@ -164,7 +164,7 @@ namespace BeltaTor.Mvc.Models.User
 			CanModifyPhone = schema == null || string.IsNullOrEmpty(schema.FieldMappings.Phone);
 			// Email is required only while it is editable, and then when confirmation is required
 			// or email support is anything but Unsupported.
-			EmailIsRequired = CanModifyEmailAddress && (identityConfig.EmailConfirmationRequired || identityConfig.EmailSupportStatus != EmailSupportStatus.Unsupported);
+			EmailIsRequired = CanModifyEmailAddress && (identityConfig.EmailConfirmationRequired || identityConfig.EmailSupportStatus != EmailSupportStatus.NotRequired);
 			EmailIsUserName = identityConfig.EmailSupportStatus == EmailSupportStatus.Required;
 		}
 

@@ -5,13 +5,13 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
+using LinqKit;
 
 namespace BeltaTor.Mvc.Models.User
 {
     /// <summary>
-    /// Read-only grid row for a user. The ModelMap fields below are unassigned here, so the
-    /// property mapping they drive comes from VMBase and not from this class.
+    /// Read-only grid row for a user; the constructor maps each column from the user record.
     /// </summary>
     [ReadOnly(true)]
     public class VMUser_GridEntry : VMBase<VMUser_GridEntry, IUser>
@@ -30,6 +30,24 @@ namespace BeltaTor.Mvc.Models.User
         private ModelMap LockoutEndDateMap;
         private ModelMap LockedOutUntilResetMap;
         private ModelMap StatusMap;
+
+        public VMUser_GridEntry()
+        {
+            IdMap = ModelMap(m => m.Id);
+            DisplayNameMap = ModelMap(m => m.DisplayName);
+            UserNameMap = ModelMap(m => m.UserName);
+            EmailMap = ModelMap(m => m.Email);
+            DirectoryUserMap = ModelMap(m => m.Directory != null);
+            PolicyMap = ModelMap(m => m.DirectPolicy != null ? m.DirectPolicy.Name : null);
+            HasStoredCredentialsMap = ModelMap(m => m.HasLocalPassword());
+            RequiresPasswordChangeMap = ModelMap(m => m.Info.RequiresPasswordChange);
+            RegistrationConfirmedMap = ModelMap(m => m.Info.RegistrationConfirmed);
+            EnabledMap = ModelMap(m => !m.Info.Disabled);
+            DisconnectedMap = ModelMap(m => m.IsDisconnected());
+            LockoutEndDateMap = ModelMap(m => m.Info.LockoutEndDate);
+            LockedOutUntilResetMap = ModelMap(m => m.Info.LockoutEndDate == DateTimeOffset.MaxValue);
+            StatusMap = ModelMap(m => IUserExtensions.StatusExpr.Invoke(m));
+        }
 
         /// <summary>
         /// Display attributes pull column captions from the module resources, so a renamed resource

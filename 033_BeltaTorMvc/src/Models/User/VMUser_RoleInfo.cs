@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.User
 {
@@ -36,7 +36,6 @@ namespace BeltaTor.Mvc.Models.User
 
         public VMUser_RoleInfo()
         {
-            MapBooleanFields(false);
             IdMap= ModelMap(m => m.Id);
             // Uses the directory-qualified name so roles with the same name from different
             // directories stay distinct.

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Web;
 using MelveTec;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Mvc.Models.User
 {
@@ -31,7 +31,6 @@ namespace BeltaTor.Mvc.Models.User
         /// </summary>
         public VMUser_RoleSelected()
         {
-            MapBooleanFields(false);
             IdMap = ModelMap(m => m.Id);
             NameMap = ModelMap(m => m.Name);
         }

@@ -1,7 +1,6 @@
 using BeltaTor.Model;
 using BeltaTor.TwoFactor.Google;
 using Pleasant.Web.Mvc.ViewModel;
-using Pleasant.Web.Mvc.ViewModel.Interfaces;
 using System;
 
 namespace BeltaTor.Mvc.Models.TwoFactor.Google {

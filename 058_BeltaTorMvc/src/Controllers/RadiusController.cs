@@ -82,7 +82,7 @@ namespace BeltaTor.Mvc.Controllers
 
                     // Enrollment first requires re-verification of the sign-in; the shared verify
                     // route returns to this controller once the user is confirmed.
-                    return RedirectToRoute("Account/TwoFactorEnrollOnVerify", new { returnUrl = returnUrl, rememberMe = rememberMe, twoFactorIdentifier = Provider.Identifier, returnController = "Radius" });
+                    return RedirectToRoute("Account/TwoFactorEnrollOnVerify", new { returnUrl = returnUrl, rememberMe = rememberMe, provider = Provider.Identifier, providerControllerName = "Radius" });
                 }
             },
             () => RedirectToSignIn(returnUrl));

@@ -3,7 +3,7 @@ using BeltaTor.Mvc.Localization;
 using BeltaTor.TwoFactor;
 using BeltaTor.TwoFactor.Radius;
 using BeltaTor.Localization;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -22,13 +22,13 @@ namespace BeltaTor.Mvc.Models.TwoFactor.Radius
         private ModelMap PolicyNameMap;
 
         public VMRadius_Policy()
-            : base(loadMaps: true)
+            : base(loadDefaults: true)
         {
             IdMap = ModelMap(m => m.Id);
             PolicyNameMap = ModelMap(m => m.Name);
-            // The form starts from an empty secret and server on port 1812 with PapAsciiHidden, so
+            // The form starts from an empty secret and server on port 1812 with PAP, so
             // a new policy shows these defaults until a stored configuration overrides them.
-            var defaultConfig = new RadiusAuthenticatorPolicyConfiguration("", "", 1812, false, false, false, RadiusAuthenticationProtocol.PapAsciiHidden, true);
+            var defaultConfig = new RadiusAuthenticatorPolicyConfiguration("", "", 1812, false, false, false, RadiusAuthenticationProtocol.PAP, true);
             SharedSecret = defaultConfig.SharedSecret;
             ServerUrl = defaultConfig.ServerUrl;
             Port = defaultConfig.Port;
@@ -113,7 +113,7 @@ namespace BeltaTor.Mvc.Models.TwoFactor.Radius
             {
                 // Turning the factor off overwrites the whole configuration, including the secret,
                 // so re-enabling later requires entering a new one.
-                providerConfig = new RadiusAuthenticatorPolicyConfiguration("", "", 1812, true, false, false, RadiusAuthenticationProtocol.PapAsciiHidden, true);
+                providerConfig = new RadiusAuthenticatorPolicyConfiguration("", "", 1812, true, false, false, RadiusAuthenticationProtocol.PAP, true);
             }
 
             model.SetTwoFactorConfiguration(providerConfig);

@@ -2,7 +2,7 @@ using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.TwoFactor;
 using BeltaTor.TwoFactor.Radius;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.ViewModel;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 
@@ -55,7 +55,7 @@ namespace BeltaTor.Mvc.Models.TwoFactor.Radius
         }
 
         private ModelMap IdMap;
-        public VMRadius_User() : base(loadMaps: true)
+        public VMRadius_User() : base(loadDefaults: true)
         {
             IdMap = ModelMap(m => m.Id);
         }

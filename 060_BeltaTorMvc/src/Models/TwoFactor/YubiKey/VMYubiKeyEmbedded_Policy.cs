@@ -4,7 +4,6 @@ using BeltaTor.Model;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.TwoFactor;
 using BeltaTor.TwoFactor.YubiKey.Embedded;
-using Pleasant.Web.Mvc.Attributes.Ajax;
 using Pleasant.Web.Mvc.ViewModel;
 
 // ReSharper disable RedundantAssignment

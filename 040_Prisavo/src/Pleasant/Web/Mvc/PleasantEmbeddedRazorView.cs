@@ -3,6 +3,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Compilation;
+using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.WebPages;
 using Pleasant.Core;
@@ -37,11 +39,13 @@ namespace Pleasant.Web.Mvc
 			}
 			WebPageRenderingBase childPage = page;
 			string path = "~/Views/" + fileName;
+			// Web Pages 3 keeps its file lookup and page factory to itself; the hosting environment and the build
+			// manager give the same.
 			string vpath = supportedExtensions.Select(e => path + "." + e).Where(
-				p => CoreReflection.InvokeReflectedMethod<bool>(childPage, "FileExists", p, true)).FirstOrDefault();
+				p => HostingEnvironment.VirtualPathProvider.FileExists(p)).FirstOrDefault();
 			if (vpath != null)
 			{
-				StartPage startPage = (StartPage)CoreReflection.InvokeReflectedMethod<Func<object>>(childPage, "GetObjectFactory", vpath).Invoke();
+				StartPage startPage = (StartPage)BuildManager.CreateInstanceFromVirtualPath(vpath, typeof(StartPage));
 				// The start page's VirtualPath is the path without extension, so its relative
 				// lookups resolve from "~/Views/".
 				startPage.VirtualPath = path;

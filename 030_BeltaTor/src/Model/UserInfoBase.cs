@@ -10,7 +10,9 @@ namespace BeltaTor.Model
     /// </summary>
     public abstract class UserInfoBase : WatcherBase, IUserInfo
     {
-        private string _accessStamp;
+        // A new record starts with its stamps: the claims identity carries both, and not every
+        // creator (the first administrator, users imported from a directory) renews them.
+        private string _accessStamp = Guid.NewGuid().ToString();
         private string _additionalClaimsData;
         private bool _disabled;
         private bool _emailConfirmed;
@@ -21,7 +23,7 @@ namespace BeltaTor.Model
         private bool _phoneConfirmed;
         private bool _registrationConfirmed;
         private bool _requiresPasswordChange;
-        private string _securityStamp;
+        private string _securityStamp = Guid.NewGuid().ToString();
         private string _twoFactorConfigurationData;
         private string _twoFactorDefaultProvider;
         private string _uniqueDirectoryId;

@@ -1,0 +1,75 @@
+using System;
+using System.Net;
+using Xunit;
+
+namespace BeltaTor.Mvc.Tests
+{
+    public class AccountTests : IClassFixture<TestSiteHost>
+    {
+        private const string ApplicationCookie = ".AspNet.ApplicationCookie";
+        private readonly TestSiteHost _site;
+
+        public AccountTests(TestSiteHost site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void The_sign_in_page_signs_in_with_the_right_password_and_shows_the_error_for_a_wrong_one()
+        {
+            var browser = new Browser(_site);
+            Assert.Contains("name=\"UserName\"", browser.Get("Account/SignIn"));
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+
+            browser.Post("Account/SignIn", "UserName", "admin", "Password", "wrong");
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Contains("The user name or password is incorrect.", browser.Page);
+            Assert.Null(browser.Cookie(ApplicationCookie));
+
+            browser.Post("Account/SignIn?ReturnUrl=%2FAccount", "UserName", "admin", "Password", "admin");
+            Assert.Equal(HttpStatusCode.Found, browser.Status);
+            Assert.Equal("/Account", browser.Location);
+            Assert.NotNull(browser.Cookie(ApplicationCookie));
+            Assert.Contains("<h1>admin</h1>", browser.Get("Account"));
+        }
+
+        [Fact]
+        public void A_signed_in_user_changes_the_password_and_signs_in_with_the_new_one()
+        {
+            var browser = Register("Secret-1");
+            browser.Get("Account/Password/Change");
+            browser.Post("Account/Password/Change", "OldPassword", "wrong", "Password", "Secret-2", "ConfirmPassword", "Secret-2");
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+
+            browser.Post("Account/Password/Change", "OldPassword", "Secret-1", "Password", "Secret-2", "ConfirmPassword", "Secret-2");
+            Assert.Equal(HttpStatusCode.Found, browser.Status);
+            Assert.Equal("/Account", browser.Location);
+
+            var again = new Browser(_site);
+            again.Get("Account/SignIn");
+            again.Post("Account/SignIn", "UserName", browser.UserName, "Password", "Secret-1");
+            Assert.Null(again.Cookie(ApplicationCookie));
+            again.Post("Account/SignIn", "UserName", browser.UserName, "Password", "Secret-2");
+            Assert.NotNull(again.Cookie(ApplicationCookie));
+        }
+
+        [Fact]
+        public void Registration_allowed_by_the_site_creates_the_account_and_signs_it_in()
+        {
+            var browser = Register("Secret-1");
+
+            Assert.Equal(HttpStatusCode.Found, browser.Status);
+            Assert.NotNull(browser.Cookie(ApplicationCookie));
+            Assert.Contains("<h1>" + browser.UserName + "</h1>", browser.Get("Account"));
+        }
+
+        private Browser Register(string password)
+        {
+            var browser = new Browser(_site) { UserName = "user" + Guid.NewGuid().ToString("N").Substring(0, 8) };
+            Assert.Contains("name=\"ConfirmPassword\"", browser.Get("Account/Register"));
+            browser.Post("Account/Register", "UserName", browser.UserName, "DisplayName", "A user", "Email", "",
+                "Password", password, "ConfirmPassword", password);
+            return browser;
+        }
+    }
+}

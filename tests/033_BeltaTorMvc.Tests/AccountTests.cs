@@ -4,7 +4,8 @@ using Xunit;
 
 namespace BeltaTor.Mvc.Tests
 {
-    public class AccountTests : IClassFixture<TestSiteHost>
+    [Collection("site")]
+    public class AccountTests
     {
         private const string ApplicationCookie = ".AspNet.ApplicationCookie";
         private readonly TestSiteHost _site;

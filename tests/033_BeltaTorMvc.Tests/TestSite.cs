@@ -64,6 +64,11 @@ namespace BeltaTor.Mvc.Tests
         public override ModelInformation GetModelInformation() => IdentityModelHelper.GetModelInfo();
     }
 
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<TestSiteHost>
+    {
+    }
+
     /// <summary>
     /// A site folder with this assembly and the parts in its bin, started as the site starts, served by the
     /// program's embedded web server; its database is a new SQLite file.

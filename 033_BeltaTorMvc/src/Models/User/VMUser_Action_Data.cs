@@ -35,8 +35,8 @@ namespace BeltaTor.Mvc.Models.User
     {
       this.IdMap = ModelMap(m => m.Id);
       // The user name is HTML-encoded at mapping time, so views must print it without encoding it
-      // a second time.
-      this.UserNameMap = ModelMap(m => System.Web.Security.AntiXss.AntiXssEncoder.HtmlEncode(m.UserName, true));
+      // a second time. (HttpUtility's encoder: Mono's System.Web has no AntiXssEncoder.)
+      this.UserNameMap = ModelMap(m => System.Web.HttpUtility.HtmlEncode(m.UserName));
       // Credentials count as stored when the directory allows default credentials or has a saved
       // user name; a user with no directory never has them.
       this.HasStoredCredentialsMap = ModelMap(

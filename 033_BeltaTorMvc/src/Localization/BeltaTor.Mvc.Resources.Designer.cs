@@ -51,11 +51,14 @@ namespace BeltaTor.Mvc.Localization {
         public static string AutoImport => ResourceManager.GetString("AutoImport", resourceCulture);
         public static string BaseDistinguishedName => ResourceManager.GetString("BaseDistinguishedName", resourceCulture);
         public static string BrowserRememberFlag => ResourceManager.GetString("BrowserRememberFlag", resourceCulture);
+        public static string BulkResultErrorMessage => ResourceManager.GetString("BulkResultErrorMessage", resourceCulture);
+        public static string BulkResultMessage => ResourceManager.GetString("BulkResultMessage", resourceCulture);
         public static string CheckEmail => ResourceManager.GetString("CheckEmail", resourceCulture);
         public static string CheckSchemaMappings => ResourceManager.GetString("CheckSchemaMappings", resourceCulture);
         public static string Configurations => ResourceManager.GetString("Configurations", resourceCulture);
         public static string Confirm => ResourceManager.GetString("Confirm", resourceCulture);
         public static string ConfirmEmailSent => ResourceManager.GetString("ConfirmEmailSent", resourceCulture);
+        public static string Confirmed => ResourceManager.GetString("Confirmed", resourceCulture);
         public static string ConfirmedEmailRequired => ResourceManager.GetString("ConfirmedEmailRequired", resourceCulture);
         public static string ConfirmedQuestion => ResourceManager.GetString("ConfirmedQuestion", resourceCulture);
         public static string CreatedSuccessfully => ResourceManager.GetString("CreatedSuccessfully", resourceCulture);
@@ -99,8 +102,10 @@ namespace BeltaTor.Mvc.Localization {
         public static string LDAPAttribute => ResourceManager.GetString("LDAPAttribute", resourceCulture);
         public static string LocalPassword => ResourceManager.GetString("LocalPassword", resourceCulture);
         public static string LockoutAlertEnabled => ResourceManager.GetString("LockoutAlertEnabled", resourceCulture);
+        public static string LockoutUserAlertEnabled => ResourceManager.GetString("LockoutUserAlertEnabled", resourceCulture);
         public static string LockoutWillExpireAt => ResourceManager.GetString("LockoutWillExpireAt", resourceCulture);
         public static string LoginTimeout => ResourceManager.GetString("LoginTimeout", resourceCulture);
+        public static string LongUsernameWarning => ResourceManager.GetString("LongUsernameWarning", resourceCulture);
         public static string ManageDirectories => ResourceManager.GetString("ManageDirectories", resourceCulture);
         public static string ManagePolicies => ResourceManager.GetString("ManagePolicies", resourceCulture);
         public static string ManageRolesAndPermissions => ResourceManager.GetString("ManageRolesAndPermissions", resourceCulture);

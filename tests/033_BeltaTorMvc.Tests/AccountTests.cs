@@ -41,6 +41,7 @@ namespace BeltaTor.Mvc.Tests
             browser.Get("Account/Password/Change");
             browser.Post("Account/Password/Change", "OldPassword", "wrong", "Password", "Secret-2", "ConfirmPassword", "Secret-2");
             Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Contains("Original password invalid", browser.Page);
 
             browser.Post("Account/Password/Change", "OldPassword", "Secret-1", "Password", "Secret-2", "ConfirmPassword", "Secret-2");
             Assert.Equal(HttpStatusCode.Found, browser.Status);

@@ -1,8 +1,6 @@
 using System;
 using System.Xml.XPath;
-using BelriZo.Business.Configuration;
 using BelriZo.Business.Data;
-using BelriZo.UI.ModelExtensions;
 
 namespace BelriZo.Business
 {

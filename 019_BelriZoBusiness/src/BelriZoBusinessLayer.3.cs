@@ -7,10 +7,8 @@ using BelriZo.Business.Data;
 using BelriZo.Business.Notifications;
 using BelriZo.Localization;
 using Pleasant;
-using Pleasant.Business.Audit;
 using MelveTec;
 using BeltaTor.Localization;
-using SelviTia.Support.Exceptions;
 
 namespace BelriZo.Business
 {

@@ -1,6 +1,5 @@
 using MelveTec;
 using Pleasant.Extensions;
-using SelviTia.Support.Mapping;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +8,9 @@ using System.Drawing;
 using NHibernate.Linq;
 using SelviTia.Support;
 using BelriZo.Business.Data;
-using BelriZo.Licensing.Model;
 using NLog;
 using BelriZo.Licensing;
 using BelriZo.Business.AccessVerification;
-using BelriZo.Business.DataMigration;
 using Pleasant;
 using RecentEmailFailure = BelriZo.Business.Data.RecentEmailFailure;
 

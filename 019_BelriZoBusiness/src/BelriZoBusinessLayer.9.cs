@@ -13,25 +13,13 @@ namespace BelriZo.Business
     using MelveTec.Linq;
     using Pleasant.Extensions;
     using BeltaTor;
-    using BeltaTor.Helpers;
-    using BeltaTor.Service;
 
     using SyslogNet.Client;
     using SyslogNet.Client.Serialization;
     using BelriZo.Business.AccessVerification;
-    using BelriZo.Business.AccessVerification.PermissionLabels;
     using BelriZo.Business.Data;
-    using BelriZo.Business.Emailing;
-    using BelriZo.Business.Logging;
-    using BelriZo.Business.MailSender;
-    using BelriZo.Business.Migration;
     using BelriZo.Business.Notifications;
-    using BelriZo.Business.Policy;
-    using BelriZo.Business.PolicyService;
     using BelriZo.Business.PrivateFolder;
-    using BelriZo.Business.Queries;
-    using BelriZo.Business.Roles;
-    using BelriZo.Configuration;
 
     public partial class BelriZoBusinessLayer : IBelriZoBusinessLayer
     {

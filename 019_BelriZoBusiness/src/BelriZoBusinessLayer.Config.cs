@@ -4,9 +4,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using MelveTec;
-using Pleasant.Diagnostics;
 using BelriZo.Business.Data;
-using BelriZo.Configuration;
 
 namespace BelriZo.Business
 {

@@ -1,7 +1,6 @@
 namespace BelriZo.Business
 {
 	using BelriZo.Business.AccessVerification;
-	using BelriZo.Business.ConfigurationModels;
 	using BelriZo.Business.Data;
     using BelriZo.Business.Notifications;
 	using BelriZo.Licensing;
@@ -17,7 +16,6 @@ namespace BelriZo.Business
 	using System.Linq.Expressions;
 	using Pleasant.Licensing;
     using BelriZo.Localization;
-    using BelriZo.Configuration;
 
 	using NHibernate;
 	using NHibernate.Envers.Query;

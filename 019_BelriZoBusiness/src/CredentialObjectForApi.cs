@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Policy;
-using BelriZo.Business.Acl;
 using BelriZo.Business.Data;
 
 namespace BelriZo.Business

@@ -5,7 +5,6 @@ using System;
 using MelveTec;
 using Pleasant.DependencyInjection;
 using BeltaTor.Model;
-using Pleasant.Records;
 using M = BelriZo.Business.Data;
 
 

@@ -1,22 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pleasant.Data;
 using BelriZo.Business.Data;
 using Pleasant.Reflection;
-using BelriZo.Configuration;
 using Pleasant.Conversion;
-using BelriZo.Business.Util;
 using System.Net.Mail;
-using BelriZo.Converter;
-using BelriZo.Converter.Events;
 using Pleasant.Configuration;
 using BelriZo;
 using NHibernate.Criterion;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
-using Pleasant.Templating.Support;
-using BelriZo.Business.Exceptions;
 using MelveTec;
 
 namespace BelriZo.Business

@@ -1,5 +1,4 @@
 using System;
-using BelriZo.Business.Security.AuthenticationContext;
 using Pleasant.DependencyInjection;
 
 namespace BelriZo.Business

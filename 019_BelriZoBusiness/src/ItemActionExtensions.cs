@@ -1,16 +1,10 @@
-using Pleasant.Data;
 using BelriZo.Business.Data;
 using Pleasant.Reflection;
-using BelriZo.Configuration;
 using Pleasant.Conversion;
-using BelriZo.Business.Util;
 using System.Net.Mail;
-using BelriZo.Converter;
-using BelriZo.Converter.Events;
 using Pleasant.Configuration;
 using BelriZo;
 using NHibernate.Criterion;
-using BelriZo.Business.Exceptions;
 
 namespace BelriZo.Business
 {

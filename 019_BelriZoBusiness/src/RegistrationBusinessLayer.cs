@@ -4,7 +4,6 @@ using MelveTec;
 using Pleasant.DependencyInjection;
 using Pleasant.EnvironmentInfo;
 using BelriZo.Business.Data;
-using BelriZo.Configuration;
 
 namespace BelriZo.Business
 {

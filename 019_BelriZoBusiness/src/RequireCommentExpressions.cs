@@ -3,7 +3,6 @@ using System.Linq;
 using MelveTec;
 using BeltaTor.Model;
 using BelriZo.Business.Data;
-using MelveTec.Support;
 using System.Linq.Expressions;
 
 namespace BelriZo.Business

@@ -3,7 +3,6 @@ using System.Linq;
 using BeltaTor.Model;
 using BelriZo.Business.Data;
 using System.Linq.Expressions;
-using Pleasant.Multitenant;
 using MelveTec;
 
 namespace BelriZo.Business.AccessVerification

@@ -7,9 +7,7 @@ using MelveTec;
 using BeltaTor;
 using Pleasant.Logging;
 using BelriZo.Business.AccessVerification;
-using BelriZo.Business.AppModel;
 using BelriZo.Business.Data;
-using BelriZo.Business.Helpers;
 using SelviTia;
 
 namespace BelriZo.Business.Api

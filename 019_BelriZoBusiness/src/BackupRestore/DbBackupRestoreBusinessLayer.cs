@@ -6,7 +6,6 @@ using Common.Logging;
 using Pleasant;
 using MelveTec;
 using Pleasant.EnvironmentInfo;
-using Pleasant.Extentions;
 using Pleasant.Formatters;
 using Pleasant.Processing;
 using BelriZo.Business.Data;

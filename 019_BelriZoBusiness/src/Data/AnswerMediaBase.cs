@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Castle.ActiveRecord;
 using SelviTia.Support.UserTypes;
-using BelriZo.Business.Interfaces;
-using Pleasant.Base;
 using Pleasant.Processing;
 using BeltaTor.Model;
 using MelveTec;

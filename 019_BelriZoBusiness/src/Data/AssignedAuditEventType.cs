@@ -1,7 +1,5 @@
 using System;
 using Castle.ActiveRecord;
-using BelriZo.Base;
-using Pleasant.Base;
 using MelveTec;
 
 namespace BelriZo.Business.Data

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using Castle.ActiveRecord;
 using SelviTia.Support.UserTypes;
-using BelriZo.Business.Interfaces;
-using Pleasant.Base;
 using Pleasant.Processing;
 using BeltaTor.Model;
 using MelveTec;

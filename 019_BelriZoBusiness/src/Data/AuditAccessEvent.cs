@@ -1,6 +1,5 @@
 using System;
 using Castle.ActiveRecord;
-using Castle.Components.Validator;
 
 using Pleasant.Extensions;
 

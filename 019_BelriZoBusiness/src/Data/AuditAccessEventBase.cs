@@ -2,18 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Castle.ActiveRecord;
-using Castle.Components.Validator;
 using Castle.ActiveRecord.Validators.Utilities;
 
 using Pleasant.Extensions;
-using Pleasant.Extensions.Linq;
 
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
-using SelviTia.Support.Primitives;
 using System.Windows;
 using System.Collections;
-using System.Windows.Controls;
 using System.Windows.Markup;
 
 #line 1 "AuditAccessEventBase.cs"

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelriZo;
 using Castle.ActiveRecord;
-using Pleasant.Data;
 namespace BelriZo.Business.Data
 {
 	/// <summary>

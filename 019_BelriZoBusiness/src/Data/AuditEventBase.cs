@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Castle.ActiveRecord;
 using System.Linq;
-using BeltaTor.Prompts;
 using SelviTia.Support;
 using Pleasant.Extensions;
 using Pleasant.Templating;

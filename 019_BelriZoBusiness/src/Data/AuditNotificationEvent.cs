@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Audit;
 using NHibernate;
 using NHibernate.Envers.Configuration.Attributes;
 using NHibernate.Proxy;
@@ -10,27 +9,16 @@ using NHibernate.Envers;
 using NHibernate.Envers.Entities;
 using Pleasant;
 using MelveTec;
-using Pleasant.Environment;
-using Pleasant.Facilities;
 using BeltaTor;
 using BeltaTor.Model;
-using BeltaTor.Models.Identity;
 using Pleasant.Logging;
 using Pleasant.Net;
 using Pleasant.Net.Mail.Smtp;
 using Pleasant.Processing;
-using Pleasant.ProgressReporting;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
 using Pleasant.VirtualFileSystem;
-using Pleasant.VirtualFileSystem.Providers;
 using SelviTia;
-using SelviTia.AccessControl;
 using SelviTia.Support;
-using BelriZo.Configuration.Audit;
-using BelriZo.Configuration.Data;
-using BelriZo.Configuration.Data.Audit;
-using BelriZo.Configuration.Stores;
 
 namespace BelriZo.Business.Data
 {

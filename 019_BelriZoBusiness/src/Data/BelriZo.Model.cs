@@ -4,7 +4,6 @@ using Castle.ActiveRecord.Framework.Config;
 using Castle.ActiveRecord;
 using BeltaTor;
 #region BelriZo.Model.Aspects
-using BelriZo.Business.Aspects;
 #endregion
 namespace BelriZo.Business.Data
 {

@@ -4,11 +4,9 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using NHibernate.Util;
-using BelriZo.Licensing.Controls;
 using Pleasant.Activation;
 using Pleasant.Core;
 using MelveTec;
-using MelveTec.Helpers;
 using BeltaTor;
 
 namespace BelriZo.Business.Data

@@ -6,9 +6,7 @@ using System.IO;
 using System.Linq;
 using NLog;
 using Pleasant;
-using Pleasant.Commands;
 using MelveTec;
-using Pleasant.Modelling;
 using Pleasant.Security;
 
 namespace BelriZo.Business.Data

@@ -1,6 +1,5 @@
 using System;
 using MelveTec.Typed;
-using BelriZo.Configuration;
 
 namespace BelriZo.Business.Data
 {

@@ -1,11 +1,6 @@
 namespace BelriZo.Business.Data
 {
     using NHibernate.Criterion;
-    using BelriZo.Business.Model;
-    using BelriZo.Business.Settings.Model;
-    using BelriZo.Business.Settings.Model.Types;
-    using BelriZo.Business.Settings.Types;
-    using BelriZo.Settings;
     using MelveTec;
     using MelveTec.Typed;
     using BeltaTor.Model;

@@ -2,10 +2,8 @@
 
 namespace BelriZo.Business.Data
 {
-    using BelriZo.Business.Auditing;
     using System;
     using MelveTec.Typed;
-    using BelriZo.Business.Model;
     using System.Linq;
 
     internal sealed partial class BelriZoModelWriter : TypedWriter, IBelriZoModelWriter

@@ -4,7 +4,6 @@ using System.Linq;
 using NHibernate;
 using NHibernate.Envers.Query;
 using NHibernate.Criterion;
-using BelriZo.Data;
 using MelveTec;
 using MelveTec.Typed;
 using BeltaTor.Model;

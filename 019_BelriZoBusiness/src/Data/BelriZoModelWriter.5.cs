@@ -8,7 +8,6 @@ namespace BelriZo.Business.Data
 	using MelveTec;
 	using MelveTec.Typed;
 	using BeltaTor.Model;
-	using BeltaTor.Model.Linq;
 	using Pleasant.Processing.Database;
 	using Pleasant.Templating;
 	using Pleasant.VirtualFileSystem;

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MelveTec;
 using MelveTec.Typed;
-using Pleasant.VirtualFileSystem.Model;
-using Pleasant.Processing.Database.Model;
-using Pleasant.Templating.Model;
-using BelriZo.Configuration.Model;
 using NHibernate;
 using NHibernate.Criterion;
 namespace BelriZo.Business.Data

@@ -6,7 +6,6 @@ namespace BelriZo.Business.Data
   using Pleasant.Activation;
   using SelviTia.Support;
   using SelviTia.Support.Wpf;
-  using SelviTia.Support.Wpf.Shell;
   using Pleasant;
   using BeltaTor;
   using BeltaTor.Model;

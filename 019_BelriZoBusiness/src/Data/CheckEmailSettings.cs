@@ -1,5 +1,4 @@
 using System.Web.Hosting;
-using BelriZo.Business.Actions;
 using Pleasant;
 using MelveTec;
 

@@ -2,16 +2,8 @@ using System;
 using Castle.ActiveRecord;
 using Common.Logging;
 using Newtonsoft.Json;
-using BelriZo.Localization.Settings;
-using BelriZo.Localization.Settings.Admin;
 using BelriZo.Licensing;
 using Pleasant.Activation;
-using Pleasant.Activation.Web;
-using Pleasant.Challenge.Consumer;
-using Pleasant.Localization;
-using Pleasant.Modelling;
-using Pleasant.Modelling.Common;
-using Pleasant.Modelling.Json;
 using Pleasant.Products;
 
 // ReSharper disable once CheckNamespace

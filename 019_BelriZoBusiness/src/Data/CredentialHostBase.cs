@@ -1,11 +1,9 @@
 using System;
 using Pleasant;
-using Pleasant.Castle;
 using Pleasant.VirtualFileSystem;
 using MelveTec;
 using BeltaTor.Model;
 using Pleasant.Security;
-using Pleasant.Security.Authorization;
 using Pleasant.Processing;
 using Pleasant.Templating;
 using SelviTia.Support.Wpf;

@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Castle.ActiveRecord;
 using Pleasant.Extensions;
-using Pleasant.Groups;
 using Pleasant.IO;
-using Pleasant.IO.Model;
-using Pleasant.Pager;
-using Pleasant.Properties;
 using Pleasant.Watchers;
 using SelviTia.Support;
 using SelviTia.Support.UserTypes;
 using SelviTia.Support.Wpf;
-using Pleasant.Groups.Model;
 
 namespace BelriZo.Business.Data
 {

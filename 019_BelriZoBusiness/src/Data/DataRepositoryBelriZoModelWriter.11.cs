@@ -5,10 +5,7 @@ using System.Linq;
 using MelveTec;
 using MelveTec.Typed;
 using BeltaTor.Model;
-using Pleasant.Processing.Data.Persistent;
 using Pleasant.Processing.Database;
-using Pleasant.Templating.Data.Persistent;
-using Pleasant.VirtualFileSystem.Data.Persistent;
 
 namespace BelriZo.Business.Data
 {

@@ -32,24 +32,24 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriter.Create(BelriZo.ICredentialObject entity, System.Guid id)
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.ICredentialObject entity, System.Guid id)
         {
-            _repo.Create<BelriZo.ICredentialObject>(entity, id);
+            _repo.Create<BelriZo.Business.Data.ICredentialObject>(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICredentialObject entity)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICredentialObject entity)
         {
-            _repo.CreateAndFlush<BelriZo.ICredentialObject>(entity);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICredentialObject entity, System.Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICredentialObject entity, System.Guid id)
         {
-            _repo.CreateAndFlush<BelriZo.ICredentialObject>(entity, id);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICredentialObject>(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.ICredentialObject entity)
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.ICredentialObject entity)
         {
-            _repo.UpdateAndFlush<BelriZo.ICredentialObject>(entity);
+            _repo.UpdateAndFlush<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
 
@@ -58,16 +58,16 @@ namespace BelriZo.Business.Data
         /// Save and Create are kept as separate members because the interfaces expose both; this
         /// one only forwards to the repository Save.
         /// </summary>
-        void IBelriZoModelWriter.Save(BelriZo.ICredentialObject entity)
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.ICredentialObject entity)
         {
-             _repo.Save<BelriZo.ICredentialObject>(entity);
+             _repo.Save<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
 
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.ICredentialObject entity)
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.ICredentialObject entity)
         {
-             _repo.SaveAndFlush<BelriZo.ICredentialObject>(entity);
+             _repo.SaveAndFlush<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
 
@@ -76,25 +76,25 @@ namespace BelriZo.Business.Data
         /// Merge returns the instance the repository keeps; callers should keep using the returned
         /// object, not the one passed in.
         /// </summary>
-        BelriZo.ICredentialObject IBelriZoModelWriter.Merge(BelriZo.ICredentialObject entity)
+        BelriZo.Business.Data.ICredentialObject IBelriZoModelWriter.Merge(BelriZo.Business.Data.ICredentialObject entity)
         {
-            return _repo.Merge<BelriZo.ICredentialObject>(entity);
+            return _repo.Merge<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
 
 
-        BelriZo.ICredentialObject IBelriZoModelWriter.MergeAndFlush(BelriZo.ICredentialObject entity)
+        BelriZo.Business.Data.ICredentialObject IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.ICredentialObject entity)
         {
-            return _repo.MergeAndFlush<BelriZo.ICredentialObject>(entity);
+            return _repo.MergeAndFlush<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
 
 
 
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.ICredentialObject entity)
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.ICredentialObject entity)
         {
-             _repo.DeleteAndFlush<BelriZo.ICredentialObject>(entity);
+             _repo.DeleteAndFlush<BelriZo.Business.Data.ICredentialObject>(entity);
         }
 
 
@@ -114,76 +114,76 @@ namespace BelriZo.Business.Data
         {
             // Locks the whole credential object table at the repository default level; the
             // overload below lets the caller choose the level.
-            _repo.Lock<BelriZo.ICredentialObject>();
+            _repo.Lock<BelriZo.Business.Data.ICredentialObject>();
         }
 
         void IBelriZoModelWriter.LockCredentialObjectTable(MelveTec.TableLockLevel lockLevel)
         {
-            _repo.Lock<BelriZo.ICredentialObject>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.ICredentialObject>(lockLevel);
         }
 
-        IQueryable<BelriZo.ICredentialObjectVisibility> IBelriZoModelReaderBase.CredentialObjectVisibilities
+        IQueryable<BelriZo.Business.Data.ICredentialObjectVisibility> IBelriZoModelReaderBase.CredentialObjectVisibilities
         {
             get
             {
                 // The query is built lazily by the repository and runs only when enumerated, so
                 // filters added by the caller are applied in the database.
-                return _repo.Linq<BelriZo.ICredentialObjectVisibility>();
+                return _repo.Linq<BelriZo.Business.Data.ICredentialObjectVisibility>();
             }
         }
 
         NHibernate.ICriteria IBelriZoModelReaderBase.CredentialObjectVisibilityCriteriaQuery()
         {
-            return _repo.Criteria<BelriZo.ICredentialObjectVisibility>();
+            return _repo.Criteria<BelriZo.Business.Data.ICredentialObjectVisibility>();
         }
 
-        IReadOnlyList<BelriZo.ICredentialObjectVisibility> IBelriZoModelReaderBase.ListCredentialObjectVisibilities()
+        IReadOnlyList<BelriZo.Business.Data.ICredentialObjectVisibility> IBelriZoModelReaderBase.ListCredentialObjectVisibilities()
         {
             // The repository list is wrapped in a ReadOnlyCollection, which is a view over that
             // list rather than a copy, so callers can not add or remove through the returned
             // interface.
-            return new ReadOnlyCollection<BelriZo.ICredentialObjectVisibility>(_repo.List<BelriZo.ICredentialObjectVisibility>());
+            return new ReadOnlyCollection<BelriZo.Business.Data.ICredentialObjectVisibility>(_repo.List<BelriZo.Business.Data.ICredentialObjectVisibility>());
         }
 
         bool IBelriZoModelReaderBase.AnyCredentialObjectVisibilities()
         {
-            return _repo.Any<BelriZo.ICredentialObjectVisibility>();
+            return _repo.Any<BelriZo.Business.Data.ICredentialObjectVisibility>();
         }
 
         long IBelriZoModelReaderBase.CountCredentialObjectVisibilities()
         {
-            return _repo.Count<BelriZo.ICredentialObjectVisibility>();
+            return _repo.Count<BelriZo.Business.Data.ICredentialObjectVisibility>();
         }
 
-        BelriZo.ICredentialObjectVisibility IBelriZoModelReaderBase.SingleCredentialObjectVisibility()
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelReaderBase.SingleCredentialObjectVisibility()
         {
             // The parameterless Single asks the repository for the one visibility row; how it
             // behaves with zero or several rows is up to the repository.
-            return _repo.Single<BelriZo.ICredentialObjectVisibility>();
+            return _repo.Single<BelriZo.Business.Data.ICredentialObjectVisibility>();
         }
-        BelriZo.ICredentialObjectVisibility IBelriZoModelReaderBase.SingleCredentialObjectVisibility(System.Guid id)
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelReaderBase.SingleCredentialObjectVisibility(System.Guid id)
         {
             // Unlike SingleOrDefaultCredentialObjectVisibility, this overload never returns null:
             // a missing id yields a fresh instance from New, so callers cannot tell "not found"
             // from a new object by a null check. That returned instance carries whatever id New
             // gives it, not the requested id.
-            return _repo.SingleOrDefault<BelriZo.ICredentialObjectVisibility>(id) ?? _repo.New<ICredentialObjectVisibility>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.ICredentialObjectVisibility>(id) ?? _repo.New<ICredentialObjectVisibility>();
         }
 
-        BelriZo.ICredentialObjectVisibility IBelriZoModelReaderBase.SingleOrDefaultCredentialObjectVisibility(System.Guid id)
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelReaderBase.SingleOrDefaultCredentialObjectVisibility(System.Guid id)
         {
-            return _repo.SingleOrDefault<BelriZo.ICredentialObjectVisibility>(id);
+            return _repo.SingleOrDefault<BelriZo.Business.Data.ICredentialObjectVisibility>(id);
         }
 
-        BelriZo.ICredentialObjectVisibility IBelriZoModelReaderBase.NewCredentialObjectVisibility()
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelReaderBase.NewCredentialObjectVisibility()
         {
-            return _repo.New<BelriZo.ICredentialObjectVisibility>();
+            return _repo.New<BelriZo.Business.Data.ICredentialObjectVisibility>();
         }
-        BelriZo.ICredentialObjectVisibility IBelriZoModelReader.CredentialObjectVisibilityProxy(System.Guid id)
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelReader.CredentialObjectVisibilityProxy(System.Guid id)
         {
             // GetProxy returns a reference by id that may not touch the database until used, so an
             // unknown id may only fail once the proxy is accessed.
-            return _repo.GetProxy<BelriZo.ICredentialObjectVisibility>(id);
+            return _repo.GetProxy<BelriZo.Business.Data.ICredentialObjectVisibility>(id);
         }
 
         IEnumerable<long> IBelriZoModelReader.GetCredentialObjectVisibilityRevisions(System.Guid id)
@@ -194,7 +194,7 @@ namespace BelriZo.Business.Data
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.ICredentialObjectVisibility IBelriZoModelReader.SingleCredentialObjectVisibilityAtRevision(System.Guid id, long revision)
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelReader.SingleCredentialObjectVisibilityAtRevision(System.Guid id, long revision)
         {
             // Throws for any id and revision, since reading past revisions is not supported here.
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
@@ -220,23 +220,23 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriterBase.Create(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            _repo.Create<BelriZo.ICredentialObjectVisibility>(entity);
+            _repo.Create<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Update(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            _repo.Update<BelriZo.ICredentialObjectVisibility>(entity);
+            _repo.Update<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            _repo.Delete<BelriZo.ICredentialObjectVisibility>(entity);
+            _repo.Delete<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
@@ -251,61 +251,61 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriter.Create(BelriZo.ICredentialObjectVisibility entity, System.Guid id)
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.ICredentialObjectVisibility entity, System.Guid id)
         {
-            _repo.Create<BelriZo.ICredentialObjectVisibility>(entity, id);
+            _repo.Create<BelriZo.Business.Data.ICredentialObjectVisibility>(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            _repo.CreateAndFlush<BelriZo.ICredentialObjectVisibility>(entity);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICredentialObjectVisibility entity, System.Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICredentialObjectVisibility entity, System.Guid id)
         {
-            _repo.CreateAndFlush<BelriZo.ICredentialObjectVisibility>(entity, id);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICredentialObjectVisibility>(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            _repo.UpdateAndFlush<BelriZo.ICredentialObjectVisibility>(entity);
-        }
-
-
-
-        void IBelriZoModelWriter.Save(BelriZo.ICredentialObjectVisibility entity)
-        {
-             _repo.Save<BelriZo.ICredentialObjectVisibility>(entity);
+            _repo.UpdateAndFlush<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-             _repo.SaveAndFlush<BelriZo.ICredentialObjectVisibility>(entity);
+             _repo.Save<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
 
-        BelriZo.ICredentialObjectVisibility IBelriZoModelWriter.Merge(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            return _repo.Merge<BelriZo.ICredentialObjectVisibility>(entity);
+             _repo.SaveAndFlush<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
 
-        BelriZo.ICredentialObjectVisibility IBelriZoModelWriter.MergeAndFlush(BelriZo.ICredentialObjectVisibility entity)
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelWriter.Merge(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-            return _repo.MergeAndFlush<BelriZo.ICredentialObjectVisibility>(entity);
+            return _repo.Merge<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
+        }
+
+
+
+        BelriZo.Business.Data.ICredentialObjectVisibility IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.ICredentialObjectVisibility entity)
+        {
+            return _repo.MergeAndFlush<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
 
 
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.ICredentialObjectVisibility entity)
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.ICredentialObjectVisibility entity)
         {
-             _repo.DeleteAndFlush<BelriZo.ICredentialObjectVisibility>(entity);
+             _repo.DeleteAndFlush<BelriZo.Business.Data.ICredentialObjectVisibility>(entity);
         }
 
 
@@ -323,66 +323,66 @@ namespace BelriZo.Business.Data
 
         void IBelriZoModelWriter.LockCredentialObjectVisibilityTable()
         {
-            _repo.Lock<BelriZo.ICredentialObjectVisibility>();
+            _repo.Lock<BelriZo.Business.Data.ICredentialObjectVisibility>();
         }
 
         void IBelriZoModelWriter.LockCredentialObjectVisibilityTable(MelveTec.TableLockLevel lockLevel)
         {
-            _repo.Lock<BelriZo.ICredentialObjectVisibility>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.ICredentialObjectVisibility>(lockLevel);
         }
 
-        IQueryable<BelriZo.ICredObjAction> IBelriZoModelReaderBase.CredObjActions
+        IQueryable<BelriZo.Business.Data.ICredObjAction> IBelriZoModelReaderBase.CredObjActions
         {
             get
             {
-                return _repo.Linq<BelriZo.ICredObjAction>();
+                return _repo.Linq<BelriZo.Business.Data.ICredObjAction>();
             }
         }
 
         NHibernate.ICriteria IBelriZoModelReaderBase.CredObjActionCriteriaQuery()
         {
-            return _repo.Criteria<BelriZo.ICredObjAction>();
+            return _repo.Criteria<BelriZo.Business.Data.ICredObjAction>();
         }
 
-        IReadOnlyList<BelriZo.ICredObjAction> IBelriZoModelReaderBase.ListCredObjActions()
+        IReadOnlyList<BelriZo.Business.Data.ICredObjAction> IBelriZoModelReaderBase.ListCredObjActions()
         {
-            return new ReadOnlyCollection<BelriZo.ICredObjAction>(_repo.List<BelriZo.ICredObjAction>());
+            return new ReadOnlyCollection<BelriZo.Business.Data.ICredObjAction>(_repo.List<BelriZo.Business.Data.ICredObjAction>());
         }
 
         bool IBelriZoModelReaderBase.AnyCredObjActions()
         {
-            return _repo.Any<BelriZo.ICredObjAction>();
+            return _repo.Any<BelriZo.Business.Data.ICredObjAction>();
         }
 
         long IBelriZoModelReaderBase.CountCredObjActions()
         {
-            return _repo.Count<BelriZo.ICredObjAction>();
+            return _repo.Count<BelriZo.Business.Data.ICredObjAction>();
         }
 
-        BelriZo.ICredObjAction IBelriZoModelReaderBase.SingleCredObjAction()
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelReaderBase.SingleCredObjAction()
         {
-            return _repo.Single<BelriZo.ICredObjAction>();
+            return _repo.Single<BelriZo.Business.Data.ICredObjAction>();
         }
-        BelriZo.ICredObjAction IBelriZoModelReaderBase.SingleCredObjAction(System.Guid id)
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelReaderBase.SingleCredObjAction(System.Guid id)
         {
             // Never returns null: when no action matches the id, a new unsaved action from New is
             // returned instead. Callers that must detect absence should use
             // SingleOrDefaultCredObjAction.
-            return _repo.SingleOrDefault<BelriZo.ICredObjAction>(id) ?? _repo.New<ICredObjAction>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.ICredObjAction>(id) ?? _repo.New<ICredObjAction>();
         }
 
-        BelriZo.ICredObjAction IBelriZoModelReaderBase.SingleOrDefaultCredObjAction(System.Guid id)
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelReaderBase.SingleOrDefaultCredObjAction(System.Guid id)
         {
-            return _repo.SingleOrDefault<BelriZo.ICredObjAction>(id);
+            return _repo.SingleOrDefault<BelriZo.Business.Data.ICredObjAction>(id);
         }
 
-        BelriZo.ICredObjAction IBelriZoModelReaderBase.NewCredObjAction()
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelReaderBase.NewCredObjAction()
         {
-            return _repo.New<BelriZo.ICredObjAction>();
+            return _repo.New<BelriZo.Business.Data.ICredObjAction>();
         }
-        BelriZo.ICredObjAction IBelriZoModelReader.CredObjActionProxy(System.Guid id)
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelReader.CredObjActionProxy(System.Guid id)
         {
-            return _repo.GetProxy<BelriZo.ICredObjAction>(id);
+            return _repo.GetProxy<BelriZo.Business.Data.ICredObjAction>(id);
         }
 
         IEnumerable<long> IBelriZoModelReader.GetCredObjActionRevisions(System.Guid id)
@@ -391,7 +391,7 @@ namespace BelriZo.Business.Data
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.ICredObjAction IBelriZoModelReader.SingleCredObjActionAtRevision(System.Guid id, long revision)
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelReader.SingleCredObjActionAtRevision(System.Guid id, long revision)
         {
             // Reading an action at a past revision always throws in this adapter.
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
@@ -411,23 +411,23 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriterBase.Create(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.ICredObjAction entity)
         {
-            _repo.Create<BelriZo.ICredObjAction>(entity);
+            _repo.Create<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Update(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.ICredObjAction entity)
         {
-            _repo.Update<BelriZo.ICredObjAction>(entity);
+            _repo.Update<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.ICredObjAction entity)
         {
-            _repo.Delete<BelriZo.ICredObjAction>(entity);
+            _repo.Delete<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
@@ -442,61 +442,61 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriter.Create(BelriZo.ICredObjAction entity, System.Guid id)
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.ICredObjAction entity, System.Guid id)
         {
-            _repo.Create<BelriZo.ICredObjAction>(entity, id);
+            _repo.Create<BelriZo.Business.Data.ICredObjAction>(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICredObjAction entity)
         {
-            _repo.CreateAndFlush<BelriZo.ICredObjAction>(entity);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICredObjAction entity, System.Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICredObjAction entity, System.Guid id)
         {
-            _repo.CreateAndFlush<BelriZo.ICredObjAction>(entity, id);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICredObjAction>(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.ICredObjAction entity)
         {
-            _repo.UpdateAndFlush<BelriZo.ICredObjAction>(entity);
-        }
-
-
-
-        void IBelriZoModelWriter.Save(BelriZo.ICredObjAction entity)
-        {
-             _repo.Save<BelriZo.ICredObjAction>(entity);
+            _repo.UpdateAndFlush<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.ICredObjAction entity)
         {
-             _repo.SaveAndFlush<BelriZo.ICredObjAction>(entity);
+             _repo.Save<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
 
-        BelriZo.ICredObjAction IBelriZoModelWriter.Merge(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.ICredObjAction entity)
         {
-            return _repo.Merge<BelriZo.ICredObjAction>(entity);
+             _repo.SaveAndFlush<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
 
-        BelriZo.ICredObjAction IBelriZoModelWriter.MergeAndFlush(BelriZo.ICredObjAction entity)
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelWriter.Merge(BelriZo.Business.Data.ICredObjAction entity)
         {
-            return _repo.MergeAndFlush<BelriZo.ICredObjAction>(entity);
+            return _repo.Merge<BelriZo.Business.Data.ICredObjAction>(entity);
+        }
+
+
+
+        BelriZo.Business.Data.ICredObjAction IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.ICredObjAction entity)
+        {
+            return _repo.MergeAndFlush<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
 
 
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.ICredObjAction entity)
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.ICredObjAction entity)
         {
-             _repo.DeleteAndFlush<BelriZo.ICredObjAction>(entity);
+             _repo.DeleteAndFlush<BelriZo.Business.Data.ICredObjAction>(entity);
         }
 
 
@@ -512,66 +512,66 @@ namespace BelriZo.Business.Data
 
         void IBelriZoModelWriter.LockCredObjActionTable()
         {
-            _repo.Lock<BelriZo.ICredObjAction>();
+            _repo.Lock<BelriZo.Business.Data.ICredObjAction>();
         }
 
         void IBelriZoModelWriter.LockCredObjActionTable(MelveTec.TableLockLevel lockLevel)
         {
-            _repo.Lock<BelriZo.ICredObjAction>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.ICredObjAction>(lockLevel);
         }
 
-        IQueryable<BelriZo.ICustomField> IBelriZoModelReaderBase.CustomFields
+        IQueryable<BelriZo.Business.Data.ICustomField> IBelriZoModelReaderBase.CustomFields
         {
             get
             {
-                return _repo.Linq<BelriZo.ICustomField>();
+                return _repo.Linq<BelriZo.Business.Data.ICustomField>();
             }
         }
 
         NHibernate.ICriteria IBelriZoModelReaderBase.CustomFieldCriteriaQuery()
         {
-            return _repo.Criteria<BelriZo.ICustomField>();
+            return _repo.Criteria<BelriZo.Business.Data.ICustomField>();
         }
 
-        IReadOnlyList<BelriZo.ICustomField> IBelriZoModelReaderBase.ListCustomFields()
+        IReadOnlyList<BelriZo.Business.Data.ICustomField> IBelriZoModelReaderBase.ListCustomFields()
         {
-            return new ReadOnlyCollection<BelriZo.ICustomField>(_repo.List<BelriZo.ICustomField>());
+            return new ReadOnlyCollection<BelriZo.Business.Data.ICustomField>(_repo.List<BelriZo.Business.Data.ICustomField>());
         }
 
         bool IBelriZoModelReaderBase.AnyCustomFields()
         {
-            return _repo.Any<BelriZo.ICustomField>();
+            return _repo.Any<BelriZo.Business.Data.ICustomField>();
         }
 
         long IBelriZoModelReaderBase.CountCustomFields()
         {
-            return _repo.Count<BelriZo.ICustomField>();
+            return _repo.Count<BelriZo.Business.Data.ICustomField>();
         }
 
-        BelriZo.ICustomField IBelriZoModelReaderBase.SingleCustomField()
+        BelriZo.Business.Data.ICustomField IBelriZoModelReaderBase.SingleCustomField()
         {
-            return _repo.Single<BelriZo.ICustomField>();
+            return _repo.Single<BelriZo.Business.Data.ICustomField>();
         }
-        BelriZo.ICustomField IBelriZoModelReaderBase.SingleCustomField(System.Guid id)
+        BelriZo.Business.Data.ICustomField IBelriZoModelReaderBase.SingleCustomField(System.Guid id)
         {
             // Falls back to New when the id is not found, so the result is never null; a caller
             // that updates the returned field may be working with an object that was never stored
             // under this id.
-            return _repo.SingleOrDefault<BelriZo.ICustomField>(id) ?? _repo.New<ICustomField>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.ICustomField>(id) ?? _repo.New<ICustomField>();
         }
 
-        BelriZo.ICustomField IBelriZoModelReaderBase.SingleOrDefaultCustomField(System.Guid id)
+        BelriZo.Business.Data.ICustomField IBelriZoModelReaderBase.SingleOrDefaultCustomField(System.Guid id)
         {
-            return _repo.SingleOrDefault<BelriZo.ICustomField>(id);
+            return _repo.SingleOrDefault<BelriZo.Business.Data.ICustomField>(id);
         }
 
-        BelriZo.ICustomField IBelriZoModelReaderBase.NewCustomField()
+        BelriZo.Business.Data.ICustomField IBelriZoModelReaderBase.NewCustomField()
         {
-            return _repo.New<BelriZo.ICustomField>();
+            return _repo.New<BelriZo.Business.Data.ICustomField>();
         }
-        BelriZo.ICustomField IBelriZoModelReader.CustomFieldProxy(System.Guid id)
+        BelriZo.Business.Data.ICustomField IBelriZoModelReader.CustomFieldProxy(System.Guid id)
         {
-            return _repo.GetProxy<BelriZo.ICustomField>(id);
+            return _repo.GetProxy<BelriZo.Business.Data.ICustomField>(id);
         }
 
         IEnumerable<long> IBelriZoModelReader.GetCustomFieldRevisions(System.Guid id)
@@ -580,7 +580,7 @@ namespace BelriZo.Business.Data
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.ICustomField IBelriZoModelReader.SingleCustomFieldAtRevision(System.Guid id, long revision)
+        BelriZo.Business.Data.ICustomField IBelriZoModelReader.SingleCustomFieldAtRevision(System.Guid id, long revision)
         {
             // Reading a custom field at a revision is not supported and always throws.
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
@@ -600,23 +600,23 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriterBase.Create(BelriZo.ICustomField entity)
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.ICustomField entity)
         {
-            _repo.Create<BelriZo.ICustomField>(entity);
+            _repo.Create<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Update(BelriZo.ICustomField entity)
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.ICustomField entity)
         {
-            _repo.Update<BelriZo.ICustomField>(entity);
+            _repo.Update<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.ICustomField entity)
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.ICustomField entity)
         {
-            _repo.Delete<BelriZo.ICustomField>(entity);
+            _repo.Delete<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
@@ -630,61 +630,61 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriter.Create(BelriZo.ICustomField entity, System.Guid id)
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.ICustomField entity, System.Guid id)
         {
-            _repo.Create<BelriZo.ICustomField>(entity, id);
+            _repo.Create<BelriZo.Business.Data.ICustomField>(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICustomField entity)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICustomField entity)
         {
-            _repo.CreateAndFlush<BelriZo.ICustomField>(entity);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICustomField>(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.ICustomField entity, System.Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.ICustomField entity, System.Guid id)
         {
-            _repo.CreateAndFlush<BelriZo.ICustomField>(entity, id);
+            _repo.CreateAndFlush<BelriZo.Business.Data.ICustomField>(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.ICustomField entity)
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.ICustomField entity)
         {
-            _repo.UpdateAndFlush<BelriZo.ICustomField>(entity);
-        }
-
-
-
-        void IBelriZoModelWriter.Save(BelriZo.ICustomField entity)
-        {
-             _repo.Save<BelriZo.ICustomField>(entity);
+            _repo.UpdateAndFlush<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.ICustomField entity)
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.ICustomField entity)
         {
-             _repo.SaveAndFlush<BelriZo.ICustomField>(entity);
+             _repo.Save<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
 
-        BelriZo.ICustomField IBelriZoModelWriter.Merge(BelriZo.ICustomField entity)
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.ICustomField entity)
         {
-            return _repo.Merge<BelriZo.ICustomField>(entity);
+             _repo.SaveAndFlush<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
 
-        BelriZo.ICustomField IBelriZoModelWriter.MergeAndFlush(BelriZo.ICustomField entity)
+        BelriZo.Business.Data.ICustomField IBelriZoModelWriter.Merge(BelriZo.Business.Data.ICustomField entity)
         {
-            return _repo.MergeAndFlush<BelriZo.ICustomField>(entity);
+            return _repo.Merge<BelriZo.Business.Data.ICustomField>(entity);
+        }
+
+
+
+        BelriZo.Business.Data.ICustomField IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.ICustomField entity)
+        {
+            return _repo.MergeAndFlush<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
 
 
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.ICustomField entity)
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.ICustomField entity)
         {
-             _repo.DeleteAndFlush<BelriZo.ICustomField>(entity);
+             _repo.DeleteAndFlush<BelriZo.Business.Data.ICustomField>(entity);
         }
 
 
@@ -700,65 +700,65 @@ namespace BelriZo.Business.Data
 
         void IBelriZoModelWriter.LockCustomFieldTable()
         {
-            _repo.Lock<BelriZo.ICustomField>();
+            _repo.Lock<BelriZo.Business.Data.ICustomField>();
         }
 
         void IBelriZoModelWriter.LockCustomFieldTable(MelveTec.TableLockLevel lockLevel)
         {
-            _repo.Lock<BelriZo.ICustomField>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.ICustomField>(lockLevel);
         }
 
-        IQueryable<BelriZo.IEmailDetails> IBelriZoModelReaderBase.EmailDetails
+        IQueryable<BelriZo.Business.Data.IEmailDetails> IBelriZoModelReaderBase.EmailDetails
         {
             get
             {
-                return _repo.Linq<BelriZo.IEmailDetails>();
+                return _repo.Linq<BelriZo.Business.Data.IEmailDetails>();
             }
         }
 
         NHibernate.ICriteria IBelriZoModelReaderBase.EmailDetailsCriteriaQuery()
         {
-            return _repo.Criteria<BelriZo.IEmailDetails>();
+            return _repo.Criteria<BelriZo.Business.Data.IEmailDetails>();
         }
 
-        IReadOnlyList<BelriZo.IEmailDetails> IBelriZoModelReaderBase.ListEmailDetails()
+        IReadOnlyList<BelriZo.Business.Data.IEmailDetails> IBelriZoModelReaderBase.ListEmailDetails()
         {
-            return new ReadOnlyCollection<BelriZo.IEmailDetails>(_repo.List<BelriZo.IEmailDetails>());
+            return new ReadOnlyCollection<BelriZo.Business.Data.IEmailDetails>(_repo.List<BelriZo.Business.Data.IEmailDetails>());
         }
 
         bool IBelriZoModelReaderBase.AnyEmailDetails()
         {
-            return _repo.Any<BelriZo.IEmailDetails>();
+            return _repo.Any<BelriZo.Business.Data.IEmailDetails>();
         }
 
         long IBelriZoModelReaderBase.CountEmailDetails()
         {
-            return _repo.Count<BelriZo.IEmailDetails>();
+            return _repo.Count<BelriZo.Business.Data.IEmailDetails>();
         }
 
-        BelriZo.IEmailDetails IBelriZoModelReaderBase.SingleEmailDetails()
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelReaderBase.SingleEmailDetails()
         {
-            return _repo.Single<BelriZo.IEmailDetails>();
+            return _repo.Single<BelriZo.Business.Data.IEmailDetails>();
         }
-        BelriZo.IEmailDetails IBelriZoModelReaderBase.SingleEmailDetails(System.Guid id)
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelReaderBase.SingleEmailDetails(System.Guid id)
         {
             // A missing id yields a new email details object from New rather than null; use
             // SingleOrDefaultEmailDetails where absence has to be seen.
-            return _repo.SingleOrDefault<BelriZo.IEmailDetails>(id) ?? _repo.New<IEmailDetails>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IEmailDetails>(id) ?? _repo.New<IEmailDetails>();
         }
 
-        BelriZo.IEmailDetails IBelriZoModelReaderBase.SingleOrDefaultEmailDetails(System.Guid id)
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelReaderBase.SingleOrDefaultEmailDetails(System.Guid id)
         {
-            return _repo.SingleOrDefault<BelriZo.IEmailDetails>(id);
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IEmailDetails>(id);
         }
 
-        BelriZo.IEmailDetails IBelriZoModelReaderBase.NewEmailDetails()
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelReaderBase.NewEmailDetails()
         {
-            return _repo.New<BelriZo.IEmailDetails>();
+            return _repo.New<BelriZo.Business.Data.IEmailDetails>();
         }
-        BelriZo.IEmailDetails IBelriZoModelReader.EmailDetailsProxy(System.Guid id)
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelReader.EmailDetailsProxy(System.Guid id)
         {
-            return _repo.GetProxy<BelriZo.IEmailDetails>(id);
+            return _repo.GetProxy<BelriZo.Business.Data.IEmailDetails>(id);
         }
 
         IEnumerable<long> IBelriZoModelReader.GetEmailDetailsRevisions(System.Guid id)
@@ -767,7 +767,7 @@ namespace BelriZo.Business.Data
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.IEmailDetails IBelriZoModelReader.SingleEmailDetailsAtRevision(System.Guid id, long revision)
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelReader.SingleEmailDetailsAtRevision(System.Guid id, long revision)
         {
             // Reading email details at a revision always throws.
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
@@ -787,23 +787,23 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriterBase.Create(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IEmailDetails entity)
         {
-            _repo.Create<BelriZo.IEmailDetails>(entity);
+            _repo.Create<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Update(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IEmailDetails entity)
         {
-            _repo.Update<BelriZo.IEmailDetails>(entity);
+            _repo.Update<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.IEmailDetails entity)
         {
-            _repo.Delete<BelriZo.IEmailDetails>(entity);
+            _repo.Delete<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
@@ -818,61 +818,61 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriter.Create(BelriZo.IEmailDetails entity, System.Guid id)
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.IEmailDetails entity, System.Guid id)
         {
-            _repo.Create<BelriZo.IEmailDetails>(entity, id);
+            _repo.Create<BelriZo.Business.Data.IEmailDetails>(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IEmailDetails entity)
         {
-            _repo.CreateAndFlush<BelriZo.IEmailDetails>(entity);
+            _repo.CreateAndFlush<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.IEmailDetails entity, System.Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IEmailDetails entity, System.Guid id)
         {
-            _repo.CreateAndFlush<BelriZo.IEmailDetails>(entity, id);
+            _repo.CreateAndFlush<BelriZo.Business.Data.IEmailDetails>(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.IEmailDetails entity)
         {
-            _repo.UpdateAndFlush<BelriZo.IEmailDetails>(entity);
-        }
-
-
-
-        void IBelriZoModelWriter.Save(BelriZo.IEmailDetails entity)
-        {
-             _repo.Save<BelriZo.IEmailDetails>(entity);
+            _repo.UpdateAndFlush<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.IEmailDetails entity)
         {
-             _repo.SaveAndFlush<BelriZo.IEmailDetails>(entity);
+             _repo.Save<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
 
-        BelriZo.IEmailDetails IBelriZoModelWriter.Merge(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.IEmailDetails entity)
         {
-            return _repo.Merge<BelriZo.IEmailDetails>(entity);
+             _repo.SaveAndFlush<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
 
-        BelriZo.IEmailDetails IBelriZoModelWriter.MergeAndFlush(BelriZo.IEmailDetails entity)
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelWriter.Merge(BelriZo.Business.Data.IEmailDetails entity)
         {
-            return _repo.MergeAndFlush<BelriZo.IEmailDetails>(entity);
+            return _repo.Merge<BelriZo.Business.Data.IEmailDetails>(entity);
+        }
+
+
+
+        BelriZo.Business.Data.IEmailDetails IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.IEmailDetails entity)
+        {
+            return _repo.MergeAndFlush<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
 
 
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.IEmailDetails entity)
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.IEmailDetails entity)
         {
-             _repo.DeleteAndFlush<BelriZo.IEmailDetails>(entity);
+             _repo.DeleteAndFlush<BelriZo.Business.Data.IEmailDetails>(entity);
         }
 
 
@@ -888,65 +888,65 @@ namespace BelriZo.Business.Data
 
         void IBelriZoModelWriter.LockEmailDetailsTable()
         {
-            _repo.Lock<BelriZo.IEmailDetails>();
+            _repo.Lock<BelriZo.Business.Data.IEmailDetails>();
         }
 
         void IBelriZoModelWriter.LockEmailDetailsTable(MelveTec.TableLockLevel lockLevel)
         {
-            _repo.Lock<BelriZo.IEmailDetails>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.IEmailDetails>(lockLevel);
         }
 
-        IQueryable<BelriZo.IEmailSettings> IBelriZoModelReaderBase.EmailSettings
+        IQueryable<BelriZo.Business.Data.IEmailSettings> IBelriZoModelReaderBase.EmailSettings
         {
             get
             {
-                return _repo.Linq<BelriZo.IEmailSettings>();
+                return _repo.Linq<BelriZo.Business.Data.IEmailSettings>();
             }
         }
 
         NHibernate.ICriteria IBelriZoModelReaderBase.EmailSettingsCriteriaQuery()
         {
-            return _repo.Criteria<BelriZo.IEmailSettings>();
+            return _repo.Criteria<BelriZo.Business.Data.IEmailSettings>();
         }
 
-        IReadOnlyList<BelriZo.IEmailSettings> IBelriZoModelReaderBase.ListEmailSettings()
+        IReadOnlyList<BelriZo.Business.Data.IEmailSettings> IBelriZoModelReaderBase.ListEmailSettings()
         {
-            return new ReadOnlyCollection<BelriZo.IEmailSettings>(_repo.List<BelriZo.IEmailSettings>());
+            return new ReadOnlyCollection<BelriZo.Business.Data.IEmailSettings>(_repo.List<BelriZo.Business.Data.IEmailSettings>());
         }
 
         bool IBelriZoModelReaderBase.AnyEmailSettings()
         {
-            return _repo.Any<BelriZo.IEmailSettings>();
+            return _repo.Any<BelriZo.Business.Data.IEmailSettings>();
         }
 
         long IBelriZoModelReaderBase.CountEmailSettings()
         {
-            return _repo.Count<BelriZo.IEmailSettings>();
+            return _repo.Count<BelriZo.Business.Data.IEmailSettings>();
         }
 
-        BelriZo.IEmailSettings IBelriZoModelReaderBase.SingleEmailSettings()
+        BelriZo.Business.Data.IEmailSettings IBelriZoModelReaderBase.SingleEmailSettings()
         {
-            return _repo.Single<BelriZo.IEmailSettings>();
+            return _repo.Single<BelriZo.Business.Data.IEmailSettings>();
         }
-        BelriZo.IEmailSettings IBelriZoModelReaderBase.SingleEmailSettings(System.Guid id)
+        BelriZo.Business.Data.IEmailSettings IBelriZoModelReaderBase.SingleEmailSettings(System.Guid id)
         {
             // Never null: an unknown id returns a new settings object from New, so a caller can
             // not use null to spot a missing row.
-            return _repo.SingleOrDefault<BelriZo.IEmailSettings>(id) ?? _repo.New<IEmailSettings>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IEmailSettings>(id) ?? _repo.New<IEmailSettings>();
         }
 
-        BelriZo.IEmailSettings IBelriZoModelReaderBase.SingleOrDefaultEmailSettings(System.Guid id)
+        BelriZo.Business.Data.IEmailSettings IBelriZoModelReaderBase.SingleOrDefaultEmailSettings(System.Guid id)
         {
-            return _repo.SingleOrDefault<BelriZo.IEmailSettings>(id);
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IEmailSettings>(id);
         }
 
-        BelriZo.IEmailSettings IBelriZoModelReaderBase.NewEmailSettings()
+        BelriZo.Business.Data.IEmailSettings IBelriZoModelReaderBase.NewEmailSettings()
         {
-            return _repo.New<BelriZo.IEmailSettings>();
+            return _repo.New<BelriZo.Business.Data.IEmailSettings>();
         }
-        BelriZo.IEmailSettings IBelriZoModelReader.EmailSettingsProxy(System.Guid id)
+        BelriZo.Business.Data.IEmailSettings IBelriZoModelReader.EmailSettingsProxy(System.Guid id)
         {
-            return _repo.GetProxy<BelriZo.IEmailSettings>(id);
+            return _repo.GetProxy<BelriZo.Business.Data.IEmailSettings>(id);
         }
 
         IEnumerable<long> IBelriZoModelReader.GetEmailSettingsRevisions(System.Guid id)
@@ -955,7 +955,7 @@ namespace BelriZo.Business.Data
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.IEmailSettings IBelriZoModelReader.SingleEmailSettingsAtRevision(System.Guid id, long revision)
+        BelriZo.Business.Data.IEmailSettings IBelriZoModelReader.SingleEmailSettingsAtRevision(System.Guid id, long revision)
         {
             // Always throws for any id and revision.
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
@@ -975,16 +975,16 @@ namespace BelriZo.Business.Data
 
 
 
-        void IBelriZoModelWriterBase.Create(BelriZo.IEmailSettings entity)
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IEmailSettings entity)
         {
-            _repo.Create<BelriZo.IEmailSettings>(entity);
+            _repo.Create<BelriZo.Business.Data.IEmailSettings>(entity);
         }
 
 
 
-        void IBelriZoModelWriterBase.Update(BelriZo.IEmailSettings entity)
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IEmailSettings entity)
         {
-            _repo.Update<BelriZo.IEmailSettings>(entity);
+            _repo.Update<BelriZo.Business.Data.IEmailSettings>(entity);
         }
 
 

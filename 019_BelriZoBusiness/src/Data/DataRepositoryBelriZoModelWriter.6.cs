@@ -15,38 +15,38 @@ namespace BelriZo.Business.Data {
         ICriteria IBelriZoModelReaderBase.PasswordProfileCriteriaQuery() {
             // An empty criterion array is passed, so the returned criteria starts unrestricted.
             // Callers add their own restrictions before executing it.
-            return _repo.Criteria<BelriZo.Business.IPasswordProfile>(new ICriterion[0]);
+            return _repo.Criteria<BelriZo.Business.Data.IPasswordProfile>(new ICriterion[0]);
         }
-        System.Collections.Generic.IReadOnlyList<BelriZo.Business.IPasswordProfile> IBelriZoModelReaderBase.ListPasswordProfiles() {
+        System.Collections.Generic.IReadOnlyList<BelriZo.Business.Data.IPasswordProfile> IBelriZoModelReaderBase.ListPasswordProfiles() {
             // The repository list is wrapped in a ReadOnlyCollection, a view rather than a copy.
             // Callers cannot add or remove through the returned value.
-            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.IPasswordProfile>(_repo.List<BelriZo.Business.IPasswordProfile>());
+            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.Data.IPasswordProfile>(_repo.List<BelriZo.Business.Data.IPasswordProfile>());
         }
         bool IBelriZoModelReaderBase.AnyPasswordProfiles() {
-            return _repo.Any<BelriZo.Business.IPasswordProfile>();
+            return _repo.Any<BelriZo.Business.Data.IPasswordProfile>();
         }
         long IBelriZoModelReaderBase.CountPasswordProfiles() {
-            return _repo.Count<BelriZo.Business.IPasswordProfile>();
+            return _repo.Count<BelriZo.Business.Data.IPasswordProfile>();
         }
         /// <summary>
         /// This overload takes no id, so it relies on the table holding exactly the rows that
         /// Single accepts.
         /// </summary>
-        BelriZo.Business.IPasswordProfile IBelriZoModelReaderBase.SinglePasswordProfile() {
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelReaderBase.SinglePasswordProfile() {
 
-            return _repo.Single<BelriZo.Business.IPasswordProfile>();
+            return _repo.Single<BelriZo.Business.Data.IPasswordProfile>();
         }
-        BelriZo.Business.IPasswordProfile IBelriZoModelReaderBase.SinglePasswordProfile(Guid id) {
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelReaderBase.SinglePasswordProfile(Guid id) {
             // A missing id does not give null here: the lookup falls back to a fresh instance from
             // New. Callers cannot tell "not found" from "found" by a null check. They must look at
             // the returned entity, or use SingleOrDefaultPasswordProfile when absence matters.
-            return _repo.SingleOrDefault<BelriZo.Business.IPasswordProfile>(id) ?? _repo.New<BelriZo.Business.IPasswordProfile>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IPasswordProfile>(id) ?? _repo.New<BelriZo.Business.Data.IPasswordProfile>();
         }
-        BelriZo.Business.IPasswordProfile IBelriZoModelReaderBase.SingleOrDefaultPasswordProfile(Guid id) {
-            return _repo.SingleOrDefault<BelriZo.Business.IPasswordProfile>(id);
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelReaderBase.SingleOrDefaultPasswordProfile(Guid id) {
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IPasswordProfile>(id);
         }
-        BelriZo.Business.IPasswordProfile IBelriZoModelReaderBase.NewPasswordProfile() {
-            return _repo.New<BelriZo.Business.IPasswordProfile>();
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelReaderBase.NewPasswordProfile() {
+            return _repo.New<BelriZo.Business.Data.IPasswordProfile>();
         }
 
         #endregion
@@ -57,8 +57,8 @@ namespace BelriZo.Business.Data {
         /// This returns GetProxy's result for the id rather than a SingleOrDefault lookup. It is
         /// not checked against null or a New fallback here.
         /// </summary>
-        BelriZo.Business.IPasswordProfile IBelriZoModelReader.PasswordProfileProxy(Guid id) {
-            return _repo.GetProxy<BelriZo.Business.IPasswordProfile>(id);
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelReader.PasswordProfileProxy(Guid id) {
+            return _repo.GetProxy<BelriZo.Business.Data.IPasswordProfile>(id);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace BelriZo.Business.Data {
         /// <summary>
         /// Always throws; no entity is ever returned for a revision here.
         /// </summary>
-        BelriZo.Business.IPasswordProfile IBelriZoModelReader.SinglePasswordProfileAtRevision(Guid id, long revision) {
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelReader.SinglePasswordProfileAtRevision(Guid id, long revision) {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
@@ -94,16 +94,16 @@ namespace BelriZo.Business.Data {
 
         #region IBelriZoModelWriter
 
-        void IBelriZoModelWriterBase.Create(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IPasswordProfile entity) {
             _repo.Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IPasswordProfile entity) {
 
             _repo.Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.IPasswordProfile entity) {
 
             _repo.Delete(entity);
         }
@@ -112,14 +112,14 @@ namespace BelriZo.Business.Data {
             // The lookup goes through Single, not SingleOrDefault, so the id is expected to exist.
             // No flush happens here: the delete stays pending until the repository is flushed
             // elsewhere.
-            BelriZo.Business.IPasswordProfile entity = _repo.Single<BelriZo.Business.IPasswordProfile>(id);
+            BelriZo.Business.Data.IPasswordProfile entity = _repo.Single<BelriZo.Business.Data.IPasswordProfile>(id);
             _repo.Delete(entity);
         }
 
         /// <summary>
         /// The caller supplies the identifier instead of leaving it to the repository.
         /// </summary>
-        void IBelriZoModelWriter.Create(BelriZo.Business.IPasswordProfile entity, Guid id) {
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.IPasswordProfile entity, Guid id) {
             _repo.Create(entity, id);
         }
 
@@ -127,41 +127,41 @@ namespace BelriZo.Business.Data {
         /// Create followed by a flush in one repository call, so the insert is written before the
         /// method returns.
         /// </summary>
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IPasswordProfile entity) {
             _repo.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IPasswordProfile entity, Guid id) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IPasswordProfile entity, Guid id) {
             _repo.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.IPasswordProfile entity) {
             _repo.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.IPasswordProfile entity) {
             _repo.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.IPasswordProfile entity) {
             _repo.SaveAndFlush(entity);
         }
 
         /// <summary>
         /// The entity handed back by Merge is the one to keep using; the argument is not returned.
         /// </summary>
-        BelriZo.Business.IPasswordProfile IBelriZoModelWriter.Merge(BelriZo.Business.IPasswordProfile entity) {
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelWriter.Merge(BelriZo.Business.Data.IPasswordProfile entity) {
             return _repo.Merge(entity);
         }
 
         /// <summary>
         /// Use the returned entity afterwards; the argument is not returned.
         /// </summary>
-        BelriZo.Business.IPasswordProfile IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.IPasswordProfile entity) {
+        BelriZo.Business.Data.IPasswordProfile IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.IPasswordProfile entity) {
             return _repo.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.IPasswordProfile entity) {
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.IPasswordProfile entity) {
             _repo.DeleteAndFlush(entity);
         }
 
@@ -172,7 +172,7 @@ namespace BelriZo.Business.Data {
         /// does not do.
         /// </summary>
         void IBelriZoModelWriter.DeletePasswordProfileByIdAndFlush(Guid id) {
-            BelriZo.Business.IPasswordProfile entity = _repo.Single<BelriZo.Business.IPasswordProfile>(id);
+            BelriZo.Business.Data.IPasswordProfile entity = _repo.Single<BelriZo.Business.Data.IPasswordProfile>(id);
             _repo.Delete(entity);
             _repo.Flush();
         }
@@ -182,11 +182,11 @@ namespace BelriZo.Business.Data {
         /// Reordering the enum changes which lock level this call takes.
         /// </summary>
         void IBelriZoModelWriter.LockPasswordProfileTable() {
-            _repo.Lock<BelriZo.Business.IPasswordProfile>(default(TableLockLevel));
+            _repo.Lock<BelriZo.Business.Data.IPasswordProfile>(default(TableLockLevel));
         }
 
         void IBelriZoModelWriter.LockPasswordProfileTable(TableLockLevel lockLevel) {
-            _repo.Lock<BelriZo.Business.IPasswordProfile>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.IPasswordProfile>(lockLevel);
         }
 
         #endregion
@@ -196,45 +196,45 @@ namespace BelriZo.Business.Data {
         /// <summary>
         /// A fresh query root on each access; nothing runs until it is enumerated.
         /// </summary>
-        System.Linq.IQueryable<BelriZo.Business.IPermissionSet> IBelriZoModelReaderBase.PermissionSets { get { return _repo.Linq<BelriZo.Business.IPermissionSet>(); } }
+        System.Linq.IQueryable<BelriZo.Business.Data.IPermissionSet> IBelriZoModelReaderBase.PermissionSets { get { return _repo.Linq<BelriZo.Business.Data.IPermissionSet>(); } }
 
         ICriteria IBelriZoModelReaderBase.PermissionSetCriteriaQuery() {
             // Starts with no restrictions; callers narrow it themselves.
-            return _repo.Criteria<BelriZo.Business.IPermissionSet>(new ICriterion[0]);
+            return _repo.Criteria<BelriZo.Business.Data.IPermissionSet>(new ICriterion[0]);
         }
-        System.Collections.Generic.IReadOnlyList<BelriZo.Business.IPermissionSet> IBelriZoModelReaderBase.ListPermissionSets() {
+        System.Collections.Generic.IReadOnlyList<BelriZo.Business.Data.IPermissionSet> IBelriZoModelReaderBase.ListPermissionSets() {
             // The list is wrapped in a read-only view, so callers cannot change it through the
             // returned value.
-            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.IPermissionSet>(_repo.List<BelriZo.Business.IPermissionSet>());
+            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.Data.IPermissionSet>(_repo.List<BelriZo.Business.Data.IPermissionSet>());
         }
         bool IBelriZoModelReaderBase.AnyPermissionSets() {
-            return _repo.Any<BelriZo.Business.IPermissionSet>();
+            return _repo.Any<BelriZo.Business.Data.IPermissionSet>();
         }
         long IBelriZoModelReaderBase.CountPermissionSets() {
-            return _repo.Count<BelriZo.Business.IPermissionSet>();
+            return _repo.Count<BelriZo.Business.Data.IPermissionSet>();
         }
-        BelriZo.Business.IPermissionSet IBelriZoModelReaderBase.SinglePermissionSet() {
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelReaderBase.SinglePermissionSet() {
 
-            return _repo.Single<BelriZo.Business.IPermissionSet>();
+            return _repo.Single<BelriZo.Business.Data.IPermissionSet>();
         }
-        BelriZo.Business.IPermissionSet IBelriZoModelReaderBase.SinglePermissionSet(Guid id) {
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelReaderBase.SinglePermissionSet(Guid id) {
             // Same fallback as for password profiles: an unknown id yields a fresh instance from
             // New, not null. Use SingleOrDefaultPermissionSet to detect absence.
-            return _repo.SingleOrDefault<BelriZo.Business.IPermissionSet>(id) ?? _repo.New<BelriZo.Business.IPermissionSet>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IPermissionSet>(id) ?? _repo.New<BelriZo.Business.Data.IPermissionSet>();
         }
-        BelriZo.Business.IPermissionSet IBelriZoModelReaderBase.SingleOrDefaultPermissionSet(Guid id) {
-            return _repo.SingleOrDefault<BelriZo.Business.IPermissionSet>(id);
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelReaderBase.SingleOrDefaultPermissionSet(Guid id) {
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IPermissionSet>(id);
         }
-        BelriZo.Business.IPermissionSet IBelriZoModelReaderBase.NewPermissionSet() {
-            return _repo.New<BelriZo.Business.IPermissionSet>();
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelReaderBase.NewPermissionSet() {
+            return _repo.New<BelriZo.Business.Data.IPermissionSet>();
         }
 
         #endregion
 
         #region IBelriZoModelReader
 
-        BelriZo.Business.IPermissionSet IBelriZoModelReader.PermissionSetProxy(Guid id) {
-            return _repo.GetProxy<BelriZo.Business.IPermissionSet>(id);
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelReader.PermissionSetProxy(Guid id) {
+            return _repo.GetProxy<BelriZo.Business.Data.IPermissionSet>(id);
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace BelriZo.Business.Data {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.Business.IPermissionSet IBelriZoModelReader.SinglePermissionSetAtRevision(Guid id, long revision) {
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelReader.SinglePermissionSetAtRevision(Guid id, long revision) {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
@@ -260,16 +260,16 @@ namespace BelriZo.Business.Data {
 
         #region IBelriZoModelWriter
 
-        void IBelriZoModelWriterBase.Create(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IPermissionSet entity) {
             _repo.Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IPermissionSet entity) {
 
             _repo.Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.IPermissionSet entity) {
 
             _repo.Delete(entity);
         }
@@ -277,43 +277,43 @@ namespace BelriZo.Business.Data {
         void IBelriZoModelWriterBase.DeletePermissionSetById(Guid id) {
             // The lookup goes through Single, so the id is expected to exist. The delete is not
             // flushed here.
-            BelriZo.Business.IPermissionSet entity = _repo.Single<BelriZo.Business.IPermissionSet>(id);
+            BelriZo.Business.Data.IPermissionSet entity = _repo.Single<BelriZo.Business.Data.IPermissionSet>(id);
             _repo.Delete(entity);
         }
 
-        void IBelriZoModelWriter.Create(BelriZo.Business.IPermissionSet entity, Guid id) {
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.IPermissionSet entity, Guid id) {
             _repo.Create(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IPermissionSet entity) {
             _repo.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IPermissionSet entity, Guid id) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IPermissionSet entity, Guid id) {
             _repo.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.IPermissionSet entity) {
             _repo.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.IPermissionSet entity) {
             _repo.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.IPermissionSet entity) {
             _repo.SaveAndFlush(entity);
         }
 
-        BelriZo.Business.IPermissionSet IBelriZoModelWriter.Merge(BelriZo.Business.IPermissionSet entity) {
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelWriter.Merge(BelriZo.Business.Data.IPermissionSet entity) {
             return _repo.Merge(entity);
         }
 
-        BelriZo.Business.IPermissionSet IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.IPermissionSet entity) {
+        BelriZo.Business.Data.IPermissionSet IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.IPermissionSet entity) {
             return _repo.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.IPermissionSet entity) {
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.IPermissionSet entity) {
             _repo.DeleteAndFlush(entity);
         }
 
@@ -322,7 +322,7 @@ namespace BelriZo.Business.Data {
         /// written before the method returns.
         /// </summary>
         void IBelriZoModelWriter.DeletePermissionSetByIdAndFlush(Guid id) {
-            BelriZo.Business.IPermissionSet entity = _repo.Single<BelriZo.Business.IPermissionSet>(id);
+            BelriZo.Business.Data.IPermissionSet entity = _repo.Single<BelriZo.Business.Data.IPermissionSet>(id);
             _repo.Delete(entity);
             _repo.Flush();
         }
@@ -332,56 +332,56 @@ namespace BelriZo.Business.Data {
         /// follows the enum's declaration.
         /// </summary>
         void IBelriZoModelWriter.LockPermissionSetTable() {
-            _repo.Lock<BelriZo.Business.IPermissionSet>(default(TableLockLevel));
+            _repo.Lock<BelriZo.Business.Data.IPermissionSet>(default(TableLockLevel));
         }
 
         void IBelriZoModelWriter.LockPermissionSetTable(TableLockLevel lockLevel) {
-            _repo.Lock<BelriZo.Business.IPermissionSet>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.IPermissionSet>(lockLevel);
         }
 
         #endregion
 
         #region IBelriZoModelReaderBase
 
-        System.Linq.IQueryable<BelriZo.Business.IProxyData> IBelriZoModelReaderBase.ProxyDatas { get { return _repo.Linq<BelriZo.Business.IProxyData>(); } }
+        System.Linq.IQueryable<BelriZo.Business.Data.IProxyData> IBelriZoModelReaderBase.ProxyDatas { get { return _repo.Linq<BelriZo.Business.Data.IProxyData>(); } }
 
         ICriteria IBelriZoModelReaderBase.ProxyDataCriteriaQuery() {
             // Starts with no restrictions; callers narrow it themselves.
-            return _repo.Criteria<BelriZo.Business.IProxyData>(new ICriterion[0]);
+            return _repo.Criteria<BelriZo.Business.Data.IProxyData>(new ICriterion[0]);
         }
-        System.Collections.Generic.IReadOnlyList<BelriZo.Business.IProxyData> IBelriZoModelReaderBase.ListProxyDatas() {
+        System.Collections.Generic.IReadOnlyList<BelriZo.Business.Data.IProxyData> IBelriZoModelReaderBase.ListProxyDatas() {
             // The list is wrapped in a read-only view, so callers cannot change it through the
             // returned value.
-            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.IProxyData>(_repo.List<BelriZo.Business.IProxyData>());
+            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.Data.IProxyData>(_repo.List<BelriZo.Business.Data.IProxyData>());
         }
         bool IBelriZoModelReaderBase.AnyProxyDatas() {
-            return _repo.Any<BelriZo.Business.IProxyData>();
+            return _repo.Any<BelriZo.Business.Data.IProxyData>();
         }
         long IBelriZoModelReaderBase.CountProxyDatas() {
-            return _repo.Count<BelriZo.Business.IProxyData>();
+            return _repo.Count<BelriZo.Business.Data.IProxyData>();
         }
-        BelriZo.Business.IProxyData IBelriZoModelReaderBase.SingleProxyData() {
+        BelriZo.Business.Data.IProxyData IBelriZoModelReaderBase.SingleProxyData() {
 
-            return _repo.Single<BelriZo.Business.IProxyData>();
+            return _repo.Single<BelriZo.Business.Data.IProxyData>();
         }
-        BelriZo.Business.IProxyData IBelriZoModelReaderBase.SingleProxyData(Guid id) {
+        BelriZo.Business.Data.IProxyData IBelriZoModelReaderBase.SingleProxyData(Guid id) {
             // An unknown id yields a fresh instance from New rather than null. Use
             // SingleOrDefaultProxyData when the caller has to know whether the row exists.
-            return _repo.SingleOrDefault<BelriZo.Business.IProxyData>(id) ?? _repo.New<BelriZo.Business.IProxyData>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IProxyData>(id) ?? _repo.New<BelriZo.Business.Data.IProxyData>();
         }
-        BelriZo.Business.IProxyData IBelriZoModelReaderBase.SingleOrDefaultProxyData(Guid id) {
-            return _repo.SingleOrDefault<BelriZo.Business.IProxyData>(id);
+        BelriZo.Business.Data.IProxyData IBelriZoModelReaderBase.SingleOrDefaultProxyData(Guid id) {
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IProxyData>(id);
         }
-        BelriZo.Business.IProxyData IBelriZoModelReaderBase.NewProxyData() {
-            return _repo.New<BelriZo.Business.IProxyData>();
+        BelriZo.Business.Data.IProxyData IBelriZoModelReaderBase.NewProxyData() {
+            return _repo.New<BelriZo.Business.Data.IProxyData>();
         }
 
         #endregion
 
         #region IBelriZoModelReader
 
-        BelriZo.Business.IProxyData IBelriZoModelReader.ProxyDataProxy(Guid id) {
-            return _repo.GetProxy<BelriZo.Business.IProxyData>(id);
+        BelriZo.Business.Data.IProxyData IBelriZoModelReader.ProxyDataProxy(Guid id) {
+            return _repo.GetProxy<BelriZo.Business.Data.IProxyData>(id);
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace BelriZo.Business.Data {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.Business.IProxyData IBelriZoModelReader.SingleProxyDataAtRevision(Guid id, long revision) {
+        BelriZo.Business.Data.IProxyData IBelriZoModelReader.SingleProxyDataAtRevision(Guid id, long revision) {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
@@ -407,16 +407,16 @@ namespace BelriZo.Business.Data {
 
         #region IBelriZoModelWriter
 
-        void IBelriZoModelWriterBase.Create(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IProxyData entity) {
             _repo.Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IProxyData entity) {
 
             _repo.Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.IProxyData entity) {
 
             _repo.Delete(entity);
         }
@@ -424,43 +424,43 @@ namespace BelriZo.Business.Data {
         void IBelriZoModelWriterBase.DeleteProxyDataById(Guid id) {
             // The lookup goes through Single, so the id is expected to exist. The delete is not
             // flushed here.
-            BelriZo.Business.IProxyData entity = _repo.Single<BelriZo.Business.IProxyData>(id);
+            BelriZo.Business.Data.IProxyData entity = _repo.Single<BelriZo.Business.Data.IProxyData>(id);
             _repo.Delete(entity);
         }
 
-        void IBelriZoModelWriter.Create(BelriZo.Business.IProxyData entity, Guid id) {
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.IProxyData entity, Guid id) {
             _repo.Create(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IProxyData entity) {
             _repo.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IProxyData entity, Guid id) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IProxyData entity, Guid id) {
             _repo.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.IProxyData entity) {
             _repo.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.IProxyData entity) {
             _repo.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.IProxyData entity) {
             _repo.SaveAndFlush(entity);
         }
 
-        BelriZo.Business.IProxyData IBelriZoModelWriter.Merge(BelriZo.Business.IProxyData entity) {
+        BelriZo.Business.Data.IProxyData IBelriZoModelWriter.Merge(BelriZo.Business.Data.IProxyData entity) {
             return _repo.Merge(entity);
         }
 
-        BelriZo.Business.IProxyData IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.IProxyData entity) {
+        BelriZo.Business.Data.IProxyData IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.IProxyData entity) {
             return _repo.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.IProxyData entity) {
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.IProxyData entity) {
             _repo.DeleteAndFlush(entity);
         }
 
@@ -469,7 +469,7 @@ namespace BelriZo.Business.Data {
         /// written before the method returns.
         /// </summary>
         void IBelriZoModelWriter.DeleteProxyDataByIdAndFlush(Guid id) {
-            BelriZo.Business.IProxyData entity = _repo.Single<BelriZo.Business.IProxyData>(id);
+            BelriZo.Business.Data.IProxyData entity = _repo.Single<BelriZo.Business.Data.IProxyData>(id);
             _repo.Delete(entity);
             _repo.Flush();
         }
@@ -479,56 +479,56 @@ namespace BelriZo.Business.Data {
         /// follows the enum's declaration.
         /// </summary>
         void IBelriZoModelWriter.LockProxyDataTable() {
-            _repo.Lock<BelriZo.Business.IProxyData>(default(TableLockLevel));
+            _repo.Lock<BelriZo.Business.Data.IProxyData>(default(TableLockLevel));
         }
 
         void IBelriZoModelWriter.LockProxyDataTable(TableLockLevel lockLevel) {
-            _repo.Lock<BelriZo.Business.IProxyData>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.IProxyData>(lockLevel);
         }
 
         #endregion
 
         #region IBelriZoModelReaderBase
 
-        System.Linq.IQueryable<BelriZo.Business.IProxyPostUrl> IBelriZoModelReaderBase.ProxyPostUrls { get { return _repo.Linq<BelriZo.Business.IProxyPostUrl>(); } }
+        System.Linq.IQueryable<BelriZo.Business.Data.IProxyPostUrl> IBelriZoModelReaderBase.ProxyPostUrls { get { return _repo.Linq<BelriZo.Business.Data.IProxyPostUrl>(); } }
 
         ICriteria IBelriZoModelReaderBase.ProxyPostUrlCriteriaQuery() {
             // Starts with no restrictions; callers narrow it themselves.
-            return _repo.Criteria<BelriZo.Business.IProxyPostUrl>(new ICriterion[0]);
+            return _repo.Criteria<BelriZo.Business.Data.IProxyPostUrl>(new ICriterion[0]);
         }
-        System.Collections.Generic.IReadOnlyList<BelriZo.Business.IProxyPostUrl> IBelriZoModelReaderBase.ListProxyPostUrls() {
+        System.Collections.Generic.IReadOnlyList<BelriZo.Business.Data.IProxyPostUrl> IBelriZoModelReaderBase.ListProxyPostUrls() {
             // The list is wrapped in a read-only view, so callers cannot change it through the
             // returned value.
-            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.IProxyPostUrl>(_repo.List<BelriZo.Business.IProxyPostUrl>());
+            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.Data.IProxyPostUrl>(_repo.List<BelriZo.Business.Data.IProxyPostUrl>());
         }
         bool IBelriZoModelReaderBase.AnyProxyPostUrls() {
-            return _repo.Any<BelriZo.Business.IProxyPostUrl>();
+            return _repo.Any<BelriZo.Business.Data.IProxyPostUrl>();
         }
         long IBelriZoModelReaderBase.CountProxyPostUrls() {
-            return _repo.Count<BelriZo.Business.IProxyPostUrl>();
+            return _repo.Count<BelriZo.Business.Data.IProxyPostUrl>();
         }
-        BelriZo.Business.IProxyPostUrl IBelriZoModelReaderBase.SingleProxyPostUrl() {
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelReaderBase.SingleProxyPostUrl() {
 
-            return _repo.Single<BelriZo.Business.IProxyPostUrl>();
+            return _repo.Single<BelriZo.Business.Data.IProxyPostUrl>();
         }
-        BelriZo.Business.IProxyPostUrl IBelriZoModelReaderBase.SingleProxyPostUrl(Guid id) {
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelReaderBase.SingleProxyPostUrl(Guid id) {
             // An unknown id yields a fresh instance from New rather than null. Use
             // SingleOrDefaultProxyPostUrl when absence must be detected.
-            return _repo.SingleOrDefault<BelriZo.Business.IProxyPostUrl>(id) ?? _repo.New<BelriZo.Business.IProxyPostUrl>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IProxyPostUrl>(id) ?? _repo.New<BelriZo.Business.Data.IProxyPostUrl>();
         }
-        BelriZo.Business.IProxyPostUrl IBelriZoModelReaderBase.SingleOrDefaultProxyPostUrl(Guid id) {
-            return _repo.SingleOrDefault<BelriZo.Business.IProxyPostUrl>(id);
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelReaderBase.SingleOrDefaultProxyPostUrl(Guid id) {
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IProxyPostUrl>(id);
         }
-        BelriZo.Business.IProxyPostUrl IBelriZoModelReaderBase.NewProxyPostUrl() {
-            return _repo.New<BelriZo.Business.IProxyPostUrl>();
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelReaderBase.NewProxyPostUrl() {
+            return _repo.New<BelriZo.Business.Data.IProxyPostUrl>();
         }
 
         #endregion
 
         #region IBelriZoModelReader
 
-        BelriZo.Business.IProxyPostUrl IBelriZoModelReader.ProxyPostUrlProxy(Guid id) {
-            return _repo.GetProxy<BelriZo.Business.IProxyPostUrl>(id);
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelReader.ProxyPostUrlProxy(Guid id) {
+            return _repo.GetProxy<BelriZo.Business.Data.IProxyPostUrl>(id);
         }
 
         /// <summary>
@@ -538,7 +538,7 @@ namespace BelriZo.Business.Data {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.Business.IProxyPostUrl IBelriZoModelReader.SingleProxyPostUrlAtRevision(Guid id, long revision) {
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelReader.SingleProxyPostUrlAtRevision(Guid id, long revision) {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
@@ -554,16 +554,16 @@ namespace BelriZo.Business.Data {
 
         #region IBelriZoModelWriter
 
-        void IBelriZoModelWriterBase.Create(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IProxyPostUrl entity) {
             _repo.Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IProxyPostUrl entity) {
 
             _repo.Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.IProxyPostUrl entity) {
 
             _repo.Delete(entity);
         }
@@ -571,43 +571,43 @@ namespace BelriZo.Business.Data {
         void IBelriZoModelWriterBase.DeleteProxyPostUrlById(Guid id) {
             // The lookup goes through Single, so the id is expected to exist. The delete is not
             // flushed here.
-            BelriZo.Business.IProxyPostUrl entity = _repo.Single<BelriZo.Business.IProxyPostUrl>(id);
+            BelriZo.Business.Data.IProxyPostUrl entity = _repo.Single<BelriZo.Business.Data.IProxyPostUrl>(id);
             _repo.Delete(entity);
         }
 
-        void IBelriZoModelWriter.Create(BelriZo.Business.IProxyPostUrl entity, Guid id) {
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.IProxyPostUrl entity, Guid id) {
             _repo.Create(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IProxyPostUrl entity) {
             _repo.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IProxyPostUrl entity, Guid id) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IProxyPostUrl entity, Guid id) {
             _repo.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.IProxyPostUrl entity) {
             _repo.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.IProxyPostUrl entity) {
             _repo.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.IProxyPostUrl entity) {
             _repo.SaveAndFlush(entity);
         }
 
-        BelriZo.Business.IProxyPostUrl IBelriZoModelWriter.Merge(BelriZo.Business.IProxyPostUrl entity) {
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelWriter.Merge(BelriZo.Business.Data.IProxyPostUrl entity) {
             return _repo.Merge(entity);
         }
 
-        BelriZo.Business.IProxyPostUrl IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.IProxyPostUrl entity) {
+        BelriZo.Business.Data.IProxyPostUrl IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.IProxyPostUrl entity) {
             return _repo.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.IProxyPostUrl entity) {
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.IProxyPostUrl entity) {
             _repo.DeleteAndFlush(entity);
         }
 
@@ -616,7 +616,7 @@ namespace BelriZo.Business.Data {
         /// written before the method returns.
         /// </summary>
         void IBelriZoModelWriter.DeleteProxyPostUrlByIdAndFlush(Guid id) {
-            BelriZo.Business.IProxyPostUrl entity = _repo.Single<BelriZo.Business.IProxyPostUrl>(id);
+            BelriZo.Business.Data.IProxyPostUrl entity = _repo.Single<BelriZo.Business.Data.IProxyPostUrl>(id);
             _repo.Delete(entity);
             _repo.Flush();
         }
@@ -626,56 +626,56 @@ namespace BelriZo.Business.Data {
         /// follows the enum's declaration.
         /// </summary>
         void IBelriZoModelWriter.LockProxyPostUrlTable() {
-            _repo.Lock<BelriZo.Business.IProxyPostUrl>(default(TableLockLevel));
+            _repo.Lock<BelriZo.Business.Data.IProxyPostUrl>(default(TableLockLevel));
         }
 
         void IBelriZoModelWriter.LockProxyPostUrlTable(TableLockLevel lockLevel) {
-            _repo.Lock<BelriZo.Business.IProxyPostUrl>(lockLevel);
+            _repo.Lock<BelriZo.Business.Data.IProxyPostUrl>(lockLevel);
         }
 
         #endregion
 
         #region IBelriZoModelReaderBase
 
-        System.Linq.IQueryable<BelriZo.Business.IProxyRedirectUrl> IBelriZoModelReaderBase.ProxyRedirectUrls { get { return _repo.Linq<BelriZo.Business.IProxyRedirectUrl>(); } }
+        System.Linq.IQueryable<BelriZo.Business.Data.IProxyRedirectUrl> IBelriZoModelReaderBase.ProxyRedirectUrls { get { return _repo.Linq<BelriZo.Business.Data.IProxyRedirectUrl>(); } }
 
         ICriteria IBelriZoModelReaderBase.ProxyRedirectUrlCriteriaQuery() {
             // Starts with no restrictions; callers narrow it themselves.
-            return _repo.Criteria<BelriZo.Business.IProxyRedirectUrl>(new ICriterion[0]);
+            return _repo.Criteria<BelriZo.Business.Data.IProxyRedirectUrl>(new ICriterion[0]);
         }
-        System.Collections.Generic.IReadOnlyList<BelriZo.Business.IProxyRedirectUrl> IBelriZoModelReaderBase.ListProxyRedirectUrls() {
+        System.Collections.Generic.IReadOnlyList<BelriZo.Business.Data.IProxyRedirectUrl> IBelriZoModelReaderBase.ListProxyRedirectUrls() {
             // The list is wrapped in a read-only view, so callers cannot change it through the
             // returned value.
-            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.IProxyRedirectUrl>(_repo.List<BelriZo.Business.IProxyRedirectUrl>());
+            return new System.Collections.ObjectModel.ReadOnlyCollection<BelriZo.Business.Data.IProxyRedirectUrl>(_repo.List<BelriZo.Business.Data.IProxyRedirectUrl>());
         }
         bool IBelriZoModelReaderBase.AnyProxyRedirectUrls() {
-            return _repo.Any<BelriZo.Business.IProxyRedirectUrl>();
+            return _repo.Any<BelriZo.Business.Data.IProxyRedirectUrl>();
         }
         long IBelriZoModelReaderBase.CountProxyRedirectUrls() {
-            return _repo.Count<BelriZo.Business.IProxyRedirectUrl>();
+            return _repo.Count<BelriZo.Business.Data.IProxyRedirectUrl>();
         }
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelReaderBase.SingleProxyRedirectUrl() {
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelReaderBase.SingleProxyRedirectUrl() {
 
-            return _repo.Single<BelriZo.Business.IProxyRedirectUrl>();
+            return _repo.Single<BelriZo.Business.Data.IProxyRedirectUrl>();
         }
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelReaderBase.SingleProxyRedirectUrl(Guid id) {
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelReaderBase.SingleProxyRedirectUrl(Guid id) {
             // An unknown id yields a fresh instance from New rather than null. Use
             // SingleOrDefaultProxyRedirectUrl when absence must be detected.
-            return _repo.SingleOrDefault<BelriZo.Business.IProxyRedirectUrl>(id) ?? _repo.New<BelriZo.Business.IProxyRedirectUrl>();
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IProxyRedirectUrl>(id) ?? _repo.New<BelriZo.Business.Data.IProxyRedirectUrl>();
         }
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelReaderBase.SingleOrDefaultProxyRedirectUrl(Guid id) {
-            return _repo.SingleOrDefault<BelriZo.Business.IProxyRedirectUrl>(id);
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelReaderBase.SingleOrDefaultProxyRedirectUrl(Guid id) {
+            return _repo.SingleOrDefault<BelriZo.Business.Data.IProxyRedirectUrl>(id);
         }
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelReaderBase.NewProxyRedirectUrl() {
-            return _repo.New<BelriZo.Business.IProxyRedirectUrl>();
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelReaderBase.NewProxyRedirectUrl() {
+            return _repo.New<BelriZo.Business.Data.IProxyRedirectUrl>();
         }
 
         #endregion
 
         #region IBelriZoModelReader
 
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelReader.ProxyRedirectUrlProxy(Guid id) {
-            return _repo.GetProxy<BelriZo.Business.IProxyRedirectUrl>(id);
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelReader.ProxyRedirectUrlProxy(Guid id) {
+            return _repo.GetProxy<BelriZo.Business.Data.IProxyRedirectUrl>(id);
         }
 
         /// <summary>
@@ -685,7 +685,7 @@ namespace BelriZo.Business.Data {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelReader.SingleProxyRedirectUrlAtRevision(Guid id, long revision) {
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelReader.SingleProxyRedirectUrlAtRevision(Guid id, long revision) {
             throw new NotImplementedException("Audit reading not supported by DataRepository wrapper");
         }
 
@@ -701,16 +701,16 @@ namespace BelriZo.Business.Data {
 
         #region IBelriZoModelWriter
 
-        void IBelriZoModelWriterBase.Create(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             _repo.Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.IProxyRedirectUrl entity) {
 
             _repo.Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.IProxyRedirectUrl entity) {
 
             _repo.Delete(entity);
         }
@@ -718,43 +718,43 @@ namespace BelriZo.Business.Data {
         void IBelriZoModelWriterBase.DeleteProxyRedirectUrlById(Guid id) {
             // The lookup goes through Single, so the id is expected to exist. The delete is not
             // flushed here.
-            BelriZo.Business.IProxyRedirectUrl entity = _repo.Single<BelriZo.Business.IProxyRedirectUrl>(id);
+            BelriZo.Business.Data.IProxyRedirectUrl entity = _repo.Single<BelriZo.Business.Data.IProxyRedirectUrl>(id);
             _repo.Delete(entity);
         }
 
-        void IBelriZoModelWriter.Create(BelriZo.Business.IProxyRedirectUrl entity, Guid id) {
+        void IBelriZoModelWriter.Create(BelriZo.Business.Data.IProxyRedirectUrl entity, Guid id) {
             _repo.Create(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             _repo.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.IProxyRedirectUrl entity, Guid id) {
+        void IBelriZoModelWriter.CreateAndFlush(BelriZo.Business.Data.IProxyRedirectUrl entity, Guid id) {
             _repo.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriter.UpdateAndFlush(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             _repo.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriter.Save(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             _repo.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriter.SaveAndFlush(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             _repo.SaveAndFlush(entity);
         }
 
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelWriter.Merge(BelriZo.Business.IProxyRedirectUrl entity) {
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelWriter.Merge(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             return _repo.Merge(entity);
         }
 
-        BelriZo.Business.IProxyRedirectUrl IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.IProxyRedirectUrl entity) {
+        BelriZo.Business.Data.IProxyRedirectUrl IBelriZoModelWriter.MergeAndFlush(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             return _repo.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.IProxyRedirectUrl entity) {
+        void IBelriZoModelWriter.DeleteAndFlush(BelriZo.Business.Data.IProxyRedirectUrl entity) {
             _repo.DeleteAndFlush(entity);
         }
 
@@ -763,7 +763,7 @@ namespace BelriZo.Business.Data {
         /// written before the method returns.
         /// </summary>
         void IBelriZoModelWriter.DeleteProxyRedirectUrlByIdAndFlush(Guid id) {
-            BelriZo.Business.IProxyRedirectUrl entity = _repo.Single<BelriZo.Business.IProxyRedirectUrl>(id);
+            BelriZo.Business.Data.IProxyRedirectUrl entity = _repo.Single<BelriZo.Business.Data.IProxyRedirectUrl>(id);
             _repo.Delete(entity);
             _repo.Flush();
         }

@@ -10,7 +10,6 @@ using BeltaTor.Model;
 using Pleasant.Processing.Database;
 using Pleasant.Templating;
 using Pleasant.VirtualFileSystem;
-using BelriZo.Business.Model;
 
 namespace BelriZo.Business.Data
 {

@@ -5,7 +5,6 @@ using NHibernate;
 using NHibernate.Criterion;
 using Pleasant;
 using BeltaTor;
-using BeltaTor.Enterprise;
 using BeltaTor.Model;
 using Pleasant.Processing.Database;
 using Pleasant.Templating;

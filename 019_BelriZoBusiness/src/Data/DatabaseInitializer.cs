@@ -5,11 +5,6 @@ namespace BelriZo.Business.Data
     using System.Linq;
 
     using BelriZo.Business.BackupRestore;
-    using BelriZo.Business.Discovery;
-    using BelriZo.Business.Discovery.Profiles;
-    using BelriZo.Business.Notifications.Emails;
-    using BelriZo.Business.PasswordExpiry;
-    using BelriZo.Business.Profiles;
     using Pleasant.Authorization;
     using MelveTec;
     using Pleasant.DependencyInjection;

@@ -1,19 +1,11 @@
 using System;
 using BelriZo.Business.Reports.AccessReport;
-using BelriZo.Business.Validation;
-using BelriZo.Configuration;
 using Pleasant.Core;
-using MelveTec.Reading;
 using BeltaTor;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
-using BeltaTor.Model.Absolute;
-using Pleasant.Localization;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 using Pleasant.Templating;
-using Pleasant.Templating.Json;
-using Pleasant.Validation;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 

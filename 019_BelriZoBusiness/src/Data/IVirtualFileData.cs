@@ -1,14 +1,8 @@
 using System;
 using Pleasant.Core;
-using MelveTec.Reading;
 using BeltaTor.Model;
-using BeltaTor.Model.Absolute;
-using Pleasant.Localization;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 using Pleasant.Templating;
-using Pleasant.Templating.Json;
-using Pleasant.Validation;
 using Pleasant.VirtualFileSystem;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;

@@ -1,7 +1,6 @@
 using System;
 using Pleasant.Processing;
 using Pleasant.Activation;
-using Pleasant.Events.Web;
 using Castle.ActiveRecord;
 using SelviTia.Support;
 using Pleasant.Processing.Triggers;

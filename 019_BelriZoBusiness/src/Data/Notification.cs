@@ -1,7 +1,6 @@
 using System;
 using Castle.ActiveRecord;
 using Pleasant.Processing;
-using Pleasant.Events.Web;
 
 namespace BelriZo.Business.Data
 {

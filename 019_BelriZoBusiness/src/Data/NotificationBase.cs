@@ -4,7 +4,6 @@ namespace BelriZo.Business.Data
 	using System.Collections.Generic;
 	using System.Linq;
 	using Castle.ActiveRecord;
-	using BelriZo.Business.Services;
 	using SelviTia.Support;
 	using SelviTia.Support.Wpf;
 	using MelveTec;

@@ -6,7 +6,6 @@ using BelriZo.Business.Data;
 using SyslogNet.Client.Transport;
 using BelriZo.Licensing;
 using MelveTec;
-using Pleasant.Data;
 
 namespace BelriZo.Business.Data
 {

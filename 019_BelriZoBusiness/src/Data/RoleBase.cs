@@ -22,10 +22,8 @@ using BeltaTor.Extensions;
 using BeltaTor.Model;
 
 using BelriZo.Business;
-using BelriZo.Business.Operations;
-using BelriZo.Business.Data.Operations;
 
-using ICredentialObject = BelriZo.Business.ICredentialObject;
+using ICredentialObject = BelriZo.Business.Data.ICredentialObject;
 
 
 namespace BelriZo.Business.Data {

@@ -5,7 +5,6 @@ using SelviTia.Support;
 using SelviTia.Support.Wpf;
 using Pleasant.DependencyInjection;
 using MelveTec;
-using Pleasant.Diagnostics;
 using Pleasant.Extensions;
 using Pleasant.Templating;
 

@@ -14,12 +14,8 @@ using SelviTia.Support.Wpf;
 using Pleasant.DependencyInjection;
 using MelveTec;
 using Pleasant.Logging;
-using Pleasant.Locking;
-using Pleasant.Permissions;
 using Pleasant.Processing;
 using Pleasant.Products;
-using Pleasant.UserData;
-using Pleasant.Diagnostics;
 using Pleasant.VirtualFileSystem;
 
 namespace BelriZo.Business.Data

@@ -10,7 +10,6 @@ namespace BelriZo.Business.Data
 	using SelviTia.Support.UserTypes;
 	using SelviTia.Support.Wpf;
 	using System.Runtime.Serialization.Formatters;
-	using BelriZo.Business.Services;
 
 	/// <summary>
 	/// Stored processing trigger, also exposed through the Pleasant.Processing trigger interface.

@@ -5,7 +5,6 @@ using System.Linq;
 using Pleasant.Logging;
 using Pleasant.Processing;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
 using BelriZo.Business.Data;
 using BelriZo.Business.Templates;
 using Pleasant.Collections;

@@ -3,17 +3,11 @@ using BelriZo.Business.Templates;
 using System.Collections.Generic;
 using BelriZo.Localization;
 using Pleasant.Core;
-using Pleasant.Core.Messaging;
 using BeltaTor;
-using BeltaTor.Local;
 using Pleasant.Logging;
 using Pleasant.Net.Mail;
-using Pleasant.Parsing;
-using Pleasant.Plugins;
 using Pleasant.Processing;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
-using Pleasant.Templating.Json;
 using Pleasant.DependencyInjection;
 
 namespace BelriZo.Business.Notifications

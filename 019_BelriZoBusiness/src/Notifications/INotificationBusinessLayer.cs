@@ -3,8 +3,6 @@ using BelriZo.Business.Templates;
 using System.Collections.Generic;
 using BelriZo.Localization;
 using Pleasant.Core;
-using BeltaTor.Local;
-using Pleasant.Parsing;
 using Pleasant.Processing;
 
 namespace BelriZo.Business.Notifications

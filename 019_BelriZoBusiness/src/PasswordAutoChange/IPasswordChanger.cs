@@ -1,6 +1,5 @@
 using SelviTia.Support.Wpf;
 using System;
-using SelviTia.Support.Wpf.Bindings;
 
 namespace BelriZo.Business.PasswordAutoChange
 {

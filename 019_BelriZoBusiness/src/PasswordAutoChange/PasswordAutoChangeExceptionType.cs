@@ -1,15 +1,10 @@
-using BelriZo.Configuration;
 using System.Linq.Expressions;
 using BelriZo.Business.Data;
 using Pleasant.Core;
-using MelveTec.Reading;
 using BeltaTor;
-using Pleasant.Parsing;
 using Pleasant.Processing;
 using BelriZo.Business.Notifications;
-using BeltaTor.Local;
 using BeltaTor.Model;
-using BeltaTor.Model.Absolute;
 using SelviTia.Support;
 using MelveTec;
 

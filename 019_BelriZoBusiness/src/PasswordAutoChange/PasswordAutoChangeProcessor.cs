@@ -5,7 +5,6 @@ namespace BelriZo.Business.PasswordAutoChange
     using BelriZo.Business.Data;
 
     using Pleasant.DependencyInjection;
-    using Pleasant.Localization;
     using Pleasant.Processing;
 
     using Processor = Pleasant.Processing.Processor<PasswordAutoChangeProcessorParameters>;

@@ -1,5 +1,4 @@
 using BelriZo.Business.Data;
-using PasswordGenerator;
 using System;
 using System.Collections.Generic;
 namespace BelriZo.Business.PasswordProfile

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BelriZo.Business.Data;
 using Pleasant.Authorization;
-using Pleasant.Entities.Framework;
 using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.Model;

@@ -8,8 +8,6 @@ using Pleasant;
 using MelveTec;
 using Pleasant.EnvironmentInfo;
 using BeltaTor.DirectoryServices;
-using BelriZo.Business.Data.AuditEvents;
-using BeltaTor.DirectoryServices.Model;
 using Pleasant.DependencyInjection;
 using BeltaTor;
 using BeltaTor.Model;

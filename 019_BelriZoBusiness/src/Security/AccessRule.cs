@@ -1,8 +1,4 @@
-using Pleasant.Commands;
-using BelriZo.Business.Collections;
 using BelriZo.Business.Data;
-using BelriZo.Business.Identity;
-using BelriZo.UI.ModelExtensions;
 using Pleasant.Web.Security;
 
 namespace BelriZo.Business.Security

@@ -7,7 +7,6 @@ using BeltaTor.DirectoryServices;
 using BeltaTor.Messages;
 using BeltaTor.TwoFactor;
 using BeltaTor.Validation;
-using Pleasant.Linq;
 using Pleasant.Services;
 using System;
 using System.Collections.Concurrent;

@@ -2,8 +2,6 @@ using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
 using BelriZo.Localization;
 using Pleasant.Activation;
-using Pleasant.Validators;
-using Pleasant.Validators.Constraints;
 
 namespace BelriZo.Business.SelfServePasswordReset
 {

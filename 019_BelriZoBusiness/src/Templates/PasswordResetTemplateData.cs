@@ -1,7 +1,6 @@
 using System;
 using BeltaTor.Model;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
 using System.Web;
 using BelriZo.Business.Data;
 using BelriZo.Localization;

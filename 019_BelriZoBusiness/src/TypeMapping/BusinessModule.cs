@@ -33,7 +33,6 @@ using BeltaTor.Events.Directory;
 using BeltaTor.Events.Security;
 using BeltaTor.Events.Role;
 using BeltaTor.Events.SignIn;
-using Pleasant.Networking.Messaging;
 using Pleasant.Services;
 using BelriZo.Business.Activation;
 using BelriZo.Licensing;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using BelriZo.Business.Data;
 using Pleasant.Core;
-using MelveTec.Reading;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 
 namespace BelriZo.Business.Reports.AccessFrequencyReport
 {

@@ -2,9 +2,7 @@ using System;
 using System.Linq.Expressions;
 using BelriZo.Business.Data;
 using Pleasant.Core;
-using MelveTec.Reading;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 using Pleasant.Processing;
 using IAccessRow = BeltaTor.Model.Absolute.IAccessRow;
 

@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using BelriZo.Business.Data;
 using MelveTec;
-using MelveTec.Reading;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 
 namespace BelriZo.Business.Reports.AllAccessReport
 {

@@ -5,7 +5,6 @@ using BelriZo.Business.Reports.LoadReport;
 using MelveTec;
 using System.Linq;
 using BelriZo.Business.AccessVerification;
-using Pleasant.Validators;
 
 namespace BelriZo.Business.Reports.AttachmentReport
 {

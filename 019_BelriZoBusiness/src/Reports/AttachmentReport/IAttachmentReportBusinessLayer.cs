@@ -1,7 +1,6 @@
 using BelriZo.Business.Data;
 using System;
 using System.Collections.Generic;
-using BelriZo.Configuration;
 
 namespace BelriZo.Business.Reports.AttachmentReport
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using BelriZo.Business.Data;
-using MelveTec.Reading;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 using Pleasant.Core;
 using Pleasant.Processing;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BelriZo.Business.Data;
-using MelveTec.Reading;
 using CommonServiceLocator;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;

@@ -1,8 +1,6 @@
 using BelriZo.Business.Data;
 using System;
 using System.Collections.Generic;
-using BelriZo.Configuration;
-using MelveTec.Reading;
 
 namespace BelriZo.Business.Reports.LoadReport
 {

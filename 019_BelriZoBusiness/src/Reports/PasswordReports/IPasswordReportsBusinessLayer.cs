@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelriZo.Business.Data;
-using MelveTec.Reading;
 using Pleasant.Core;
 
 namespace BelriZo.Business.Reports.PasswordReports

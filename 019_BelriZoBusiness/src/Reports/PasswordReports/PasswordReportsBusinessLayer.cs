@@ -4,8 +4,6 @@ using System.Linq;
 using System.Web;
 using Pleasant;
 using Pleasant.Core;
-using Pleasant.Core.DbActivity;
-using Pleasant.Core.Utils;
 using MelveTec;
 using MelveTec.Linq;
 using BelriZo.Business.AccessVerification;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BelriZo.Business.Data;
-using MelveTec.Reading;
 
 namespace BelriZo.Business.Reports.PasswordStrengthReport
 {

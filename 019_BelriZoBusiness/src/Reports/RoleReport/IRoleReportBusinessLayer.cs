@@ -1,7 +1,5 @@
 using BelriZo.Business.Data;
 using Pleasant.Logging;
-using Pleasant.Parsing;
-using BelriZo.Configuration;
 namespace BelriZo.Business.Reports.RoleReport
 {
 	/// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BelriZo.Business.Data;
 using BelriZo.Business.Templates;
-using BelriZo.Configuration.Extensions;
 
 namespace BelriZo.Business.SelfServePasswordReset.Emails
 {

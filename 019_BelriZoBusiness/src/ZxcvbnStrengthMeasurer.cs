@@ -1,6 +1,5 @@
 using System.Web;
 using BelriZo.Localization;
-using zxcvbn.net;
 
 namespace BelriZo.Business
 {
@@ -10,7 +9,7 @@ namespace BelriZo.Business
         {
             // The password is JavaScript-string-encoded before scoring, so quotes, backslashes and
             // control characters are scored as their escaped forms.
-            double entropy = Zxcvbn.Entropy(HttpUtility.JavaScriptStringEncode(password));
+            double entropy = Zxcvbn.Zxcvbn.MatchPassword(HttpUtility.JavaScriptStringEncode(password)).Entropy;
             // Rounds down, so an entropy of 31.9 counts as 31 and is rated weak.
             return (int)System.Math.Floor(entropy);
         }

@@ -20,7 +20,7 @@ namespace BelriZo.Business.Data
             return this.Criteria<ICredentialHost>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.ICredentialHost> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredentialHosts()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.ICredentialHost> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredentialHosts()
         {
             return this.List<ICredentialHost>();
         }
@@ -206,7 +206,7 @@ namespace BelriZo.Business.Data
         /// Exposes an IQueryable over ICredentialObject for LINQ queries. Credential hosts have no
         /// such property in this part of the class.
         /// </summary>
-        IQueryable<global::BelriZo.Business.Model.ICredentialObject> BelriZo.Business.Data.IBelriZoModelReaderBase.CredentialObjects => Linq<global::BelriZo.Business.Model.ICredentialObject>();
+        IQueryable<global::BelriZo.Business.Data.ICredentialObject> BelriZo.Business.Data.IBelriZoModelReaderBase.CredentialObjects => Linq<global::BelriZo.Business.Data.ICredentialObject>();
 
         /// <summary>
         /// From here the same forwarding pattern repeats for ICredentialObject. The notes on the
@@ -217,7 +217,7 @@ namespace BelriZo.Business.Data
             return this.Criteria<ICredentialObject>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.ICredentialObject> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredentialObjects()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.ICredentialObject> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredentialObjects()
         {
             return this.List<ICredentialObject>();
         }
@@ -367,14 +367,14 @@ namespace BelriZo.Business.Data
         /// The ICredentialObjectVisibility members mirror the ICredentialObject ones. Only the type
         /// argument differs.
         /// </summary>
-        IQueryable<global::BelriZo.Business.Model.ICredentialObjectVisibility> BelriZo.Business.Data.IBelriZoModelReaderBase.CredentialObjectVisibilities => Linq<global::BelriZo.Business.Model.ICredentialObjectVisibility>();
+        IQueryable<global::BelriZo.Business.Data.ICredentialObjectVisibility> BelriZo.Business.Data.IBelriZoModelReaderBase.CredentialObjectVisibilities => Linq<global::BelriZo.Business.Data.ICredentialObjectVisibility>();
 
         NHibernate.ICriteria BelriZo.Business.Data.IBelriZoModelReaderBase.CredentialObjectVisibilityCriteriaQuery()
         {
             return this.Criteria<ICredentialObjectVisibility>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.ICredentialObjectVisibility> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredentialObjectVisibilities()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.ICredentialObjectVisibility> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredentialObjectVisibilities()
         {
             return this.List<ICredentialObjectVisibility>();
         }
@@ -524,14 +524,14 @@ namespace BelriZo.Business.Data
         /// ICredObjAction is used by name as it stands. Its members forward in the same way as the
         /// other types.
         /// </summary>
-        IQueryable<global::BelriZo.Business.Model.ICredObjAction> BelriZo.Business.Data.IBelriZoModelReaderBase.CredObjActions => Linq<global::BelriZo.Business.Model.ICredObjAction>();
+        IQueryable<global::BelriZo.Business.Data.ICredObjAction> BelriZo.Business.Data.IBelriZoModelReaderBase.CredObjActions => Linq<global::BelriZo.Business.Data.ICredObjAction>();
 
         NHibernate.ICriteria BelriZo.Business.Data.IBelriZoModelReaderBase.CredObjActionCriteriaQuery()
         {
             return this.Criteria<ICredObjAction>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.ICredObjAction> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredObjActions()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.ICredObjAction> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCredObjActions()
         {
             return this.List<ICredObjAction>();
         }
@@ -680,14 +680,14 @@ namespace BelriZo.Business.Data
         /// <summary>
         /// The ICustomField members follow the same forwarding pattern.
         /// </summary>
-        IQueryable<global::BelriZo.Business.Model.ICustomField> BelriZo.Business.Data.IBelriZoModelReaderBase.CustomFields => Linq<global::BelriZo.Business.Model.ICustomField>();
+        IQueryable<global::BelriZo.Business.Data.ICustomField> BelriZo.Business.Data.IBelriZoModelReaderBase.CustomFields => Linq<global::BelriZo.Business.Data.ICustomField>();
 
         NHibernate.ICriteria BelriZo.Business.Data.IBelriZoModelReaderBase.CustomFieldCriteriaQuery()
         {
             return this.Criteria<ICustomField>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.ICustomField> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCustomFields()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.ICustomField> BelriZo.Business.Data.IBelriZoModelReaderBase.ListCustomFields()
         {
             return this.List<ICustomField>();
         }
@@ -837,14 +837,14 @@ namespace BelriZo.Business.Data
         /// IEmailDetails is already plural in form, so its member names use "EmailDetails" both for
         /// single reads and for lists, as in ListEmailDetails and SingleEmailDetails.
         /// </summary>
-        IQueryable<global::BelriZo.Business.Model.IEmailDetails> BelriZo.Business.Data.IBelriZoModelReaderBase.EmailDetails => Linq<global::BelriZo.Business.Model.IEmailDetails>();
+        IQueryable<global::BelriZo.Business.Data.IEmailDetails> BelriZo.Business.Data.IBelriZoModelReaderBase.EmailDetails => Linq<global::BelriZo.Business.Data.IEmailDetails>();
 
         NHibernate.ICriteria BelriZo.Business.Data.IBelriZoModelReaderBase.EmailDetailsCriteriaQuery()
         {
             return this.Criteria<IEmailDetails>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.IEmailDetails> BelriZo.Business.Data.IBelriZoModelReaderBase.ListEmailDetails()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.IEmailDetails> BelriZo.Business.Data.IBelriZoModelReaderBase.ListEmailDetails()
         {
             return this.List<IEmailDetails>();
         }
@@ -994,14 +994,14 @@ namespace BelriZo.Business.Data
         /// IEmailSettings uses the same unchanged name in singular and plural members, like
         /// IEmailDetails.
         /// </summary>
-        IQueryable<global::BelriZo.Business.Model.IEmailSettings> BelriZo.Business.Data.IBelriZoModelReaderBase.EmailSettings => Linq<global::BelriZo.Business.Model.IEmailSettings>();
+        IQueryable<global::BelriZo.Business.Data.IEmailSettings> BelriZo.Business.Data.IBelriZoModelReaderBase.EmailSettings => Linq<global::BelriZo.Business.Data.IEmailSettings>();
 
         NHibernate.ICriteria BelriZo.Business.Data.IBelriZoModelReaderBase.EmailSettingsCriteriaQuery()
         {
             return this.Criteria<IEmailSettings>();
         }
 
-        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Model.IEmailSettings> BelriZo.Business.Data.IBelriZoModelReaderBase.ListEmailSettings()
+        System.Collections.Generic.IReadOnlyList<global::BelriZo.Business.Data.IEmailSettings> BelriZo.Business.Data.IBelriZoModelReaderBase.ListEmailSettings()
         {
             return this.List<IEmailSettings>();
         }

@@ -6,7 +6,6 @@ namespace BelriZo.Business.Data {
     using Pleasant.VirtualFileSystem;
     using Pleasant.Watchers;
     using Wpf = SelviTia.Support.Wpf;
-    using Validation = SelviTia.Support.DataValidation;
     /// <summary>
     /// Extra POST data for proxied sites. A null User or a null Domain widens the record to all
     /// users or all domains.

@@ -6,7 +6,6 @@ namespace BelriZo.Business.Data {
     using Pleasant.VirtualFileSystem;
     using Pleasant.Watchers;
     using Wpf = SelviTia.Support.Wpf;
-    using Validation = SelviTia.Support.DataValidation;
     /// <summary>
     /// Post URL tied to a stored credential. The mapping requires both Url and Credential before
     /// the record can be saved.

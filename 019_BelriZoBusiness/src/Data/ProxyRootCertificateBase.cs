@@ -5,7 +5,6 @@ namespace BelriZo.Business.Data {
     using Pleasant.VirtualFileSystem;
     using Pleasant.Watchers;
     using Wpf = SelviTia.Support.Wpf;
-    using Validation = SelviTia.Support.DataValidation;
     /// <summary>
     /// Holds the proxy's root certificate and its key as text. Both columns are nullable, and each
     /// can be set on its own.

@@ -6,7 +6,6 @@ namespace BelriZo.Business.Data {
     using Pleasant.VirtualFileSystem;
     using Pleasant.Watchers;
     using Wpf = SelviTia.Support.Wpf;
-    using Validation = SelviTia.Support.DataValidation;
     /// <summary>
     /// Log entry for one proxy session: times, type, optional user and credential, and name text
     /// stored alongside the references.

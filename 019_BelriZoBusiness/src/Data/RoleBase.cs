@@ -4,6 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using NHibernate;
+using LinqKit;
 using Castle.ActiveRecord;
 
 using Pleasant;
@@ -514,7 +515,7 @@ namespace BelriZo.Business.Data {
 		}
 		public abstract IRole ToBusinessLayerObject();
 		
-		public virtual List<BelriZo.Business.ICredential> Credentials {
+		public virtual List<ICredential> Credentials {
 			get {
 				// Reading this loads the lazy AccessRows bag. Rows whose CredentialObject is a
 				// group, or null, are dropped by OfType. A new list is built on every read.
@@ -523,7 +524,7 @@ namespace BelriZo.Business.Data {
 			}
 		}
 		
-		public virtual List<BelriZo.Business.ICredentialGroup> CredentialGroups {
+		public virtual List<ICredentialGroup> CredentialGroups {
 			get {
 				// Same filter as Credentials, keeping only group targets.
 				var accessRows = AccessRows.Where(row => row.Role.Id == Id);

@@ -7,7 +7,6 @@ using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;
-using ExpressionExtensions = Pleasant.ExpressionExtensions;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;
 using IpFilteringPolicy = BelriZo.Business.Data.IpFilteringPolicy;
 

@@ -10,7 +10,6 @@ using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
-using ExpressionExtensions = Pleasant.ExpressionExtensions;
 using IRole = BelriZo.Business.Data.IRole;
 using IUser = BelriZo.Business.Data.IUser;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;

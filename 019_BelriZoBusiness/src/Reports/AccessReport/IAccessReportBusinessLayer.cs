@@ -4,7 +4,6 @@ using BelriZo.Business.Data;
 using Pleasant.Core;
 using Pleasant.Logging;
 using Pleasant.Processing;
-using IAccessRow = BeltaTor.Model.Absolute.IAccessRow;
 
 namespace BelriZo.Business.Reports.AccessReport
 {

@@ -36,8 +36,6 @@ namespace BelriZo.Business
 {
   public partial class BelriZoBusinessLayer : IBelriZoBusinessLayer
   {
-    private readonly AccessVerification.AccessVerifier _accessVerifier;
-
     private IEnumerable<Revision<ICustomField>> GetCustomFieldRevisions(Guid credentialId, long revisionNumber, BelriZoDataContext dataContext)
       {
             using (var scope = new DataScope())

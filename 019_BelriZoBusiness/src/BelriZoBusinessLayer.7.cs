@@ -12,7 +12,6 @@ using NLog;
 using BelriZo.Licensing;
 using BelriZo.Business.AccessVerification;
 using Pleasant;
-using RecentEmailFailure = BelriZo.Business.Data.RecentEmailFailure;
 
 namespace BelriZo.Business
 {

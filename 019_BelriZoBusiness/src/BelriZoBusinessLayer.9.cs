@@ -19,7 +19,6 @@ namespace BelriZo.Business
     using BelriZo.Business.AccessVerification;
     using BelriZo.Business.Data;
     using BelriZo.Business.Notifications;
-    using BelriZo.Business.PrivateFolder;
 
     public partial class BelriZoBusinessLayer : IBelriZoBusinessLayer
     {

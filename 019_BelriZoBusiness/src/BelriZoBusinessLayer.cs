@@ -19,11 +19,11 @@ using BelriZo.Business.Data;
 using BelriZo.Business.PasswordAutoChange;
 using BelriZo.Business.Security;
 using BelriZo.Localization;
+using BelriZo.Configuration;
 using BelriZo.Business.Notifications;
 using Pleasant;
 using MelveTec;
 using Tag = BelriZo.Business.Data.Tag;
-using SecurityException = BelriZo.Business.Security.SecurityException;
 
 namespace BelriZo.Business
 {

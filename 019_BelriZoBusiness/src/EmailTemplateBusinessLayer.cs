@@ -10,6 +10,7 @@ using BelriZo;
 using NHibernate.Criterion;
 using Pleasant.Templating;
 using MelveTec;
+using ITemplate = Pleasant.Templating.ITemplate;
 
 namespace BelriZo.Business
 {

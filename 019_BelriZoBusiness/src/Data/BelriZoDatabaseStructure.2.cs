@@ -26,14 +26,12 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Web.Security;
 using System.Drawing;
-using BelriZo.Business.PasswordStrength;
 
 
 namespace BelriZo.Business.Data
 {
-	public class BelriZoDatabaseStructure : ModelDatabaseStructure
+	public partial class BelriZoDatabaseStructure : ModelDatabaseStructure
 	{
-		private bool _migratedUsersToIdentityThisTime;
 
 		[Update(UpdateGroup.AfterInitialise, 16)]
 		public void ExportOldLogs(Database db)

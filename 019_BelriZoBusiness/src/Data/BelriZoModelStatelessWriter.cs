@@ -1080,9 +1080,9 @@ namespace BelriZo.Business.Data
 		IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory(Guid id) { return Single<IVirtualDirectory>(id); }
 		IVirtualDirectory IBelriZoModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id) { return SingleOrDefault<IVirtualDirectory>(id); }
 		IVirtualDirectory IBelriZoModelReaderBase.NewVirtualDirectory() { return New<IVirtualDirectory>(); }
-		void IBelriZoModelWriterBase.Create(IVirtualDirectory entity) { Create(entity); }
-		void IBelriZoModelWriterBase.Update(IVirtualDirectory entity) { Update(entity); }
-		void IBelriZoModelWriterBase.Delete(IVirtualDirectory entity) { Delete(entity); }
+		void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity) { Create(entity); }
+		void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity) { Update(entity); }
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity) { Delete(entity); }
 		void IBelriZoModelWriterBase.DeleteVirtualDirectoryById(Guid id) { DeleteById<IVirtualDirectory>(id); }
 		
 		/// <summary>
@@ -1098,9 +1098,9 @@ namespace BelriZo.Business.Data
 		IVirtualFile IBelriZoModelReaderBase.SingleVirtualFile(Guid id) { return Single<IVirtualFile>(id); }
 		IVirtualFile IBelriZoModelReaderBase.SingleOrDefaultVirtualFile(Guid id) { return SingleOrDefault<IVirtualFile>(id); }
 		IVirtualFile IBelriZoModelReaderBase.NewVirtualFile() { return New<IVirtualFile>(); }
-		void IBelriZoModelWriterBase.Create(IVirtualFile entity) { Create(entity); }
-		void IBelriZoModelWriterBase.Update(IVirtualFile entity) { Update(entity); }
-		void IBelriZoModelWriterBase.Delete(IVirtualFile entity) { Delete(entity); }
+		void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity) { Create(entity); }
+		void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFile entity) { Update(entity); }
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFile entity) { Delete(entity); }
 		void IBelriZoModelWriterBase.DeleteVirtualFileById(Guid id) { DeleteById<IVirtualFile>(id); }
 		
 		/// <summary>
@@ -1115,9 +1115,9 @@ namespace BelriZo.Business.Data
 		IVirtualFileData IBelriZoModelReaderBase.SingleVirtualFileData(Guid id) { return Single<IVirtualFileData>(id); }
 		IVirtualFileData IBelriZoModelReaderBase.SingleOrDefaultVirtualFileData(Guid id) { return SingleOrDefault<IVirtualFileData>(id); }
 		IVirtualFileData IBelriZoModelReaderBase.NewVirtualFileData() { return New<IVirtualFileData>(); }
-		void IBelriZoModelWriterBase.Create(IVirtualFileData entity) { Create(entity); }
-		void IBelriZoModelWriterBase.Update(IVirtualFileData entity) { Update(entity); }
-		void IBelriZoModelWriterBase.Delete(IVirtualFileData entity) { Delete(entity); }
+		void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) { Create(entity); }
+		void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) { Update(entity); }
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) { Delete(entity); }
 		void IBelriZoModelWriterBase.DeleteVirtualFileDataById(Guid id) { DeleteById<IVirtualFileData>(id); }
 		
 		/// <summary>
@@ -1133,9 +1133,9 @@ namespace BelriZo.Business.Data
 		IVirtualFileMetadata IBelriZoModelReaderBase.SingleVirtualFileMetadata(Guid id) { return Single<IVirtualFileMetadata>(id); }
 		IVirtualFileMetadata IBelriZoModelReaderBase.SingleOrDefaultVirtualFileMetadata(Guid id) { return SingleOrDefault<IVirtualFileMetadata>(id); }
 		IVirtualFileMetadata IBelriZoModelReaderBase.NewVirtualFileMetadata() { return New<IVirtualFileMetadata>(); }
-		void IBelriZoModelWriterBase.Create(IVirtualFileMetadata entity) { Create(entity); }
-		void IBelriZoModelWriterBase.Update(IVirtualFileMetadata entity) { Update(entity); }
-		void IBelriZoModelWriterBase.Delete(IVirtualFileMetadata entity) { Delete(entity); }
+		void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) { Create(entity); }
+		void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) { Update(entity); }
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) { Delete(entity); }
 		void IBelriZoModelWriterBase.DeleteVirtualFileMetadataById(Guid id) { DeleteById<IVirtualFileMetadata>(id); }
 		
 		/// <summary>
@@ -1220,9 +1220,9 @@ namespace BelriZo.Business.Data
 		ITemplate IBelriZoModelReaderBase.SingleTemplate(Guid id) { return Single<ITemplate>(id); }
 		ITemplate IBelriZoModelReaderBase.SingleOrDefaultTemplate(Guid id) { return SingleOrDefault<ITemplate>(id); }
 		ITemplate IBelriZoModelReaderBase.NewTemplate() { return New<ITemplate>(); }
-		void IBelriZoModelWriterBase.Create(ITemplate entity) { Create(entity); }
-		void IBelriZoModelWriterBase.Update(ITemplate entity) { Update(entity); }
-		void IBelriZoModelWriterBase.Delete(ITemplate entity) { Delete(entity); }
+		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity) { Create(entity); }
+		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity) { Update(entity); }
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity) { Delete(entity); }
 		void IBelriZoModelWriterBase.DeleteTemplateById(Guid id) { DeleteById<ITemplate>(id); }
 		
 		/// <summary>
@@ -1237,9 +1237,9 @@ namespace BelriZo.Business.Data
 		ITemplateContent IBelriZoModelReaderBase.SingleTemplateContent(Guid id) { return Single<ITemplateContent>(id); }
 		ITemplateContent IBelriZoModelReaderBase.SingleOrDefaultTemplateContent(Guid id) { return SingleOrDefault<ITemplateContent>(id); }
 		ITemplateContent IBelriZoModelReaderBase.NewTemplateContent() { return New<ITemplateContent>(); }
-		void IBelriZoModelWriterBase.Create(ITemplateContent entity) { Create(entity); }
-		void IBelriZoModelWriterBase.Update(ITemplateContent entity) { Update(entity); }
-		void IBelriZoModelWriterBase.Delete(ITemplateContent entity) { Delete(entity); }
+		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity) { Create(entity); }
+		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity) { Update(entity); }
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity) { Delete(entity); }
 		void IBelriZoModelWriterBase.DeleteTemplateContentById(Guid id) { DeleteById<ITemplateContent>(id); }
 		
 		/// <summary>

@@ -15,7 +15,7 @@ namespace BelriZo.Business.Data
     {
 		#region IIdentityModelWriter Members
 
-		IUserDirectory IIdentityModelWriter.Merge(IUserDirectory entity)
+		global::BeltaTor.Model.IUserDirectory IIdentityModelWriter.Merge(global::BeltaTor.Model.IUserDirectory entity)
         {
             // This is an explicit interface member, so it is reachable only through an
             // IIdentityModelWriter reference and not through the class itself. The generic
@@ -29,7 +29,7 @@ namespace BelriZo.Business.Data
         /// This differs from Merge only by the AndFlush base call. Keep the two paired so callers
         /// can pick either variant for user directories.
         /// </summary>
-        IUserDirectory IIdentityModelWriter.MergeAndFlush(IUserDirectory entity)
+        global::BeltaTor.Model.IUserDirectory IIdentityModelWriter.MergeAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             return base.MergeAndFlush<IUserDirectory>(entity);
         }
@@ -38,7 +38,7 @@ namespace BelriZo.Business.Data
         /// User directories get only merge, delete and lock members in this region. No create,
         /// update or save path for IUserDirectory goes through this part of the writer.
         /// </summary>
-        void IIdentityModelWriter.DeleteAndFlush(IUserDirectory entity)
+        void IIdentityModelWriter.DeleteAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             base.DeleteAndFlush(entity);
         }
@@ -73,7 +73,7 @@ namespace BelriZo.Business.Data
         /// Each access returns a new query from the base class rather than a cached list. Filters
         /// composed on it are left to the base query provider.
         /// </summary>
-        IQueryable<IVirtualDirectory> IVirtualFileSystemModelReaderBase.VirtualDirectories
+        IQueryable<global::Pleasant.VirtualFileSystem.IVirtualDirectory> IVirtualFileSystemModelReaderBase.VirtualDirectories
         {
             get
             {
@@ -94,7 +94,7 @@ namespace BelriZo.Business.Data
         /// The result is typed as read-only, so callers cannot add to or remove from the returned
         /// list to change stored rows.
         /// </summary>
-        IReadOnlyList<IVirtualDirectory> IVirtualFileSystemModelReaderBase.ListVirtualDirectories()
+        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualDirectory> IVirtualFileSystemModelReaderBase.ListVirtualDirectories()
         {
             return base.List<IVirtualDirectory>();
         }
@@ -113,12 +113,12 @@ namespace BelriZo.Business.Data
         /// This overload takes no id. Which row it yields, and what happens with zero or several
         /// rows, is decided by the base Single call.
         /// </summary>
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory()
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory()
         {
             return base.Single<IVirtualDirectory>();
         }
 
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory(Guid id)
         {
             return base.Single<IVirtualDirectory>(id);
         }
@@ -127,7 +127,7 @@ namespace BelriZo.Business.Data
         /// This is the only lookup here with an OrDefault form. Use it instead of
         /// SingleVirtualDirectory(Guid) when a missing id is an expected case.
         /// </summary>
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
         {
             return base.SingleOrDefault<IVirtualDirectory>(id);
         }
@@ -136,7 +136,7 @@ namespace BelriZo.Business.Data
         /// The entity comes from the base New call and is not passed to Create here. Callers still
         /// have to call Create or Save to store it.
         /// </summary>
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.NewVirtualDirectory()
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.NewVirtualDirectory()
         {
             return base.New<IVirtualDirectory>();
         }
@@ -145,7 +145,7 @@ namespace BelriZo.Business.Data
         /// This belongs to IVirtualFileSystemModelReader, not the ReaderBase interface, so callers
         /// holding only the base interface cannot get proxies.
         /// </summary>
-        IVirtualDirectory IVirtualFileSystemModelReader.VirtualDirectoryProxy(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReader.VirtualDirectoryProxy(Guid id)
         {
             return base.GetProxy<IVirtualDirectory>(id);
         }
@@ -158,7 +158,7 @@ namespace BelriZo.Business.Data
         /// overloads and every AndFlush variant are only on IVirtualFileSystemModelWriter, so code
         /// typed to the base interface cannot reach them.
         /// </summary>
-        void IVirtualFileSystemModelWriterBase.Create(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.Create(entity);
         }
@@ -168,27 +168,27 @@ namespace BelriZo.Business.Data
         /// id already stored for this entity type is left to the base call and the database to
         /// reject.
         /// </summary>
-        void IVirtualFileSystemModelWriter.Create(IVirtualDirectory entity, Guid id)
+        void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity, Guid id)
         {
             base.Create(entity, id);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.CreateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualDirectory entity, Guid id)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity, Guid id)
         {
             base.CreateAndFlush(entity, id);
         }
 
-        void IVirtualFileSystemModelWriterBase.Update(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.Update(entity);
         }
 
-        void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.UpdateAndFlush(entity);
         }
@@ -197,32 +197,32 @@ namespace BelriZo.Business.Data
         /// Save sits beside Create and Update as a separate member. Any difference between them is
         /// decided by the base class, not here.
         /// </summary>
-        void IVirtualFileSystemModelWriter.Save(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.Save(entity);
         }
 
-        void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.SaveAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriterBase.Delete(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.Delete(entity);
         }
 
-        IVirtualDirectory IVirtualFileSystemModelWriter.Merge(IVirtualDirectory entity)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             return base.Merge<IVirtualDirectory>(entity);
         }
 
-        IVirtualDirectory IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualDirectory entity)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             return base.MergeAndFlush<IVirtualDirectory>(entity);
         }
 
-        void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             base.DeleteAndFlush(entity);
         }
@@ -261,7 +261,7 @@ namespace BelriZo.Business.Data
         /// The property name is used exactly as the interface declares it. Renaming it here without
         /// changing IVirtualFileSystemModelReaderBase breaks the explicit implementation.
         /// </summary>
-        IQueryable<IVirtualFile> IVirtualFileSystemModelReaderBase.VirtualFilves
+        IQueryable<global::Pleasant.VirtualFileSystem.IVirtualFile> IVirtualFileSystemModelReaderBase.VirtualFilves
         {
             get
             {
@@ -274,7 +274,7 @@ namespace BelriZo.Business.Data
             return base.Criteria<IVirtualFile>();
         }
 
-        IReadOnlyList<IVirtualFile> IVirtualFileSystemModelReaderBase.ListVirtualFilves()
+        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualFile> IVirtualFileSystemModelReaderBase.ListVirtualFilves()
         {
             return base.List<IVirtualFile>();
         }
@@ -289,22 +289,22 @@ namespace BelriZo.Business.Data
             return base.Count<IVirtualFile>();
         }
 
-        IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile()
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile()
         {
             return base.Single<IVirtualFile>();
         }
 
-        IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile(Guid id)
         {
             return base.Single<IVirtualFile>(id);
         }
 
-        IVirtualFile IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFile(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFile(Guid id)
         {
             return base.SingleOrDefault<IVirtualFile>(id);
         }
 
-        IVirtualFile IVirtualFileSystemModelReaderBase.NewVirtualFile()
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.NewVirtualFile()
         {
             return base.New<IVirtualFile>();
         }
@@ -312,7 +312,7 @@ namespace BelriZo.Business.Data
         /// <summary>
         /// As with directories, proxies for files are only on the full reader interface.
         /// </summary>
-        IVirtualFile IVirtualFileSystemModelReader.VirtualFileProxy(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReader.VirtualFileProxy(Guid id)
         {
             return base.GetProxy<IVirtualFile>(id);
         }
@@ -325,62 +325,62 @@ namespace BelriZo.Business.Data
         /// type argument differs, so a change to one block usually needs the same change in the
         /// others.
         /// </summary>
-        void IVirtualFileSystemModelWriterBase.Create(IVirtualFile entity)
+        void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.Create(entity);
         }
 
-        void IVirtualFileSystemModelWriter.Create(IVirtualFile entity, Guid id)
+        void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity, Guid id)
         {
             base.Create(entity, id);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.CreateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFile entity, Guid id)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity, Guid id)
         {
             base.CreateAndFlush(entity, id);
         }
 
-        void IVirtualFileSystemModelWriterBase.Update(IVirtualFile entity)
+        void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.Update(entity);
         }
 
-        void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.UpdateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.Save(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.Save(entity);
         }
 
-        void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.SaveAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriterBase.Delete(IVirtualFile entity)
+        void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.Delete(entity);
         }
 
-        IVirtualFile IVirtualFileSystemModelWriter.Merge(IVirtualFile entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             return base.Merge<IVirtualFile>(entity);
         }
 
-        IVirtualFile IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualFile entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             return base.MergeAndFlush<IVirtualFile>(entity);
         }
 
-        void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             base.DeleteAndFlush(entity);
         }
@@ -412,7 +412,7 @@ namespace BelriZo.Business.Data
         /// The name is used as declared by the interface. The members in this block act on
         /// IVirtualFileData, which is stored and locked apart from IVirtualFile.
         /// </summary>
-        IQueryable<IVirtualFileData> IVirtualFileSystemModelReaderBase.VirtualFileDatves
+        IQueryable<global::Pleasant.VirtualFileSystem.IVirtualFileData> IVirtualFileSystemModelReaderBase.VirtualFileDatves
         {
             get
             {
@@ -425,7 +425,7 @@ namespace BelriZo.Business.Data
             return base.Criteria<IVirtualFileData>();
         }
 
-        IReadOnlyList<IVirtualFileData> IVirtualFileSystemModelReaderBase.ListVirtualFileDatves()
+        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualFileData> IVirtualFileSystemModelReaderBase.ListVirtualFileDatves()
         {
             return base.List<IVirtualFileData>();
         }
@@ -440,27 +440,27 @@ namespace BelriZo.Business.Data
             return base.Count<IVirtualFileData>();
         }
 
-        IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData()
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData()
         {
             return base.Single<IVirtualFileData>();
         }
 
-        IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData(Guid id)
         {
             return base.Single<IVirtualFileData>(id);
         }
 
-        IVirtualFileData IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileData(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileData(Guid id)
         {
             return base.SingleOrDefault<IVirtualFileData>(id);
         }
 
-        IVirtualFileData IVirtualFileSystemModelReaderBase.NewVirtualFileData()
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.NewVirtualFileData()
         {
             return base.New<IVirtualFileData>();
         }
 
-        IVirtualFileData IVirtualFileSystemModelReader.VirtualFileDataProxy(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReader.VirtualFileDataProxy(Guid id)
         {
             return base.GetProxy<IVirtualFileData>(id);
         }
@@ -468,62 +468,62 @@ namespace BelriZo.Business.Data
 
         #region IVirtualFileSystemModelWriter Members
 
-        void IVirtualFileSystemModelWriterBase.Create(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.Create(entity);
         }
 
-        void IVirtualFileSystemModelWriter.Create(IVirtualFileData entity, Guid id)
+        void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity, Guid id)
         {
             base.Create(entity, id);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.CreateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileData entity, Guid id)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity, Guid id)
         {
             base.CreateAndFlush(entity, id);
         }
 
-        void IVirtualFileSystemModelWriterBase.Update(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.Update(entity);
         }
 
-        void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.UpdateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.Save(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.Save(entity);
         }
 
-        void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.SaveAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriterBase.Delete(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.Delete(entity);
         }
 
-        IVirtualFileData IVirtualFileSystemModelWriter.Merge(IVirtualFileData entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             return base.Merge<IVirtualFileData>(entity);
         }
 
-        IVirtualFileData IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualFileData entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             return base.MergeAndFlush<IVirtualFileData>(entity);
         }
 
-        void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualFileData entity)
+        void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             base.DeleteAndFlush(entity);
         }
@@ -559,7 +559,7 @@ namespace BelriZo.Business.Data
         /// The name is used as declared by the interface. The members in this block act on
         /// IVirtualFileMetadata, which is stored apart from files and file data.
         /// </summary>
-        IQueryable<IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.VirtualFileMetadatves
+        IQueryable<global::Pleasant.VirtualFileSystem.IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.VirtualFileMetadatves
         {
             get
             {
@@ -572,7 +572,7 @@ namespace BelriZo.Business.Data
             return base.Criteria<IVirtualFileMetadata>();
         }
 
-        IReadOnlyList<IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.ListVirtualFileMetadatves()
+        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.ListVirtualFileMetadatves()
         {
             return base.List<IVirtualFileMetadata>();
         }
@@ -587,27 +587,27 @@ namespace BelriZo.Business.Data
             return base.Count<IVirtualFileMetadata>();
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata()
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata()
         {
             return base.Single<IVirtualFileMetadata>();
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata(Guid id)
         {
             return base.Single<IVirtualFileMetadata>(id);
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileMetadata(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileMetadata(Guid id)
         {
             return base.SingleOrDefault<IVirtualFileMetadata>(id);
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelReaderBase.NewVirtualFileMetadata()
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.NewVirtualFileMetadata()
         {
             return base.New<IVirtualFileMetadata>();
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelReader.VirtualFileMetadataProxy(Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReader.VirtualFileMetadataProxy(Guid id)
         {
             return base.GetProxy<IVirtualFileMetadata>(id);
         }
@@ -615,62 +615,62 @@ namespace BelriZo.Business.Data
 
         #region IVirtualFileSystemModelWriter Members
 
-        void IVirtualFileSystemModelWriterBase.Create(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.Create(entity);
         }
 
-        void IVirtualFileSystemModelWriter.Create(IVirtualFileMetadata entity, Guid id)
+        void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity, Guid id)
         {
             base.Create(entity, id);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.CreateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileMetadata entity, Guid id)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity, Guid id)
         {
             base.CreateAndFlush(entity, id);
         }
 
-        void IVirtualFileSystemModelWriterBase.Update(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.Update(entity);
         }
 
-        void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.UpdateAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriter.Save(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.Save(entity);
         }
 
-        void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.SaveAndFlush(entity);
         }
 
-        void IVirtualFileSystemModelWriterBase.Delete(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.Delete(entity);
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelWriter.Merge(IVirtualFileMetadata entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             return base.Merge<IVirtualFileMetadata>(entity);
         }
 
-        IVirtualFileMetadata IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualFileMetadata entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             return base.MergeAndFlush<IVirtualFileMetadata>(entity);
         }
 
-        void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualFileMetadata entity)
+        void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             base.DeleteAndFlush(entity);
         }
@@ -705,7 +705,7 @@ namespace BelriZo.Business.Data
         /// Task action configurations are only read here. There are no create, update, delete or
         /// lock members for them in this class, and no New, proxy or SingleOrDefault lookup.
         /// </summary>
-        IQueryable<ITaskActionConfiguration> IProcessingModelReaderBase.TaskActionConfigurations
+        IQueryable<global::Pleasant.Processing.Database.ITaskActionConfiguration> IProcessingModelReaderBase.TaskActionConfigurations
         {
             get
             {
@@ -718,7 +718,7 @@ namespace BelriZo.Business.Data
             return base.Criteria<ITaskActionConfiguration>();
         }
 
-        IReadOnlyList<ITaskActionConfiguration> IProcessingModelReaderBase.ListTaskActionConfigurations()
+        IReadOnlyList<global::Pleasant.Processing.Database.ITaskActionConfiguration> IProcessingModelReaderBase.ListTaskActionConfigurations()
         {
             return base.List<ITaskActionConfiguration>();
         }
@@ -733,7 +733,7 @@ namespace BelriZo.Business.Data
             return base.Count<ITaskActionConfiguration>();
         }
 
-        ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration()
+        global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration()
         {
             return base.Single<ITaskActionConfiguration>();
         }
@@ -742,7 +742,7 @@ namespace BelriZo.Business.Data
         /// There is no SingleOrDefault form for this type. A caller that cannot rule out a missing
         /// id must check first, for example with the queryable above, and not rely on this call.
         /// </summary>
-        ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration(Guid id)
+        global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration(Guid id)
         {
             return base.Single<ITaskActionConfiguration>(id);
         }

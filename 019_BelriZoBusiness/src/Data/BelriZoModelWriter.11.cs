@@ -20,12 +20,12 @@ namespace BelriZo.Business.Data
 		/// behaviour per entity type is defined there; this region starts at SingleOrDefault
 		/// because the list, count and query members for this type are not part of this class.
 		/// </summary>
-		ITaskActionConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskActionConfiguration(Guid id)
+		global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskActionConfiguration(Guid id)
 		{
 			return SingleOrDefault<ITaskActionConfiguration>(id);
 		}
 
-		ITaskActionConfiguration IProcessingModelReaderBase.NewTaskActionConfiguration()
+		global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.NewTaskActionConfiguration()
 		{
 			return New<ITaskActionConfiguration>();
 		}
@@ -35,22 +35,22 @@ namespace BelriZo.Business.Data
 		/// up front, so it does not tell whether the id exists; use it to set references, not to
 		/// test presence.
 		/// </summary>
-		ITaskActionConfiguration IProcessingModelReader.TaskActionConfigurationProxy(Guid id)
+		global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReader.TaskActionConfigurationProxy(Guid id)
 		{
 			return GetProxy<ITaskActionConfiguration>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(ITaskActionConfiguration entity)
+		void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(ITaskActionConfiguration entity)
+		void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(ITaskActionConfiguration entity)
+		void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			Delete(entity);
 		}
@@ -64,7 +64,7 @@ namespace BelriZo.Business.Data
 		/// This overload fixes the identifier from outside instead of letting one be assigned, so
 		/// the caller is responsible for a Guid that is not already taken in this table.
 		/// </summary>
-		void IProcessingModelWriter.Create(ITaskActionConfiguration entity, Guid id)
+		void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskActionConfiguration entity, Guid id)
 		{
 			Create(entity, id);
 		}
@@ -74,17 +74,17 @@ namespace BelriZo.Business.Data
 		/// surface here rather than at commit; the plain variants leave the write queued in the
 		/// unit of work.
 		/// </summary>
-		void IProcessingModelWriter.CreateAndFlush(ITaskActionConfiguration entity)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskActionConfiguration entity, Guid id)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity, Guid id)
 		{
 			CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(ITaskActionConfiguration entity)
+		void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			UpdateAndFlush(entity);
 		}
@@ -93,12 +93,12 @@ namespace BelriZo.Business.Data
 		/// Save is listed next to Create and Update as a separate operation; pick Create or Update
 		/// when the caller knows whether the record is new.
 		/// </summary>
-		void IProcessingModelWriter.Save(ITaskActionConfiguration entity)
+		void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(ITaskActionConfiguration entity)
+		void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			SaveAndFlush(entity);
 		}
@@ -108,17 +108,17 @@ namespace BelriZo.Business.Data
 		/// keep working with the returned object, since later edits to the passed entity may not be
 		/// written.
 		/// </summary>
-		ITaskActionConfiguration IProcessingModelWriter.Merge(ITaskActionConfiguration entity)
+		global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			return Merge(entity);
 		}
 
-		ITaskActionConfiguration IProcessingModelWriter.MergeAndFlush(ITaskActionConfiguration entity)
+		global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			return MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(ITaskActionConfiguration entity)
+		void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity)
 		{
 			DeleteAndFlush(entity);
 		}
@@ -151,7 +151,7 @@ namespace BelriZo.Business.Data
 		/// Each access returns a fresh query over the table; nothing runs against the database
 		/// until the query is enumerated.
 		/// </summary>
-		IQueryable<ITaskConfiguration> IProcessingModelReaderBase.TaskConfigurations
+		IQueryable<global::Pleasant.Processing.Database.ITaskConfiguration> IProcessingModelReaderBase.TaskConfigurations
 		{
 			get
 			{
@@ -168,7 +168,7 @@ namespace BelriZo.Business.Data
 		/// Loads every row of the table into one list; on large tables prefer the IQueryable or
 		/// criteria forms with a filter.
 		/// </summary>
-		IReadOnlyList<ITaskConfiguration> IProcessingModelReaderBase.ListTaskConfigurations()
+		IReadOnlyList<global::Pleasant.Processing.Database.ITaskConfiguration> IProcessingModelReaderBase.ListTaskConfigurations()
 		{
 			return List<ITaskConfiguration>();
 		}
@@ -191,7 +191,7 @@ namespace BelriZo.Business.Data
 		/// The parameterless Single is for a table expected to hold exactly one row; with zero or
 		/// several rows it is not meant to return a value.
 		/// </summary>
-		ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration()
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration()
 		{
 			return Single<ITaskConfiguration>();
 		}
@@ -200,12 +200,12 @@ namespace BelriZo.Business.Data
 		/// Single by id is for ids that must exist, while SingleOrDefault below is for ids that may
 		/// be absent and should yield null.
 		/// </summary>
-		ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration(Guid id)
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration(Guid id)
 		{
 			return Single<ITaskConfiguration>(id);
 		}
 
-		ITaskConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskConfiguration(Guid id)
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskConfiguration(Guid id)
 		{
 			return SingleOrDefault<ITaskConfiguration>(id);
 		}
@@ -214,27 +214,27 @@ namespace BelriZo.Business.Data
 		/// New only builds an instance of the mapped type; it reaches the database only after
 		/// Create, Save or Merge.
 		/// </summary>
-		ITaskConfiguration IProcessingModelReaderBase.NewTaskConfiguration()
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.NewTaskConfiguration()
 		{
 			return New<ITaskConfiguration>();
 		}
 
-		ITaskConfiguration IProcessingModelReader.TaskConfigurationProxy(Guid id)
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReader.TaskConfigurationProxy(Guid id)
 		{
 			return GetProxy<ITaskConfiguration>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(ITaskConfiguration entity)
+		void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(ITaskConfiguration entity)
+		void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(ITaskConfiguration entity)
+		void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			Delete(entity);
 		}
@@ -248,47 +248,47 @@ namespace BelriZo.Business.Data
 			DeleteById<ITaskConfiguration>(id);
 		}
 
-		void IProcessingModelWriter.Create(ITaskConfiguration entity, Guid id)
+		void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskConfiguration entity, Guid id)
 		{
 			Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity, Guid id)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity, Guid id)
 		{
 			CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(ITaskConfiguration entity)
+		void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(ITaskConfiguration entity)
+		void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(ITaskConfiguration entity)
+		void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			SaveAndFlush(entity);
 		}
 
-		ITaskConfiguration IProcessingModelWriter.Merge(ITaskConfiguration entity)
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			return Merge(entity);
 		}
 
-		ITaskConfiguration IProcessingModelWriter.MergeAndFlush(ITaskConfiguration entity)
+		global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			return MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(ITaskConfiguration entity)
+		void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
 		{
 			DeleteAndFlush(entity);
 		}
@@ -317,7 +317,7 @@ namespace BelriZo.Business.Data
 		/// same unit of work as the other tables, so it only takes effect for others once flushed
 		/// or committed.
 		/// </summary>
-		IQueryable<ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks
+		IQueryable<global::Pleasant.Processing.Database.ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks
 		{
 			get
 			{
@@ -330,7 +330,7 @@ namespace BelriZo.Business.Data
 			return Criteria<ITaskExecutionLock>();
 		}
 
-		IReadOnlyList<ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks()
+		IReadOnlyList<global::Pleasant.Processing.Database.ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks()
 		{
 			return List<ITaskExecutionLock>();
 		}
@@ -345,42 +345,42 @@ namespace BelriZo.Business.Data
 			return Count<ITaskExecutionLock>();
 		}
 
-		ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock()
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock()
 		{
 			return Single<ITaskExecutionLock>();
 		}
 
-		ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(Guid id)
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(Guid id)
 		{
 			return Single<ITaskExecutionLock>(id);
 		}
 
-		ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(Guid id)
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(Guid id)
 		{
 			return SingleOrDefault<ITaskExecutionLock>(id);
 		}
 
-		ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock()
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock()
 		{
 			return New<ITaskExecutionLock>();
 		}
 
-		ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(Guid id)
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(Guid id)
 		{
 			return GetProxy<ITaskExecutionLock>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(ITaskExecutionLock entity)
+		void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(ITaskExecutionLock entity)
+		void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(ITaskExecutionLock entity)
+		void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			Delete(entity);
 		}
@@ -390,47 +390,47 @@ namespace BelriZo.Business.Data
 			DeleteById<ITaskExecutionLock>(id);
 		}
 
-		void IProcessingModelWriter.Create(ITaskExecutionLock entity, Guid id)
+		void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskExecutionLock entity, Guid id)
 		{
 			Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity, Guid id)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity, Guid id)
 		{
 			CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLock entity)
+		void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(ITaskExecutionLock entity)
+		void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLock entity)
+		void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			SaveAndFlush(entity);
 		}
 
-		ITaskExecutionLock IProcessingModelWriter.Merge(ITaskExecutionLock entity)
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			return Merge(entity);
 		}
 
-		ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(ITaskExecutionLock entity)
+		global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			return MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLock entity)
+		void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
 		{
 			DeleteAndFlush(entity);
 		}
@@ -462,7 +462,7 @@ namespace BelriZo.Business.Data
 		/// Execution log rows accumulate over time, so the full List and Count calls here can grow
 		/// costly; filter through the query forms where possible.
 		/// </summary>
-		IQueryable<ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs
+		IQueryable<global::Pleasant.Processing.Database.ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs
 		{
 			get
 			{
@@ -475,7 +475,7 @@ namespace BelriZo.Business.Data
 			return Criteria<ITaskExecutionLog>();
 		}
 
-		IReadOnlyList<ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs()
+		IReadOnlyList<global::Pleasant.Processing.Database.ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs()
 		{
 			return List<ITaskExecutionLog>();
 		}
@@ -490,42 +490,42 @@ namespace BelriZo.Business.Data
 			return Count<ITaskExecutionLog>();
 		}
 
-		ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog()
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog()
 		{
 			return Single<ITaskExecutionLog>();
 		}
 
-		ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(Guid id)
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(Guid id)
 		{
 			return Single<ITaskExecutionLog>(id);
 		}
 
-		ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(Guid id)
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(Guid id)
 		{
 			return SingleOrDefault<ITaskExecutionLog>(id);
 		}
 
-		ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog()
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog()
 		{
 			return New<ITaskExecutionLog>();
 		}
 
-		ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(Guid id)
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(Guid id)
 		{
 			return GetProxy<ITaskExecutionLog>(id);
 		}
 
-		void IProcessingModelWriterBase.Create(ITaskExecutionLog entity)
+		void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			Create(entity);
 		}
 
-		void IProcessingModelWriterBase.Update(ITaskExecutionLog entity)
+		void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			Update(entity);
 		}
 
-		void IProcessingModelWriterBase.Delete(ITaskExecutionLog entity)
+		void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			Delete(entity);
 		}
@@ -535,47 +535,47 @@ namespace BelriZo.Business.Data
 			DeleteById<ITaskExecutionLog>(id);
 		}
 
-		void IProcessingModelWriter.Create(ITaskExecutionLog entity, Guid id)
+		void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskExecutionLog entity, Guid id)
 		{
 			Create(entity, id);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			CreateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity, Guid id)
+		void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity, Guid id)
 		{
 			CreateAndFlush(entity, id);
 		}
 
-		void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLog entity)
+		void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			UpdateAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.Save(ITaskExecutionLog entity)
+		void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			Save(entity);
 		}
 
-		void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLog entity)
+		void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			SaveAndFlush(entity);
 		}
 
-		ITaskExecutionLog IProcessingModelWriter.Merge(ITaskExecutionLog entity)
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			return Merge(entity);
 		}
 
-		ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(ITaskExecutionLog entity)
+		global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			return MergeAndFlush(entity);
 		}
 
-		void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLog entity)
+		void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
 		{
 			DeleteAndFlush(entity);
 		}
@@ -604,7 +604,7 @@ namespace BelriZo.Business.Data
 		/// processing ones, so the same unit of work serves both models and their changes share one
 		/// flush.
 		/// </summary>
-		IQueryable<ITemplate> ITemplatingModelReaderBase.Templates
+		IQueryable<global::Pleasant.Templating.ITemplate> ITemplatingModelReaderBase.Templates
 		{
 			get
 			{
@@ -617,7 +617,7 @@ namespace BelriZo.Business.Data
 			return Criteria<ITemplate>();
 		}
 
-		IReadOnlyList<ITemplate> ITemplatingModelReaderBase.ListTemplates()
+		IReadOnlyList<global::Pleasant.Templating.ITemplate> ITemplatingModelReaderBase.ListTemplates()
 		{
 			return List<ITemplate>();
 		}
@@ -632,42 +632,42 @@ namespace BelriZo.Business.Data
 			return Count<ITemplate>();
 		}
 
-		ITemplate ITemplatingModelReaderBase.SingleTemplate()
+		global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.SingleTemplate()
 		{
 			return Single<ITemplate>();
 		}
 
-		ITemplate ITemplatingModelReaderBase.SingleTemplate(Guid id)
+		global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.SingleTemplate(Guid id)
 		{
 			return Single<ITemplate>(id);
 		}
 
-		ITemplate ITemplatingModelReaderBase.SingleOrDefaultTemplate(Guid id)
+		global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.SingleOrDefaultTemplate(Guid id)
 		{
 			return SingleOrDefault<ITemplate>(id);
 		}
 
-		ITemplate ITemplatingModelReaderBase.NewTemplate()
+		global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.NewTemplate()
 		{
 			return New<ITemplate>();
 		}
 
-		ITemplate ITemplatingModelReader.TemplateProxy(Guid id)
+		global::Pleasant.Templating.ITemplate ITemplatingModelReader.TemplateProxy(Guid id)
 		{
 			return GetProxy<ITemplate>(id);
 		}
 
-		void ITemplatingModelWriterBase.Create(ITemplate entity)
+		void ITemplatingModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity)
 		{
 			Create(entity);
 		}
 
-		void ITemplatingModelWriterBase.Update(ITemplate entity)
+		void ITemplatingModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity)
 		{
 			Update(entity);
 		}
 
-		void ITemplatingModelWriterBase.Delete(ITemplate entity)
+		void ITemplatingModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity)
 		{
 			Delete(entity);
 		}
@@ -677,47 +677,47 @@ namespace BelriZo.Business.Data
 			DeleteById<ITemplate>(id);
 		}
 
-		void ITemplatingModelWriter.Create(ITemplate entity, Guid id)
+		void ITemplatingModelWriter.Create(global::Pleasant.Templating.ITemplate entity, Guid id)
 		{
 			Create(entity, id);
 		}
 
-		void ITemplatingModelWriter.CreateAndFlush(ITemplate entity)
+		void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplate entity)
 		{
 			CreateAndFlush(entity);
 		}
 
-		void ITemplatingModelWriter.CreateAndFlush(ITemplate entity, Guid id)
+		void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplate entity, Guid id)
 		{
 			CreateAndFlush(entity, id);
 		}
 
-		void ITemplatingModelWriter.UpdateAndFlush(ITemplate entity)
+		void ITemplatingModelWriter.UpdateAndFlush(global::Pleasant.Templating.ITemplate entity)
 		{
 			UpdateAndFlush(entity);
 		}
 
-		void ITemplatingModelWriter.Save(ITemplate entity)
+		void ITemplatingModelWriter.Save(global::Pleasant.Templating.ITemplate entity)
 		{
 			Save(entity);
 		}
 
-		void ITemplatingModelWriter.SaveAndFlush(ITemplate entity)
+		void ITemplatingModelWriter.SaveAndFlush(global::Pleasant.Templating.ITemplate entity)
 		{
 			SaveAndFlush(entity);
 		}
 
-		ITemplate ITemplatingModelWriter.Merge(ITemplate entity)
+		global::Pleasant.Templating.ITemplate ITemplatingModelWriter.Merge(global::Pleasant.Templating.ITemplate entity)
 		{
 			return Merge(entity);
 		}
 
-		ITemplate ITemplatingModelWriter.MergeAndFlush(ITemplate entity)
+		global::Pleasant.Templating.ITemplate ITemplatingModelWriter.MergeAndFlush(global::Pleasant.Templating.ITemplate entity)
 		{
 			return MergeAndFlush(entity);
 		}
 
-		void ITemplatingModelWriter.DeleteAndFlush(ITemplate entity)
+		void ITemplatingModelWriter.DeleteAndFlush(global::Pleasant.Templating.ITemplate entity)
 		{
 			DeleteAndFlush(entity);
 		}
@@ -745,7 +745,7 @@ namespace BelriZo.Business.Data
 		/// Template content exposes only reads, Create and Update in this region; content is not
 		/// deleted, merged, flushed or locked through this class.
 		/// </summary>
-		IQueryable<ITemplateContent> ITemplatingModelReaderBase.TemplateContents
+		IQueryable<global::Pleasant.Templating.ITemplateContent> ITemplatingModelReaderBase.TemplateContents
 		{
 			get
 			{
@@ -758,7 +758,7 @@ namespace BelriZo.Business.Data
 			return Criteria<ITemplateContent>();
 		}
 
-		IReadOnlyList<ITemplateContent> ITemplatingModelReaderBase.ListTemplateContents()
+		IReadOnlyList<global::Pleasant.Templating.ITemplateContent> ITemplatingModelReaderBase.ListTemplateContents()
 		{
 			return List<ITemplateContent>();
 		}
@@ -773,27 +773,27 @@ namespace BelriZo.Business.Data
 			return Count<ITemplateContent>();
 		}
 
-		ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent()
+		global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent()
 		{
 			return Single<ITemplateContent>();
 		}
 
-		ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent(Guid id)
+		global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent(Guid id)
 		{
 			return Single<ITemplateContent>(id);
 		}
 
-		ITemplateContent ITemplatingModelReaderBase.SingleOrDefaultTemplateContent(Guid id)
+		global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.SingleOrDefaultTemplateContent(Guid id)
 		{
 			return SingleOrDefault<ITemplateContent>(id);
 		}
 
-		ITemplateContent ITemplatingModelReaderBase.NewTemplateContent()
+		global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.NewTemplateContent()
 		{
 			return New<ITemplateContent>();
 		}
 
-		ITemplateContent ITemplatingModelReader.TemplateContentProxy(Guid id)
+		global::Pleasant.Templating.ITemplateContent ITemplatingModelReader.TemplateContentProxy(Guid id)
 		{
 			return GetProxy<ITemplateContent>(id);
 		}
@@ -802,12 +802,12 @@ namespace BelriZo.Business.Data
 		/// Create and Update here queue the change without flushing, so a content row written here
 		/// reaches the database with the next flush or commit of this unit of work.
 		/// </summary>
-		void ITemplatingModelWriterBase.Create(ITemplateContent entity)
+		void ITemplatingModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			Create(entity);
 		}
 
-		void ITemplatingModelWriterBase.Update(ITemplateContent entity)
+		void ITemplatingModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			Update(entity);
 		}

@@ -14,7 +14,7 @@ namespace BelriZo.Business.Data
         /// written through this class.
         /// </summary>
         void ITemplatingModelWriterBase.Delete(
-            ITemplateContent entity)
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             base.Delete(entity);
         }
@@ -26,57 +26,57 @@ namespace BelriZo.Business.Data
         }
 
         void ITemplatingModelWriter.Create(
-            ITemplateContent entity,
+            global::Pleasant.Templating.ITemplateContent entity,
             System.Guid id)
         {
             base.Create(entity, id);
         }
 
         void ITemplatingModelWriter.CreateAndFlush(
-            ITemplateContent entity)
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             base.CreateAndFlush(entity);
         }
 
         void ITemplatingModelWriter.CreateAndFlush(
-            ITemplateContent entity,
+            global::Pleasant.Templating.ITemplateContent entity,
             System.Guid id)
         {
             base.CreateAndFlush(entity, id);
         }
 
         void ITemplatingModelWriter.UpdateAndFlush(
-            ITemplateContent entity)
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             base.UpdateAndFlush(entity);
         }
 
         void ITemplatingModelWriter.Save(
-            ITemplateContent entity)
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             base.Save(entity);
         }
 
         void ITemplatingModelWriter.SaveAndFlush(
-            ITemplateContent entity)
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             base.SaveAndFlush(entity);
         }
 
-        ITemplateContent ITemplatingModelWriter.Merge(
-            ITemplateContent entity)
+        global::Pleasant.Templating.ITemplateContent ITemplatingModelWriter.Merge(
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             return base.Merge(entity);
         }
 
-        ITemplateContent ITemplatingModelWriter.MergeAndFlush(
-            ITemplateContent entity)
+        global::Pleasant.Templating.ITemplateContent ITemplatingModelWriter.MergeAndFlush(
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             return base.MergeAndFlush(entity);
         }
 
         void ITemplatingModelWriter.DeleteAndFlush(
-            ITemplateContent entity)
+            global::Pleasant.Templating.ITemplateContent entity)
         {
             base.DeleteAndFlush(entity);
         }

@@ -1046,7 +1046,7 @@ namespace BelriZo.Business.Data
         /// a BelriZo.Business.Data type. It is still exposed through the BelriZo reader and writer
         /// interfaces, with the same full set of members.
         /// </summary>
-        IQueryable<Pleasant.VirtualFileSystem.IVirtualDirectory> IBelriZoModelReaderBase.VirtualDirectories
+        IQueryable<global::BelriZo.Business.Data.IVirtualDirectory> IBelriZoModelReaderBase.VirtualDirectories
         {
             get { return this.Linq<Pleasant.VirtualFileSystem.IVirtualDirectory>(); }
         }
@@ -1056,7 +1056,7 @@ namespace BelriZo.Business.Data
             return this.Criteria<Pleasant.VirtualFileSystem.IVirtualDirectory>();
         }
 
-        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualDirectory> IBelriZoModelReaderBase.ListVirtualDirectories()
+        IReadOnlyList<global::BelriZo.Business.Data.IVirtualDirectory> IBelriZoModelReaderBase.ListVirtualDirectories()
         {
             return this.List<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
         }
@@ -1071,27 +1071,27 @@ namespace BelriZo.Business.Data
             return this.Count<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory()
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory()
         {
             return this.Single<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory(Guid id)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory(Guid id)
         {
             return this.Single<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
         {
             return this.SingleOrDefault<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.NewVirtualDirectory()
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.NewVirtualDirectory()
         {
             return this.New<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReader.VirtualDirectoryProxy(Guid id)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReader.VirtualDirectoryProxy(Guid id)
         {
             return this.GetProxy<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
         }
@@ -1121,47 +1121,47 @@ namespace BelriZo.Business.Data
         /// Both forms refer to the same interface as long as no nearer Pleasant namespace shadows
         /// it.
         /// </summary>
-        void IBelriZoModelWriter.Create(Pleasant.VirtualFileSystem.IVirtualDirectory entity, Guid id)
+        void IBelriZoModelWriter.Create(global::BelriZo.Business.Data.IVirtualDirectory entity, Guid id)
         {
             this.Create(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.CreateAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity, Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity, Guid id)
         {
             this.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.UpdateAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.Save(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.SaveAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.SaveAndFlush(entity);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelWriter.Merge(Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelWriter.Merge(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             return this.Merge(entity);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelWriter.MergeAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             return this.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.DeleteAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.DeleteAndFlush(entity);
         }

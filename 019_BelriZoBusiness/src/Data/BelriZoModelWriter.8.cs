@@ -48,19 +48,19 @@ namespace BelriZo.Business.Data
             return GetProxy<IVirtualFile>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             // This method does no null or state check of its own. Whatever the entity is, it
             // reaches the base Create unchanged, and any failure comes from there.
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             Delete(entity);
         }
@@ -213,17 +213,17 @@ namespace BelriZo.Business.Data
             return GetProxy<IVirtualFileData>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             Delete(entity);
         }
@@ -352,17 +352,17 @@ namespace BelriZo.Business.Data
             return GetProxy<IVirtualFileMetadata>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(IVirtualFileMetadata entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(IVirtualFileMetadata entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(IVirtualFileMetadata entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             Delete(entity);
         }
@@ -1046,17 +1046,17 @@ namespace BelriZo.Business.Data
             return GetProxy<ITemplate>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(ITemplate entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity)
         {
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(ITemplate entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(ITemplate entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity)
         {
             Delete(entity);
         }

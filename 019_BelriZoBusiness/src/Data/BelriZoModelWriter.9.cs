@@ -116,17 +116,17 @@ namespace BelriZo.Business.Data
 		/// below come from IBelriZoModelWriter, which splits the same operations across two
 		/// interfaces.
 		/// </summary>
-		void IBelriZoModelWriterBase.Create(BelriZo.Business.Data.ITemplateContent entity)
+		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			Create(entity);
 		}
 
-		void IBelriZoModelWriterBase.Update(BelriZo.Business.Data.ITemplateContent entity)
+		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			Update(entity);
 		}
 
-		void IBelriZoModelWriterBase.Delete(BelriZo.Business.Data.ITemplateContent entity)
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			Delete(entity);
 		}

@@ -14,7 +14,6 @@ using SelviTia.Support;
 using SelviTia.Support.Wpf;
 using ClientConfig = BelriZo.Business.Data.ClientConfig;
 using IClientConfig = BelriZo.Business.Data.IClientConfig;
-using IEmailTemplate = BelriZo.Business.Data.IEmailTemplate;
 #pragma warning disable 1591
 
 namespace BelriZo.Business.Data

@@ -416,15 +416,15 @@ namespace BelriZo.Business.Data
         {
             return _repo.GetProxy<IVirtualDirectory>(id);
         }
-        void IBelriZoModelWriterBase.Create(IVirtualDirectory entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Create(entity);
         }
-        void IBelriZoModelWriterBase.Update(IVirtualDirectory entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Update(entity);
         }
-        void IBelriZoModelWriterBase.Delete(IVirtualDirectory entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Delete(entity);
         }
@@ -543,15 +543,15 @@ namespace BelriZo.Business.Data
         {
             return _repo.GetProxy<IVirtualFile>(id);
         }
-        void IBelriZoModelWriterBase.Create(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Create(entity);
         }
-        void IBelriZoModelWriterBase.Update(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Update(entity);
         }
-        void IBelriZoModelWriterBase.Delete(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Delete(entity);
         }
@@ -666,15 +666,15 @@ namespace BelriZo.Business.Data
         {
             return _repo.GetProxy<IVirtualFileData>(id);
         }
-        void IBelriZoModelWriterBase.Create(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             _repo.Create(entity);
         }
-        void IBelriZoModelWriterBase.Update(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             _repo.Update(entity);
         }
-        void IBelriZoModelWriterBase.Delete(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             _repo.Delete(entity);
         }

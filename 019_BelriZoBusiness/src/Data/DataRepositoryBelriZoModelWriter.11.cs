@@ -40,15 +40,15 @@ namespace BelriZo.Business.Data
 		}
 		
 		// Writing Operations
-		void IBelriZoModelWriterBase.Create(IVirtualFileMetadata entity)
+		void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
 		{
 			_repo.Create(entity);
 		}
-		void IBelriZoModelWriterBase.Update(IVirtualFileMetadata entity)
+		void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
 		{
 			_repo.Update(entity);
 		}
-		void IBelriZoModelWriterBase.Delete(IVirtualFileMetadata entity)
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
 		{
 			_repo.Delete(entity);
 		}
@@ -636,15 +636,15 @@ namespace BelriZo.Business.Data
 		}
 		
 		// Writing Operations
-		void IBelriZoModelWriterBase.Create(ITemplate entity)
+		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity)
 		{
 			_repo.Create(entity);
 		}
-		void IBelriZoModelWriterBase.Update(ITemplate entity)
+		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity)
 		{
 			_repo.Update(entity);
 		}
-		void IBelriZoModelWriterBase.Delete(ITemplate entity)
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity)
 		{
 			_repo.Delete(entity);
 		}

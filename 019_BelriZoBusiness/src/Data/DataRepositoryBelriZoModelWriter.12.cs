@@ -132,17 +132,17 @@ namespace BelriZo.Business.Data
 			return _repo.GetProxy<ITemplateContent>(id);
 		}
 
-		void IBelriZoModelWriterBase.Create(ITemplateContent entity)
+		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			_repo.Create<ITemplateContent>(entity);
 		}
 
-		void IBelriZoModelWriterBase.Update(ITemplateContent entity)
+		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			_repo.Update<ITemplateContent>(entity);
 		}
 
-		void IBelriZoModelWriterBase.Delete(ITemplateContent entity)
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity)
 		{
 			_repo.Delete<ITemplateContent>(entity);
 		}

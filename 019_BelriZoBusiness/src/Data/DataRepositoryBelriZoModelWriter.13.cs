@@ -17,34 +17,34 @@ namespace BelriZo.Business.Data
     {
         #region IIdentityModelReaderBase Members
         
-        IUserOptions IIdentityModelReaderBase.SingleOrDefaultUserOptions(System.Guid id)
+        global::BeltaTor.Model.IUserOptions IIdentityModelReaderBase.SingleOrDefaultUserOptions(System.Guid id)
         {
             return _repo.SingleOrDefault<IUserOptions>(id);
         }
         
-        IUserOptions IIdentityModelReaderBase.NewUserOptions()
+        global::BeltaTor.Model.IUserOptions IIdentityModelReaderBase.NewUserOptions()
         {
             return _repo.New<IUserOptions>();
         }
         
-        IUserOptions IIdentityModelReader.UserOptionsProxy(System.Guid id)
+        global::BeltaTor.Model.IUserOptions IIdentityModelReader.UserOptionsProxy(System.Guid id)
         {
             // A proxy is requested by id instead of a loaded entity. It lets a reference be set
             // without first reading the row.
             return _repo.GetProxy<IUserOptions>(id);
         }
         
-        void IIdentityModelWriterBase.Create(IUserOptions entity)
+        void IIdentityModelWriterBase.Create(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.Create(entity);
         }
         
-        void IIdentityModelWriterBase.Update(IUserOptions entity)
+        void IIdentityModelWriterBase.Update(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.Update(entity);
         }
         
-        void IIdentityModelWriterBase.Delete(IUserOptions entity)
+        void IIdentityModelWriterBase.Delete(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.Delete(entity);
         }
@@ -57,52 +57,52 @@ namespace BelriZo.Business.Data
             _repo.Delete(entity);
         }
         
-        void IIdentityModelWriter.Create(IUserOptions entity, System.Guid id)
+        void IIdentityModelWriter.Create(global::BeltaTor.Model.IUserOptions entity, System.Guid id)
         {
             // This overload assigns the caller's id instead of letting the repository choose one.
             _repo.Create(entity, id);
         }
         
-        void IIdentityModelWriter.CreateAndFlush(IUserOptions entity)
+        void IIdentityModelWriter.CreateAndFlush(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.CreateAndFlush(entity);
         }
         
-        void IIdentityModelWriter.CreateAndFlush(IUserOptions entity, System.Guid id)
+        void IIdentityModelWriter.CreateAndFlush(global::BeltaTor.Model.IUserOptions entity, System.Guid id)
         {
             _repo.CreateAndFlush(entity, id);
         }
         
-        void IIdentityModelWriter.UpdateAndFlush(IUserOptions entity)
+        void IIdentityModelWriter.UpdateAndFlush(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.UpdateAndFlush(entity);
         }
         
-        void IIdentityModelWriter.Save(IUserOptions entity)
+        void IIdentityModelWriter.Save(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.Save(entity);
         }
         
-        void IIdentityModelWriter.SaveAndFlush(IUserOptions entity)
+        void IIdentityModelWriter.SaveAndFlush(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.SaveAndFlush(entity);
         }
         
-        IUserOptions IIdentityModelWriter.Merge(IUserOptions entity)
+        global::BeltaTor.Model.IUserOptions IIdentityModelWriter.Merge(global::BeltaTor.Model.IUserOptions entity)
         {
             // The instance that comes back is the one to keep using. The argument passed in is not
             // returned by this method.
             return _repo.Merge(entity);
         }
         
-        IUserOptions IIdentityModelWriter.MergeAndFlush(IUserOptions entity)
+        global::BeltaTor.Model.IUserOptions IIdentityModelWriter.MergeAndFlush(global::BeltaTor.Model.IUserOptions entity)
         {
             // Same as Merge, but the repository is flushed as well. Use the returned instance
             // afterwards.
             return _repo.MergeAndFlush(entity);
         }
         
-        void IIdentityModelWriter.DeleteAndFlush(IUserOptions entity)
+        void IIdentityModelWriter.DeleteAndFlush(global::BeltaTor.Model.IUserOptions entity)
         {
             _repo.DeleteAndFlush(entity);
         }
@@ -130,7 +130,7 @@ namespace BelriZo.Business.Data
             _repo.Lock<IUserOptions>(lockLevel);
         }
         
-        IQueryable<IUserDirectory> IIdentityModelReaderBase.UserDirectories
+        IQueryable<global::BeltaTor.Model.IUserDirectory> IIdentityModelReaderBase.UserDirectories
         {
             get
             {
@@ -147,7 +147,7 @@ namespace BelriZo.Business.Data
             return _repo.Criteria<IUserDirectory>(new ICriterion[0]);
         }
         
-        IReadOnlyList<IUserDirectory> IIdentityModelReaderBase.ListUserDirectories()
+        IReadOnlyList<global::BeltaTor.Model.IUserDirectory> IIdentityModelReaderBase.ListUserDirectories()
         {
             // The repository list is wrapped read-only, so callers cannot add or remove items
             // through the returned IReadOnlyList.
@@ -164,14 +164,14 @@ namespace BelriZo.Business.Data
             return _repo.Count<IUserDirectory>();
         }
         
-        IUserDirectory IIdentityModelReaderBase.SingleUserDirectory()
+        global::BeltaTor.Model.IUserDirectory IIdentityModelReaderBase.SingleUserDirectory()
         {
             // This overload takes no id. The result depends on the repository's rule for a single
             // row across the whole table.
             return _repo.Single<IUserDirectory>();
         }
         
-        IUserDirectory IIdentityModelReaderBase.SingleUserDirectory(System.Guid id)
+        global::BeltaTor.Model.IUserDirectory IIdentityModelReaderBase.SingleUserDirectory(System.Guid id)
         {
             // When no directory has this id, a new unsaved instance from the repository is
             // returned instead of null, so callers cannot tell a miss from a hit by checking for
@@ -179,32 +179,32 @@ namespace BelriZo.Business.Data
             return _repo.SingleOrDefault<IUserDirectory>(id) ?? _repo.New<IUserDirectory>();
         }
         
-        IUserDirectory IIdentityModelReaderBase.SingleOrDefaultUserDirectory(System.Guid id)
+        global::BeltaTor.Model.IUserDirectory IIdentityModelReaderBase.SingleOrDefaultUserDirectory(System.Guid id)
         {
             return _repo.SingleOrDefault<IUserDirectory>(id);
         }
         
-        IUserDirectory IIdentityModelReaderBase.NewUserDirectory()
+        global::BeltaTor.Model.IUserDirectory IIdentityModelReaderBase.NewUserDirectory()
         {
             return _repo.New<IUserDirectory>();
         }
         
-        IUserDirectory IIdentityModelReader.UserDirectoryProxy(System.Guid id)
+        global::BeltaTor.Model.IUserDirectory IIdentityModelReader.UserDirectoryProxy(System.Guid id)
         {
             return _repo.GetProxy<IUserDirectory>(id);
         }
         
-        void IIdentityModelWriterBase.Create(IUserDirectory entity)
+        void IIdentityModelWriterBase.Create(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.Create(entity);
         }
         
-        void IIdentityModelWriterBase.Update(IUserDirectory entity)
+        void IIdentityModelWriterBase.Update(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.Update(entity);
         }
         
-        void IIdentityModelWriterBase.Delete(IUserDirectory entity)
+        void IIdentityModelWriterBase.Delete(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.Delete(entity);
         }
@@ -217,48 +217,48 @@ namespace BelriZo.Business.Data
             _repo.Delete(entity);
         }
         
-        void IIdentityModelWriter.Create(IUserDirectory entity, System.Guid id)
+        void IIdentityModelWriter.Create(global::BeltaTor.Model.IUserDirectory entity, System.Guid id)
         {
             _repo.Create(entity, id);
         }
         
-        void IIdentityModelWriter.CreateAndFlush(IUserDirectory entity)
+        void IIdentityModelWriter.CreateAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.CreateAndFlush(entity);
         }
         
-        void IIdentityModelWriter.CreateAndFlush(IUserDirectory entity, System.Guid id)
+        void IIdentityModelWriter.CreateAndFlush(global::BeltaTor.Model.IUserDirectory entity, System.Guid id)
         {
             _repo.CreateAndFlush(entity, id);
         }
         
-        void IIdentityModelWriter.UpdateAndFlush(IUserDirectory entity)
+        void IIdentityModelWriter.UpdateAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.UpdateAndFlush(entity);
         }
         
-        void IIdentityModelWriter.Save(IUserDirectory entity)
+        void IIdentityModelWriter.Save(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.Save(entity);
         }
         
-        void IIdentityModelWriter.SaveAndFlush(IUserDirectory entity)
+        void IIdentityModelWriter.SaveAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.SaveAndFlush(entity);
         }
         
-        IUserDirectory IIdentityModelWriter.Merge(IUserDirectory entity)
+        global::BeltaTor.Model.IUserDirectory IIdentityModelWriter.Merge(global::BeltaTor.Model.IUserDirectory entity)
         {
             // Callers should keep the returned instance, not the one they passed in.
             return _repo.Merge(entity);
         }
         
-        IUserDirectory IIdentityModelWriter.MergeAndFlush(IUserDirectory entity)
+        global::BeltaTor.Model.IUserDirectory IIdentityModelWriter.MergeAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             return _repo.MergeAndFlush(entity);
         }
         
-        void IIdentityModelWriter.DeleteAndFlush(IUserDirectory entity)
+        void IIdentityModelWriter.DeleteAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
             _repo.DeleteAndFlush(entity);
         }
@@ -287,7 +287,7 @@ namespace BelriZo.Business.Data
         
         #region IVirtualFileSystemModelReaderBase Members
         
-        IQueryable<IVirtualDirectory> IVirtualFileSystemModelReaderBase.VirtualDirectories
+        IQueryable<global::Pleasant.VirtualFileSystem.IVirtualDirectory> IVirtualFileSystemModelReaderBase.VirtualDirectories
         {
             get
             {
@@ -300,7 +300,7 @@ namespace BelriZo.Business.Data
             return _repo.Criteria<IVirtualDirectory>(new ICriterion[0]);
         }
         
-        IReadOnlyList<IVirtualDirectory> IVirtualFileSystemModelReaderBase.ListVirtualDirectories()
+        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualDirectory> IVirtualFileSystemModelReaderBase.ListVirtualDirectories()
         {
             // The list is wrapped read-only so the returned collection cannot be changed through
             // this interface.
@@ -317,12 +317,12 @@ namespace BelriZo.Business.Data
             return _repo.Count<IVirtualDirectory>();
         }
         
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory()
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory()
         {
             return _repo.Single<IVirtualDirectory>();
         }
         
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory(System.Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory(System.Guid id)
         {
             // When no virtual directory has this id, a new unsaved instance is returned instead of
             // null. Callers that must detect absence should use SingleOrDefaultVirtualDirectory
@@ -330,32 +330,32 @@ namespace BelriZo.Business.Data
             return _repo.SingleOrDefault<IVirtualDirectory>(id) ?? _repo.New<IVirtualDirectory>();
         }
         
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualDirectory(System.Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualDirectory(System.Guid id)
         {
             return _repo.SingleOrDefault<IVirtualDirectory>(id);
         }
         
-        IVirtualDirectory IVirtualFileSystemModelReaderBase.NewVirtualDirectory()
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReaderBase.NewVirtualDirectory()
         {
             return _repo.New<IVirtualDirectory>();
         }
         
-        IVirtualDirectory IVirtualFileSystemModelReader.VirtualDirectoryProxy(System.Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelReader.VirtualDirectoryProxy(System.Guid id)
         {
             return _repo.GetProxy<IVirtualDirectory>(id);
         }
         
-        void IVirtualFileSystemModelWriterBase.Create(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Create(entity);
         }
         
-        void IVirtualFileSystemModelWriterBase.Update(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Update(entity);
         }
         
-        void IVirtualFileSystemModelWriterBase.Delete(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Delete(entity);
         }
@@ -368,48 +368,48 @@ namespace BelriZo.Business.Data
             _repo.Delete(entity);
         }
         
-        void IVirtualFileSystemModelWriter.Create(IVirtualDirectory entity, System.Guid id)
+        void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity, System.Guid id)
         {
             _repo.Create(entity, id);
         }
         
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.CreateAndFlush(entity);
         }
         
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualDirectory entity, System.Guid id)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity, System.Guid id)
         {
             _repo.CreateAndFlush(entity, id);
         }
         
-        void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.UpdateAndFlush(entity);
         }
         
-        void IVirtualFileSystemModelWriter.Save(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.Save(entity);
         }
         
-        void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.SaveAndFlush(entity);
         }
         
-        IVirtualDirectory IVirtualFileSystemModelWriter.Merge(IVirtualDirectory entity)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             // Callers should keep the returned instance, not the one they passed in.
             return _repo.Merge(entity);
         }
         
-        IVirtualDirectory IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualDirectory entity)
+        global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             return _repo.MergeAndFlush(entity);
         }
         
-        void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualDirectory entity)
+        void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
             _repo.DeleteAndFlush(entity);
         }
@@ -435,7 +435,7 @@ namespace BelriZo.Business.Data
             _repo.Lock<IVirtualDirectory>(lockLevel);
         }
         
-        IQueryable<IVirtualFile> IVirtualFileSystemModelReaderBase.VirtualFilves
+        IQueryable<global::Pleasant.VirtualFileSystem.IVirtualFile> IVirtualFileSystemModelReaderBase.VirtualFilves
         {
             get
             {
@@ -448,7 +448,7 @@ namespace BelriZo.Business.Data
             return _repo.Criteria<IVirtualFile>(new ICriterion[0]);
         }
         
-        IReadOnlyList<IVirtualFile> IVirtualFileSystemModelReaderBase.ListVirtualFilves()
+        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualFile> IVirtualFileSystemModelReaderBase.ListVirtualFilves()
         {
             // The list is wrapped read-only so the returned collection cannot be changed through
             // this interface.
@@ -465,12 +465,12 @@ namespace BelriZo.Business.Data
             return _repo.Count<IVirtualFile>();
         }
         
-        IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile()
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile()
         {
             return _repo.Single<IVirtualFile>();
         }
         
-        IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile(System.Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile(System.Guid id)
         {
             // When no virtual file has this id, a new unsaved instance is returned instead of
             // null. Callers that must detect absence should use SingleOrDefaultVirtualFile
@@ -478,32 +478,32 @@ namespace BelriZo.Business.Data
             return _repo.SingleOrDefault<IVirtualFile>(id) ?? _repo.New<IVirtualFile>();
         }
         
-        IVirtualFile IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFile(System.Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFile(System.Guid id)
         {
             return _repo.SingleOrDefault<IVirtualFile>(id);
         }
         
-        IVirtualFile IVirtualFileSystemModelReaderBase.NewVirtualFile()
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReaderBase.NewVirtualFile()
         {
             return _repo.New<IVirtualFile>();
         }
         
-        IVirtualFile IVirtualFileSystemModelReader.VirtualFileProxy(System.Guid id)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelReader.VirtualFileProxy(System.Guid id)
         {
             return _repo.GetProxy<IVirtualFile>(id);
         }
         
-        void IVirtualFileSystemModelWriterBase.Create(IVirtualFile entity)
+        void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Create(entity);
         }
         
-        void IVirtualFileSystemModelWriterBase.Update(IVirtualFile entity)
+        void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Update(entity);
         }
         
-        void IVirtualFileSystemModelWriterBase.Delete(IVirtualFile entity)
+        void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Delete(entity);
         }
@@ -516,48 +516,48 @@ namespace BelriZo.Business.Data
             _repo.Delete(entity);
         }
         
-        void IVirtualFileSystemModelWriter.Create(IVirtualFile entity, System.Guid id)
+        void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity, System.Guid id)
         {
             _repo.Create(entity, id);
         }
         
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.CreateAndFlush(entity);
         }
         
-        void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFile entity, System.Guid id)
+        void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity, System.Guid id)
         {
             _repo.CreateAndFlush(entity, id);
         }
         
-        void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.UpdateAndFlush(entity);
         }
         
-        void IVirtualFileSystemModelWriter.Save(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.Save(entity);
         }
         
-        void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.SaveAndFlush(entity);
         }
         
-        IVirtualFile IVirtualFileSystemModelWriter.Merge(IVirtualFile entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             // Callers should keep the returned instance, not the one they passed in.
             return _repo.Merge(entity);
         }
         
-        IVirtualFile IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualFile entity)
+        global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             return _repo.MergeAndFlush(entity);
         }
         
-        void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualFile entity)
+        void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             _repo.DeleteAndFlush(entity);
         }

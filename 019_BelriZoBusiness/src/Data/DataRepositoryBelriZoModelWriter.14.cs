@@ -24,7 +24,7 @@ namespace BelriZo.Business.Data
     /// is enumerated. Filters added by the caller become part of that query. Every accessor in this
     /// adapter goes through the same _repo, so all entity types share its state.
     /// </summary>
-    IQueryable<IVirtualFileData> IVirtualFileSystemModelReaderBase.VirtualFileDatves {
+    IQueryable<global::Pleasant.VirtualFileSystem.IVirtualFileData> IVirtualFileSystemModelReaderBase.VirtualFileDatves {
       get {
         return _repo.Linq<IVirtualFileData>();
       }
@@ -34,7 +34,7 @@ namespace BelriZo.Business.Data
       return _repo.Criteria<IVirtualFileData>();
     }
 
-    IReadOnlyList<IVirtualFileData> IVirtualFileSystemModelReaderBase.ListVirtualFileDatves() {
+    IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualFileData> IVirtualFileSystemModelReaderBase.ListVirtualFileDatves() {
       // ReadOnlyCollection wraps the returned list without copying it. The caller cannot add or
       // remove items through it, but the entities inside are still the live, mutable instances.
       return new ReadOnlyCollection<IVirtualFileData>(_repo.List<IVirtualFileData>());
@@ -54,22 +54,22 @@ namespace BelriZo.Business.Data
     /// <summary>
     /// This overload takes no id and expects the table to yield exactly one row.
     /// </summary>
-    IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData() {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData() {
       return _repo.Single<IVirtualFileData>();
     }
 
-    IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData(Guid id) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData(Guid id) {
       // If no row matches the id, this returns a new unsaved instance instead of null. Callers
       // cannot use null to detect a missing row here. Use SingleOrDefaultVirtualFileData when
       // absence must be told apart.
       return _repo.SingleOrDefault<IVirtualFileData>(id) ?? _repo.New<IVirtualFileData>();
     }
 
-    IVirtualFileData IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileData(Guid id) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileData(Guid id) {
       return _repo.SingleOrDefault<IVirtualFileData>(id);
     }
 
-    IVirtualFileData IVirtualFileSystemModelReaderBase.NewVirtualFileData() {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReaderBase.NewVirtualFileData() {
       return _repo.New<IVirtualFileData>();
     }
 
@@ -77,7 +77,7 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelReader Members
 
-    IVirtualFileData IVirtualFileSystemModelReader.VirtualFileDataProxy(Guid id) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelReader.VirtualFileDataProxy(Guid id) {
       return _repo.GetProxy<IVirtualFileData>(id);
     }
 
@@ -85,15 +85,15 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelWriterBase Members
 
-    void IVirtualFileSystemModelWriterBase.Create(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.Create(entity);
     }
 
-    void IVirtualFileSystemModelWriterBase.Update(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.Update(entity);
     }
 
-    void IVirtualFileSystemModelWriterBase.Delete(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.Delete(entity);
     }
 
@@ -108,28 +108,28 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelWriter Members
 
-    void IVirtualFileSystemModelWriter.Create(IVirtualFileData entity, Guid id) {
+    void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity, Guid id) {
       // The caller supplies the identifier instead of letting the repository assign one.
       _repo.Create(entity, id);
     }
 
-    void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.CreateAndFlush(entity);
     }
 
-    void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileData entity, Guid id) {
+    void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity, Guid id) {
       _repo.CreateAndFlush(entity, id);
     }
 
-    void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.UpdateAndFlush(entity);
     }
 
-    void IVirtualFileSystemModelWriter.Save(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.Save(entity);
     }
 
-    void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.SaveAndFlush(entity);
     }
 
@@ -137,15 +137,15 @@ namespace BelriZo.Business.Data
     /// Callers should keep using the returned instance. In NHibernate merge semantics the argument
     /// is copied onto a managed instance and does not itself become attached.
     /// </summary>
-    IVirtualFileData IVirtualFileSystemModelWriter.Merge(IVirtualFileData entity) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       return _repo.Merge(entity);
     }
 
-    IVirtualFileData IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualFileData entity) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       return _repo.MergeAndFlush(entity);
     }
 
-    void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualFileData entity) {
+    void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity) {
       _repo.DeleteAndFlush(entity);
     }
 
@@ -175,7 +175,7 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelReaderBase Members
 
-    IQueryable<IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.VirtualFileMetadatves {
+    IQueryable<global::Pleasant.VirtualFileSystem.IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.VirtualFileMetadatves {
       get {
         return _repo.Linq<IVirtualFileMetadata>();
       }
@@ -185,7 +185,7 @@ namespace BelriZo.Business.Data
       return _repo.Criteria<IVirtualFileMetadata>();
     }
 
-    IReadOnlyList<IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.ListVirtualFileMetadatves() {
+    IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualFileMetadata> IVirtualFileSystemModelReaderBase.ListVirtualFileMetadatves() {
       // The list is wrapped, not copied, so the entities in it stay live.
       return new ReadOnlyCollection<IVirtualFileMetadata>(_repo.List<IVirtualFileMetadata>());
     }
@@ -198,21 +198,21 @@ namespace BelriZo.Business.Data
       return _repo.Count<IVirtualFileMetadata>();
     }
 
-    IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata() {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata() {
       return _repo.Single<IVirtualFileMetadata>();
     }
 
-    IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata(Guid id) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata(Guid id) {
       // On a miss this returns a new unsaved metadata instance, not null. Use
       // SingleOrDefaultVirtualFileMetadata when absence matters.
       return _repo.SingleOrDefault<IVirtualFileMetadata>(id) ?? _repo.New<IVirtualFileMetadata>();
     }
 
-    IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileMetadata(Guid id) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileMetadata(Guid id) {
       return _repo.SingleOrDefault<IVirtualFileMetadata>(id);
     }
 
-    IVirtualFileMetadata IVirtualFileSystemModelReaderBase.NewVirtualFileMetadata() {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReaderBase.NewVirtualFileMetadata() {
       return _repo.New<IVirtualFileMetadata>();
     }
 
@@ -220,7 +220,7 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelReader Members
 
-    IVirtualFileMetadata IVirtualFileSystemModelReader.VirtualFileMetadataProxy(Guid id) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelReader.VirtualFileMetadataProxy(Guid id) {
       return _repo.GetProxy<IVirtualFileMetadata>(id);
     }
 
@@ -228,15 +228,15 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelWriterBase Members
 
-    void IVirtualFileSystemModelWriterBase.Create(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.Create(entity);
     }
 
-    void IVirtualFileSystemModelWriterBase.Update(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.Update(entity);
     }
 
-    void IVirtualFileSystemModelWriterBase.Delete(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.Delete(entity);
     }
 
@@ -251,42 +251,42 @@ namespace BelriZo.Business.Data
 
     #region IVirtualFileSystemModelWriter Members
 
-    void IVirtualFileSystemModelWriter.Create(IVirtualFileMetadata entity, Guid id) {
+    void IVirtualFileSystemModelWriter.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity, Guid id) {
       _repo.Create(entity, id);
     }
 
-    void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.CreateAndFlush(entity);
     }
 
-    void IVirtualFileSystemModelWriter.CreateAndFlush(IVirtualFileMetadata entity, Guid id) {
+    void IVirtualFileSystemModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity, Guid id) {
       _repo.CreateAndFlush(entity, id);
     }
 
-    void IVirtualFileSystemModelWriter.UpdateAndFlush(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.UpdateAndFlush(entity);
     }
 
-    void IVirtualFileSystemModelWriter.Save(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriter.Save(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.Save(entity);
     }
 
-    void IVirtualFileSystemModelWriter.SaveAndFlush(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.SaveAndFlush(entity);
     }
 
     /// <summary>
     /// Use the returned instance; the argument itself is not the attached one.
     /// </summary>
-    IVirtualFileMetadata IVirtualFileSystemModelWriter.Merge(IVirtualFileMetadata entity) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       return _repo.Merge(entity);
     }
 
-    IVirtualFileMetadata IVirtualFileSystemModelWriter.MergeAndFlush(IVirtualFileMetadata entity) {
+    global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       return _repo.MergeAndFlush(entity);
     }
 
-    void IVirtualFileSystemModelWriter.DeleteAndFlush(IVirtualFileMetadata entity) {
+    void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity) {
       _repo.DeleteAndFlush(entity);
     }
 
@@ -312,7 +312,7 @@ namespace BelriZo.Business.Data
 
     #region IProcessingModelReaderBase Members
 
-    IQueryable<ITaskActionConfiguration> IProcessingModelReaderBase.TaskActionConfigurations {
+    IQueryable<global::Pleasant.Processing.Database.ITaskActionConfiguration> IProcessingModelReaderBase.TaskActionConfigurations {
       get {
         return _repo.Linq<ITaskActionConfiguration>();
       }
@@ -322,7 +322,7 @@ namespace BelriZo.Business.Data
       return _repo.Criteria<ITaskActionConfiguration>();
     }
 
-    IReadOnlyList<ITaskActionConfiguration> IProcessingModelReaderBase.ListTaskActionConfigurations() {
+    IReadOnlyList<global::Pleasant.Processing.Database.ITaskActionConfiguration> IProcessingModelReaderBase.ListTaskActionConfigurations() {
       // The read-only wrapper blocks changes to the list itself, not to the entities it holds.
       return new ReadOnlyCollection<ITaskActionConfiguration>(_repo.List<ITaskActionConfiguration>());
     }
@@ -335,21 +335,21 @@ namespace BelriZo.Business.Data
       return _repo.Count<ITaskActionConfiguration>();
     }
 
-    ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration() {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration() {
       return _repo.Single<ITaskActionConfiguration>();
     }
 
-    ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration(Guid id) {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.SingleTaskActionConfiguration(Guid id) {
       // If the id is not found, a new unsaved task action configuration is returned, never null.
       // Saving it later does not restore the requested id.
       return _repo.SingleOrDefault<ITaskActionConfiguration>(id) ?? _repo.New<ITaskActionConfiguration>();
     }
 
-    ITaskActionConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskActionConfiguration(Guid id) {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskActionConfiguration(Guid id) {
       return _repo.SingleOrDefault<ITaskActionConfiguration>(id);
     }
 
-    ITaskActionConfiguration IProcessingModelReaderBase.NewTaskActionConfiguration() {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReaderBase.NewTaskActionConfiguration() {
       return _repo.New<ITaskActionConfiguration>();
     }
 
@@ -357,7 +357,7 @@ namespace BelriZo.Business.Data
 
     #region IProcessingModelReader Members
 
-    ITaskActionConfiguration IProcessingModelReader.TaskActionConfigurationProxy(Guid id) {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelReader.TaskActionConfigurationProxy(Guid id) {
       return _repo.GetProxy<ITaskActionConfiguration>(id);
     }
 
@@ -365,15 +365,15 @@ namespace BelriZo.Business.Data
 
     #region IProcessingModelWriterBase Members
 
-    void IProcessingModelWriterBase.Create(ITaskActionConfiguration entity) {
+    void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.Create(entity);
     }
 
-    void IProcessingModelWriterBase.Update(ITaskActionConfiguration entity) {
+    void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.Update(entity);
     }
 
-    void IProcessingModelWriterBase.Delete(ITaskActionConfiguration entity) {
+    void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.Delete(entity);
     }
 
@@ -387,42 +387,42 @@ namespace BelriZo.Business.Data
 
     #region IProcessingModelWriter Members
 
-    void IProcessingModelWriter.Create(ITaskActionConfiguration entity, Guid id) {
+    void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskActionConfiguration entity, Guid id) {
       _repo.Create(entity, id);
     }
 
-    void IProcessingModelWriter.CreateAndFlush(ITaskActionConfiguration entity) {
+    void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.CreateAndFlush(entity);
     }
 
-    void IProcessingModelWriter.CreateAndFlush(ITaskActionConfiguration entity, Guid id) {
+    void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity, Guid id) {
       _repo.CreateAndFlush(entity, id);
     }
 
-    void IProcessingModelWriter.UpdateAndFlush(ITaskActionConfiguration entity) {
+    void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.UpdateAndFlush(entity);
     }
 
-    void IProcessingModelWriter.Save(ITaskActionConfiguration entity) {
+    void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.Save(entity);
     }
 
-    void IProcessingModelWriter.SaveAndFlush(ITaskActionConfiguration entity) {
+    void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.SaveAndFlush(entity);
     }
 
     /// <summary>
     /// Keep the returned instance; the argument is not the managed copy.
     /// </summary>
-    ITaskActionConfiguration IProcessingModelWriter.Merge(ITaskActionConfiguration entity) {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       return _repo.Merge(entity);
     }
 
-    ITaskActionConfiguration IProcessingModelWriter.MergeAndFlush(ITaskActionConfiguration entity) {
+    global::Pleasant.Processing.Database.ITaskActionConfiguration IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       return _repo.MergeAndFlush(entity);
     }
 
-    void IProcessingModelWriter.DeleteAndFlush(ITaskActionConfiguration entity) {
+    void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskActionConfiguration entity) {
       _repo.DeleteAndFlush(entity);
     }
 
@@ -450,7 +450,7 @@ namespace BelriZo.Business.Data
     /// <summary>
     /// The query is deferred and each get builds a new one over the shared repository.
     /// </summary>
-    IQueryable<ITaskConfiguration> IProcessingModelReaderBase.TaskConfigurations {
+    IQueryable<global::Pleasant.Processing.Database.ITaskConfiguration> IProcessingModelReaderBase.TaskConfigurations {
       get {
         return _repo.Linq<ITaskConfiguration>();
       }
@@ -460,7 +460,7 @@ namespace BelriZo.Business.Data
       return _repo.Criteria<ITaskConfiguration>();
     }
 
-    IReadOnlyList<ITaskConfiguration> IProcessingModelReaderBase.ListTaskConfigurations() {
+    IReadOnlyList<global::Pleasant.Processing.Database.ITaskConfiguration> IProcessingModelReaderBase.ListTaskConfigurations() {
       // The wrapper does not copy the list; the task configurations it holds stay live.
       return new ReadOnlyCollection<ITaskConfiguration>(_repo.List<ITaskConfiguration>());
     }
@@ -476,21 +476,21 @@ namespace BelriZo.Business.Data
     /// <summary>
     /// This overload expects exactly one task configuration row.
     /// </summary>
-    ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration() {
+    global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration() {
       return _repo.Single<ITaskConfiguration>();
     }
 
-    ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration(Guid id) {
+    global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.SingleTaskConfiguration(Guid id) {
       // If no row matches, a new unsaved task configuration is returned in place of null. Call
       // SingleOrDefaultTaskConfiguration to detect absence.
       return _repo.SingleOrDefault<ITaskConfiguration>(id) ?? _repo.New<ITaskConfiguration>();
     }
 
-    ITaskConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskConfiguration(Guid id) {
+    global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.SingleOrDefaultTaskConfiguration(Guid id) {
       return _repo.SingleOrDefault<ITaskConfiguration>(id);
     }
 
-    ITaskConfiguration IProcessingModelReaderBase.NewTaskConfiguration() {
+    global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReaderBase.NewTaskConfiguration() {
       return _repo.New<ITaskConfiguration>();
     }
 
@@ -498,7 +498,7 @@ namespace BelriZo.Business.Data
 
     #region IProcessingModelReader Members
 
-    ITaskConfiguration IProcessingModelReader.TaskConfigurationProxy(Guid id) {
+    global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelReader.TaskConfigurationProxy(Guid id) {
       return _repo.GetProxy<ITaskConfiguration>(id);
     }
 
@@ -506,15 +506,15 @@ namespace BelriZo.Business.Data
 
     #region IProcessingModelWriterBase Members
 
-    void IProcessingModelWriterBase.Create(ITaskConfiguration entity) {
+    void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskConfiguration entity) {
       _repo.Create(entity);
     }
 
-    void IProcessingModelWriterBase.Update(ITaskConfiguration entity) {
+    void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskConfiguration entity) {
       _repo.Update(entity);
     }
 
-    void IProcessingModelWriterBase.Delete(ITaskConfiguration entity) {
+    void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskConfiguration entity) {
       _repo.Delete(entity);
     }
 

@@ -36,12 +36,12 @@ namespace BelriZo.Business.Data
                 /// Uses the caller's id for the new row. Nothing is flushed here, so the insert
                 /// waits for the next flush.
                 /// </summary>
-                void IProcessingModelWriter.Create(ITaskConfiguration entity, Guid id)
+                void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskConfiguration entity, Guid id)
                 {
                     this._repo.Create<ITaskConfiguration>(entity, id);
                 }
         
-                void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity)
+                void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     this._repo.CreateAndFlush<ITaskConfiguration>(entity);
                 }
@@ -50,22 +50,22 @@ namespace BelriZo.Business.Data
                 /// Uses the caller's id instead of letting the repository assign one, then flushes
                 /// so the insert is sent right away.
                 /// </summary>
-                void IProcessingModelWriter.CreateAndFlush(ITaskConfiguration entity, Guid id)
+                void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity, Guid id)
                 {
                     this._repo.CreateAndFlush<ITaskConfiguration>(entity, id);
                 }
         
-                void IProcessingModelWriter.UpdateAndFlush(ITaskConfiguration entity)
+                void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     this._repo.UpdateAndFlush<ITaskConfiguration>(entity);
                 }
         
-                void IProcessingModelWriter.Save(ITaskConfiguration entity)
+                void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     this._repo.Save<ITaskConfiguration>(entity);
                 }
         
-                void IProcessingModelWriter.SaveAndFlush(ITaskConfiguration entity)
+                void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     this._repo.SaveAndFlush<ITaskConfiguration>(entity);
                 }
@@ -75,17 +75,17 @@ namespace BelriZo.Business.Data
                 /// argument is not itself attached, so callers should keep using the returned
                 /// object.
                 /// </summary>
-                ITaskConfiguration IProcessingModelWriter.Merge(ITaskConfiguration entity)
+                global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     return this._repo.Merge<ITaskConfiguration>(entity);
                 }
         
-                ITaskConfiguration IProcessingModelWriter.MergeAndFlush(ITaskConfiguration entity)
+                global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     return this._repo.MergeAndFlush<ITaskConfiguration>(entity);
                 }
         
-                void IProcessingModelWriter.DeleteAndFlush(ITaskConfiguration entity)
+                void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
                     this._repo.DeleteAndFlush<ITaskConfiguration>(entity);
                 }
@@ -121,7 +121,7 @@ namespace BelriZo.Business.Data
                 /// Returns a query that is not yet executed; filters the caller adds run in the
                 /// database when it is enumerated.
                 /// </summary>
-                IQueryable<ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks
+                IQueryable<global::Pleasant.Processing.Database.ITaskExecutionLock> IProcessingModelReaderBase.TaskExecutionLocks
                 {
                     get
                     {
@@ -142,7 +142,7 @@ namespace BelriZo.Business.Data
                 /// Wraps the repository list in a ReadOnlyCollection, which blocks changes through
                 /// the returned reference but does not copy the items.
                 /// </summary>
-                IReadOnlyList<ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks()
+                IReadOnlyList<global::Pleasant.Processing.Database.ITaskExecutionLock> IProcessingModelReaderBase.ListTaskExecutionLocks()
                 {
                     return new ReadOnlyCollection<ITaskExecutionLock>(this._repo.List<ITaskExecutionLock>());
                 }
@@ -161,12 +161,12 @@ namespace BelriZo.Business.Data
                 /// Uses the repository's Single with no id, so the result depends on how Single
                 /// treats a table holding zero or several locks.
                 /// </summary>
-                ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock()
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock()
                 {
                     return this._repo.Single<ITaskExecutionLock>();
                 }
         
-                ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(Guid id)
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.SingleTaskExecutionLock(Guid id)
                 {
                     // Falls back to a fresh instance from New when no row matches the id, so a
                     // caller cannot tell a missing row from a new one by checking for null. Use
@@ -174,7 +174,7 @@ namespace BelriZo.Business.Data
                     return this._repo.SingleOrDefault<ITaskExecutionLock>(id) ?? this._repo.New<ITaskExecutionLock>();
                 }
         
-                ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(Guid id)
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLock(Guid id)
                 {
                     // Unlike SingleTaskExecutionLock(Guid), this passes the repository's result
                     // through, so a missing row reaches the caller without substitution.
@@ -185,7 +185,7 @@ namespace BelriZo.Business.Data
                 /// Gives a new, unsaved instance; it reaches the database only after a Create, Save
                 /// or Merge call.
                 /// </summary>
-                ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock()
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReaderBase.NewTaskExecutionLock()
                 {
                     return this._repo.New<ITaskExecutionLock>();
                 }
@@ -196,24 +196,24 @@ namespace BelriZo.Business.Data
                 /// Returns a proxy for the given id rather than a loaded row, so callers can
                 /// reference a lock without reading its fields here.
                 /// </summary>
-                ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(Guid id)
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelReader.TaskExecutionLockProxy(Guid id)
                 {
                     return this._repo.GetProxy<ITaskExecutionLock>(id);
                 }
         #endregion
 
         #region IProcessingModelWriterBase Implementation
-                void IProcessingModelWriterBase.Create(ITaskExecutionLock entity)
+                void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.Create<ITaskExecutionLock>(entity);
                 }
         
-                void IProcessingModelWriterBase.Update(ITaskExecutionLock entity)
+                void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.Update<ITaskExecutionLock>(entity);
                 }
         
-                void IProcessingModelWriterBase.Delete(ITaskExecutionLock entity)
+                void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.Delete<ITaskExecutionLock>(entity);
                 }
@@ -230,32 +230,32 @@ namespace BelriZo.Business.Data
         #endregion
 
         #region IProcessingModelWriter Implementation
-                void IProcessingModelWriter.Create(ITaskExecutionLock entity, Guid id)
+                void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskExecutionLock entity, Guid id)
                 {
                     this._repo.Create<ITaskExecutionLock>(entity, id);
                 }
         
-                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity)
+                void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.CreateAndFlush<ITaskExecutionLock>(entity);
                 }
         
-                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLock entity, Guid id)
+                void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity, Guid id)
                 {
                     this._repo.CreateAndFlush<ITaskExecutionLock>(entity, id);
                 }
         
-                void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLock entity)
+                void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.UpdateAndFlush<ITaskExecutionLock>(entity);
                 }
         
-                void IProcessingModelWriter.Save(ITaskExecutionLock entity)
+                void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.Save<ITaskExecutionLock>(entity);
                 }
         
-                void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLock entity)
+                void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.SaveAndFlush<ITaskExecutionLock>(entity);
                 }
@@ -264,17 +264,17 @@ namespace BelriZo.Business.Data
                 /// Keep the returned instance; under NHibernate merge semantics the passed entity
                 /// is not the one the session tracks afterwards.
                 /// </summary>
-                ITaskExecutionLock IProcessingModelWriter.Merge(ITaskExecutionLock entity)
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     return this._repo.Merge<ITaskExecutionLock>(entity);
                 }
         
-                ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(ITaskExecutionLock entity)
+                global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     return this._repo.MergeAndFlush<ITaskExecutionLock>(entity);
                 }
         
-                void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLock entity)
+                void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
                     this._repo.DeleteAndFlush<ITaskExecutionLock>(entity);
                 }
@@ -305,7 +305,7 @@ namespace BelriZo.Business.Data
         #endregion
 
         #region IProcessingModelReaderBase Implementation
-                IQueryable<ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs
+                IQueryable<global::Pleasant.Processing.Database.ITaskExecutionLog> IProcessingModelReaderBase.TaskExecutionLogs
                 {
                     get
                     {
@@ -325,7 +325,7 @@ namespace BelriZo.Business.Data
                 /// Read-only wrapper over the repository list; the collection is not copied, only
                 /// guarded against changes through this reference.
                 /// </summary>
-                IReadOnlyList<ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs()
+                IReadOnlyList<global::Pleasant.Processing.Database.ITaskExecutionLog> IProcessingModelReaderBase.ListTaskExecutionLogs()
                 {
                     return new ReadOnlyCollection<ITaskExecutionLog>(this._repo.List<ITaskExecutionLog>());
                 }
@@ -340,12 +340,12 @@ namespace BelriZo.Business.Data
                     return this._repo.Count<ITaskExecutionLog>();
                 }
         
-                ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog()
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog()
                 {
                     return this._repo.Single<ITaskExecutionLog>();
                 }
         
-                ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(Guid id)
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.SingleTaskExecutionLog(Guid id)
                 {
                     // Falls back to a fresh instance from New when no row matches the id, so a
                     // missing row looks like a new log rather than null. Use
@@ -353,36 +353,36 @@ namespace BelriZo.Business.Data
                     return this._repo.SingleOrDefault<ITaskExecutionLog>(id) ?? this._repo.New<ITaskExecutionLog>();
                 }
         
-                ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(Guid id)
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.SingleOrDefaultTaskExecutionLog(Guid id)
                 {
                     return this._repo.SingleOrDefault<ITaskExecutionLog>(id);
                 }
         
-                ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog()
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReaderBase.NewTaskExecutionLog()
                 {
                     return this._repo.New<ITaskExecutionLog>();
                 }
         #endregion
 
         #region IProcessingModelReader Implementation
-                ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(Guid id)
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelReader.TaskExecutionLogProxy(Guid id)
                 {
                     return this._repo.GetProxy<ITaskExecutionLog>(id);
                 }
         #endregion
 
         #region IProcessingModelWriterBase Implementation
-                void IProcessingModelWriterBase.Create(ITaskExecutionLog entity)
+                void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.Create<ITaskExecutionLog>(entity);
                 }
         
-                void IProcessingModelWriterBase.Update(ITaskExecutionLog entity)
+                void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.Update<ITaskExecutionLog>(entity);
                 }
         
-                void IProcessingModelWriterBase.Delete(ITaskExecutionLog entity)
+                void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.Delete<ITaskExecutionLog>(entity);
                 }
@@ -398,32 +398,32 @@ namespace BelriZo.Business.Data
         #endregion
 
         #region IProcessingModelWriter Implementation
-                void IProcessingModelWriter.Create(ITaskExecutionLog entity, Guid id)
+                void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskExecutionLog entity, Guid id)
                 {
                     this._repo.Create<ITaskExecutionLog>(entity, id);
                 }
         
-                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity)
+                void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.CreateAndFlush<ITaskExecutionLog>(entity);
                 }
         
-                void IProcessingModelWriter.CreateAndFlush(ITaskExecutionLog entity, Guid id)
+                void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity, Guid id)
                 {
                     this._repo.CreateAndFlush<ITaskExecutionLog>(entity, id);
                 }
         
-                void IProcessingModelWriter.UpdateAndFlush(ITaskExecutionLog entity)
+                void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.UpdateAndFlush<ITaskExecutionLog>(entity);
                 }
         
-                void IProcessingModelWriter.Save(ITaskExecutionLog entity)
+                void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.Save<ITaskExecutionLog>(entity);
                 }
         
-                void IProcessingModelWriter.SaveAndFlush(ITaskExecutionLog entity)
+                void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.SaveAndFlush<ITaskExecutionLog>(entity);
                 }
@@ -432,17 +432,17 @@ namespace BelriZo.Business.Data
                 /// Keep the returned instance; under NHibernate merge semantics the passed entity
                 /// is not the one the session tracks afterwards.
                 /// </summary>
-                ITaskExecutionLog IProcessingModelWriter.Merge(ITaskExecutionLog entity)
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     return this._repo.Merge<ITaskExecutionLog>(entity);
                 }
         
-                ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(ITaskExecutionLog entity)
+                global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     return this._repo.MergeAndFlush<ITaskExecutionLog>(entity);
                 }
         
-                void IProcessingModelWriter.DeleteAndFlush(ITaskExecutionLog entity)
+                void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
                     this._repo.DeleteAndFlush<ITaskExecutionLog>(entity);
                 }
@@ -473,7 +473,7 @@ namespace BelriZo.Business.Data
         #endregion
 
         #region ITemplatingModelReaderBase Implementation
-                IQueryable<ITemplate> ITemplatingModelReaderBase.Templates
+                IQueryable<global::Pleasant.Templating.ITemplate> ITemplatingModelReaderBase.Templates
                 {
                     get
                     {
@@ -494,7 +494,7 @@ namespace BelriZo.Business.Data
                 /// Read-only wrapper over the repository list; callers cannot add or remove
                 /// templates through it.
                 /// </summary>
-                IReadOnlyList<ITemplate> ITemplatingModelReaderBase.ListTemplates()
+                IReadOnlyList<global::Pleasant.Templating.ITemplate> ITemplatingModelReaderBase.ListTemplates()
                 {
                     return new ReadOnlyCollection<ITemplate>(this._repo.List<ITemplate>());
                 }
@@ -509,12 +509,12 @@ namespace BelriZo.Business.Data
                     return this._repo.Count<ITemplate>();
                 }
         
-                ITemplate ITemplatingModelReaderBase.SingleTemplate()
+                global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.SingleTemplate()
                 {
                     return this._repo.Single<ITemplate>();
                 }
         
-                ITemplate ITemplatingModelReaderBase.SingleTemplate(Guid id)
+                global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.SingleTemplate(Guid id)
                 {
                     // Falls back to a fresh instance from New when no row matches the id, so the
                     // result is never the repository's null for a missing template. Use
@@ -522,36 +522,36 @@ namespace BelriZo.Business.Data
                     return this._repo.SingleOrDefault<ITemplate>(id) ?? this._repo.New<ITemplate>();
                 }
         
-                ITemplate ITemplatingModelReaderBase.SingleOrDefaultTemplate(Guid id)
+                global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.SingleOrDefaultTemplate(Guid id)
                 {
                     return this._repo.SingleOrDefault<ITemplate>(id);
                 }
         
-                ITemplate ITemplatingModelReaderBase.NewTemplate()
+                global::Pleasant.Templating.ITemplate ITemplatingModelReaderBase.NewTemplate()
                 {
                     return this._repo.New<ITemplate>();
                 }
         #endregion
 
         #region ITemplatingModelReader Implementation
-                ITemplate ITemplatingModelReader.TemplateProxy(Guid id)
+                global::Pleasant.Templating.ITemplate ITemplatingModelReader.TemplateProxy(Guid id)
                 {
                     return this._repo.GetProxy<ITemplate>(id);
                 }
         #endregion
 
         #region ITemplatingModelWriterBase Implementation
-                void ITemplatingModelWriterBase.Create(ITemplate entity)
+                void ITemplatingModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.Create<ITemplate>(entity);
                 }
         
-                void ITemplatingModelWriterBase.Update(ITemplate entity)
+                void ITemplatingModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.Update<ITemplate>(entity);
                 }
         
-                void ITemplatingModelWriterBase.Delete(ITemplate entity)
+                void ITemplatingModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.Delete<ITemplate>(entity);
                 }
@@ -567,32 +567,32 @@ namespace BelriZo.Business.Data
         #endregion
 
         #region ITemplatingModelWriter Implementation
-                void ITemplatingModelWriter.Create(ITemplate entity, Guid id)
+                void ITemplatingModelWriter.Create(global::Pleasant.Templating.ITemplate entity, Guid id)
                 {
                     this._repo.Create<ITemplate>(entity, id);
                 }
         
-                void ITemplatingModelWriter.CreateAndFlush(ITemplate entity)
+                void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.CreateAndFlush<ITemplate>(entity);
                 }
         
-                void ITemplatingModelWriter.CreateAndFlush(ITemplate entity, Guid id)
+                void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplate entity, Guid id)
                 {
                     this._repo.CreateAndFlush<ITemplate>(entity, id);
                 }
         
-                void ITemplatingModelWriter.UpdateAndFlush(ITemplate entity)
+                void ITemplatingModelWriter.UpdateAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.UpdateAndFlush<ITemplate>(entity);
                 }
         
-                void ITemplatingModelWriter.Save(ITemplate entity)
+                void ITemplatingModelWriter.Save(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.Save<ITemplate>(entity);
                 }
         
-                void ITemplatingModelWriter.SaveAndFlush(ITemplate entity)
+                void ITemplatingModelWriter.SaveAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.SaveAndFlush<ITemplate>(entity);
                 }
@@ -601,17 +601,17 @@ namespace BelriZo.Business.Data
                 /// Keep the returned instance; under NHibernate merge semantics the passed entity
                 /// is not the one the session tracks afterwards.
                 /// </summary>
-                ITemplate ITemplatingModelWriter.Merge(ITemplate entity)
+                global::Pleasant.Templating.ITemplate ITemplatingModelWriter.Merge(global::Pleasant.Templating.ITemplate entity)
                 {
                     return this._repo.Merge<ITemplate>(entity);
                 }
         
-                ITemplate ITemplatingModelWriter.MergeAndFlush(ITemplate entity)
+                global::Pleasant.Templating.ITemplate ITemplatingModelWriter.MergeAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
                     return this._repo.MergeAndFlush<ITemplate>(entity);
                 }
         
-                void ITemplatingModelWriter.DeleteAndFlush(ITemplate entity)
+                void ITemplatingModelWriter.DeleteAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
                     this._repo.DeleteAndFlush<ITemplate>(entity);
                 }
@@ -642,7 +642,7 @@ namespace BelriZo.Business.Data
         #endregion
 
         #region ITemplatingModelReaderBase Implementation
-                IQueryable<ITemplateContent> ITemplatingModelReaderBase.TemplateContents
+                IQueryable<global::Pleasant.Templating.ITemplateContent> ITemplatingModelReaderBase.TemplateContents
                 {
                     get
                     {
@@ -663,7 +663,7 @@ namespace BelriZo.Business.Data
                 /// Read-only wrapper over the repository list; callers cannot add or remove entries
                 /// through it.
                 /// </summary>
-                IReadOnlyList<ITemplateContent> ITemplatingModelReaderBase.ListTemplateContents()
+                IReadOnlyList<global::Pleasant.Templating.ITemplateContent> ITemplatingModelReaderBase.ListTemplateContents()
                 {
                     return new ReadOnlyCollection<ITemplateContent>(this._repo.List<ITemplateContent>());
                 }
@@ -678,12 +678,12 @@ namespace BelriZo.Business.Data
                     return this._repo.Count<ITemplateContent>();
                 }
         
-                ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent()
+                global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent()
                 {
                     return this._repo.Single<ITemplateContent>();
                 }
         
-                ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent(Guid id)
+                global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.SingleTemplateContent(Guid id)
                 {
                     // Falls back to a fresh instance from New when no row matches the id, so a
                     // missing row looks like a new content entry. Use
@@ -691,19 +691,19 @@ namespace BelriZo.Business.Data
                     return this._repo.SingleOrDefault<ITemplateContent>(id) ?? this._repo.New<ITemplateContent>();
                 }
         
-                ITemplateContent ITemplatingModelReaderBase.SingleOrDefaultTemplateContent(Guid id)
+                global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.SingleOrDefaultTemplateContent(Guid id)
                 {
                     return this._repo.SingleOrDefault<ITemplateContent>(id);
                 }
         
-                ITemplateContent ITemplatingModelReaderBase.NewTemplateContent()
+                global::Pleasant.Templating.ITemplateContent ITemplatingModelReaderBase.NewTemplateContent()
                 {
                     return this._repo.New<ITemplateContent>();
                 }
         #endregion
 
         #region ITemplatingModelReader Implementation
-                ITemplateContent ITemplatingModelReader.TemplateContentProxy(Guid id)
+                global::Pleasant.Templating.ITemplateContent ITemplatingModelReader.TemplateContentProxy(Guid id)
                 {
                     return this._repo.GetProxy<ITemplateContent>(id);
                 }
@@ -714,12 +714,12 @@ namespace BelriZo.Business.Data
                 /// Only Create and Update exist for template contents in this class; there are no
                 /// delete, merge or lock members for them here.
                 /// </summary>
-                void ITemplatingModelWriterBase.Create(ITemplateContent entity)
+                void ITemplatingModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
                 {
                     this._repo.Create<ITemplateContent>(entity);
                 }
         
-                void ITemplatingModelWriterBase.Update(ITemplateContent entity)
+                void ITemplatingModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
                 {
                     this._repo.Update<ITemplateContent>(entity);
                 }

@@ -31,7 +31,7 @@ namespace BelriZo.Business.Data
     sealed partial class DataRepositoryBelriZoModelWriter : IBelriZoModelWriter
     {
         #region Templating entities CRUD extensions; uninherited
-        void ITemplatingModelWriterBase.Delete(ITemplateContent entity)
+        void ITemplatingModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity)
         {
             _repo.Delete<ITemplateContent>(entity);
         }
@@ -45,32 +45,32 @@ namespace BelriZo.Business.Data
             _repo.Delete(item);
         }
 
-        void ITemplatingModelWriter.Create(ITemplateContent entity, Guid id)
+        void ITemplatingModelWriter.Create(global::Pleasant.Templating.ITemplateContent entity, Guid id)
         {
             _repo.Create(entity, id);
         }
 
-        void ITemplatingModelWriter.CreateAndFlush(ITemplateContent entity)
+        void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplateContent entity)
         {
             _repo.CreateAndFlush(entity);
         }
 
-        void ITemplatingModelWriter.CreateAndFlush(ITemplateContent entity, Guid id)
+        void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplateContent entity, Guid id)
         {
             _repo.CreateAndFlush(entity, id);
         }
 
-        void ITemplatingModelWriter.UpdateAndFlush(ITemplateContent entity)
+        void ITemplatingModelWriter.UpdateAndFlush(global::Pleasant.Templating.ITemplateContent entity)
         {
             _repo.UpdateAndFlush(entity);
         }
 
-        void ITemplatingModelWriter.Save(ITemplateContent entity)
+        void ITemplatingModelWriter.Save(global::Pleasant.Templating.ITemplateContent entity)
         {
             _repo.Save(entity);
         }
 
-        void ITemplatingModelWriter.SaveAndFlush(ITemplateContent entity)
+        void ITemplatingModelWriter.SaveAndFlush(global::Pleasant.Templating.ITemplateContent entity)
         {
             _repo.SaveAndFlush(entity);
         }
@@ -79,17 +79,17 @@ namespace BelriZo.Business.Data
         /// Returns the repository's merged instance; callers should keep using the returned object
         /// rather than the one passed in.
         /// </summary>
-        ITemplateContent ITemplatingModelWriter.Merge(ITemplateContent entity)
+        global::Pleasant.Templating.ITemplateContent ITemplatingModelWriter.Merge(global::Pleasant.Templating.ITemplateContent entity)
         {
             return _repo.Merge(entity);
         }
 
-        ITemplateContent ITemplatingModelWriter.MergeAndFlush(ITemplateContent entity)
+        global::Pleasant.Templating.ITemplateContent ITemplatingModelWriter.MergeAndFlush(global::Pleasant.Templating.ITemplateContent entity)
         {
             return _repo.MergeAndFlush(entity);
         }
 
-        void ITemplatingModelWriter.DeleteAndFlush(ITemplateContent entity)
+        void ITemplatingModelWriter.DeleteAndFlush(global::Pleasant.Templating.ITemplateContent entity)
         {
             _repo.DeleteAndFlush(entity);
         }

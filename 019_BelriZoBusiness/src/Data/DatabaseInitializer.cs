@@ -774,7 +774,7 @@ namespace BelriZo.Business.Data
         /// <summary>
         /// Setup a trigger/processor pair for email.
         /// </summary>
-        private static void SetupEmailProcess<T>(string id, string name, TemplateProcessorParameters parameterObject) where T : ITrigger
+        private static void SetupEmailProcess<T>(string id, string name, TemplateProcessorParameters parameterObject) where T : Pleasant.Processing.Triggers.ITrigger
         {
             using (var uow = new DataScope())
             {

@@ -82,7 +82,7 @@ namespace BelriZo.Business.Data
         /// <summary>
         /// Null means no status has been recorded.
         /// </summary>
-        System.Nullable<BelriZo.Business.Data.AuditStatusEnum> Status
+        System.Nullable<BelriZo.Business.AuditStatusEnum> Status
         {
             get;
             set;

@@ -59,7 +59,7 @@ namespace BelriZo.Business.Data
             get { return typeof(IManualTrigger); }
         }
 
-        public virtual ITrigger TriggerInstance
+        public virtual Pleasant.Processing.ITrigger TriggerInstance
         {
             get { 
                     if (String.IsNullOrEmpty(TriggerType))
@@ -70,7 +70,7 @@ namespace BelriZo.Business.Data
                     }
                     // Creates a new trigger object on every read, so it needs a public
                     // parameterless constructor on the named type.
-                    return (ITrigger)Activator.CreateInstance(ActualTriggerType);
+                    return (Pleasant.Processing.ITrigger)Activator.CreateInstance(ActualTriggerType);
                 }
         }
 

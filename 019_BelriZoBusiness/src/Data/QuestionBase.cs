@@ -14,7 +14,7 @@ namespace BelriZo.Business.Data
     /// answers that point back at it through QuestionId. Equality goes through EntityHelper rather
     /// than the default object check.
     /// </summary>
-    public abstract class QuestionBase : ModellerRecordBase, global::BelriZo.Business.Data.IQuestion, IModellerRecordBase, global::BeltaTor.Model.IModellerRecordBase, global::Pleasant.Processing.IModellerRecordBase, global::Pleasant.Templating.IModellerRecordBase, global::Pleasant.VirtualFileSystem.IModellerRecordBase, global::MelveTec.IModellerRecordBase, global::System.ComponentModel.INotifyPropertyChanged, global::BelriZo.Business.Data.IAuditNamed
+    public abstract class QuestionBase : ModellerRecordBase, global::BelriZo.Business.Data.IQuestion, IModellerRecordBase, global::BeltaTor.Model.IModellerRecordBase, global::Pleasant.Processing.IModellerRecordBase, global::Pleasant.Templating.IModellerRecordBase, global::Pleasant.VirtualFileSystem.IModellerRecordBase, global::MelveTec.IModellerRecordBase, global::System.ComponentModel.INotifyPropertyChanged, global::BelriZo.Business.IAuditNamed
     {
         public const string QuestionTextProperty = "QuestionText";
         public const string QuestionTitleProperty = "QuestionTitle";
@@ -24,7 +24,7 @@ namespace BelriZo.Business.Data
         public const string ExpectedAnswersProperty = "ExpectedAnswers";
         private string _questionText;
         private string _questionTitle;
-        private global::BelriZo.Business.Data.QuestionTypeEnum _questionType;
+        private global::BelriZo.Business.QuestionTypeEnum _questionType;
         private global::SelviTia.Support.Wpf.AutomaticObservableCollection<global::BelriZo.Business.Data.IAnswerMedia> _answerMedias;
         private global::SelviTia.Support.Wpf.AutomaticObservableCollection<global::BelriZo.Business.Data.IChallenge> _challenges;
         private global::SelviTia.Support.Wpf.AutomaticObservableCollection<global::BelriZo.Business.Data.IExpectedAnswer> _expectedAnswers;
@@ -100,7 +100,7 @@ namespace BelriZo.Business.Data
         /// PROPERTY <c>QuestionType</c>
         /// </summary>
         [global::Castle.ActiveRecord.PropertyAttribute(ColumnType="BelriZo.Business.Data.BelriZoModelEnumStringUserTypeQuestionTypeEnum, BelriZo.Business", Access=global::Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore, NotNull=true, Default="Text")]
-        public virtual global::BelriZo.Business.Data.QuestionTypeEnum QuestionType
+        public virtual global::BelriZo.Business.QuestionTypeEnum QuestionType
         {
             // Stored through BelriZoModelEnumStringUserTypeQuestionTypeEnum, which writes the
             // member name. Renaming a QuestionTypeEnum member makes existing rows fail to load.

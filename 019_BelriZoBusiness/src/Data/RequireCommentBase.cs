@@ -15,7 +15,7 @@ namespace BelriZo.Business.Data
     /// CommentTrigger and one CredentialObject, and links to roles and users through the
     /// RequireCommentRole and RequireCommentUser tables.
     /// </summary>
-    public abstract class RequireCommentBase : ModellerRecordBase, global::BelriZo.Business.Data.IRequireComment, IModellerRecordBase, global::BeltaTor.Model.IModellerRecordBase, global::Pleasant.Processing.IModellerRecordBase, global::Pleasant.Templating.IModellerRecordBase, global::Pleasant.VirtualFileSystem.IModellerRecordBase, global::MelveTec.IModellerRecordBase, global::System.ComponentModel.INotifyPropertyChanged, global::BelriZo.Business.Data.IAuditNamed
+    public abstract class RequireCommentBase : ModellerRecordBase, global::BelriZo.Business.Data.IRequireComment, IModellerRecordBase, global::BeltaTor.Model.IModellerRecordBase, global::Pleasant.Processing.IModellerRecordBase, global::Pleasant.Templating.IModellerRecordBase, global::Pleasant.VirtualFileSystem.IModellerRecordBase, global::MelveTec.IModellerRecordBase, global::System.ComponentModel.INotifyPropertyChanged, global::BelriZo.Business.IAuditNamed
     {
         public const string CommentTriggerProperty = "CommentTrigger";
         public const string CredentialObjectProperty = "CredentialObject";

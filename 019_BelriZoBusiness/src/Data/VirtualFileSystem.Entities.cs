@@ -94,6 +94,30 @@ namespace BelriZo.Business.Data
             get { return _files; }
         }
 
+        Pleasant.VirtualFileSystem.IVirtualDirectory Pleasant.VirtualFileSystem.IVirtualDirectory.Parent
+        {
+            get { return Parent; }
+            set { Parent = (IVirtualDirectory)value; }
+        }
+
+        void Pleasant.VirtualFileSystem.IVirtualDirectory.SetParent(Pleasant.VirtualFileSystem.IVirtualDirectory value, SetOptions options)
+        {
+            SetParent((IVirtualDirectory)value, options);
+        }
+
+        private CastingObservableListWrapper<Pleasant.VirtualFileSystem.IVirtualDirectory, IVirtualDirectory> _vfsChildren;
+        private CastingObservableListWrapper<Pleasant.VirtualFileSystem.IVirtualFile, IVirtualFile> _vfsFiles;
+
+        IObservableList<Pleasant.VirtualFileSystem.IVirtualDirectory> Pleasant.VirtualFileSystem.IVirtualDirectory.Children
+        {
+            get { return _vfsChildren ?? (_vfsChildren = new CastingObservableListWrapper<Pleasant.VirtualFileSystem.IVirtualDirectory, IVirtualDirectory>(Children)); }
+        }
+
+        IObservableList<Pleasant.VirtualFileSystem.IVirtualFile> Pleasant.VirtualFileSystem.IVirtualDirectory.Files
+        {
+            get { return _vfsFiles ?? (_vfsFiles = new CastingObservableListWrapper<Pleasant.VirtualFileSystem.IVirtualFile, IVirtualFile>(Files)); }
+        }
+
         public override bool Equals(object obj)
         {
             return EntityHelper.EntityReferenceEquals(this, obj);
@@ -284,6 +308,35 @@ namespace BelriZo.Business.Data
             }
         }
 
+        Pleasant.VirtualFileSystem.IVirtualDirectory Pleasant.VirtualFileSystem.IVirtualFile.Directory
+        {
+            get { return Directory; }
+            set { Directory = (IVirtualDirectory)value; }
+        }
+
+        void Pleasant.VirtualFileSystem.IVirtualFile.SetDirectory(Pleasant.VirtualFileSystem.IVirtualDirectory value, SetOptions options)
+        {
+            SetDirectory((IVirtualDirectory)value, options);
+        }
+
+        Pleasant.VirtualFileSystem.IVirtualFileData Pleasant.VirtualFileSystem.IVirtualFile.Data
+        {
+            get { return Data; }
+            set { Data = (IVirtualFileData)value; }
+        }
+
+        void Pleasant.VirtualFileSystem.IVirtualFile.SetData(Pleasant.VirtualFileSystem.IVirtualFileData value, SetOptions options)
+        {
+            SetData((IVirtualFileData)value, options);
+        }
+
+        private CastingObservableListWrapper<Pleasant.VirtualFileSystem.IVirtualFileMetadata, IVirtualFileMetadata> _vfsMetadata;
+
+        IObservableList<Pleasant.VirtualFileSystem.IVirtualFileMetadata> Pleasant.VirtualFileSystem.IVirtualFile.Metadata
+        {
+            get { return _vfsMetadata ?? (_vfsMetadata = new CastingObservableListWrapper<Pleasant.VirtualFileSystem.IVirtualFileMetadata, IVirtualFileMetadata>(Metadata)); }
+        }
+
         public override bool Equals(object obj)
         {
             return EntityHelper.EntityReferenceEquals(this, obj);
@@ -432,6 +485,17 @@ namespace BelriZo.Business.Data
                 Type = value == null ? null : value.GetType();
                 SerializedObject = value == null ? null : JsonConvert.SerializeObject(value);
             }
+        }
+
+        Pleasant.VirtualFileSystem.IVirtualFile Pleasant.VirtualFileSystem.IVirtualFileMetadata.File
+        {
+            get { return File; }
+            set { File = (IVirtualFile)value; }
+        }
+
+        void Pleasant.VirtualFileSystem.IVirtualFileMetadata.SetFile(Pleasant.VirtualFileSystem.IVirtualFile value, SetOptions options)
+        {
+            SetFile((IVirtualFile)value, options);
         }
 
         public override bool Equals(object obj)

@@ -8,8 +8,6 @@ using MelveTec;
 using BeltaTor.DirectoryServices;
 using Pleasant.Net.Mail;
 using Pleasant.Web;
-using Pleasant.Web.Applications;
-using Pleasant.Web.Security;
 
 namespace BelriZo.Business.Reports
 {

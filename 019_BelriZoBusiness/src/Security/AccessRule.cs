@@ -1,5 +1,4 @@
 using BelriZo.Business.Data;
-using Pleasant.Web.Security;
 
 namespace BelriZo.Business.Security
 {

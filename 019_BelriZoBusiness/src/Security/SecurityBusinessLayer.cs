@@ -10,6 +10,8 @@ namespace BelriZo.Business.Security {
     using Data;
     using AccessVerification;
     using Notifications;
+    using AccessRow = BelriZo.Business.AccessRow;
+    using PermissionSet = BelriZo.Business.PermissionSet;
 
     public class SecurityBusinessLayer : ISecurityBusinessLayer {
         private readonly IGrantAccessVerifier _grantAccessVerifier;

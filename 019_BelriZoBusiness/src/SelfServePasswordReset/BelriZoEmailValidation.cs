@@ -23,12 +23,12 @@ namespace BelriZo.Business.SelfServePasswordReset
             this._resetBusinessLayer = resetBusinessLayer;
         }
 
-        public override IEnumerable<IdentityValidationMessage> Validate(BeltaTor.Context.IIdentityOperationContext context,
-            BeltaTor.Model.IUser user, string emailToValidate)
+        public override IEnumerable<IdentityValidationMessage> Validate(BeltaTor.Model.IUser user, string emailToValidate,
+            BeltaTor.IIdentityConfiguration configuration)
         {
             // The base result is computed first but returned only when no reset account conflicts.
             // A reset conflict replaces the base messages with a single duplicate message.
-            var base_result = base.Validate(context, user, emailToValidate);
+            var base_result = base.Validate(user, emailToValidate, configuration);
             using (var data = new DataScope())
             {
                 if (!string.IsNullOrWhiteSpace(emailToValidate))

@@ -10,7 +10,7 @@ using Pleasant.Registration;
 
 namespace BelriZo.Business.SelfServePasswordReset.Emails
 {
-    class EnrollmentEmailProcessTrigger : Trigger<EnrollmentReminderMessageData>
+    class EnrollmentEmailProcessTrigger : Pleasant.Processing.Triggers.Trigger<EnrollmentReminderMessageData>
     {
 
         public override string Description

@@ -12,7 +12,7 @@ using Quartz.Util;
 
 namespace BelriZo.Business.SelfServePasswordReset.Emails
 {
-    class ResetEmailProcessTrigger : Trigger<PasswordResetMessageData>
+    class ResetEmailProcessTrigger : Pleasant.Processing.Triggers.Trigger<PasswordResetMessageData>
     {
 
         public override string Description

@@ -28,7 +28,7 @@ namespace BelriZo.Business
         /// </summary>
         public static bool SingleThreadMode = false;
 
-        public void DoBusinessWork(Action businessAction, bool useTransaction = true)
+        public void DoBusinessWork(Action businessAction, bool useTransaction = true, bool requireMultipleDataContexts = false, bool writeAccess = false)
         {
             DoBusinessWork<bool>(() =>
             {
@@ -38,7 +38,12 @@ namespace BelriZo.Business
                                  useTransaction);
         }
 
-        public T DoBusinessWork<T>(Func<T> businessFunc, bool useTransaction = true)
+        /// <summary>
+        /// The form the callers use to say that the work opens data contexts of its own
+        /// (requireMultipleDataContexts) or writes (writeAccess); either way it runs in one
+        /// transaction, which its own scopes join.
+        /// </summary>
+        public T DoBusinessWork<T>(Func<T> businessFunc, bool useTransaction = true, bool requireMultipleDataContexts = false, bool writeAccess = false)
         {
             // Guards against multiple threads accessing.
             if (SingleThreadMode)

@@ -6,6 +6,7 @@ using MelveTec;
 using Pleasant.Extensions;
 using BeltaTor.Model;
 using SelviTia.Support.Wpf;
+using LinqKit;
 using IUser = BelriZo.Business.Data.IUser;
 using IRole = BelriZo.Business.Data.IRole;
 

@@ -22,7 +22,7 @@ namespace BelriZo.Business.Data
             // argument fixes the entity type the base call works on. The returned instance is what
             // callers should keep using, so callers must not assume it is the same object they
             // passed in.
-            return base.Merge<IUserDirectory>(entity);
+            return base.Merge<global::BeltaTor.Model.IUserDirectory>(entity);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace BelriZo.Business.Data
         /// </summary>
         global::BeltaTor.Model.IUserDirectory IIdentityModelWriter.MergeAndFlush(global::BeltaTor.Model.IUserDirectory entity)
         {
-            return base.MergeAndFlush<IUserDirectory>(entity);
+            return base.MergeAndFlush<global::BeltaTor.Model.IUserDirectory>(entity);
         }
 
         /// <summary>
@@ -214,12 +214,12 @@ namespace BelriZo.Business.Data
 
         global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
-            return base.Merge<IVirtualDirectory>(entity);
+            return base.Merge<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(entity);
         }
 
         global::Pleasant.VirtualFileSystem.IVirtualDirectory IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
         {
-            return base.MergeAndFlush<IVirtualDirectory>(entity);
+            return base.MergeAndFlush<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(entity);
         }
 
         void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
@@ -372,12 +372,12 @@ namespace BelriZo.Business.Data
 
         global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
-            return base.Merge<IVirtualFile>(entity);
+            return base.Merge<global::Pleasant.VirtualFileSystem.IVirtualFile>(entity);
         }
 
         global::Pleasant.VirtualFileSystem.IVirtualFile IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
-            return base.MergeAndFlush<IVirtualFile>(entity);
+            return base.MergeAndFlush<global::Pleasant.VirtualFileSystem.IVirtualFile>(entity);
         }
 
         void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
@@ -515,12 +515,12 @@ namespace BelriZo.Business.Data
 
         global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
-            return base.Merge<IVirtualFileData>(entity);
+            return base.Merge<global::Pleasant.VirtualFileSystem.IVirtualFileData>(entity);
         }
 
         global::Pleasant.VirtualFileSystem.IVirtualFileData IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
-            return base.MergeAndFlush<IVirtualFileData>(entity);
+            return base.MergeAndFlush<global::Pleasant.VirtualFileSystem.IVirtualFileData>(entity);
         }
 
         void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
@@ -662,12 +662,12 @@ namespace BelriZo.Business.Data
 
         global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelWriter.Merge(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
-            return base.Merge<IVirtualFileMetadata>(entity);
+            return base.Merge<global::Pleasant.VirtualFileSystem.IVirtualFileMetadata>(entity);
         }
 
         global::Pleasant.VirtualFileSystem.IVirtualFileMetadata IVirtualFileSystemModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
-            return base.MergeAndFlush<IVirtualFileMetadata>(entity);
+            return base.MergeAndFlush<global::Pleasant.VirtualFileSystem.IVirtualFileMetadata>(entity);
         }
 
         void IVirtualFileSystemModelWriter.DeleteAndFlush(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)

@@ -134,17 +134,17 @@ namespace BelriZo.Business.Data
 
 		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
 		{
-			_repo.Create<ITemplateContent>(entity);
+			_repo.Create<global::Pleasant.Templating.ITemplateContent>(entity);
 		}
 
 		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
 		{
-			_repo.Update<ITemplateContent>(entity);
+			_repo.Update<global::Pleasant.Templating.ITemplateContent>(entity);
 		}
 
 		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity)
 		{
-			_repo.Delete<ITemplateContent>(entity);
+			_repo.Delete<global::Pleasant.Templating.ITemplateContent>(entity);
 		}
 
 		void IBelriZoModelWriterBase.DeleteTemplateContentById(Guid id)

@@ -38,12 +38,12 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskConfiguration entity, Guid id)
                 {
-                    this._repo.Create<ITaskConfiguration>(entity, id);
+                    this._repo.Create<global::Pleasant.Processing.Database.ITaskConfiguration>(entity, id);
                 }
         
                 void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    this._repo.CreateAndFlush<ITaskConfiguration>(entity);
+                    this._repo.CreateAndFlush<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
         
                 /// <summary>
@@ -52,22 +52,22 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity, Guid id)
                 {
-                    this._repo.CreateAndFlush<ITaskConfiguration>(entity, id);
+                    this._repo.CreateAndFlush<global::Pleasant.Processing.Database.ITaskConfiguration>(entity, id);
                 }
         
                 void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    this._repo.UpdateAndFlush<ITaskConfiguration>(entity);
+                    this._repo.UpdateAndFlush<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
         
                 void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    this._repo.Save<ITaskConfiguration>(entity);
+                    this._repo.Save<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
         
                 void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    this._repo.SaveAndFlush<ITaskConfiguration>(entity);
+                    this._repo.SaveAndFlush<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
         
                 /// <summary>
@@ -77,17 +77,17 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    return this._repo.Merge<ITaskConfiguration>(entity);
+                    return this._repo.Merge<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
         
                 global::Pleasant.Processing.Database.ITaskConfiguration IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    return this._repo.MergeAndFlush<ITaskConfiguration>(entity);
+                    return this._repo.MergeAndFlush<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
         
                 void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskConfiguration entity)
                 {
-                    this._repo.DeleteAndFlush<ITaskConfiguration>(entity);
+                    this._repo.DeleteAndFlush<global::Pleasant.Processing.Database.ITaskConfiguration>(entity);
                 }
                 /// <summary>
                 /// Same lookup and delete as DeleteTaskConfigurationById, then an explicit Flush so
@@ -205,17 +205,17 @@ namespace BelriZo.Business.Data
         #region IProcessingModelWriterBase Implementation
                 void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.Create<ITaskExecutionLock>(entity);
+                    this._repo.Create<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.Update<ITaskExecutionLock>(entity);
+                    this._repo.Update<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.Delete<ITaskExecutionLock>(entity);
+                    this._repo.Delete<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
                 /// <summary>
                 /// Loads the lock by id before deleting it so the repository deletes its own
@@ -232,32 +232,32 @@ namespace BelriZo.Business.Data
         #region IProcessingModelWriter Implementation
                 void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskExecutionLock entity, Guid id)
                 {
-                    this._repo.Create<ITaskExecutionLock>(entity, id);
+                    this._repo.Create<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity, id);
                 }
         
                 void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.CreateAndFlush<ITaskExecutionLock>(entity);
+                    this._repo.CreateAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity, Guid id)
                 {
-                    this._repo.CreateAndFlush<ITaskExecutionLock>(entity, id);
+                    this._repo.CreateAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity, id);
                 }
         
                 void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.UpdateAndFlush<ITaskExecutionLock>(entity);
+                    this._repo.UpdateAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.Save<ITaskExecutionLock>(entity);
+                    this._repo.Save<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.SaveAndFlush<ITaskExecutionLock>(entity);
+                    this._repo.SaveAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 /// <summary>
@@ -266,17 +266,17 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    return this._repo.Merge<ITaskExecutionLock>(entity);
+                    return this._repo.Merge<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 global::Pleasant.Processing.Database.ITaskExecutionLock IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    return this._repo.MergeAndFlush<ITaskExecutionLock>(entity);
+                    return this._repo.MergeAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
         
                 void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLock entity)
                 {
-                    this._repo.DeleteAndFlush<ITaskExecutionLock>(entity);
+                    this._repo.DeleteAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLock>(entity);
                 }
                 /// <summary>
                 /// Delete must come before Flush; the flush is what pushes the pending delete of
@@ -374,17 +374,17 @@ namespace BelriZo.Business.Data
         #region IProcessingModelWriterBase Implementation
                 void IProcessingModelWriterBase.Create(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.Create<ITaskExecutionLog>(entity);
+                    this._repo.Create<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 void IProcessingModelWriterBase.Update(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.Update<ITaskExecutionLog>(entity);
+                    this._repo.Update<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 void IProcessingModelWriterBase.Delete(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.Delete<ITaskExecutionLog>(entity);
+                    this._repo.Delete<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
                 /// <summary>
                 /// Loads the log by id first so the tracked instance is deleted. The delete stays
@@ -400,32 +400,32 @@ namespace BelriZo.Business.Data
         #region IProcessingModelWriter Implementation
                 void IProcessingModelWriter.Create(global::Pleasant.Processing.Database.ITaskExecutionLog entity, Guid id)
                 {
-                    this._repo.Create<ITaskExecutionLog>(entity, id);
+                    this._repo.Create<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity, id);
                 }
         
                 void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.CreateAndFlush<ITaskExecutionLog>(entity);
+                    this._repo.CreateAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 void IProcessingModelWriter.CreateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity, Guid id)
                 {
-                    this._repo.CreateAndFlush<ITaskExecutionLog>(entity, id);
+                    this._repo.CreateAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity, id);
                 }
         
                 void IProcessingModelWriter.UpdateAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.UpdateAndFlush<ITaskExecutionLog>(entity);
+                    this._repo.UpdateAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 void IProcessingModelWriter.Save(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.Save<ITaskExecutionLog>(entity);
+                    this._repo.Save<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 void IProcessingModelWriter.SaveAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.SaveAndFlush<ITaskExecutionLog>(entity);
+                    this._repo.SaveAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 /// <summary>
@@ -434,17 +434,17 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelWriter.Merge(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    return this._repo.Merge<ITaskExecutionLog>(entity);
+                    return this._repo.Merge<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 global::Pleasant.Processing.Database.ITaskExecutionLog IProcessingModelWriter.MergeAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    return this._repo.MergeAndFlush<ITaskExecutionLog>(entity);
+                    return this._repo.MergeAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
         
                 void IProcessingModelWriter.DeleteAndFlush(global::Pleasant.Processing.Database.ITaskExecutionLog entity)
                 {
-                    this._repo.DeleteAndFlush<ITaskExecutionLog>(entity);
+                    this._repo.DeleteAndFlush<global::Pleasant.Processing.Database.ITaskExecutionLog>(entity);
                 }
                 /// <summary>
                 /// Delete must precede Flush so the flush sends this log's removal to the database
@@ -543,17 +543,17 @@ namespace BelriZo.Business.Data
         #region ITemplatingModelWriterBase Implementation
                 void ITemplatingModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.Create<ITemplate>(entity);
+                    this._repo.Create<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 void ITemplatingModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.Update<ITemplate>(entity);
+                    this._repo.Update<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 void ITemplatingModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.Delete<ITemplate>(entity);
+                    this._repo.Delete<global::Pleasant.Templating.ITemplate>(entity);
                 }
                 /// <summary>
                 /// Loads the template by id before deleting it. The delete is not flushed here and
@@ -569,32 +569,32 @@ namespace BelriZo.Business.Data
         #region ITemplatingModelWriter Implementation
                 void ITemplatingModelWriter.Create(global::Pleasant.Templating.ITemplate entity, Guid id)
                 {
-                    this._repo.Create<ITemplate>(entity, id);
+                    this._repo.Create<global::Pleasant.Templating.ITemplate>(entity, id);
                 }
         
                 void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.CreateAndFlush<ITemplate>(entity);
+                    this._repo.CreateAndFlush<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 void ITemplatingModelWriter.CreateAndFlush(global::Pleasant.Templating.ITemplate entity, Guid id)
                 {
-                    this._repo.CreateAndFlush<ITemplate>(entity, id);
+                    this._repo.CreateAndFlush<global::Pleasant.Templating.ITemplate>(entity, id);
                 }
         
                 void ITemplatingModelWriter.UpdateAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.UpdateAndFlush<ITemplate>(entity);
+                    this._repo.UpdateAndFlush<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 void ITemplatingModelWriter.Save(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.Save<ITemplate>(entity);
+                    this._repo.Save<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 void ITemplatingModelWriter.SaveAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.SaveAndFlush<ITemplate>(entity);
+                    this._repo.SaveAndFlush<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 /// <summary>
@@ -603,17 +603,17 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 global::Pleasant.Templating.ITemplate ITemplatingModelWriter.Merge(global::Pleasant.Templating.ITemplate entity)
                 {
-                    return this._repo.Merge<ITemplate>(entity);
+                    return this._repo.Merge<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 global::Pleasant.Templating.ITemplate ITemplatingModelWriter.MergeAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
-                    return this._repo.MergeAndFlush<ITemplate>(entity);
+                    return this._repo.MergeAndFlush<global::Pleasant.Templating.ITemplate>(entity);
                 }
         
                 void ITemplatingModelWriter.DeleteAndFlush(global::Pleasant.Templating.ITemplate entity)
                 {
-                    this._repo.DeleteAndFlush<ITemplate>(entity);
+                    this._repo.DeleteAndFlush<global::Pleasant.Templating.ITemplate>(entity);
                 }
                 /// <summary>
                 /// Delete must precede Flush; the flush sends the pending template delete before
@@ -716,12 +716,12 @@ namespace BelriZo.Business.Data
                 /// </summary>
                 void ITemplatingModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
                 {
-                    this._repo.Create<ITemplateContent>(entity);
+                    this._repo.Create<global::Pleasant.Templating.ITemplateContent>(entity);
                 }
         
                 void ITemplatingModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
                 {
-                    this._repo.Update<ITemplateContent>(entity);
+                    this._repo.Update<global::Pleasant.Templating.ITemplateContent>(entity);
                 }
         #endregion
 

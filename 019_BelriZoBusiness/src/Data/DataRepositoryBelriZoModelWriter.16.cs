@@ -33,7 +33,7 @@ namespace BelriZo.Business.Data
         #region Templating entities CRUD extensions; uninherited
         void ITemplatingModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity)
         {
-            _repo.Delete<ITemplateContent>(entity);
+            _repo.Delete<global::Pleasant.Templating.ITemplateContent>(entity);
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ namespace BelriZo.Business.Notifications
     using Pleasant.Extensions;
     using Data;
     using SelviTia.Support;
+    using LinqKit;
 
     public class BelriZoNotificationArgs : IBelriZoNotificationArgs
     {

@@ -12,6 +12,7 @@ namespace BelriZo.Business.Notifications
     using SelviTia.Support;
     using SelviTia.Support.Wpf;
     using Templates;
+    using LinqKit;
 
     public class NotificationBusinessLayer : INotificationBusinessLayer
     {

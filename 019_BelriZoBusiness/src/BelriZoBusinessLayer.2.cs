@@ -528,7 +528,7 @@ namespace BelriZo.Business
                     // The denial is audited against the parent folder, because the entry does not
                     // exist yet. This happens before the throw so the refused attempt is still
                     // logged.
-                    _auditService.Denied(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(sourceCredentialObject: parent));
+                    _auditService.Denied(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(parentCredentialObject: parent));
 
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to create an entry in parent folder \"" + parent.Name + "\".");
                 }
@@ -561,7 +561,7 @@ namespace BelriZo.Business
 
                 // Success is audited only after CreateAndFlush returns. A failed flush leaves no
                 // success record.
-                _auditService.Success(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(sourceCredentialObject: newCredential));
+                _auditService.Success(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(credentialObject: newCredential));
 
                 return newCredential.Id;
             }

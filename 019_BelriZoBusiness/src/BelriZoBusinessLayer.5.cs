@@ -54,7 +54,7 @@ namespace BelriZo.Business
                     // which sort of violates security-by-obscurity, but this error is easy to fix, and is a lot more informative for the user, and
                     // this isn't really a situation where security by obscurity is that big of a deal anyway.  
                     // (Even so, this has to happen AFTER we've checked that the parent actually exists...)
-                    _auditService.Denied(dataContext, AuditEventBase.CredentialGroupCreated, new AuditObjects(correspondingCredentialObject: parentFolder));
+                    _auditService.Denied(dataContext, AuditEventBase.CredentialGroupCreated, new AuditObjects(parentCredentialObject: parentFolder));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to create a folder within the folder \"" + parentFolder.Name + "\".");
                 }
 
@@ -118,7 +118,7 @@ namespace BelriZo.Business
                     //This group is the Root group.
                     if (!currentUser.HasPermission(new GlobalSettingsPermission()))
                     {
-                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(comment: usageComment, credentialObject: group));
+                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, credentialObject: group));
                         throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to update the root folder");
                     }
 
@@ -147,7 +147,7 @@ namespace BelriZo.Business
                         // itself.
                         if (!_accessVerifier.UserHasPermissionOnObject(currentUser, group.Parent.Id, p => p.ModifyFolderNames))
                         {
-                            _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(comment: usageComment, credentialObject: group));
+                            _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, credentialObject: group));
                             throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission on \"" + group.Parent.Name + "\" to update its sub-folders.");
                         }
                     }
@@ -168,7 +168,7 @@ namespace BelriZo.Business
 
                     // Audit and notification happen before the save. A failing save still leaves
                     // both behind.
-                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(comment: usageComment, auditData: auditData, credentialObject: group));
+                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, auditData: auditData, credentialObject: group));
                     IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(group, x => x.ModifyFolderNames, subjectText: "Modified Folder Name");
                     _notificationService.Send(dataContext, args, usageComment);
 
@@ -381,7 +381,7 @@ namespace BelriZo.Business
                     //Check to see if the user has permission to move this to the current parent...
                     if (!_accessVerifier.UserHasPermissionOnObject(currentUser, previousParent.Id, p => p.MoveFolders) || !_accessVerifier.UserHasPermissionOnObject(currentUser, newParent.Id, p => p.MoveFolders))
                     {
-                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(comment: usageComment, credentialObject: credentialGroup, correspondingCredentialObject: newParent));
+                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, credentialObject: credentialGroup, parentCredentialObject: newParent));
                         throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" requires MoveFolders permission on folder \"" + previousParent.Name + "\" and \"" + newParent.Name + "\".");
                     }
 
@@ -389,14 +389,14 @@ namespace BelriZo.Business
                     // would be granting/revoking any permissions beyond what they are capable of granting.
                     if (MoveGrantsOrRevokesPermissionBeyondGrantingAbility(dataContext, previousParent, newParent, credentialGroup.Id))
                     {
-                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(comment: usageComment, credentialObject: credentialGroup, correspondingCredentialObject: newParent));
+                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, credentialObject: credentialGroup, parentCredentialObject: newParent));
                         throw new BLFaultExceptionAccessDenied("Access denied.  Moving from \"" + previousParent.Name + "\" to \"" + newParent.Name +
                             "\" would grant or revoke permissions that you don't have permission to change.");
                     }
 
                     // The success audit is written before the parent change is saved. If the save
                     // throws, the audit entry already exists.
-                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(comment: usageComment, credentialObject: credentialGroup, correspondingCredentialObject: newParent));
+                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, credentialObject: credentialGroup, parentCredentialObject: newParent));
                     credentialGroup.Parent = newParent;
                     transaction.Repository.SaveAndFlush(credentialGroup);
                     

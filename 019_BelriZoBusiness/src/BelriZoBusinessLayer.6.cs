@@ -312,7 +312,7 @@ namespace BelriZo.Business
                     !_accessVerifier.UserHasPermissionOnParent(user, credentialGroupId, p => p.AddFolders))
                 {
                     _auditService.Denied(dataContext, AuditEventBase.CredentialGroupCreated,
-                                         new AuditObjects(parentCredentialGroup: parentCredentialGroup));
+                                         new AuditObjects(parentCredentialObject: parentCredentialGroup));
 
                     throw new BLFaultExceptionAccessDenied("Access denied. " +
                                                            "\"" + user.UserName + "\" does not have permission to duplicate folder.");

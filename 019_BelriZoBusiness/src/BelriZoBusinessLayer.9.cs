@@ -140,7 +140,7 @@ namespace BelriZo.Business
                 var aud = new AuditData();
                 aud.Add("newEnabled", newEnabled.ToString().ToLower());
                 aud.Add("event", eventType.Name);
-                _auditService.Success(dataContext, AuditEventBase.LoggingSettingsChanged, new AuditObjects(auditDetails: aud));
+                _auditService.Success(dataContext, AuditEventBase.LoggingSettingsChanged, new AuditObjects(auditData: aud));
 
                 eventType.Enabled = newEnabled;
 
@@ -169,14 +169,14 @@ namespace BelriZo.Business
                     aud.Add("newFacility", facility.ToString());
                     dataModel.Facility = facility;
 
-                    _auditService.Success(dataContext, AuditEventBase.SysLogSettingsChanged, new AuditObjects(auditDetails: aud));
+                    _auditService.Success(dataContext, AuditEventBase.SysLogSettingsChanged, new AuditObjects(auditData: aud));
                 }
 
                 if (isEnabled != dataModel.IsEnabled)
                 {
                    dataModel.IsEnabled = isEnabled;
 
-                    _auditService.Success(dataContext, AuditEventBase.SysLogEnabled, new AuditObjects(auditDetails: new AuditData { { "newEnabled", isEnabled.ToString().ToLower() } }));
+                    _auditService.Success(dataContext, AuditEventBase.SysLogEnabled, new AuditObjects(auditData: new AuditData { { "newEnabled", isEnabled.ToString().ToLower() } }));
                 }
 
                 ds.Repository.SaveAndFlush(dataModel);
@@ -244,7 +244,7 @@ namespace BelriZo.Business
                 if (!_accessVerifier.UserHasPermissionOnObject(dataContext.CurrentUser, group.Id, p=> p.ModifyProxySettings))
                 {
                     _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated,
-                        new AuditObjects(credentialGroup: group, usageComment: usageComment));
+                        new AuditObjects(credentialObject: group, usageComment: usageComment));
 
                     throw new BLFaultExceptionAccessDenied("You cannot edit proxy settings for that folder");
                 }
@@ -276,7 +276,7 @@ namespace BelriZo.Business
                 }
 
                 _auditService.Success(dataContext, AuditEventBase.CredentialGroupUpdated,
-                        new AuditObjects(credentialGroup: group, auditDetails: aud, usageComment: usageComment));
+                        new AuditObjects(credentialObject: group, auditData: aud, usageComment: usageComment));
 
                 group.ProxyPlaceholderUsername = editName;
                 group.ProxyPlaceholderPassword = editPassword;
@@ -343,7 +343,7 @@ namespace BelriZo.Business
                 if (!_accessVerifier.UserHasPermissionOnObject(dataContext.CurrentUser, dm.Id, p => p.ModifyProxySettings))
                 {
                     _auditService.Denied(dataContext, AuditEventBase.CredentialUpdated,
-                        new AuditObjects(credential: dm, usageComment: usageComment));
+                        new AuditObjects(credentialObject: dm, usageComment: usageComment));
 
 
                     throw new BLFaultExceptionAccessDenied("You cannot edit proxy settings for that entry");
@@ -397,7 +397,7 @@ namespace BelriZo.Business
                 LogListChanges(originalRedirectUrlList, credentialProxySettings.RedirectEarlyUrls, "redirect", aud);
 
                 _auditService.Success(dataContext, AuditEventBase.CredentialUpdated,
-                    new AuditObjects(credential: dm, auditDetails: aud, usageComment: usageComment));
+                    new AuditObjects(credentialObject: dm, auditData: aud, usageComment: usageComment));
 
                 dm.ProxyPlaceholderUsername = editName;
                 dm.ProxyPlaceholderPassword = editPassword;

@@ -158,7 +158,7 @@ namespace BelriZo.Business
                 // The audit entry is recorded before CopyToDataModel, so the audit objects still
                 // carry the old values and the new name travels separately in the audit data.
                 _auditService.Success(dataContext, AuditEventBase.ClientConfigUpdated,
-                    new AuditObjects(data: auditData, clientConfig: configExists));
+                    new AuditObjects(auditData: auditData, clientConfig: configExists));
 
                 sourceClientConfig.CopyToDataModel(configExists);
 

@@ -69,7 +69,7 @@ namespace BelriZo.Business
                             status: null,
                             usageComment: usageComment,
                             credentialObject: targetRequireComment.CredentialObject,
-                            commentTrigger: targetRequireComment.CommentTrigger
+                            credObjAction: targetRequireComment.CommentTrigger
                         ));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName +
                                                            "\" does not have permission to create a comment requirement on CredentialObject \"" +
@@ -93,7 +93,7 @@ namespace BelriZo.Business
                                           status: null,
                                           usageComment: usageComment,
                                           credentialObject: targetRequireComment.CredentialObject,
-                                          commentTrigger: targetRequireComment.CommentTrigger
+                                          credObjAction: targetRequireComment.CommentTrigger
                                       ));
 
 
@@ -241,7 +241,7 @@ namespace BelriZo.Business
                                              status: null,
                                              usageComment: usageComment,
                                              credentialObject: requiredComment.CredentialObject,
-                                             commentTrigger: requiredComment.CommentTrigger
+                                             credObjAction: requiredComment.CommentTrigger
                                          ));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName +
                                                            "\" requires ModifyCommentSettings permission on entry/folder \"" +
@@ -257,7 +257,7 @@ namespace BelriZo.Business
                                                                                               credentialObject:
                                                                                                   requiredComment.
                                                                                                       CredentialObject,
-                                                                                              commentTrigger:
+                                                                                              credObjAction:
                                                                                                   requiredComment.
                                                                                                       CommentTrigger
                                                                                           ));
@@ -315,7 +315,7 @@ namespace BelriZo.Business
                                              status: null,
                                              usageComment: usageComment,
                                              credentialObject: requireComment.CredentialObject,
-                                             commentTrigger: requireComment.CommentTrigger
+                                             credObjAction: requireComment.CommentTrigger
                                          ));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName +
                                                            "\" does not have permission to delete the RequireComment.");
@@ -333,7 +333,7 @@ namespace BelriZo.Business
                                                                                               credentialObject:
                                                                                                   requireComment.
                                                                                                       CredentialObject,
-                                                                                              commentTrigger:
+                                                                                              credObjAction:
                                                                                                   requireComment.
                                                                                                       CommentTrigger
                                                                                           ));
@@ -458,7 +458,7 @@ namespace BelriZo.Business
                 _auditService.Success(dataContext, AuditEventBase.CommentTriggerCreated,
                                       new AuditObjects(
                                           status: null,
-                                          commentTrigger: targetTrigger
+                                          credObjAction: targetTrigger
                                       ));
 
                 scope.Repository.SaveAndFlush(targetTrigger);

@@ -178,7 +178,7 @@ namespace BelriZo.Business
 				    !_accessVerifier.UserHasPermissionOnParent(currentUser, credentialId, p => p.AddEntries)
 				    || !perms.ViewEntryContents)
 				{
-					_auditService.Denied(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(parentGroup: currentFolder));
+					_auditService.Denied(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(parentCredentialObject: currentFolder));
 					throw new BLFaultExceptionAccessDenied(string.Concat((object)"Access denied. \"", (object)currentUser.UserName, (object)"\" does not have permission to duplicate entry."));
 				}
 
@@ -199,15 +199,15 @@ namespace BelriZo.Business
 				var returnValue = new CredentialUrlsWithId(outputModel.Id, outputModel.ProxyCredentialUrls);
 
 				var auditData = new AuditData { { "duplicate", "true" } };
-				_auditService.Success(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(credential: outputModel, auditData: auditData));
+				_auditService.Success(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(credentialObject: outputModel, auditData: auditData));
 
 				// For audit purposes:
-				_auditService.Success(dataContext, AuditEventBase.CredentialDuplicated, new AuditObjects(credential: sourceCredential));
+				_auditService.Success(dataContext, AuditEventBase.CredentialDuplicated, new AuditObjects(credentialObject: sourceCredential));
 				// Copying the password counts as reading it, so it is audited as a fetch against
 				// the source entry.
 				if (perms.ViewEntryPassword)
 				{
-					_auditService.Success(dataContext, AuditEventBase.PasswordFetched, new AuditObjects(credential: sourceCredential));
+					_auditService.Success(dataContext, AuditEventBase.PasswordFetched, new AuditObjects(credentialObject: sourceCredential));
 				}
 				return returnValue;
 			}
@@ -252,11 +252,11 @@ namespace BelriZo.Business
 				{
 					// Success is audited before the notification is sent; a failing notification
 					// still leaves the fetch recorded.
-					_auditService.Success(dataContext, AuditEventBase.PasswordFetched, new AuditObjects(credential: cred, auditData: auditData, comment: usageComment));
+					_auditService.Success(dataContext, AuditEventBase.PasswordFetched, new AuditObjects(credentialObject: cred, auditData: auditData, usageComment: usageComment));
 				}
 				else
 				{
-					_auditService.Denied(dataContext, AuditEventBase.PasswordFetched, new AuditObjects(credential: cred, auditData: auditData, comment: usageComment));
+					_auditService.Denied(dataContext, AuditEventBase.PasswordFetched, new AuditObjects(credentialObject: cred, auditData: auditData, usageComment: usageComment));
 					throw new BLFaultExceptionAccessDenied(string.Concat(@"Access denied. """, currentUser.UserName, @""" does not have permission to view the password for """, cred.Name, @"""."));
 				}
 

@@ -53,7 +53,7 @@ namespace BelriZo.Business
                 else scope.Repository.CreateAndFlush(notification, notification.Id);
 
                 _auditService.Success(dataContext, AuditEventBase.NotificationCreated, new AuditObjects(
-                                                                                           objectName: notification.CredentialObject, usageComment: usageComment, notification: notification));
+                                                                                           credentialObject: notification.CredentialObject, usageComment: usageComment, notification: notification));
 
                 IBelriZoNotificationArgs notificationTriggerService = BelriZoNotificationArgs.Create(notification.CredentialObject, x => x.ModifyNotificationSettings, "Created notification setting");
                 _notificationService.Send(dataContext, notificationTriggerService, usageComment);
@@ -148,12 +148,12 @@ namespace BelriZo.Business
                     || !_accessVerifier.UserHasPermissionOnObject(user, attachedCredentialObject.Id, p => p.ModifyNotificationSettings))
                 {
                     _auditService.Denied(dataContext, AuditEventBase.NotificationUpdated, new AuditObjects(
-                                                                                              objectName: notification.CredentialObject, usageComment: usageComment, notification: notification));
+                                                                                              credentialObject: notification.CredentialObject, usageComment: usageComment, notification: notification));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + dataContext.ActiveUserName + "\" requires ModifyNotificationSettings permission on entry/folder \"" + sourceNotification.CredentialObject.Name + "\".");
                 }
 
                 _auditService.Success(dataContext, AuditEventBase.NotificationUpdated, new AuditObjects(
-                                                                                           objectName: notification.CredentialObject, usageComment: usageComment, notification: notification));
+                                                                                           credentialObject: notification.CredentialObject, usageComment: usageComment, notification: notification));
 
                 IBelriZoNotificationArgs notificationTriggerService = BelriZoNotificationArgs.Create(notification.CredentialObject, x => x.ModifyNotificationSettings, "Updated notification setting");
                 _notificationService.Send(dataContext, notificationTriggerService, usageComment);
@@ -177,7 +177,7 @@ namespace BelriZo.Business
                 if (!_accessVerifier.UserHasPermissionOnObject(user, notification.CredentialObject.Id, p => p.ModifyNotificationSettings))
                 {
                     _auditService.Denied(dataContext, AuditEventBase.NotificationDeleted, new AuditObjects(
-                                                                                              objectName: notification.CredentialObject, usageComment: usageComment, notification: notification));
+                                                                                              credentialObject: notification.CredentialObject, usageComment: usageComment, notification: notification));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + dataContext.ActiveUserName +
                                                         "\" does not have permission to delete the notification \"" + notification.CredentialObject.Name + "\".");
                 }
@@ -188,7 +188,7 @@ namespace BelriZo.Business
                 notification.PrepareNotificationForRemoval();
 
                 _auditService.Success(dataContext, AuditEventBase.NotificationDeleted, new AuditObjects(
-                                                                                           objectName: notification.CredentialObject, usageComment: usageComment, notification: notification));
+                                                                                           credentialObject: notification.CredentialObject, usageComment: usageComment, notification: notification));
 
                 var notificationParentCredential = notification.CredentialObject;
                 notificationParentCredential.Notifications.Remove(notification);

@@ -73,7 +73,7 @@ namespace BelriZo.Business
             // The audit entry is written after the save, so a failed save leaves no success
             // record.
             _auditService.Success(context, AuditEventBase.EmailTemplateUpdated,
-            new AuditObjects(data: template.Name));
+            new AuditObjects(emailTemplate: template.Name));
         }
 
         public bool ResetTemplate(BelriZoDataContext context, string dataType)
@@ -104,7 +104,7 @@ namespace BelriZo.Business
                     rep.Delete(template);
 
                     _auditService.Success(context, AuditEventBase.EmailTemplateReset,
-                        new AuditObjects(data: template.Name));
+                        new AuditObjects(emailTemplate: template.Name));
                 }
 
                 return true;

@@ -225,8 +225,8 @@ namespace BelriZo.Business
                 Audit.Success(
                     ContextProvider.Current,
                     AuditEventBase.UserRemoveRole,
-                    roleTypeM1: role,
-                    userTypeM: target
+                    role: role,
+                    user: target
                 );
             }
 
@@ -236,8 +236,8 @@ namespace BelriZo.Business
                 Audit.Success(
                     ContextProvider.Current,
                     AuditEventBase.UserAddRole,
-                    roleTypeM1: role,
-                    userTypeM: target
+                    role: role,
+                    user: target
                 );
             }
         }
@@ -247,7 +247,7 @@ namespace BelriZo.Business
             IUser target = args.TargetUser<IUser>();
 
             // Only the target user is passed. No extra audit data is recorded for a deletion.
-            Audit.Success(ContextProvider.Current, AuditEventBase.UserDeleted, userTypeM: target);
+            Audit.Success(ContextProvider.Current, AuditEventBase.UserDeleted, user: target);
         }
 
         public void Handle(ImportUserEvent args)
@@ -273,7 +273,7 @@ namespace BelriZo.Business
             IRole original = args.TargetRole<IRole>();
             
             // Only the role passed with the event is recorded. Nothing is looked up here.
-            Audit.Success(ContextProvider.Current, AuditEventBase.RoleDeleted, roleTypeM1: original);
+            Audit.Success(ContextProvider.Current, AuditEventBase.RoleDeleted, role: original);
         }
         
         public void Handle(SaveRoleEvent args)
@@ -289,7 +289,7 @@ namespace BelriZo.Business
             // Create Role
             if (orig == null)
             {
-                Audit.Success(ContextProvider.Current, AuditEventBase.RoleCreated, roleTypeM1: target);
+                Audit.Success(ContextProvider.Current, AuditEventBase.RoleCreated, role: target);
             }
             // Update Role
             else
@@ -320,13 +320,13 @@ namespace BelriZo.Business
             // Add RoleRemoveSubRole Events
             foreach (var role in sourceRoleChildren.Where(r => target.ChildRoles.All(c => c.Id != r.Id)).ToList())
             {
-                Audit.Success(ContextProvider.Current, AuditEventBase.RoleRemoveSubRole, roleTypeM1: target, roleTypeM: role);
+                Audit.Success(ContextProvider.Current, AuditEventBase.RoleRemoveSubRole, role: target, subRole: role);
             }
 
             // Add RoleAddSubRole Events
             foreach (var role in target.ChildRoles.Where(r => sourceRoleChildren.All(c => c.Id != r.Id)).ToList())
             {
-                Audit.Success(ContextProvider.Current, AuditEventBase.RoleAddSubRole, roleTypeM1: target, roleTypeM: role);
+                Audit.Success(ContextProvider.Current, AuditEventBase.RoleAddSubRole, role: target, subRole: role);
             }
         }
 

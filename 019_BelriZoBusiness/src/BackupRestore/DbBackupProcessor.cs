@@ -84,7 +84,7 @@ namespace BelriZo.Business.BackupRestore
             auditData["filePath"] = filePath;
             _auditService.Success(context, AuditEventBase.BackupOccurred, new AuditObjects
                 {
-                    AdditionalData = auditData,
+                    AuditData = auditData,
                 });
 
             if (Directory.Exists(folder))

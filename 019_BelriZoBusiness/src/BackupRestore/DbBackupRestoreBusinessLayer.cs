@@ -220,7 +220,7 @@ namespace BelriZo.Business.BackupRestore
                     mTrigger.Processors.Add(mProcessor);
                     _engine.Register(trigger);
                     _engine.Register(mTrigger);
-                    _auditService.Success(dataContext, AuditEventBase.BackupConfigured, new AuditObjects(clientConfigInfo: changes));
+                    _auditService.Success(dataContext, AuditEventBase.BackupConfigured, new AuditObjects(auditData: changes));
                     // Flush comes after engine registration and auditing; any failure before it is
                     // reported as one generic fault and nothing is flushed.
                     x.Repository.Flush();
@@ -321,7 +321,7 @@ namespace BelriZo.Business.BackupRestore
                                     {"backup", "uploaded file"}
                                 };
                 throw new RestoreException(AuditEventBase.RestorationOccurred, 
-                                           new AuditObjects(clientConfigInfo: auditData), 
+                                           new AuditObjects(auditData: auditData), 
                                            new BLFaultException("Could not restore database from uploaded file"));
             }
             finally
@@ -361,7 +361,7 @@ namespace BelriZo.Business.BackupRestore
                                     {"backup", path}
                                 };
                 throw new RestoreException(AuditEventBase.RestorationOccurred,
-                                           new AuditObjects(clientConfigInfo: auditData),
+                                           new AuditObjects(auditData: auditData),
                                            new BLFaultException("Could not restore database from " + path + "\n" + ex.Message));
             }
         }

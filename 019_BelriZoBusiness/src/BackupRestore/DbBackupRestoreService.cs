@@ -155,7 +155,7 @@ namespace BelriZo.Business.BackupRestore
             var context = new BelriZoDataContext(Guid.Empty, "Backup Restore Service", "0.0.0.0", Guid.NewGuid().ToString(), AuditSessionType.Internal);
 
             var auditData = new AuditData {{"backup", "backup"}};
-            _auditService.Success(context, AuditEventBase.RestorationOccurred, new AuditObjects{ AdditionalData = auditData });
+            _auditService.Success(context, AuditEventBase.RestorationOccurred, new AuditObjects{ AuditData = auditData });
         }
 
         /// <summary>

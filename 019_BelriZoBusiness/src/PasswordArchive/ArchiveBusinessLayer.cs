@@ -132,7 +132,7 @@ namespace BelriZo.Business.PasswordArchive
           }
           catch (BLFaultException e)
           {
-            _auditService.Denied(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(gauditData: auditData, gTargetCredentialObject: newArchiveFolder));
+            _auditService.Denied(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(auditData: auditData, gTargetCredentialObject: newArchiveFolder));
             throw new BLFaultException("Could not disable Archive. Error creating permissions for former Archive folder", e);
           }
         }
@@ -145,7 +145,7 @@ namespace BelriZo.Business.PasswordArchive
         archiveSettings.ArchiveFolder = newArchiveFolder;
         archiveSettings.ArchiveEnabled = true;
 
-        _auditService.Success(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(gauditData: auditData, gTargetCredentialObject: newArchiveFolder));
+        _auditService.Success(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(auditData: auditData, gTargetCredentialObject: newArchiveFolder));
 
         // The settings are saved last, after the success audit has been written.
         dataScope.Repository.Save(archiveSettings);
@@ -228,7 +228,7 @@ namespace BelriZo.Business.PasswordArchive
             }
             catch (BLFaultException e)
             {
-              _auditService.Denied(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(gauditData: auditData, gTargetCredentialObject: archiveGroup));
+              _auditService.Denied(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(auditData: auditData, gTargetCredentialObject: archiveGroup));
               throw new BLFaultException("Could not disable Archive. Error creating permissions for former Archive folder", e);
             }
           }
@@ -244,7 +244,7 @@ namespace BelriZo.Business.PasswordArchive
         archiveSettings.ArchiveFolder = null;
         archiveSettings.ArchiveEnabled = false;
 
-        _auditService.Success(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(gauditData: auditData, gTargetCredentialObject: archiveGroup));
+        _auditService.Success(context, AuditEventBase.PasswordArchiveToggled, new AuditObjects(auditData: auditData, gTargetCredentialObject: archiveGroup));
 
         dataScope.Repository.Save(archiveSettings);
       }
@@ -306,7 +306,7 @@ namespace BelriZo.Business.PasswordArchive
         {
           if (!_accessVerifier.UserHasPermissionOnParent(actingUser, credentialId, p => p.ArchiveEntries))
           {
-            _auditService.Denied(dataContext, AuditEventBase.CredentialDeleted, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: credential));
+            _auditService.Denied(dataContext, AuditEventBase.CredentialDeleted, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: credential));
             throw new BLFaultExceptionAccessDenied(
               "Access denied. \"" + actingUser.UserName +
               "\" does not have permission to archive the entry \"" + credential.Name + "\".");
@@ -330,7 +330,7 @@ namespace BelriZo.Business.PasswordArchive
 
         // The success audit is written before the save. If the flush fails, the audit record is
         // already there.
-        _auditService.Success(dataContext, AuditEventBase.CredentialArchived, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: credential));
+        _auditService.Success(dataContext, AuditEventBase.CredentialArchived, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: credential));
 
         dataScope.Repository.SaveAndFlush(credential);
       }
@@ -410,7 +410,7 @@ namespace BelriZo.Business.PasswordArchive
         if (!_accessVerifier.UserHasPermissionOnParent(actingUser, credentialGroupId, p => p.ArchiveFolders))
         {
           Console.WriteLine("ArchiveGroup - Audit Denied");
-          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupArchived, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupArchived, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
           Console.WriteLine("ArchiveGroup - Throw BLFaultExceptionAccessDenied");
           throw new BLFaultExceptionAccessDenied(string.Format("Access denied. \"{0}\" does not have permission to archive folders from \"{1}\".", actingUser.UserName, credentialGroupToDelete.Parent.Name));
         }
@@ -422,7 +422,7 @@ namespace BelriZo.Business.PasswordArchive
         if (CantArchiveGroups(credentialGroupToDelete, actingUser))
         {
           Console.WriteLine("ArchiveGroup - Audit Denied");
-          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupDeleted, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupDeleted, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
           throw new BLFaultExceptionAccessDenied(
             String.Format(
               "Access denied. \"{0}\" does not have permission to archive hidden folder inside \"{1}\".",
@@ -436,7 +436,7 @@ namespace BelriZo.Business.PasswordArchive
         if (CantArchiveEntries(credentialGroupToDelete, actingUser))
         {
           Console.WriteLine("ArchiveGroup - Audit Denied");
-          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupDeleted, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupDeleted, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
           throw new BLFaultExceptionAccessDenied(
             String.Format(
               "Access denied. \"{0}\" does not have permission to archive hidden entry inside \"{1}\".",
@@ -452,7 +452,7 @@ namespace BelriZo.Business.PasswordArchive
         }
         
         Console.WriteLine("ArchiveGroup - Audit Success");
-        _auditService.Success(dataContext, AuditEventBase.CredentialGroupArchived, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
+        _auditService.Success(dataContext, AuditEventBase.CredentialGroupArchived, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: credentialGroupToDelete));
 
         Console.WriteLine("ArchiveGroup - Prepare For Archive");
         // This must run before Parent is reassigned below, because the parent id is read from the
@@ -629,14 +629,14 @@ namespace BelriZo.Business.PasswordArchive
         // Only allow restoring to un-archived folders
         if (parentCredentialGroup.Id == archiveSettings.ArchiveFolder.Id || parentCredentialGroup.ArchivedFromGroup != null)
         {
-          _auditService.Denied(dataContext, AuditEventBase.CredentialMoved, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialMoved, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
           throw new BLFaultExceptionAccessDenied("Access denied. You cannot restore an entry into an archived folder or the Archive.");
         }
 
         // Check move permission on the folder the entry is being restored from
         if (!_accessVerifier.UserHasPermissionOnParent(actingUser, restoreCredential.Id, p => p.MoveEntries))
         {
-          _auditService.Denied(dataContext, AuditEventBase.CredentialMoved, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialMoved, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
           throw new BLFaultExceptionAccessDenied("Access denied. \"" + actingUser.UserName +
                                                  "\" requires MoveEntries permission on folder \"" + sourceCredentialGroup.Name + "\".");
         }
@@ -645,12 +645,12 @@ namespace BelriZo.Business.PasswordArchive
         if ((restoreCredential.ArchivedFromGroup != parentCredentialGroup.Id && !_accessVerifier.UserHasPermissionOnObject(actingUser, parentCredentialGroup.Id, p => p.MoveEntries))
           || !_accessVerifier.UserHasPermissionOnObject(actingUser, parentCredentialGroup.Id, p => p.AddEntries))
         {
-          _auditService.Denied(dataContext, AuditEventBase.CredentialMoved, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialMoved, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
           throw new BLFaultExceptionAccessDenied("Access denied. \"" + actingUser.UserName +
                                                  "\" requires AddEntries or MoveEntries permission on folder \"" + parentCredentialGroup.Name + "\".");
         }
 
-        _auditService.Success(dataContext, AuditEventBase.CredentialRestored, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
+        _auditService.Success(dataContext, AuditEventBase.CredentialRestored, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredential, gDestCredentialObject: parentCredentialGroup));
 
         // Access rows are removed before the move. The entry then picks up its access from the
         // destination folder.
@@ -735,14 +735,14 @@ namespace BelriZo.Business.PasswordArchive
 
         if (parentCredentialGroup.Id == archiveSettings.ArchiveFolder.Id || parentCredentialGroup.ArchivedFromGroup != null)
         {
-          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(gUsageComment:usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment:usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
           throw new BLFaultExceptionAccessDenied("Access denied. You cannot restore a folder into an archived folder or the Archive.");
         }
 
         // Check move permission on the folder the folder is being restored from
         if (!_accessVerifier.UserHasPermissionOnParent(actingUser, restoreCredentialGroup.Id, p => p.MoveFolders))
         {
-          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
           throw new BLFaultExceptionAccessDenied("Access denied. \"" + actingUser.UserName +
                                                  "\" requires MoveFolders permission on folder \"" + sourceCredentialGroup2.Name + "\".");
         }
@@ -751,12 +751,12 @@ namespace BelriZo.Business.PasswordArchive
         if ((restoreCredentialGroup.ArchivedFromGroup != parentCredentialGroup.Id && !_accessVerifier.UserHasPermissionOnObject(actingUser, parentCredentialGroup.Id, p => p.MoveFolders))
           || !_accessVerifier.UserHasPermissionOnObject(actingUser, parentCredentialGroup.Id, p => p.AddFolders))
         {
-          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
+          _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
           throw new BLFaultExceptionAccessDenied("Access denied. \"" + actingUser.UserName +
                                                  "\" requires AddFolders or MoveFolders permission on folder \"" + parentCredentialGroup.Name + "\".");
         }
 
-        _auditService.Success(dataContext, AuditEventBase.CredentialGroupRestored, new AuditObjects(gUsageComment: usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
+        _auditService.Success(dataContext, AuditEventBase.CredentialGroupRestored, new AuditObjects(usageComment: usageComment, gTargetCredentialObject: restoreCredentialGroup, gDestCredentialObject: parentCredentialGroup));
 
         // The whole subtree loses its archive markers and its access rows before the folder is
         // moved.

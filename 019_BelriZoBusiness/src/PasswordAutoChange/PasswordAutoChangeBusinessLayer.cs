@@ -207,9 +207,9 @@ namespace BelriZo.Business.PasswordAutoChange
                 dataModel.TriggerId = CreateScheduledTriggerAndProcessor(dataModel);
                 _auditService.Success(dataContext, AuditEventBase.CredentialHostCreated, new AuditObjects
                     {
-                        ResponseComment = usageComment,
-                        P1 = (AuditData)null,
-                        CredentialHost1 = dataModel
+                        UsageComment = usageComment,
+                        AuditData = (AuditData)null,
+                        CredentialHost = dataModel
                     }
                 );
                 // The host is saved with the id chosen above, so it matches the id held by the
@@ -252,9 +252,9 @@ namespace BelriZo.Business.PasswordAutoChange
 
                 _auditService.Success(dataContext, AuditEventBase.CredentialHostDeleted, new AuditObjects
                     {
-                        ResponseComment = usageComment,
-                        P1 = (AuditData)null,
-                        CredentialHost1 = dataModel
+                        UsageComment = usageComment,
+                        AuditData = (AuditData)null,
+                        CredentialHost = dataModel
                     }
                 );
                 dataScope.Repository.DeleteAndFlush(dataModel);
@@ -299,9 +299,9 @@ namespace BelriZo.Business.PasswordAutoChange
 
                 _auditService.Success(dataContext, AuditEventBase.CredentialHostSelected, new AuditObjects
                     {
-                        ResponseComment = usageComment,
-                        CredentialObject1 = currentCredentialObject,
-                        CredentialHost1 = dataModel
+                        UsageComment = usageComment,
+                        CredentialObject = currentCredentialObject,
+                        CredentialHost = dataModel
                     }
                 );
                 dataScope.Repository.SaveAndFlush(currentCredentialObject);
@@ -341,9 +341,9 @@ namespace BelriZo.Business.PasswordAutoChange
 
                 _auditService.Success(dataContext, AuditEventBase.CredentialHostDeselected, new AuditObjects
                     {
-                        ResponseComment = usageComment,
-                        CredentialObject1 = currentCredentialObject,
-                        CredentialHost1 = dataModel
+                        UsageComment = usageComment,
+                        CredentialObject = currentCredentialObject,
+                        CredentialHost = dataModel
                     }
                 );
                 dataScope.Repository.SaveAndFlush(currentCredentialObject);
@@ -442,8 +442,8 @@ namespace BelriZo.Business.PasswordAutoChange
                             _auditService.Success(dataContext, AuditEventBase.PasswordAutoChangeProcessorExecuted,
                                 new AuditObjects()
                                 {
-                                    CredentialObject1 = co,
-                                    CredentialHost1 = host
+                                    CredentialObject = co,
+                                    CredentialHost = host
                                 });
                         }
                         foreach (var c in credentialList)
@@ -502,9 +502,9 @@ namespace BelriZo.Business.PasswordAutoChange
                 auditData["ErrorMessage"] = ex.Message;
                 _auditService.Error(dataContext, AuditEventBase.PasswordAutoUpdateFailed, new AuditObjects()
                     {
-                        P1 = auditData,
-                        CredentialObject1 = credential,
-                        CredentialHost1 = host
+                        AuditData = auditData,
+                        CredentialObject = credential,
+                        CredentialHost = host
                     });
                 throw ex;
             }
@@ -549,8 +549,8 @@ namespace BelriZo.Business.PasswordAutoChange
                     _auditService.Success(dataContext, AuditEventBase.PasswordAutoUpdateSucceeded,
                         new AuditObjects()
                         {
-                            CredentialObject1 = credential,
-                            CredentialHost1 = host
+                            CredentialObject = credential,
+                            CredentialHost = host
                         });
                 }
                 catch (PasswordAutoChangeException)
@@ -576,9 +576,9 @@ namespace BelriZo.Business.PasswordAutoChange
                 auditData["ErrorMessage"] = ex.Message;
                 _auditService.Error(dataContext, AuditEventBase.PasswordAutoUpdateFailed, new AuditObjects()
                 {
-                    P1 = auditData,
-                    CredentialObject1 = credential,
-                    CredentialHost1 = host
+                    AuditData = auditData,
+                    CredentialObject = credential,
+                    CredentialHost = host
                 });
                 throw;
             }

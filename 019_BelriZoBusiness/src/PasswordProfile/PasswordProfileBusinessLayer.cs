@@ -45,7 +45,7 @@ namespace BelriZo.Business.PasswordProfile
 
                 // The audit entry is written before the save, so a failed save can still leave a
                 // success record.
-                _auditService.Success(dataContext, AuditEventBase.PasswordProfileCreated, new AuditObjects(passwordProfileInfo: java));
+                _auditService.Success(dataContext, AuditEventBase.PasswordProfileCreated, new AuditObjects(passwordProfile: java));
 
                 scope.Repository.SaveAndFlush(java);
 
@@ -118,7 +118,7 @@ namespace BelriZo.Business.PasswordProfile
                 {
                     sourcePasswordProfile.CopyToModel(passwordProfile);
 
-                    _auditService.Success(dataContext, AuditEventBase.PasswordProfileUpdated, new AuditObjects(passwordProfileInfo: passwordProfile));
+                    _auditService.Success(dataContext, AuditEventBase.PasswordProfileUpdated, new AuditObjects(passwordProfile: passwordProfile));
 
                     scope.Repository.SaveAndFlush(passwordProfile);
                 }
@@ -145,7 +145,7 @@ namespace BelriZo.Business.PasswordProfile
                                                            "\" does not have permission to delete password profiles.");
                 }
 
-                _auditService.Success(dataContext, AuditEventBase.PasswordProfileDeleted, new AuditObjects(passwordProfileInfo: passwordProfile));
+                _auditService.Success(dataContext, AuditEventBase.PasswordProfileDeleted, new AuditObjects(passwordProfile: passwordProfile));
 
                 scope.Repository.Delete(passwordProfile);
                 scope.FlushAndComplete();

@@ -37,7 +37,7 @@ namespace BelriZo.Business
                 {
                     if (targetCommentTrigger.Name != sourceCommentTrigger.Name)
                     {
-                        _auditService.Success(dataContext, AuditEventBase.CommentTriggerNameChanged, new(null, CredObjAction: targetCommentTrigger, CustomValues: new() { { "newName", sourceCommentTrigger.Name } }));
+                        _auditService.Success(dataContext, AuditEventBase.CommentTriggerNameChanged, new(null, credObjAction: targetCommentTrigger, auditData: new() { { "newName", sourceCommentTrigger.Name } }));
                     }
 
                     // Each entry compares the stored flag with the incoming one under a fixed key
@@ -87,7 +87,7 @@ namespace BelriZo.Business
                     if (auditData.Count > 0)
                     {
                         targetCommentTrigger.Name = sourceCommentTrigger.Name;
-                        _auditService.Success(dataContext, AuditEventBase.CommentTriggerUpdated, new(null, CredObjAction: targetCommentTrigger, CustomValues: auditData));
+                        _auditService.Success(dataContext, AuditEventBase.CommentTriggerUpdated, new(null, credObjAction: targetCommentTrigger, auditData: auditData));
                     }
                 }
 
@@ -116,13 +116,13 @@ namespace BelriZo.Business
 
                 if (!currentUser.HasPermission(new CommentTriggerPermission()))
                 {
-                    _auditService.Denied(dataContext, AuditEventBase.CommentTriggerDeleted, new(null, CredObjAction: commentTrigger));
+                    _auditService.Denied(dataContext, AuditEventBase.CommentTriggerDeleted, new(null, credObjAction: commentTrigger));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to delete comment triggers.");
                 }
 
                 // The success event is written before the delete while the trigger still exists
                 // and can be referenced by the event.
-                _auditService.Success(dataContext, AuditEventBase.CommentTriggerDeleted, new(null, CredObjAction: commentTrigger));
+                _auditService.Success(dataContext, AuditEventBase.CommentTriggerDeleted, new(null, credObjAction: commentTrigger));
                 tds.Repository.Delete(commentTrigger);
 
                 // Only this call completes the transaction. Any exception thrown earlier leaves
@@ -173,7 +173,7 @@ namespace BelriZo.Business
                 sourcePermissionSet.CopyToModel(targetPermissionSet);
                 // The creation event is written before the save. The id is only read after
                 // SaveAndFlush, once the save has completed.
-                _auditService.Success(dataContext, AuditEventBase.PermissionSetCreated, new(null, CredObjAction: targetPermissionSet));
+                _auditService.Success(dataContext, AuditEventBase.PermissionSetCreated, new(null, credObjAction: targetPermissionSet));
 
                 tds.Repository.SaveAndFlush(targetPermissionSet);
                 result = targetPermissionSet.Id;
@@ -239,7 +239,7 @@ namespace BelriZo.Business
                 {
                     if (sourcePermissionSet.Name != targetPermissionSet.Name)
                     {
-                        _auditService.Success(dataContext, AuditEventBase.PermissionSetNameChanged, new(null, CredObjAction: targetPermissionSet, CustomValues: new() { { "newName", sourcePermissionSet.Name } }));
+                        _auditService.Success(dataContext, AuditEventBase.PermissionSetNameChanged, new(null, credObjAction: targetPermissionSet, auditData: new() { { "newName", sourcePermissionSet.Name } }));
                     }
 
                     // Each entry compares the stored value with the incoming one under a fixed
@@ -298,7 +298,7 @@ namespace BelriZo.Business
                     if (auditData.Count > 0)
                     {
                         targetPermissionSet.Name = sourcePermissionSet.Name;
-                        _auditService.Success(dataContext, AuditEventBase.PermissionSetUpdated, new(null, CredObjAction: targetPermissionSet, CustomValues: auditData));
+                        _auditService.Success(dataContext, AuditEventBase.PermissionSetUpdated, new(null, credObjAction: targetPermissionSet, auditData: auditData));
                     }
                 }
 
@@ -355,7 +355,7 @@ namespace BelriZo.Business
                     throw new BLFaultExceptionInvalidArgument("Cannot delete the permission set that is currently set as the default access level.");
                 }
 
-                _auditService.Success(dataContext, AuditEventBase.PermissionSetDeleted, new(null, CredObjAction: permissionSet));
+                _auditService.Success(dataContext, AuditEventBase.PermissionSetDeleted, new(null, credObjAction: permissionSet));
 
                 tds.Repository.Delete(permissionSet);
                 // Only this call completes the transaction. Any exception thrown earlier leaves

@@ -1,12 +1,36 @@
+using System;
 using System.Linq.Expressions;
 using BelriZo.Business.Data;
 
 namespace BelriZo.Business.AccessVerification
 {
 	/// <summary>
-	/// This class has no members at present.
+	/// What a user may see of folders and entries, as query expressions.
 	/// </summary>
 	public static class CredentialObjectExpressions
 	{
+		/// <summary>
+		/// A folder the user may see: it may view folders there.
+		/// </summary>
+		public static Expression<Func<ICredentialGroup, bool>> IsFolderVisible(IUser user)
+		{
+			return AccessLevelExpressions.HasAccessLevel<ICredentialGroup>(user, p => p.ViewFolders);
+		}
+
+		/// <summary>
+		/// An entry the user may see: it may view entry names there.
+		/// </summary>
+		public static Expression<Func<ICredential, bool>> IsCredentialVisible(IUser user)
+		{
+			return AccessLevelExpressions.HasAccessLevel<ICredential>(user, p => p.ViewEntryNames);
+		}
+
+		/// <summary>
+		/// An entry whose password the user may see.
+		/// </summary>
+		public static Expression<Func<ICredential, bool>> IsCredentialPasswordVisible(IUser user)
+		{
+			return AccessLevelExpressions.HasAccessLevel<ICredential>(user, p => p.ViewEntryPassword);
+		}
 	}
 }

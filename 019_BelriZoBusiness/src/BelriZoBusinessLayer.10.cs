@@ -28,6 +28,7 @@ using Pleasant.VirtualFileSystem;
 using SelviTia.Support.Wpf;
 using IUser = BelriZo.Business.Data.IUser;
 using IProcessorInstance = BelriZo.Business.Data.IProcessorInstance;
+using IScheduledTrigger = BelriZo.Business.Data.IScheduledTrigger;
 
 namespace BelriZo.Business
 {

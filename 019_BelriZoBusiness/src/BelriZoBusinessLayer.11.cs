@@ -6,6 +6,7 @@ using Pleasant.Extensions;
 using BeltaTor;
 using Pleasant.Logging;
 using BelriZo.Business.Data;
+using AdministerUsersPermission = BeltaTor.AdministerUsersPermission;
 
 namespace BelriZo.Business
 {

@@ -47,11 +47,11 @@ namespace BelriZo.Business
                     "Access denied. <{0}> does not have permission to view history for credential with id <{1}>",
                     dataContext.CurrentUser.UserName, credentialId));
               List<Revision<ICustomField>> revisions =
-                scope.Repository.RevisionsForTypeQuery<ICustomField>()
+                scope.Repository.RevisionsForTypeQuery<ICustomField>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(credentialId))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .GetResultsAsRevisions<ICustomField>().ToList();
-              IList<Guid> deletedCustomFieldRevisionIds = scope.Repository.RevisionsForTypeQuery<ICustomField>()
+              IList<Guid> deletedCustomFieldRevisionIds = scope.Repository.RevisionsForTypeQuery<ICustomField>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(null))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .AddProjection(AuditEntity.Id()).GetResultList<Guid>();
@@ -72,12 +72,12 @@ namespace BelriZo.Business
                     "Access denied. <{0}> does not have permission to view history for credential with id <{1}>",
                     dataContext.CurrentUser.UserName, credentialId));
               List<Revision<IFileAttachment>> revisions =
-                scope.Repository.RevisionsForTypeQuery<IFileAttachment>()
+                scope.Repository.RevisionsForTypeQuery<IFileAttachment>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(credentialId))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .GetResultsAsRevisions<IFileAttachment>().ToList();
               IList<Guid> deletedFileAttachmentRevisionIds =
-                scope.Repository.RevisionsForTypeQuery<IFileAttachment>()
+                scope.Repository.RevisionsForTypeQuery<IFileAttachment>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(null))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .AddProjection(AuditEntity.Id()).GetResultList<Guid>();
@@ -111,12 +111,12 @@ namespace BelriZo.Business
               List<Revision<ITag>> revisions = new List<Revision<ITag>>();
               foreach (Guid relId in tagCredentialRelIds)
               {
-                revisions.AddRange(scope.Repository.RevisionsForTypeQuery<ITag>()
+                revisions.AddRange(scope.Repository.RevisionsForTypeQuery<ITag>(false, true)
                   .Add(new IdentifierEqAuditExpression(relId, true))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .GetResultsAsRevisions<ITag>());
               }
-              IList<Guid> deletedTagIds = scope.Repository.RevisionsForTypeQuery<ITag>()
+              IList<Guid> deletedTagIds = scope.Repository.RevisionsForTypeQuery<ITag>(false, true)
                 .Add(AuditEntity.RevisionType().Eq(RevisionType.Deleted))
                 .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                 .AddProjection(AuditEntity.Id()).GetResultList<Guid>();
@@ -145,7 +145,7 @@ namespace BelriZo.Business
               string.Format(
                 "Access denied. <{0}> does not have permission to view proxy settings for credential with id <{1}>",
                 dataContext.CurrentUser.UserName, credentialId));
-        return scope.Repository.RevisionsForTypeQuery<IProxyPostUrl>()
+        return scope.Repository.RevisionsForTypeQuery<IProxyPostUrl>(false, true)
           .Add(AuditEntity.RevisionNumber().Eq(revisionNumber))
           .GetResultsAsRevisions<IProxyPostUrl>().ToList();
       }
@@ -170,7 +170,7 @@ namespace BelriZo.Business
                 "Access denied. <{0}> does not have permission to view proxy settings for credential with id <{1}>",
                 dataContext.CurrentUser.UserName, credentialId));
 
-        return scope.Repository.RevisionsForTypeQuery<IProxyRedirectUrl>()
+        return scope.Repository.RevisionsForTypeQuery<IProxyRedirectUrl>(false, true)
           .Add(AuditEntity.RevisionNumber().Eq(revisionNumber))
           .GetResultsAsRevisions<IProxyRedirectUrl>().ToList();
       }
@@ -259,7 +259,7 @@ namespace BelriZo.Business
               "Access denied. <{0}> does not have permission to view history for credential with id <{1}>",
               dataContext.CurrentUser.UserName, credentialId));
 
-        List<Revision<ICredential>> revisions = scope.Repository.RevisionsForTypeQuery<ICredential>()
+        List<Revision<ICredential>> revisions = scope.Repository.RevisionsForTypeQuery<ICredential>(false, true)
           .Add(new IdentifierEqAuditExpression(credentialId, true))
           .GetResultsAsRevisions<ICredential>().OrderByDescending(r => r.RevisionNumber).Take(2).ToList();
         if (revisions.Count() == 2)

@@ -6,6 +6,7 @@ using BelriZo.Business.Data;
 using BelriZo.Business.Notifications;
 using MelveTec;
 using BeltaTor.Model;
+using IUser = BelriZo.Business.Data.IUser;
 
 namespace BelriZo.Business
 {

@@ -14,6 +14,7 @@ using BeltaTor.Localization;
 using IUser = BelriZo.Business.Data.IUser;
 using IRole = BelriZo.Business.Data.IRole;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;
+using AdministerUsersPermission = BeltaTor.AdministerUsersPermission;
 
 namespace BelriZo.Business {
     /// <summary>

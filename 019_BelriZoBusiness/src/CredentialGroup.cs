@@ -5,6 +5,7 @@ using Pleasant.Extensions;
 using SelviTia.Support.Wpf;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
+using LinqKit;
 
 namespace BelriZo.Business
 {

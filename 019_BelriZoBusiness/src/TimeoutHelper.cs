@@ -3,6 +3,7 @@ using BeltaTor;
 using BelriZo.Business.Data;
 using BeltaTor.Model;
 using System;
+using User = BelriZo.Business.Data.User;
 
 namespace BelriZo.Business
 {

@@ -9,6 +9,8 @@ using Pleasant.EnvironmentInfo;
 using Pleasant.Formatters;
 using Pleasant.Processing;
 using BelriZo.Business.Data;
+using IScheduledTrigger = BelriZo.Business.Data.IScheduledTrigger;
+using IManualTrigger = BelriZo.Business.Data.IManualTrigger;
 
 namespace BelriZo.Business.BackupRestore
 {

@@ -15,6 +15,7 @@ using System.Linq.Expressions;
 using IRole = BelriZo.Business.Data.IRole;
 using IUser = BelriZo.Business.Data.IUser;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;
+using IUserDirectory = BelriZo.Business.Data.IUserDirectory;
 
 namespace BelriZo.Business.Reports
 {

@@ -13,6 +13,7 @@ using BeltaTor.Model;
 using IRole = BelriZo.Business.Data.IRole;
 using IUser = BelriZo.Business.Data.IUser;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;
+using IUserDirectory = BelriZo.Business.Data.IUserDirectory;
 
 namespace BelriZo.Business.Reports
 {

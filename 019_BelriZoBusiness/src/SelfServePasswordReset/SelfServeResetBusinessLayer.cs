@@ -15,6 +15,7 @@ using System.Data.Common;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using BelriZo.Business.SelfServePasswordReset.Emails;
+using AdministerUsersPermission = BeltaTor.AdministerUsersPermission;
 
 namespace BelriZo.Business.SelfServePasswordReset
 {

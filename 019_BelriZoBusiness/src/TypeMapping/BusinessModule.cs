@@ -38,6 +38,7 @@ using BelriZo.Business.Activation;
 using BelriZo.Licensing;
 using Pleasant.Templating;
 using BelriZo.Business.Templates;
+using SettingsReportPermission = BelriZo.Business.Data.SettingsReportPermission;
 
 namespace BelriZo.Business.TypeMapping
 {

@@ -9,6 +9,7 @@ using BeltaTor;
 using Pleasant.Processing;
 using Pleasant.Processing.Triggers;
 using Quartz.Util;
+using AdministerUsersPermission = BeltaTor.AdministerUsersPermission;
 
 namespace BelriZo.Business.SelfServePasswordReset.Emails
 {

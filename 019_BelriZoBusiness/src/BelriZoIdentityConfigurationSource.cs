@@ -11,17 +11,17 @@ namespace BelriZo.Business {
         public IIdentityConfiguration Build() {
             using (new DataScope(RepoSource.Inherit<IUserOptions>())) {
 
-                // Defaults to NotAllowed unless a licence branch below grants more. The branches
+                // Defaults to Disabled unless a licence branch below grants more. The branches
                 // are checked in order, and reset edition takes precedence over registration.
-                var directorySupport = DirectorySupportStatus.NotAllowed;
+                var directorySupport = DirectorySupportStatus.Disabled;
 
                 if (PasswordServerActivation.IsResetEdition) {
-                    directorySupport = DirectorySupportStatus.DirectorySupportedButNotAllowed;
+                    directorySupport = DirectorySupportStatus.Enabled;
                 } else if (!PasswordServerActivation.IsRegistered) {
-                    directorySupport = DirectorySupportStatus.Crippled;
+                    directorySupport = DirectorySupportStatus.Trial;
                 } else if (PasswordServerActivation.HasFeature(PasswordServerActivation.GeneralAD) &&
                     !PasswordServerActivation.IsMultiTenantDemo) {
-                    directorySupport = DirectorySupportStatus.DirectorySupportedButNotAllowed;
+                    directorySupport = DirectorySupportStatus.Enabled;
                 }
 
                 // Single sign-on follows the self-serve reset feature flag.
@@ -34,7 +34,7 @@ namespace BelriZo.Business {
                 return new IdentityConfiguration(options.InitialRoles.ToList(),
                                                  options.DefaultPolicy,
                                                  PasswordServerActivation.UserLimit,
-                                                 EmailSupportStatus.EmailSupportedAndAllowed,
+                                                 EmailSupportStatus.NotRequired,
                                                  options.EmailConfirmationRequired, options.ManualConfirmationRequired,
                                                  directorySupport, singleSignOn, options.AllowRememberMe);
             }

@@ -15,7 +15,7 @@ namespace BelriZo.Business
         /// </summary>
         public static bool AcceptsCredentials(this ItemAction a)
         {
-            return a == ItemAction.NoParameter || a == ItemAction.CredentialHistory;
+            return a == ItemAction.ItemShow || a == ItemAction.CredentialHistory;
         }
 
         public static bool AcceptsCredentialGroups(this ItemAction a)

@@ -21,9 +21,9 @@ namespace BelriZo.Business.Data
         public StartingFolderOptions StartingFolder { get; set; }
 
         /// <summary>
-        /// Any system value other than None forces every user onto that folder.
+        /// Any system value other than UserPreference forces every user onto that folder.
         /// </summary>
-        public bool StartingFolderLocked => SystemStartingFolder != StartingFolderOptions.None;
+        public bool StartingFolderLocked => SystemStartingFolder != StartingFolderOptions.UserPreference;
 
         public AdvancedFolderSettings(Guid userId)
         {
@@ -46,9 +46,9 @@ namespace BelriZo.Business.Data
                     var resetUser = user == null ? scope.Repository.SingleOrDefault<IResetUser>(userId) : null;
                     var userStartingFolder = user != null ? user.UserPreferences?.StartingFolder : resetUser?.UserPreferences?.StartingFolder;
                     UserStartingFolder = userStartingFolder.GetValueOrDefault(StartingFolderOptions.Root);
-                    // A favourites start with favourites disabled, or None, falls back to Root.
+                    // A favourites start with favourites disabled, or UserPreference, falls back to Root.
                     // Example: UserFavourites with EnableFavourites false gives Root.
-                    UserStartingFolder = ((UserStartingFolder == StartingFolderOptions.UserFavourites && !EnableFavourites) || UserStartingFolder == StartingFolderOptions.None) ? StartingFolderOptions.Root : UserStartingFolder;
+                    UserStartingFolder = ((UserStartingFolder == StartingFolderOptions.UserFavourites && !EnableFavourites) || UserStartingFolder == StartingFolderOptions.UserPreference) ? StartingFolderOptions.Root : UserStartingFolder;
 
                     StartingFolder = StartingFolderLocked ? SystemStartingFolder : UserStartingFolder;
                 }

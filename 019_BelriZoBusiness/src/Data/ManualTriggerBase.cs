@@ -51,7 +51,7 @@ namespace BelriZo.Business.Data
 
         public override TriggerFormat Format
         {
-            get { return TriggerFormat.Anonymous; }
+            get { return TriggerFormat.Manual; }
         }
 
         public override Type TriggerInstanceType

@@ -106,7 +106,7 @@ namespace BelriZo.Business.PasswordAutoChange
             // type outside these three leaves all configs null.
             if (r.HostType == CredentialHostType.ActiveDirectory)
                 r.ActiveDirectoryHostConfig = JsonConvert.DeserializeObject<PasswordChangerDirectoryHostConfig>(model.ConfigJson);
-            else if (r.HostType == CredentialHostType.LDAP)
+            else if (r.HostType == CredentialHostType.OpenLDAP)
                 r.LdapHostConfig = JsonConvert.DeserializeObject<PasswordChangerDirectoryHostConfig>(model.ConfigJson);
             else if (r.HostType == CredentialHostType.Unix)
                 r.UnixHostConfig = JsonConvert.DeserializeObject<PasswordChangerUnixHostConfig>(model.ConfigJson);
@@ -178,7 +178,7 @@ namespace BelriZo.Business.PasswordAutoChange
             // unchanged.
             if (HostType == CredentialHostType.ActiveDirectory)
                 model.ConfigJson = JsonConvert.SerializeObject(ActiveDirectoryHostConfig);
-            else if (HostType == CredentialHostType.LDAP)
+            else if (HostType == CredentialHostType.OpenLDAP)
                 model.ConfigJson = JsonConvert.SerializeObject(LdapHostConfig);
             else if (HostType == CredentialHostType.Unix)
                 model.ConfigJson = JsonConvert.SerializeObject(UnixHostConfig);

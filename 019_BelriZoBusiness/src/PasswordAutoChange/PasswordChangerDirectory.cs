@@ -99,7 +99,7 @@ namespace BelriZo.Business.PasswordAutoChange
             {
                 ActiveDirectorySchema schema = new ActiveDirectorySchema()
                 {
-                    PasswordSendFormat= DirectoryPasswordFormat.Plaintext
+                    PasswordSendFormat= DirectoryPasswordFormat.PlainText
                 };
                 directory.Name = "AD";
                 directory.ConnectionType = "ActiveDirectory";
@@ -108,11 +108,11 @@ namespace BelriZo.Business.PasswordAutoChange
                 connectionFactory.GetSchemaSerializer(directory)
                     .SerializeTo(directory, schema);
             }
-            else if (_hostConfig.HostType == CredentialHostType.OpenLdap)
+            else if (_hostConfig.HostType == CredentialHostType.OpenLDAP)
             {
                 OpenLdapSchema schema = new OpenLdapSchema()
                 {
-                    PasswordSendFormat = DirectoryPasswordFormat.UnicodePwd
+                    PasswordSendFormat = DirectoryPasswordFormat.QuotedUnicode
                 };
                 directory.Name = "OpenLdap";
                 directory.ConnectionType = "OpenLdap";
@@ -125,7 +125,7 @@ namespace BelriZo.Business.PasswordAutoChange
             }
 
 
-            IIdentityConfiguration config = new IdentityConfiguration(new IRole[0], new UserPolicy(), null, EmailSupportStatus.Disabled, false, false, DirectorySupportStatus.Enabled, true, true);
+            IIdentityConfiguration config = new IdentityConfiguration(new IRole[0], new UserPolicy(), null, EmailSupportStatus.NotRequired, false, false, DirectorySupportStatus.Enabled, true, true);
 
             _Connection = connectionFactory.CreateDirectoryConnection(directory, config);
             

@@ -13,7 +13,7 @@ namespace BelriZo.Business.PasswordAutoChange {
                 PasswordChangerUnixHostConfig hostConfig = JsonConvert.DeserializeObject<PasswordChangerUnixHostConfig>(host.ConfigJson);
                 return new PasswordChangerUnix(hostConfig, userConfig);
             }
-            if (host.HostType == CredentialHostType.UNSPECIFIED || host.HostType == CredentialHostType.ActiveDirectory) {
+            if (host.HostType == CredentialHostType.OpenLDAP || host.HostType == CredentialHostType.ActiveDirectory) {
                 PasswordChangerDirectoryUserConfig userConfig = new PasswordChangerDirectoryUserConfig() { DistinguishedName = credential.DirectoryDistinguishedName, Username = credential.Username, Password = credential.PlainTextPassword };
                 PasswordChangerDirectoryHostConfig hostConfig = JsonConvert.DeserializeObject<PasswordChangerDirectoryHostConfig>(host.ConfigJson);
                 return new PasswordChangerDirectory(hostConfig, userConfig);

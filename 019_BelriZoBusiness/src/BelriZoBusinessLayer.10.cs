@@ -174,7 +174,7 @@ namespace BelriZo.Business
          {
             var userLocator = new UserLocator<IUser>();
 
-            var loginUser = userLocator.FindByName(dataScope.Repository, loginUsername, throwIfMoreThanOneMatch: false);
+            var loginUser = userLocator.FindByName(dataScope.Repository, loginUsername);
             if(loginUser == null)
             {
                throw new Exception("Invalid username or password");

@@ -536,7 +536,7 @@ namespace BelriZo.Business
                 // The "Added Entry To Folder" notification goes out before the new entry is built
                 // and flushed. Anyone notified about the parent folder is told even if a later
                 // step throws.
-                var notificationArgs = BelriZoNotificationArgs.Create(parent, x => x.AddEntries, notificationType: "Added Entry To Folder");
+                var notificationArgs = BelriZoNotificationArgs.Create(parent, x => x.AddEntries, action: "Added Entry To Folder");
                 _notificationService.Send(dataContext, notificationArgs);
 
                 ICredential newCredential = ds.Repository.New<ICredential>();
@@ -546,7 +546,7 @@ namespace BelriZo.Business
 
                 // Copying runs after the id is set and includes the detail fields, so the data
                 // model is complete before it is flushed.
-                sourceCredential.CopyToDataModel(ds, newCredential, copyDetailFields: true);
+                sourceCredential.CopyToDataModel(ds, newCredential, true, true, true);
 
                 if (newCredential.Id == Guid.Empty)
                 {
@@ -595,7 +595,7 @@ namespace BelriZo.Business
                 // notification is sent.
                 var result = Credential.FromDataModel(credential, dataContext.CurrentUser);
 
-                var notificationArgs = BelriZoNotificationArgs.Create(credential, x => x.ViewEntryContents, notificationType: "Viewed Entry");
+                var notificationArgs = BelriZoNotificationArgs.Create(credential, x => x.ViewEntryContents, action: "Viewed Entry");
                 _notificationService.Send(dataContext, notificationArgs);
 
                 return result;

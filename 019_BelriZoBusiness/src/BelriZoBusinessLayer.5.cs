@@ -25,7 +25,7 @@ namespace BelriZo.Business
                 // The license check runs before any input validation, so an unlicensed call always
                 // gets access denied.
                 if(!_registrationBusinessLayer.IsLicenseOk())
-                    throw new BLFaultExceptionAccessDenied("Access denied. " + _registrationBusinessLayer.GetUpgradeMessage(obsoleteIncludeLogin: false));
+                    throw new BLFaultExceptionAccessDenied("Access denied. " + _registrationBusinessLayer.GetUpgradeMessage(false));
 
                 var currentUser = dataContext.CurrentUser;
 
@@ -59,7 +59,7 @@ namespace BelriZo.Business
                 }
 
                 //Send notifications...
-                IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(parentFolder, x => x.AddFolders, subjectText: "Added Folder");
+                IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(parentFolder, x => x.AddFolders, action: "Added Folder");
                 // The notification is sent before the folder is created. If the save fails, the
                 // notification has already gone out.
                 _notificationService.Send(dataContext, args, null);
@@ -169,7 +169,7 @@ namespace BelriZo.Business
                     // Audit and notification happen before the save. A failing save still leaves
                     // both behind.
                     _auditService.Success(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, auditData: auditData, credentialObject: group));
-                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(group, x => x.ModifyFolderNames, subjectText: "Modified Folder Name");
+                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(group, x => x.ModifyFolderNames, action: "Modified Folder Name");
                     _notificationService.Send(dataContext, args, usageComment);
 
                     //Otherwise, just update the values...
@@ -400,7 +400,7 @@ namespace BelriZo.Business
                     credentialGroup.Parent = newParent;
                     transaction.Repository.SaveAndFlush(credentialGroup);
                     
-                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(credentialGroup, x => x.MoveFolders, subjectText: "Moved Folder", correspondingCredentialObject: previousParent);
+                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(credentialGroup, x => x.MoveFolders, action: "Moved Folder", oldParent: previousParent);
                     _notificationService.Send(dataContext, args, usageComment);
                 }
                 else

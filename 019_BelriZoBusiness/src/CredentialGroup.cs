@@ -53,6 +53,21 @@ namespace BelriZo.Business
 		}
 
 		/// <summary>
+		/// True when the new parent is the folder itself or lies below it, so the move would make a cycle.
+		/// </summary>
+		public static bool MoveCreatesCircularReference(ICredentialGroup group, ICredentialGroup newParent)
+		{
+			for (var folder = newParent; folder != null; folder = folder.Parent)
+			{
+				if (folder.Id == group.Id)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// Converts a data model object to one that can be consumed by the view and server
 		/// </summary>
 		/// <param name="model">The model to convert</param>

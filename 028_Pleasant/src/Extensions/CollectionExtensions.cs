@@ -23,6 +23,29 @@ namespace Pleasant.Extensions
                 collection.Add(item);
         }
 
+        /// <summary>
+        /// Makes the list hold the items, in their order: what is not among them is removed, what is missing is
+        /// inserted, and an item out of place is moved; items already in place are left alone.
+        /// </summary>
+        public static void SynchronizeFrom<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            var target = items.ToList();
+            for (int i = list.Count - 1; i >= 0; i--)
+            {
+                if (!target.Contains(list[i]))
+                    list.RemoveAt(i);
+            }
+            for (int i = 0; i < target.Count; i++)
+            {
+                var at = list.IndexOf(target[i]);
+                if (at == i)
+                    continue;
+                if (at >= 0)
+                    list.RemoveAt(at);
+                list.Insert(i, target[i]);
+            }
+        }
+
         public static void AddIfNotContains<T>(this ICollection<T> collection, T item)
         {
             if (!collection.Contains(item))

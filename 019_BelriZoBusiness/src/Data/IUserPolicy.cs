@@ -54,6 +54,12 @@ namespace BelriZo.Business.Data
 		bool TwoFactorAllowRemember { get; set; }
 		string TwoFactorConfigurationData { get; set; }
 		bool TwoFactorRequired { get; set; }
+		/// <summary>
+		/// Whether a locked-out user is told by e-mail; what a client address matching no IP filter gets; the IP filters.
+		/// </summary>
+		bool LockoutUserAlertEnabled { get; set; }
+		IpFilteringAction DefaultAction { get; set; }
+		IObservableList<IIpFilteringPolicy> IpFilteringPolicies { get; }
 		new IChallengePolicy ChallengePolicy { get; set; }
 
 		void SetChallengePolicy(IChallengePolicy value, SetOptions options);

@@ -4,6 +4,7 @@ namespace BelriZo.Business.Data
     using Castle.ActiveRecord;
     using BeltaTor.Model;
     using SelviTia.Support;
+    using SelviTia.Support.Wpf;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -14,6 +15,9 @@ namespace BelriZo.Business.Data
     public abstract class UserPolicyBase : ModellerRecordBase, IUserPolicy, IAuditNamed
     {
         private IChallengePolicy _challengePolicy;
+        private bool _lockoutUserAlertEnabled;
+        private IpFilteringAction _defaultAction;
+        private readonly AutomaticObservableCollection<IIpFilteringPolicy> _ipFilteringPolicies;
         private bool _canModifyDisplayName;
         private bool _canModifyEmailAddress;
         private bool _canModifyPhone;
@@ -48,6 +52,9 @@ namespace BelriZo.Business.Data
             this._lockoutMaxFailures = 5;
             this._loginTimeout = TimeSpan.FromMinutes(30);
             this._oAuthTokenTimeout = TimeSpan.FromMinutes(30);
+            this._ipFilteringPolicies = new AutomaticObservableCollection<IIpFilteringPolicy>(new ObservableList<IIpFilteringPolicy>());
+            this._ipFilteringPolicies.ItemAdded += item => item.UserPolicy = (UserPolicy)this;
+            this._ipFilteringPolicies.ItemRemoved += item => item.UserPolicy = null;
             PartialClassInitializer<UserPolicyBase>.Initialize(this);
         }
 
@@ -421,6 +428,48 @@ namespace BelriZo.Business.Data
                 this.NotifyPropertyChanged("ChallengePolicy");
             }
         }
+
+        [Property(ColumnType="Boolean", Access=PropertyAccess.FieldCamelcaseUnderscore, NotNull=true, Default="false")]
+        public virtual bool LockoutUserAlertEnabled
+        {
+            get => 
+                this._lockoutUserAlertEnabled;
+            set
+            {
+                if (this._lockoutUserAlertEnabled != value)
+                {
+                    this._lockoutUserAlertEnabled = value;
+                    this.NotifyPropertyChanged("LockoutUserAlertEnabled");
+                }
+            }
+        }
+
+        [Property(ColumnType="BelriZo.Business.Data.BelriZoModelEnumStringUserTypeIpFilteringAction, BelriZo.Business", Access=PropertyAccess.FieldCamelcaseUnderscore, NotNull=true, Default="Allow")]
+        public virtual IpFilteringAction DefaultAction
+        {
+            get => 
+                this._defaultAction;
+            set
+            {
+                if (this._defaultAction != value)
+                {
+                    this._defaultAction = value;
+                    this.NotifyPropertyChanged("DefaultAction");
+                }
+            }
+        }
+
+        private IObservableList<IIpFilteringPolicy> IpFilteringPoliciesInternal
+        {
+            get => 
+                this._ipFilteringPolicies.List;
+            set => 
+                this._ipFilteringPolicies.List = value;
+        }
+
+        [HasMany(typeof(IpFilteringPolicy), ColumnKey="UserPolicyId", Cascade=ManyRelationCascadeEnum.AllDeleteOrphan, Inverse=true, Lazy=true, CustomAccess="BelriZo.Business.Data.BelriZoModelInternalPropertyAccessor, BelriZo.Business", CollectionType=typeof(ObservableBagType<IIpFilteringPolicy>), RelationType=RelationType.Bag, OptimisticLock=false)]
+        public virtual IObservableList<IIpFilteringPolicy> IpFilteringPolicies =>
+            this._ipFilteringPolicies;
 
         public virtual Guid AuditId => 
             this.Id;

@@ -11,6 +11,7 @@ using Pleasant.Processing;
 using BelriZo.Localization;
 using SelviTia.Support.Wpf;
 using SelviTia.Support;
+using Pleasant.Extensions;
 using ITriggerInstance = BelriZo.Business.Data.ITriggerInstance;
 using IScheduledTrigger = BelriZo.Business.Data.IScheduledTrigger;
 using IProcessorInstance = BelriZo.Business.Data.IProcessorInstance;

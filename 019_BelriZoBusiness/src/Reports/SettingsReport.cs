@@ -257,7 +257,7 @@ namespace BelriZo.Business.Reports
                 // GetAppliedPolicy returns for the built identity configuration. Indexing a lookup
                 // with a missing key gives an empty sequence, so a policy with no users gets an
                 // empty AppliedUsers list.
-                var policyToUserMap = scope.Repository.Linq<IUser>().ToLookup(u => u.GetAppliedPolicy(identityConfig).Id, u => u.UserName);
+                var policyToUserMap = scope.Repository.Linq<IUser>().ToLookup(u => u.GetAppliedPolicy<IUserPolicy>(identityConfig).Id, u => u.UserName);
 
                 UsersPolicies = scope.Repository.List<IUserPolicy>().Select(
                     p => new SettingsReportUserPolicy()

@@ -99,12 +99,15 @@ namespace MelveTec.Auditing
 		public Revision(T item, IRevisionEntity revisionEntity, RevisionType revisionType)
 		{
 			Item = item;
+			RevisionEntity = revisionEntity;
 			RevisionNumber = revisionEntity.RevisionNumber;
 			RevisionDate = new DateTimeOffset(DateTime.SpecifyKind(revisionEntity.RevisionDate, DateTimeKind.Utc));
 			RevisionType = revisionType;
 		}
 
 		public T Item { get; private set; }
+		/// <summary>The model's revision entity (who made the change, for instance).</summary>
+		public IRevisionEntity RevisionEntity { get; private set; }
 		public long RevisionNumber { get; private set; }
 		public DateTimeOffset RevisionDate { get; private set; }
 		public RevisionType RevisionType { get; private set; }

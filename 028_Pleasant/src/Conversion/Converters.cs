@@ -38,6 +38,9 @@ namespace Pleasant.Conversion
 
 		/// <summary>ToNullableBool, with false for no value.</summary>
 		public static bool ToBool(object value) => ToNullableBool(value) ?? false;
+
+		/// <summary>A setting's text as a flag; null when it is missing or no flag.</summary>
+		public static bool? ToNullableBool(this string value) => ToNullableBool((object)value);
 	}
 
 	public static class ByteArrayConverter

@@ -39,7 +39,7 @@ namespace Pleasant.Conversion
 		/// <summary>ToNullableBool, with false for no value.</summary>
 		public static bool ToBool(object value) => ToNullableBool(value) ?? false;
 
-		/// <summary>A setting's text as a flag; null when it is missing or no flag.</summary>
+		/// <summary>A setting's text as a flag (as ToNullableBool reads it); null when it is missing.</summary>
 		public static bool? ToNullableBool(this string value) => ToNullableBool((object)value);
 	}
 

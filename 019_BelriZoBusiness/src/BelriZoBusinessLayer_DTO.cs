@@ -133,16 +133,16 @@ namespace BelriZo.Business
 
                 // ICredentialObject only fields
                 model.Tags.AddRange(cred.Tags);
-                model.CustomFields.AddRange(cred.CustomFields.Select((m => new CustomField()
+                model.CustomFields.AddRange(cred.CustomFields.Select((m => new Data.CustomField()
                 {
                     Name = m.Name,
                     Value = m.Value,
                     FieldType = m.FieldType
                 })));
-                model.FileAttachments.AddRange(cred.FileAttachments.Select((m => new FileAttachment()
+                model.FileAttachments.AddRange(cred.FileAttachments.Select((m => new Data.FileAttachment()
                 {
                     FileName = m.FileName,
-                    FileAttachmentData = new FileAttachmentData()
+                    FileAttachmentData = new Data.FileAttachmentData()
                     {
                         FileData = m.FileAttachmentData.FileData
                     }

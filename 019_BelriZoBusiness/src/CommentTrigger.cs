@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Pleasant.Extensions;
 using BelriZo.Business.Data;
 using Obtics.Collections;

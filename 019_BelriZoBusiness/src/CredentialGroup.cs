@@ -53,6 +53,17 @@ namespace BelriZo.Business
 		}
 
 		/// <summary>
+		/// The root folder (the one folder without a parent), in the scope's repository.
+		/// </summary>
+		public static ICredentialGroup GetRootGroup()
+		{
+			using (var scope = new DataScope())
+			{
+				return scope.Repository.Linq<ICredentialGroup>().Single(g => g.Parent == null);
+			}
+		}
+
+		/// <summary>
 		/// True when the new parent is the folder itself or lies below it, so the move would make a cycle.
 		/// </summary>
 		public static bool MoveCreatesCircularReference(ICredentialGroup group, ICredentialGroup newParent)

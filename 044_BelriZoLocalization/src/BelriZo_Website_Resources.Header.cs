@@ -496,5 +496,11 @@ namespace BelriZo.Localization {
                 return ResourceManager.GetString("UserAccessReportPermissionDescription", resourceCulture);
             }
         }
+        
+        public static string PasswordStrengthError {
+            get {
+                return ResourceManager.GetString("PasswordStrengthError", resourceCulture);
+            }
+        }
     }
 }

@@ -40,7 +40,7 @@ namespace BelriZo.Business.AccessVerification
             return c => c.VisibleAncestors.Any(a => a.AccessRows.Any(r => rowExpr.Invoke(r)));
         }
 
-        private static Expression<Func<IAccessRow, bool>> GrantingRowExpression(Data.IUser user, Expression<Func<IPermissionSet, bool>> permissionExpr, bool noExpiry)
+        internal static Expression<Func<IAccessRow, bool>> GrantingRowExpression(Data.IUser user, Expression<Func<IPermissionSet, bool>> permissionExpr, bool noExpiry)
         {
             var inRoles = InRolesExpression(user);
             var now = DateTimeOffset.Now;

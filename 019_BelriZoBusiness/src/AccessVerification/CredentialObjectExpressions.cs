@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Linq.Expressions;
+using LinqKit;
 using BelriZo.Business.Data;
 
 namespace BelriZo.Business.AccessVerification
@@ -23,6 +25,16 @@ namespace BelriZo.Business.AccessVerification
 		public static Expression<Func<ICredential, bool>> IsCredentialVisible(IUser user)
 		{
 			return AccessLevelExpressions.HasAccessLevel<ICredential>(user, p => p.ViewEntryNames);
+		}
+
+		/// <summary>
+		/// A folder or entry on which the user, or one of its roles, holds an unexpired access row among the given
+		/// ones, itself or through a folder above it from which access is inherited.
+		/// </summary>
+		public static Expression<Func<ICredentialObject, bool>> IsCredentialObjectAccessibleByUser(IUser user, IQueryable<IAccessRow> accessRows)
+		{
+			var rowExpr = AccessLevelExpressions.GrantingRowExpression(user, p => true, false);
+			return c => accessRows.Any(r => c.VisibleAncestors.Contains(r.CredentialObject) && rowExpr.Invoke(r));
 		}
 
 		/// <summary>

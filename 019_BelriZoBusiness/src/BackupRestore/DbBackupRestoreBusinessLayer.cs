@@ -288,7 +288,7 @@ namespace BelriZo.Business.BackupRestore
                                .Select(f => new DbRestoreSystemItem
                                             {
                                                 Path = Path.Combine(path, f.Name),
-                                                Name = "{0} ({1})".FormatString(f.Name, SizeFormatter.ByteSize(f.Length, 2, true)),
+                                                Name = string.Format("{0} ({1})", f.Name, SizeFormatter.ByteSize(f.Length, 2, true)),
                                                 Type = DbRestoreSystemItem.ItemType.File
                                             }));
 

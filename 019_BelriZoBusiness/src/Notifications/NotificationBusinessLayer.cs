@@ -19,7 +19,7 @@ namespace BelriZo.Business.Notifications
         private readonly BusinessWrapper _businessWrapper;
 
         private readonly Expression<Func<INotification, IEnumerable<IUser>>> ReceipientsFromNotification = n
-            => n.Users.Select(u => u.User);
+            => n.RecipientUsers.Concat(n.RecipientRoles.SelectManyRecursiveCyclic(r => r.ParentRoles).SelectMany(r => r.DirectUsers)).Distinct();
 
         public IEnumerable<PasswordExpiryMessageData> GatherEmailMessages(BelriZoDataContext dataContext)
         {

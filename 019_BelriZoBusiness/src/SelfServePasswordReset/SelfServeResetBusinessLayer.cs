@@ -935,7 +935,7 @@ namespace BelriZo.Business.SelfServePasswordReset
             int attempt = 0;
             while (attempt < 10)
             {
-                using (var scope = new TransactionDataScope(1000 * 60))
+                using (var scope = new TransactionDataScope())
                 {
                     try
                     {

@@ -352,7 +352,7 @@ namespace BelriZo.Business.SessionRecording
                     }
 
                     // Walks the folder and all its descendants and collects their credentials.
-                    var creds = credGrp.SelectManyRecursive(g => g.Children).SelectMany(g => g.Credentials);
+                    var creds = credGrp.SelectManyRecursiveCyclic(g => g.Children).SelectMany(g => g.Credentials);
 
                     return creds.Where(c => AccessLevelExpressions.HasAccessLevel<ICredential>(authenticatedUser, p => p.ViewRecordedSessions).Invoke(c))
                                 .SelectMany(c => c.ProxySessionRecords)

@@ -171,6 +171,21 @@ namespace BelriZo.Business.Reports.PasswordReports
 		}
 
 
+		/// <summary>
+		/// The password fetches by the user name in the range, one row each, for the entries whose passwords the
+		/// current user may see.
+		/// </summary>
+		private static List<PasswordAccessReportInfo> GetPasswordAccessReportInfo(DataRepository repo, string username, Dtz start, Dtz end, IUser currentUser)
+		{
+			var fetchedEventTypes = repo.Linq<IAssignedAuditEventType>().Where(m => m.Identifier == AuditEventBase.PasswordFetchedIdentifier).ToList();
+			var visibleCreds = repo.Linq<ICredential>().Where(CredentialObjectExpressions.IsCredentialPasswordVisible(currentUser));
+			return repo.Linq<IAuditEvent>().Where(AuditEventUserAndDateRangeExpression(fetchedEventTypes, username, start, end))
+				.Where(m => visibleCreds.Any(c => c.Id == m.CredentialObjectId))
+				.ToList()
+				.Select(m => new PasswordAccessReportInfo(Credential.FromDataModel(repo.Single<ICredential>(m.CredentialObjectId.Value), currentUser), m.EventType, m.RecordCreatedAt.Value))
+				.ToList();
+		}
+
 		private static void SetPasswordModifiedInfo(DataRepository repo, List<PasswordAccessReportInfo> visiblePasswordAccessReportInfos, IUser currentUser)
 		{
 			var credCreatedEventType = repo.Linq<IAssignedAuditEventType>().Single(m => m.Identifier == AuditEventBase.CredentialCreatedIdentifier);

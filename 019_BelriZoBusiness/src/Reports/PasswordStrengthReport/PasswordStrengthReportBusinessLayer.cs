@@ -52,7 +52,7 @@ namespace BelriZo.Business.Reports.PasswordStrengthReport
                         .SingleOrDefault(c => c.Id == credentialId);
 
                 if (cred == null)
-                    throw new BLFaultExceptionInvalidArgument(Resources.Common.InvalidArgument);
+                    throw new BLFaultExceptionInvalidArgument(BelriZoBusinessLayer.ErrorMessageCredentialNotFound);
 
                 // Any measuring error becomes an Error result with strength -1 instead of failing
                 // the whole report.
@@ -64,7 +64,7 @@ namespace BelriZo.Business.Reports.PasswordStrengthReport
                 {
                     ps = new PasswordStrength 
                     {
-                        DescriptiveStrength = Resources.Reports.PwStrengthReport.Error,
+                        DescriptiveStrength = BelriZo.Localization.BelriZo_Website_Resources.PasswordStrengthError,
                         NumericalStrength = -1 
                     };
                 }

@@ -101,6 +101,22 @@ namespace BelriZo.Business
         }
 
         /// <summary>
+        /// Reads the entry the user may see whose address is the url, as the read by id does.
+        /// </summary>
+        private Credential DoReadCredential(BelriZoDataContext dataContext, string url)
+        {
+            using (new DataScope())
+            {
+                var credential = GetCredentials(dataContext).FirstOrDefault(c => c.Url == url);
+                if (credential == null)
+                {
+                    throw new BLFaultExceptionInvalidArgument(ErrorMessageCredentialNotFound);
+                }
+                return DoReadCredential(dataContext, credential.Id);
+            }
+        }
+
+        /// <summary>
         /// Deletes an entry and returns its proxy URLs (the caller clears them from the proxies). A folder
         /// delete passes cascade, having checked the folder already; otherwise DeleteEntries on its folder is
         /// needed, and a comment where one is required.

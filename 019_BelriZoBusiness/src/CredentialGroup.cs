@@ -6,6 +6,7 @@ using SelviTia.Support.Wpf;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
 using LinqKit;
+using MelveTec;
 
 namespace BelriZo.Business
 {

@@ -17,7 +17,7 @@ namespace BelriZo.Business
         /// An object on which, or on a folder above it from which settings are inherited, a comment requirement
         /// applies to the user (directly or through a role) for a comment trigger that passes the test.
         /// </summary>
-        public static Expression<Func<T, bool>> RequiresComment<T>(Data.IUser user, Expression<Func<ICommentTrigger, bool>> triggerExpr) where T : ICredentialObject
+        public static Expression<Func<T, bool>> RequiresComment<T>(Data.IUser user, Expression<Func<ICredObjAction, bool>> triggerExpr) where T : ICredentialObject
         {
             var refersToUser = RequireCommentRefersToUser(user);
             return c => c.VisibleAncestors.Any(a => a.RequireComments.Any(rc => refersToUser.Invoke(rc) && triggerExpr.Invoke(rc.CommentTrigger)));

@@ -49,11 +49,11 @@ namespace BelriZo.Business
 
                 // With no matching rules, an empty trigger is returned instead of null, so callers
                 // can read flags without a null check.
-                if (!result.Any()) return new CommentTrigger();
+                if (!result.Any()) return new Data.CommentTrigger();
 
                 // Triggers from all visible ancestors are merged with Or, so an action needs a
                 // comment if any single rule demands it.
-                var allRequirements = result.Aggregate((a, b) => a.Or(b));
+                var allRequirements = result.Cast<ICredObjAction>().Aggregate((a, b) => a.Or(b));
 
                 return allRequirements;
             }

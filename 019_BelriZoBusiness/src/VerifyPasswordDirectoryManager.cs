@@ -35,10 +35,10 @@ namespace BelriZo.Business
                 return new BeltaTor.IdentityConfiguration(new System.Collections.Generic.List<IRole>(),
                     new UserPolicy(), // <-- Preconfigured to be specific for Password Manager
                     default(int?),
-                    BeltaTor.EmailSupportStatus.NotSupported,
+                    BeltaTor.EmailSupportStatus.NotRequired,
                     false,
                     default(bool),
-                    BeltaTor.DirectorySupportStatus.LDAPAlternateCredentials,
+                    BeltaTor.DirectorySupportStatus.Enabled,
                     false,
                     false);
             }

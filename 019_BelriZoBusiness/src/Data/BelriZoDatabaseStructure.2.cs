@@ -368,7 +368,7 @@ namespace BelriZo.Business.Data
 		/// of their bytes. All other rows get their bytes decoded as text. Rows whose Name is null
 		/// match neither where clause, so their new Value is null.
 		/// </summary>
-		private void AlterCustomFieldColumnType(Database db, MetaTableName table, string[] hexNames)
+		private void AlterCustomFieldColumnType(Database db, MetaTableName table, params string[] hexNames)
 		{
 			string valueName = "Value";
 			// The random suffix keeps the temporary column from clashing with an existing column
@@ -449,7 +449,7 @@ namespace BelriZo.Business.Data
 			return colorTable;
 		}
 
-		private void MakeCustomFieldColorsReadable(Database db, MetaTableName table, MetaTableName colorTable, string[] rgbNames)
+		private void MakeCustomFieldColorsReadable(Database db, MetaTableName table, MetaTableName colorTable, params string[] rgbNames)
 		{
 			string quotedName = db.QuoteColumn("Name");
 			string quotedTable = db.QuoteTable(table);
@@ -590,7 +590,7 @@ namespace BelriZo.Business.Data
 			}
 		}
 
-		private void FixColorHexOrder(Database db, MetaTableName table, string[] rgbNames)
+		private void FixColorHexOrder(Database db, MetaTableName table, params string[] rgbNames)
 		{
 			using (var cmd = db.CreateCommand())
 			{

@@ -1042,58 +1042,57 @@ namespace BelriZo.Business.Data
 #region VirtualDirectory
 
         /// <summary>
-        /// VirtualDirectory uses the type from the Pleasant.VirtualFileSystem namespace rather than
-        /// a BelriZo.Business.Data type. It is still exposed through the BelriZo reader and writer
-        /// interfaces, with the same full set of members.
+        /// VirtualDirectory is read through the BelriZo.Business.Data type, which maps to the same
+        /// entity as the Pleasant.VirtualFileSystem one that the writer base takes.
         /// </summary>
         IQueryable<global::BelriZo.Business.Data.IVirtualDirectory> IBelriZoModelReaderBase.VirtualDirectories
         {
-            get { return this.Linq<Pleasant.VirtualFileSystem.IVirtualDirectory>(); }
+            get { return this.Linq<global::BelriZo.Business.Data.IVirtualDirectory>(); }
         }
 
         ICriteria IBelriZoModelReaderBase.VirtualDirectoryCriteriaQuery()
         {
-            return this.Criteria<Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Criteria<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         IReadOnlyList<global::BelriZo.Business.Data.IVirtualDirectory> IBelriZoModelReaderBase.ListVirtualDirectories()
         {
-            return this.List<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.List<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         Boolean IBelriZoModelReaderBase.AnyVirtualDirectories()
         {
-            return this.Any<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Any<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         Int64 IBelriZoModelReaderBase.CountVirtualDirectories()
         {
-            return this.Count<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Count<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory()
         {
-            return this.Single<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Single<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory(Guid id)
         {
-            return this.Single<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
+            return this.Single<global::BelriZo.Business.Data.IVirtualDirectory>(id);
         }
 
         global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
         {
-            return this.SingleOrDefault<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
+            return this.SingleOrDefault<global::BelriZo.Business.Data.IVirtualDirectory>(id);
         }
 
         global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.NewVirtualDirectory()
         {
-            return this.New<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.New<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReader.VirtualDirectoryProxy(Guid id)
         {
-            return this.GetProxy<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
+            return this.GetProxy<global::BelriZo.Business.Data.IVirtualDirectory>(id);
         }
 
         void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)

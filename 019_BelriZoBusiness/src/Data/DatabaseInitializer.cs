@@ -679,7 +679,7 @@ namespace BelriZo.Business.Data
         {
             // The cron string uses Quartz's seven-field format: seconds, minutes, hours, day of
             // month, month, day of week, year. This one fires every 5 minutes.
-            SetupScheduledProcess<BelriZo.Business.TimedAccess.TimedAccessClass>(
+            SetupScheduledProcess<BelriZo.Business.TimedAccessClass>(
                 "C9BCB4C6-7962-4336-AE65-14E43F548A29", 
                 "TimedAccess",
                 "0 0/5 * 1/1 * ? * ");
@@ -1370,6 +1370,15 @@ DefaultPermSetFull);
                     uow.Repository.DeleteAndFlush(ps);
                 }
             }
+        }
+
+        /// <summary>
+        /// Applies the non-enterprise restrictions again when the registration changes while the server runs (an
+        /// install that loses its enterprise registration keeps only the default access levels).
+        /// </summary>
+        internal static void RestrictNonEnterpriseInstall(bool isEnterprise, bool isRegistered)
+        {
+            RestrictAccessLevels(isEnterprise, isRegistered);
         }
 
         internal static void RestrictEmailTemplates(bool emailTemplatesEnabled, bool isRegistered)

@@ -129,7 +129,7 @@ namespace BelriZo.Business.PasswordAutoChange
 
             _Connection = connectionFactory.CreateDirectoryConnection(directory, config);
             
-            IUser user = new DirectoryUser("", _userConfig.Username, "", null, null, null, _userConfig.DistinguishedName);
+            var user = new DirectoryUser("", _userConfig.Username, "", null, null, null, _userConfig.DistinguishedName);
 
             // The binding name comes from the connection, so the user's distinguished name or
             // username is turned into the form this server type expects.
@@ -166,7 +166,7 @@ namespace BelriZo.Business.PasswordAutoChange
             try
             {
 
-                IUser user = new DirectoryUser("", _userConfig.Username, "", null, null, null, _userConfig.DistinguishedName);
+                var user = new DirectoryUser("", _userConfig.Username, "", null, null, null, _userConfig.DistinguishedName);
 
                 _Connection.SetPassword(user, this._userConfig.Password, newPassword);
             }

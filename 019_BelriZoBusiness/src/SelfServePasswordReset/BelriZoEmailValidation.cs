@@ -18,7 +18,7 @@ namespace BelriZo.Business.SelfServePasswordReset
 
         public BelriZoEmailValidation(BeltaTor.Messages.EmailValidation validationMessages, BeltaTor.IUserLocator<BeltaTor.Model.IUser> userLocator,
             ISelfServeResetBusinessLayer resetBusinessLayer)
-            : base(validationMessages, userLocator)
+            : base(validationMessages)
         {
             this._resetBusinessLayer = resetBusinessLayer;
         }

@@ -15,6 +15,11 @@ namespace BelriZo.Business.SelfServePasswordReset {
     public interface ISelfServeResetBusinessLayer {
 
         /// <summary>
+        /// The user (or reset user) whose e-mail address this is, case and surrounding spaces ignored.
+        /// </summary>
+        T FindByEmail<T>(MelveTec.DataRepository repo, string email) where T : IFindableUser;
+
+        /// <summary>
         /// Loads in all the questions that the given user must answer to reset their password.
         /// </summary>
         /// <param name="userId">The user for which to retrieve questions</param>

@@ -91,7 +91,7 @@ namespace BelriZo.Business.SelfServePasswordReset
             return filtered.SingleOrDefault();
         }
 
-        private T FindByEmail<T>(DataRepository repo, string email) where T : IFindableUser
+        public T FindByEmail<T>(DataRepository repo, string email) where T : IFindableUser
         {
             email = email.Trim().ToLowerInvariant();
             return repo.Linq<T>().SingleOrDefault(x => x.Email.ToLowerInvariant() == email);
@@ -1249,7 +1249,7 @@ namespace BelriZo.Business.SelfServePasswordReset
 
             using (var directoryConnection = _dirConnectionFactory.CreateDirectoryConnection(user.Directory, IdentityConfiguration))
             {
-                if (directoryConnection.Bind())
+                if (directoryConnection.Bind(null))
                 {
                     directoryConnection.SetPassword(user, null, newPassword);
                 }
@@ -1466,7 +1466,7 @@ namespace BelriZo.Business.SelfServePasswordReset
 
                 using (var connection = _dirConnectionFactory.CreateDirectoryConnection(directory, IdentityConfiguration))
                 {
-                    if (connection.Bind())
+                    if (connection.Bind(null))
                     {
                         connection.SetPassword(user, null, newPassword);
                     }

@@ -11,6 +11,7 @@ using Pleasant.Extensions;
 using BeltaTor.Model;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
+using LinqKit;
 using IUser = BelriZo.Business.Data.IUser;
 
 namespace BelriZo.Business.SessionRecording

@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
-using SelviTia.Source;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 using Castle.ActiveRecord;
 using Castle.ActiveRecord.Queries;
-using NHibernate.Expression;
 using NHibernate.Criterion;
 using MelveTec;
 using Pleasant.Users;

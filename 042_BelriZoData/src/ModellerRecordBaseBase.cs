@@ -56,6 +56,26 @@ namespace BelriZo.Data
 			}
 		}
 
+		private DateTimeOffset? _recordCreatedAt;
+		private DateTimeOffset? _recordModifiedAt;
+
+		/// <summary>
+		/// Times of the first and the last save, which MelveTec sets on every record it tracks.
+		/// </summary>
+		[Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", OptimisticLock = false)]
+		public virtual DateTimeOffset? RecordCreatedAt
+		{
+			get { return _recordCreatedAt; }
+			set { if (_recordCreatedAt != value) { _recordCreatedAt = value; NotifyPropertyChanged("RecordCreatedAt"); } }
+		}
+
+		[Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", OptimisticLock = false)]
+		public virtual DateTimeOffset? RecordModifiedAt
+		{
+			get { return _recordModifiedAt; }
+			set { if (_recordModifiedAt != value) { _recordModifiedAt = value; NotifyPropertyChanged("RecordModifiedAt"); } }
+		}
+
 		public const string RecordVersionProperty = "RecordVersion";
 		private int _recordVersion = 0;
 

@@ -1,10 +1,8 @@
 using System.Windows;
-using SelviTia.Source;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 using Castle.ActiveRecord;
 using Castle.ActiveRecord.Queries;
-using NHibernate.Expression;
 using NHibernate.Criterion;
 using BelriZo.Data;
 

@@ -1,4 +1,5 @@
 using Pleasant.Configuration;
+using Pleasant.Products;
 
 namespace BelriZo.Data.Properties
 {

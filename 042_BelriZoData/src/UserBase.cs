@@ -265,7 +265,7 @@ namespace BelriZo.Data {
 
 					// Add role to user
 					var masterUser = dataScope.Repository.Criteria<IUser>(Restrictions.Eq(UsernameProperty, "admin"))
-						.SingleOrDefault();
+						.SingleOrDefault<IUser>();
 					// Adding here also adds the user to the role's Users through
 					// DirectRolesItemAdded. This relies on exactly one user named "admin"
 					// existing.
@@ -287,7 +287,7 @@ namespace BelriZo.Data {
 				// Usernames are matched case-insensitively. SingleOrDefault throws if more than
 				// one stored name matches this way.
 				var returningUser = dataScope.Repository.Criteria<IUser>(Restrictions.Eq(UsernameProperty, username).IgnoreCase())
-					.SingleOrDefault();
+					.SingleOrDefault<IUser>();
 
 				// An unknown user and a wrong password both give null, so the caller cannot tell
 				// them apart.

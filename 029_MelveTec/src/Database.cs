@@ -321,12 +321,13 @@ namespace MelveTec {
                         }
                         if(attributes.Length == 1) {
                             if(((UpdateAttribute)attributes[0]).UpdateGroup == UpdateGroup.BeforeSchemaChange) {
-                                // Positions are keys within each group, so two methods with the
-                                // same position in one group make Dictionary.Add throw before any
-                                // update runs.
+                                // Two methods with the same position in one group make
+                                // Dictionary.Add throw before any update runs.
                                 updatesBeforeSchemaChange.Add(((UpdateAttribute)attributes[0]).PositionWithinGroup, method);
                             } else {
-                                updatesAfterSchemaChange.Add(((UpdateAttribute)attributes[0]).PositionWithinGroup, method);
+                                // Ordered by group (in the order UpdateGroup declares them), then by position
+                                // within the group, so two groups may use the same positions.
+                                updatesAfterSchemaChange.Add((int)((UpdateAttribute)attributes[0]).UpdateGroup * 100000 + ((UpdateAttribute)attributes[0]).PositionWithinGroup, method);
                             }
                         }
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BelriZo.Business;
 using BelriZo.Business.Data;
 using MelveTec;
@@ -22,8 +23,12 @@ namespace BelriZo.Business.Tests
 
         static BusinessSetup()
         {
-            typeof(BelriZoBusinessLayer).Assembly.GetTypes();
-            PleasantAutofac.Initialize(new NullModuleLevel(), new DefaultModuleLevel(), new ApplicationModuleLevel());
+            // The business layer's assemblies are loaded so that the container finds their modules.
+            foreach (var name in typeof(BelriZoBusinessLayer).Assembly.GetReferencedAssemblies().Where(n => !n.Name.StartsWith("System")))
+            {
+                System.Reflection.Assembly.Load(name);
+            }
+            PleasantAutofac.Initialize(new NullModuleLevel(), new DefaultModuleLevel(), new BusinessModuleLevel(), new ApplicationModuleLevel());
         }
 
         public static ConnectionInfo NewDatabase()

@@ -19,7 +19,7 @@ namespace BelriZo.Business.Data {
 		private string _username;
 		private IUser _user;
 
-		public event PropertyChangedEventHandler PropertyChanged;
+		public virtual event PropertyChangedEventHandler PropertyChanged;
 
 		public RevisionHistoryBase() {
 			PartialClassInitializer<RevisionHistoryBase>.Initialize(this);

@@ -28,7 +28,13 @@ namespace BelriZo.Business.Tests
             {
                 System.Reflection.Assembly.Load(name);
             }
+            typeof(BelriZo.ActivationRequestPlugin.ActivationRequestPlugin).Assembly.GetTypes();
+            typeof(Pleasant.Activation.IsolatedStorage.IsolatedStorageActivationStore).Assembly.GetTypes();
+            typeof(Pleasant.Activation.WebClient.WebActivationClient).Assembly.GetTypes();
             PleasantAutofac.Initialize(new NullModuleLevel(), new DefaultModuleLevel(), new BusinessModuleLevel(), new ApplicationModuleLevel());
+            // As the site's start does: the licence state comes from the program's activation manager,
+            // which finds no lease here, so the server runs unregistered.
+            PasswordServerActivation.Initialize(Service.Get<Pleasant.Activation.ActivationManager>());
         }
 
         public static ConnectionInfo NewDatabase()
@@ -41,6 +47,29 @@ namespace BelriZo.Business.Tests
             return new ConnectionInfo("PostgreSQL", Database.SetConnectionStringVariable(PostgreSQL, "Database", name) + ";Pooling=false");
         }
 
+        /// <summary>A data context acting as the user of that name.</summary>
+        public static BelriZoDataContext ContextOf(string userName)
+        {
+            using (var scope = new DataScope(RepoSource.New()))
+            {
+                var user = scope.Repository.Linq<IUser>().Single(u => u.UserName == userName);
+                return new BelriZoDataContext(user.Id, user.UserName, "127.0.0.1", Guid.NewGuid().ToString(), AuditSessionType.Unknown);
+            }
+        }
+
+        /// <summary>A new user without roles or access.</summary>
+        public static void AddUser(string userName)
+        {
+            using (var scope = new TransactionDataScope(RepoSource.New()))
+            {
+                var user = scope.Repository.New<IUser>();
+                user.UserName = userName;
+                user.SetLocalPassword(userName);
+                scope.Repository.Save(user);
+                scope.FlushAndComplete();
+            }
+        }
+
         /// <summary>An engine on a new database with the current structure, seeded as an unregistered server.</summary>
         public static DatabaseEngine NewSeededEngine()
         {
@@ -50,5 +79,31 @@ namespace BelriZo.Business.Tests
             DatabaseInitializer.Initialize(true, true, false);
             return engine;
         }
+    }
+}
+
+namespace BelriZo.Business.Tests
+{
+    /// <summary>
+    /// What the web site hands the business layer in the program: the port it answers on (the embedded web
+    /// server's 10001).
+    /// </summary>
+    public class SiteModule : ITypeMappingModule
+    {
+        private class SitePort : BelriZo.Configuration.IPrimaryPortProvider
+        {
+            public int Port => 10001;
+        }
+
+        public void Build(TypeMappingCollection typeMappings)
+        {
+            typeMappings.Register<BelriZo.Configuration.IPrimaryPortProvider, SitePort>();
+        }
+
+        public void BuildDebug(TypeMappingCollection typeMappings)
+        {
+        }
+
+        public TypeMappingModuleLevel Level => new ApplicationModuleLevel();
     }
 }

@@ -77,15 +77,15 @@ namespace MelveTec.Auditing
 			Type factory = null;
 			if (definition == typeof(ObservableBagType<>))
 			{
-				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentGenericBag<>).MakeGenericType(item), item);
+				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentObservableBag<>).MakeGenericType(item), item);
 			}
 			else if (definition == typeof(ObservableIdentifierBagType<>))
 			{
-				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentIdentifierBag<>).MakeGenericType(item), item);
+				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentObservableIdentifierBag<>).MakeGenericType(item), item);
 			}
 			else if (definition == typeof(ObservableListType<>))
 			{
-				factory = typeof(CustomListMapperFactory<,>).MakeGenericType(typeof(PersistentGenericList<>).MakeGenericType(item), item);
+				factory = typeof(CustomListMapperFactory<,>).MakeGenericType(typeof(PersistentObservableList<>).MakeGenericType(item), item);
 			}
 			return factory == null ? null : (ICustomCollectionMapperFactory)Activator.CreateInstance(factory);
 		}

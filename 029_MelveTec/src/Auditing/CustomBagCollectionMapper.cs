@@ -14,7 +14,7 @@ namespace MelveTec.Auditing
     /// </summary>
     [System.Serializable]
     internal class CustomBagCollectionMapper<TCustomBag, TItem> : AbstractCollectionMapper
-        where TCustomBag : IList<TItem>, new()
+        where TCustomBag : IList<TItem>
     {
         private readonly MiddleComponentData _elementComponentData;
 

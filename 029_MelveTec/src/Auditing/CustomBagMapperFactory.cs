@@ -8,7 +8,7 @@ namespace MelveTec.Auditing
     /// Registered with Envers so collections of TBag are audited through CustomBagCollectionMapper.
     /// </summary>
     internal class CustomBagMapperFactory<TBag, TItem> : ICustomCollectionMapperFactory
-        where TBag : IList<TItem>, new()
+        where TBag : IList<TItem>
     {
         public IPropertyMapper Create(IEnversProxyFactory enversProxyFactory,
             CommonCollectionMapperData commonCollectionMapperData, MiddleComponentData elementComponentData,

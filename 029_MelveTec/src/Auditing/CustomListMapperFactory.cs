@@ -20,14 +20,14 @@ namespace MelveTec.Auditing
   /// Lets Envers audit properties whose type is a custom IList implementation. The index component
   /// data is not used.
   /// </summary>
-  internal class CustomListMapperFactory<TList, TItem> : ICustomCollectionMapperFactory where TList : IList<TItem>, new()
+  internal class CustomListMapperFactory<TList, TItem> : ICustomCollectionMapperFactory where TList : IList<TItem>
   {
     public IPropertyMapper Create(IEnversProxyFactory enversProxyFactory, CommonCollectionMapperData commonCollectionMapperData, MiddleComponentData elementComponentData, MiddleComponentData indexComponentData, bool embeddableElementType)
     {
       return new CustomListCollectionMapper<TList, TItem>(enversProxyFactory, commonCollectionMapperData, typeof(TList), elementComponentData, embeddableElementType);
     }
   }
-  internal class CustomListCollectionInitializer<TCustomList, TItem> : AbstractCollectionInitializor<TCustomList> where TCustomList : IList<TItem>, new()
+  internal class CustomListCollectionInitializer<TCustomList, TItem> : AbstractCollectionInitializor<TCustomList> where TCustomList : IList<TItem>
   {
     private readonly MiddleComponentData _elementComponentData;
 
@@ -37,13 +37,12 @@ namespace MelveTec.Auditing
     }
 
     /// <summary>
-    /// The requested size is ignored. When default(TCustomList) is null, as for a class, a new list
-    /// is created; otherwise the default value is used.
+    /// The collection type of the entity's property (a persistent observable list or bag), built over a plain
+    /// list so that it counts as loaded: the revision's items are added to it without a session.
     /// </summary>
     protected override TCustomList InitializeCollection(int size)
     {
-      TCustomList result = default(TCustomList) == null ? new TCustomList() : default(TCustomList);
-      return result;
+      return (TCustomList)Activator.CreateInstance(typeof(TCustomList), null, new List<TItem>(size));
     }
 
     /// <summary>
@@ -69,7 +68,7 @@ namespace MelveTec.Auditing
   /// For versioning non-standard (not java.util.{List, Set, Map} implementations) collections.
   /// </summary>
   [Serializable]
-  internal class CustomListCollectionMapper<TCustomList, TItem> : AbstractCollectionMapper where TCustomList : IList<TItem>, new()
+  internal class CustomListCollectionMapper<TCustomList, TItem> : AbstractCollectionMapper where TCustomList : IList<TItem>
   {
     private readonly MiddleComponentData _elementComponentData;
 

@@ -73,10 +73,9 @@ namespace BelriZo.Business.Tests
         /// <summary>An engine on a new database with the current structure, seeded as an unregistered server.</summary>
         public static DatabaseEngine NewSeededEngine()
         {
-            var structure = new BelriZoDatabaseStructure();
-            var engine = new DatabaseEngine(c => c.ConnectTo(NewDatabase()).WithModelAndStructure(structure).AsDefaultEngine());
-            engine.Initialize();
-            DatabaseInitializer.Initialize(true, true, false);
+            var engine = BelriZoDatabase.Initialize(NewDatabase());
+            DatabaseInitializer.Initialize(PasswordServerActivation.EditAccessLevels, PasswordServerActivation.EditEmailTemplates,
+                PasswordServerActivation.IsRegistered, PasswordServerActivation.IsResetEdition);
             return engine;
         }
     }

@@ -69,7 +69,8 @@ namespace BelriZo.Business {
                     // every class fills exactly one reserved position.
                     int requiredSetIndex = CoreRandom.GetInt32(0, requiredCharSets.Count);
                     char[] requiredSet = requiredCharSets[requiredSetIndex];
-                    charToAppend = GetRandomCharacter(requiredSet);
+                    // The exclusions hold here too: the class's character is drawn from its allowed ones.
+                    charToAppend = GetRandomCharacter(Options.Exclusions == null ? requiredSet : requiredSet.Where(c => Options.Exclusions.IndexOf(c) < 0).ToArray());
                     requiredCharSets.Remove(requiredSet);
                     resultBuilder.Append(charToAppend);
                     prevCharAppended = charToAppend;

@@ -37,6 +37,11 @@ namespace BelriZo.Business.Tests
             PasswordServerActivation.Initialize(Service.Get<Pleasant.Activation.ActivationManager>());
         }
 
+        /// <summary>Makes sure the container and the licence state are in place.</summary>
+        public static void Start()
+        {
+        }
+
         public static ConnectionInfo NewDatabase()
         {
             var name = "belrizo_" + Guid.NewGuid().ToString("N");

@@ -17,24 +17,18 @@ using NHibernate.SqlCommand;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
 using BelriZo.Business.Notifications;
-using BelriZo.Configuration;
 using Pleasant;
 using Pleasant.Activation;
-using Pleasant.Activation.Host;
-using Pleasant.Authentication;
-using Pleasant.Cron;
 using MelveTec;
 using BeltaTor;
-using BeltaTor.Client;
 using BeltaTor.Model;
-using Pleasant.Linq;
 using Pleasant.Net.Mail;
 using Pleasant.Processing;
-using Pleasant.Reporting;
 using Pleasant.VirtualFileSystem;
 using SelviTia.Support.Wpf;
 using IUser = BelriZo.Business.Data.IUser;
 using IProcessorInstance = BelriZo.Business.Data.IProcessorInstance;
+using IScheduledTrigger = BelriZo.Business.Data.IScheduledTrigger;
 
 namespace BelriZo.Business
 {
@@ -180,7 +174,7 @@ namespace BelriZo.Business
          {
             var userLocator = new UserLocator<IUser>();
 
-            var loginUser = userLocator.FindByName(dataScope.Repository, loginUsername, throwIfMoreThanOneMatch: false);
+            var loginUser = userLocator.FindByName(dataScope.Repository, loginUsername);
             if(loginUser == null)
             {
                throw new Exception("Invalid username or password");

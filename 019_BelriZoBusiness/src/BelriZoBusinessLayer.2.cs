@@ -6,9 +6,7 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using Castle.Core;
 using BelriZo.Business.Data;
-using BelriZo.Localization.ErrorMessages;
 using Pleasant;
-using Pleasant.Commands;
 using Pleasant.Configuration;
 using MelveTec;
 using BelriZo.Business.Notifications;
@@ -17,13 +15,11 @@ using Pleasant.Net.Mail;
 using Pleasant.Licensing;
 using Pleasant.Processing;
 using BelriZo.Business.AccessVerification;
-using BelriZo.Business.Reporting;
 using Quartz;
 using SyslogNet.Client;
 using Pleasant.Security;
 using Newtonsoft.Json;
 using System.Runtime.Remoting;
-using BelriZo.Configuration;
 using System.Collections;
 using System.Security.AccessControl;
 using System.Text.RegularExpressions;
@@ -532,7 +528,7 @@ namespace BelriZo.Business
                     // The denial is audited against the parent folder, because the entry does not
                     // exist yet. This happens before the throw so the refused attempt is still
                     // logged.
-                    _auditService.Denied(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(sourceCredentialObject: parent));
+                    _auditService.Denied(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(parentCredentialObject: parent));
 
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to create an entry in parent folder \"" + parent.Name + "\".");
                 }
@@ -540,7 +536,7 @@ namespace BelriZo.Business
                 // The "Added Entry To Folder" notification goes out before the new entry is built
                 // and flushed. Anyone notified about the parent folder is told even if a later
                 // step throws.
-                var notificationArgs = BelriZoNotificationArgs.Create(parent, x => x.AddEntries, notificationType: "Added Entry To Folder");
+                var notificationArgs = BelriZoNotificationArgs.Create(parent, x => x.AddEntries, action: "Added Entry To Folder");
                 _notificationService.Send(dataContext, notificationArgs);
 
                 ICredential newCredential = ds.Repository.New<ICredential>();
@@ -550,7 +546,7 @@ namespace BelriZo.Business
 
                 // Copying runs after the id is set and includes the detail fields, so the data
                 // model is complete before it is flushed.
-                sourceCredential.CopyToDataModel(ds, newCredential, copyDetailFields: true);
+                sourceCredential.CopyToDataModel(ds, newCredential, true, true, true);
 
                 if (newCredential.Id == Guid.Empty)
                 {
@@ -565,7 +561,7 @@ namespace BelriZo.Business
 
                 // Success is audited only after CreateAndFlush returns. A failed flush leaves no
                 // success record.
-                _auditService.Success(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(sourceCredentialObject: newCredential));
+                _auditService.Success(dataContext, AuditEventBase.CredentialCreated, new AuditObjects(credentialObject: newCredential));
 
                 return newCredential.Id;
             }
@@ -599,7 +595,7 @@ namespace BelriZo.Business
                 // notification is sent.
                 var result = Credential.FromDataModel(credential, dataContext.CurrentUser);
 
-                var notificationArgs = BelriZoNotificationArgs.Create(credential, x => x.ViewEntryContents, notificationType: "Viewed Entry");
+                var notificationArgs = BelriZoNotificationArgs.Create(credential, x => x.ViewEntryContents, action: "Viewed Entry");
                 _notificationService.Send(dataContext, notificationArgs);
 
                 return result;

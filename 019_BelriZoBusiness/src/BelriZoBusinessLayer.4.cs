@@ -15,35 +15,19 @@ using NHibernate.Impl;
 using NHibernate.Linq;
 using Pleasant;
 using Pleasant.Activation;
-using Pleasant.Activation.Products.MetaFrameSilent;
-using Pleasant.Activation.Products.BelriZo;
-using Pleasant.Activation.Products.BelriZoConn;
-using Pleasant.Activation.Products.Standard;
 using MelveTec;
 using MelveTec.Auditing;
-using MelveTec.Impl;
 using BeltaTor;
 using Pleasant.Licensing;
 using Pleasant.Net.Mail;
 using Pleasant.Processing;
-using Pleasant.Processing.Messaging;
 using Pleasant.Templating;
-using Pleasant.Utility;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Activation;
-using BelriZo.Business.Auxillary;
 using BelriZo.Business.Data;
-using BelriZo.Business.zxcvbn.net;
-using BelriZo.Configuration;
-using BelriZo.Configuration.Settings.Server;
-using BelriZo.Configuration.Settings.Server.Security;
-using BelriZo.Localization.Server.Business;
 using Pleasant.VirtualFileSystem;
 using QueryParam = MelveTec.QueryParam;
 using BeltaTor.Localization;
-using BelriZo.Business.Auth;
-using Pleasant.Services.Alert;
-using BelriZo.Business.Services;
 #if WPF
 using Pleasant.Registry;
 #endif
@@ -52,8 +36,6 @@ namespace BelriZo.Business
 {
   public partial class BelriZoBusinessLayer : IBelriZoBusinessLayer
   {
-    private readonly AccessVerification.AccessVerifier _accessVerifier;
-
     private IEnumerable<Revision<ICustomField>> GetCustomFieldRevisions(Guid credentialId, long revisionNumber, BelriZoDataContext dataContext)
       {
             using (var scope = new DataScope())
@@ -65,11 +47,11 @@ namespace BelriZo.Business
                     "Access denied. <{0}> does not have permission to view history for credential with id <{1}>",
                     dataContext.CurrentUser.UserName, credentialId));
               List<Revision<ICustomField>> revisions =
-                scope.Repository.RevisionsForTypeQuery<ICustomField>()
+                scope.Repository.RevisionsForTypeQuery<ICustomField>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(credentialId))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .GetResultsAsRevisions<ICustomField>().ToList();
-              IList<Guid> deletedCustomFieldRevisionIds = scope.Repository.RevisionsForTypeQuery<ICustomField>()
+              IList<Guid> deletedCustomFieldRevisionIds = scope.Repository.RevisionsForTypeQuery<ICustomField>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(null))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .AddProjection(AuditEntity.Id()).GetResultList<Guid>();
@@ -90,12 +72,12 @@ namespace BelriZo.Business
                     "Access denied. <{0}> does not have permission to view history for credential with id <{1}>",
                     dataContext.CurrentUser.UserName, credentialId));
               List<Revision<IFileAttachment>> revisions =
-                scope.Repository.RevisionsForTypeQuery<IFileAttachment>()
+                scope.Repository.RevisionsForTypeQuery<IFileAttachment>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(credentialId))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .GetResultsAsRevisions<IFileAttachment>().ToList();
               IList<Guid> deletedFileAttachmentRevisionIds =
-                scope.Repository.RevisionsForTypeQuery<IFileAttachment>()
+                scope.Repository.RevisionsForTypeQuery<IFileAttachment>(false, true)
                   .Add(AuditEntity.RelatedId("CredentialObject").Eq(null))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .AddProjection(AuditEntity.Id()).GetResultList<Guid>();
@@ -129,12 +111,12 @@ namespace BelriZo.Business
               List<Revision<ITag>> revisions = new List<Revision<ITag>>();
               foreach (Guid relId in tagCredentialRelIds)
               {
-                revisions.AddRange(scope.Repository.RevisionsForTypeQuery<ITag>()
+                revisions.AddRange(scope.Repository.RevisionsForTypeQuery<ITag>(false, true)
                   .Add(new IdentifierEqAuditExpression(relId, true))
                   .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                   .GetResultsAsRevisions<ITag>());
               }
-              IList<Guid> deletedTagIds = scope.Repository.RevisionsForTypeQuery<ITag>()
+              IList<Guid> deletedTagIds = scope.Repository.RevisionsForTypeQuery<ITag>(false, true)
                 .Add(AuditEntity.RevisionType().Eq(RevisionType.Deleted))
                 .Add(AuditEntity.RevisionNumber().Le(revisionNumber))
                 .AddProjection(AuditEntity.Id()).GetResultList<Guid>();
@@ -163,7 +145,7 @@ namespace BelriZo.Business
               string.Format(
                 "Access denied. <{0}> does not have permission to view proxy settings for credential with id <{1}>",
                 dataContext.CurrentUser.UserName, credentialId));
-        return scope.Repository.RevisionsForTypeQuery<IProxyPostUrl>()
+        return scope.Repository.RevisionsForTypeQuery<IProxyPostUrl>(false, true)
           .Add(AuditEntity.RevisionNumber().Eq(revisionNumber))
           .GetResultsAsRevisions<IProxyPostUrl>().ToList();
       }
@@ -188,7 +170,7 @@ namespace BelriZo.Business
                 "Access denied. <{0}> does not have permission to view proxy settings for credential with id <{1}>",
                 dataContext.CurrentUser.UserName, credentialId));
 
-        return scope.Repository.RevisionsForTypeQuery<IProxyRedirectUrl>()
+        return scope.Repository.RevisionsForTypeQuery<IProxyRedirectUrl>(false, true)
           .Add(AuditEntity.RevisionNumber().Eq(revisionNumber))
           .GetResultsAsRevisions<IProxyRedirectUrl>().ToList();
       }
@@ -277,7 +259,7 @@ namespace BelriZo.Business
               "Access denied. <{0}> does not have permission to view history for credential with id <{1}>",
               dataContext.CurrentUser.UserName, credentialId));
 
-        List<Revision<ICredential>> revisions = scope.Repository.RevisionsForTypeQuery<ICredential>()
+        List<Revision<ICredential>> revisions = scope.Repository.RevisionsForTypeQuery<ICredential>(false, true)
           .Add(new IdentifierEqAuditExpression(credentialId, true))
           .GetResultsAsRevisions<ICredential>().OrderByDescending(r => r.RevisionNumber).Take(2).ToList();
         if (revisions.Count() == 2)

@@ -25,7 +25,7 @@ namespace BelriZo.Business
                 // The license check runs before any input validation, so an unlicensed call always
                 // gets access denied.
                 if(!_registrationBusinessLayer.IsLicenseOk())
-                    throw new BLFaultExceptionAccessDenied("Access denied. " + _registrationBusinessLayer.GetUpgradeMessage(obsoleteIncludeLogin: false));
+                    throw new BLFaultExceptionAccessDenied("Access denied. " + _registrationBusinessLayer.GetUpgradeMessage(false));
 
                 var currentUser = dataContext.CurrentUser;
 
@@ -54,12 +54,12 @@ namespace BelriZo.Business
                     // which sort of violates security-by-obscurity, but this error is easy to fix, and is a lot more informative for the user, and
                     // this isn't really a situation where security by obscurity is that big of a deal anyway.  
                     // (Even so, this has to happen AFTER we've checked that the parent actually exists...)
-                    _auditService.Denied(dataContext, AuditEventBase.CredentialGroupCreated, new AuditObjects(correspondingCredentialObject: parentFolder));
+                    _auditService.Denied(dataContext, AuditEventBase.CredentialGroupCreated, new AuditObjects(parentCredentialObject: parentFolder));
                     throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to create a folder within the folder \"" + parentFolder.Name + "\".");
                 }
 
                 //Send notifications...
-                IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(parentFolder, x => x.AddFolders, subjectText: "Added Folder");
+                IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(parentFolder, x => x.AddFolders, action: "Added Folder");
                 // The notification is sent before the folder is created. If the save fails, the
                 // notification has already gone out.
                 _notificationService.Send(dataContext, args, null);
@@ -118,7 +118,7 @@ namespace BelriZo.Business
                     //This group is the Root group.
                     if (!currentUser.HasPermission(new GlobalSettingsPermission()))
                     {
-                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(comment: usageComment, credentialObject: group));
+                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, credentialObject: group));
                         throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission to update the root folder");
                     }
 
@@ -147,7 +147,7 @@ namespace BelriZo.Business
                         // itself.
                         if (!_accessVerifier.UserHasPermissionOnObject(currentUser, group.Parent.Id, p => p.ModifyFolderNames))
                         {
-                            _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(comment: usageComment, credentialObject: group));
+                            _auditService.Denied(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, credentialObject: group));
                             throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" does not have permission on \"" + group.Parent.Name + "\" to update its sub-folders.");
                         }
                     }
@@ -168,8 +168,8 @@ namespace BelriZo.Business
 
                     // Audit and notification happen before the save. A failing save still leaves
                     // both behind.
-                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(comment: usageComment, auditData: auditData, credentialObject: group));
-                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(group, x => x.ModifyFolderNames, subjectText: "Modified Folder Name");
+                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupUpdated, new AuditObjects(usageComment: usageComment, auditData: auditData, credentialObject: group));
+                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(group, x => x.ModifyFolderNames, action: "Modified Folder Name");
                     _notificationService.Send(dataContext, args, usageComment);
 
                     //Otherwise, just update the values...
@@ -381,7 +381,7 @@ namespace BelriZo.Business
                     //Check to see if the user has permission to move this to the current parent...
                     if (!_accessVerifier.UserHasPermissionOnObject(currentUser, previousParent.Id, p => p.MoveFolders) || !_accessVerifier.UserHasPermissionOnObject(currentUser, newParent.Id, p => p.MoveFolders))
                     {
-                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(comment: usageComment, credentialObject: credentialGroup, correspondingCredentialObject: newParent));
+                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, credentialObject: credentialGroup, parentCredentialObject: newParent));
                         throw new BLFaultExceptionAccessDenied("Access denied. \"" + currentUser.UserName + "\" requires MoveFolders permission on folder \"" + previousParent.Name + "\" and \"" + newParent.Name + "\".");
                     }
 
@@ -389,18 +389,18 @@ namespace BelriZo.Business
                     // would be granting/revoking any permissions beyond what they are capable of granting.
                     if (MoveGrantsOrRevokesPermissionBeyondGrantingAbility(dataContext, previousParent, newParent, credentialGroup.Id))
                     {
-                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(comment: usageComment, credentialObject: credentialGroup, correspondingCredentialObject: newParent));
+                        _auditService.Denied(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, credentialObject: credentialGroup, parentCredentialObject: newParent));
                         throw new BLFaultExceptionAccessDenied("Access denied.  Moving from \"" + previousParent.Name + "\" to \"" + newParent.Name +
                             "\" would grant or revoke permissions that you don't have permission to change.");
                     }
 
                     // The success audit is written before the parent change is saved. If the save
                     // throws, the audit entry already exists.
-                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(comment: usageComment, credentialObject: credentialGroup, correspondingCredentialObject: newParent));
+                    _auditService.Success(dataContext, AuditEventBase.CredentialGroupMoved, new AuditObjects(usageComment: usageComment, credentialObject: credentialGroup, parentCredentialObject: newParent));
                     credentialGroup.Parent = newParent;
                     transaction.Repository.SaveAndFlush(credentialGroup);
                     
-                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(credentialGroup, x => x.MoveFolders, subjectText: "Moved Folder", correspondingCredentialObject: previousParent);
+                    IBelriZoNotificationArgs args = BelriZoNotificationArgs.Create(credentialGroup, x => x.MoveFolders, action: "Moved Folder", oldParent: previousParent);
                     _notificationService.Send(dataContext, args, usageComment);
                 }
                 else

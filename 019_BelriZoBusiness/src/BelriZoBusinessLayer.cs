@@ -12,26 +12,18 @@ using Pleasant.DependencyInjection;
 using BeltaTor;
 using Pleasant.Processing;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
 using Pleasant.VirtualFileSystem;
-using BelriZo.Attachments;
 using BelriZo.Business;
 using BelriZo.Business.AccessVerification;
-using BelriZo.Business.AggregateGroups;
-using BelriZo.Business.Auditing;
 using BelriZo.Business.Data;
-using BelriZo.Business.Exceptions;
 using BelriZo.Business.PasswordAutoChange;
 using BelriZo.Business.Security;
 using BelriZo.Localization;
 using BelriZo.Configuration;
 using BelriZo.Business.Notifications;
-using BelriZo.Business.Notifications.NotificationMessages;
-using BelriZo.Business.Notifications.NotificationTriggerArgs;
 using Pleasant;
 using MelveTec;
 using Tag = BelriZo.Business.Data.Tag;
-using SecurityException = BelriZo.Business.Security.SecurityException;
 
 namespace BelriZo.Business
 {

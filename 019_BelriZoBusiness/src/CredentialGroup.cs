@@ -5,6 +5,8 @@ using Pleasant.Extensions;
 using SelviTia.Support.Wpf;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
+using LinqKit;
+using MelveTec;
 
 namespace BelriZo.Business
 {
@@ -49,6 +51,32 @@ namespace BelriZo.Business
 			// credentials were not requested.
 			Children = new List<CredentialGroup>();
 			Credentials = new List<Credential>();
+		}
+
+		/// <summary>
+		/// The root folder (the one folder without a parent), in the scope's repository.
+		/// </summary>
+		public static ICredentialGroup GetRootGroup()
+		{
+			using (var scope = new DataScope())
+			{
+				return scope.Repository.Linq<ICredentialGroup>().Single(g => g.Parent == null);
+			}
+		}
+
+		/// <summary>
+		/// True when the new parent is the folder itself or lies below it, so the move would make a cycle.
+		/// </summary>
+		public static bool MoveCreatesCircularReference(ICredentialGroup group, ICredentialGroup newParent)
+		{
+			for (var folder = newParent; folder != null; folder = folder.Parent)
+			{
+				if (folder.Id == group.Id)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

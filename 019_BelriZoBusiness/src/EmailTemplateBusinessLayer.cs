@@ -1,23 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pleasant.Data;
 using BelriZo.Business.Data;
 using Pleasant.Reflection;
-using BelriZo.Configuration;
 using Pleasant.Conversion;
-using BelriZo.Business.Util;
 using System.Net.Mail;
-using BelriZo.Converter;
-using BelriZo.Converter.Events;
 using Pleasant.Configuration;
 using BelriZo;
 using NHibernate.Criterion;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
-using Pleasant.Templating.Support;
-using BelriZo.Business.Exceptions;
 using MelveTec;
+using ITemplate = Pleasant.Templating.ITemplate;
 
 namespace BelriZo.Business
 {
@@ -80,7 +73,7 @@ namespace BelriZo.Business
             // The audit entry is written after the save, so a failed save leaves no success
             // record.
             _auditService.Success(context, AuditEventBase.EmailTemplateUpdated,
-            new AuditObjects(data: template.Name));
+            new AuditObjects(emailTemplate: template.Name));
         }
 
         public bool ResetTemplate(BelriZoDataContext context, string dataType)
@@ -111,7 +104,7 @@ namespace BelriZo.Business
                     rep.Delete(template);
 
                     _auditService.Success(context, AuditEventBase.EmailTemplateReset,
-                        new AuditObjects(data: template.Name));
+                        new AuditObjects(emailTemplate: template.Name));
                 }
 
                 return true;

@@ -1,16 +1,10 @@
-using Pleasant.Data;
 using BelriZo.Business.Data;
 using Pleasant.Reflection;
-using BelriZo.Configuration;
 using Pleasant.Conversion;
-using BelriZo.Business.Util;
 using System.Net.Mail;
-using BelriZo.Converter;
-using BelriZo.Converter.Events;
 using Pleasant.Configuration;
 using BelriZo;
 using NHibernate.Criterion;
-using BelriZo.Business.Exceptions;
 
 namespace BelriZo.Business
 {
@@ -21,7 +15,7 @@ namespace BelriZo.Business
         /// </summary>
         public static bool AcceptsCredentials(this ItemAction a)
         {
-            return a == ItemAction.NoParameter || a == ItemAction.CredentialHistory;
+            return a == ItemAction.ItemShow || a == ItemAction.CredentialHistory;
         }
 
         public static bool AcceptsCredentialGroups(this ItemAction a)

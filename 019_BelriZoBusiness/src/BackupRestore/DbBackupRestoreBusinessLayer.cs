@@ -6,10 +6,11 @@ using Common.Logging;
 using Pleasant;
 using MelveTec;
 using Pleasant.EnvironmentInfo;
-using Pleasant.Extentions;
 using Pleasant.Formatters;
 using Pleasant.Processing;
 using BelriZo.Business.Data;
+using IScheduledTrigger = BelriZo.Business.Data.IScheduledTrigger;
+using IManualTrigger = BelriZo.Business.Data.IManualTrigger;
 
 namespace BelriZo.Business.BackupRestore
 {
@@ -221,7 +222,7 @@ namespace BelriZo.Business.BackupRestore
                     mTrigger.Processors.Add(mProcessor);
                     _engine.Register(trigger);
                     _engine.Register(mTrigger);
-                    _auditService.Success(dataContext, AuditEventBase.BackupConfigured, new AuditObjects(clientConfigInfo: changes));
+                    _auditService.Success(dataContext, AuditEventBase.BackupConfigured, new AuditObjects(auditData: changes));
                     // Flush comes after engine registration and auditing; any failure before it is
                     // reported as one generic fault and nothing is flushed.
                     x.Repository.Flush();
@@ -287,7 +288,7 @@ namespace BelriZo.Business.BackupRestore
                                .Select(f => new DbRestoreSystemItem
                                             {
                                                 Path = Path.Combine(path, f.Name),
-                                                Name = "{0} ({1})".FormatString(f.Name, SizeFormatter.ByteSize(f.Length, 2, true)),
+                                                Name = string.Format("{0} ({1})", f.Name, SizeFormatter.ByteSize(f.Length, 2, true)),
                                                 Type = DbRestoreSystemItem.ItemType.File
                                             }));
 
@@ -322,7 +323,7 @@ namespace BelriZo.Business.BackupRestore
                                     {"backup", "uploaded file"}
                                 };
                 throw new RestoreException(AuditEventBase.RestorationOccurred, 
-                                           new AuditObjects(clientConfigInfo: auditData), 
+                                           new AuditObjects(auditData: auditData), 
                                            new BLFaultException("Could not restore database from uploaded file"));
             }
             finally
@@ -362,7 +363,7 @@ namespace BelriZo.Business.BackupRestore
                                     {"backup", path}
                                 };
                 throw new RestoreException(AuditEventBase.RestorationOccurred,
-                                           new AuditObjects(clientConfigInfo: auditData),
+                                           new AuditObjects(auditData: auditData),
                                            new BLFaultException("Could not restore database from " + path + "\n" + ex.Message));
             }
         }

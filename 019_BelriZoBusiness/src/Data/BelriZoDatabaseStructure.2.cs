@@ -7,47 +7,31 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Pleasant.Activation;
-using Pleasant.Commands;
 using Pleasant.Configuration;
 using Pleasant.Conversion;
 using Pleasant.Core;
 using MelveTec;
 using Pleasant.DependencyInjection;
-using Pleasant.Deployment.Map;
-using Pleasant.Deployment.Map.Product;
 using Pleasant.EnvironmentInfo;
-using Pleasant.ForceSetup;
-using BeltaTor.Activation;
-using BeltaTor.DB;
 using BeltaTor.Migration;
 using Pleasant.IO;
 using Pleasant.Licensing;
-using SelviTia.Metadata;
 using Pleasant.Net.Mail;
-using Pleasant.Notification.Localization;
 using Pleasant.Products;
 using Pleasant.Registration;
 using Pleasant.Security;
-using Pleasant.Support;
 using Pleasant.Templating;
-using Pleasant.Text;
 using Pleasant.Web;
-using SelviTia.ProductSupport;
-using BelriZo.Business.Backup;
-using BelriZo.Business.Data.Import;
-using BelriZo.Business.Data.Licensing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Web.Security;
 using System.Drawing;
-using BelriZo.Business.PasswordStrength;
 
 
 namespace BelriZo.Business.Data
 {
-	public class BelriZoDatabaseStructure : ModelDatabaseStructure
+	public partial class BelriZoDatabaseStructure : ModelDatabaseStructure
 	{
-		private bool _migratedUsersToIdentityThisTime;
 
 		[Update(UpdateGroup.AfterInitialise, 16)]
 		public void ExportOldLogs(Database db)
@@ -384,7 +368,7 @@ namespace BelriZo.Business.Data
 		/// of their bytes. All other rows get their bytes decoded as text. Rows whose Name is null
 		/// match neither where clause, so their new Value is null.
 		/// </summary>
-		private void AlterCustomFieldColumnType(Database db, MetaTableName table, string[] hexNames)
+		private void AlterCustomFieldColumnType(Database db, MetaTableName table, params string[] hexNames)
 		{
 			string valueName = "Value";
 			// The random suffix keeps the temporary column from clashing with an existing column
@@ -465,7 +449,7 @@ namespace BelriZo.Business.Data
 			return colorTable;
 		}
 
-		private void MakeCustomFieldColorsReadable(Database db, MetaTableName table, MetaTableName colorTable, string[] rgbNames)
+		private void MakeCustomFieldColorsReadable(Database db, MetaTableName table, MetaTableName colorTable, params string[] rgbNames)
 		{
 			string quotedName = db.QuoteColumn("Name");
 			string quotedTable = db.QuoteTable(table);
@@ -606,7 +590,7 @@ namespace BelriZo.Business.Data
 			}
 		}
 
-		private void FixColorHexOrder(Database db, MetaTableName table, string[] rgbNames)
+		private void FixColorHexOrder(Database db, MetaTableName table, params string[] rgbNames)
 		{
 			using (var cmd = db.CreateCommand())
 			{

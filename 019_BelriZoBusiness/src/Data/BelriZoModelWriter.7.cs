@@ -1042,58 +1042,57 @@ namespace BelriZo.Business.Data
 #region VirtualDirectory
 
         /// <summary>
-        /// VirtualDirectory uses the type from the Pleasant.VirtualFileSystem namespace rather than
-        /// a BelriZo.Business.Data type. It is still exposed through the BelriZo reader and writer
-        /// interfaces, with the same full set of members.
+        /// VirtualDirectory is read through the BelriZo.Business.Data type, which maps to the same
+        /// entity as the Pleasant.VirtualFileSystem one that the writer base takes.
         /// </summary>
-        IQueryable<Pleasant.VirtualFileSystem.IVirtualDirectory> IBelriZoModelReaderBase.VirtualDirectories
+        IQueryable<global::BelriZo.Business.Data.IVirtualDirectory> IBelriZoModelReaderBase.VirtualDirectories
         {
-            get { return this.Linq<Pleasant.VirtualFileSystem.IVirtualDirectory>(); }
+            get { return this.Linq<global::BelriZo.Business.Data.IVirtualDirectory>(); }
         }
 
         ICriteria IBelriZoModelReaderBase.VirtualDirectoryCriteriaQuery()
         {
-            return this.Criteria<Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Criteria<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
-        IReadOnlyList<global::Pleasant.VirtualFileSystem.IVirtualDirectory> IBelriZoModelReaderBase.ListVirtualDirectories()
+        IReadOnlyList<global::BelriZo.Business.Data.IVirtualDirectory> IBelriZoModelReaderBase.ListVirtualDirectories()
         {
-            return this.List<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.List<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         Boolean IBelriZoModelReaderBase.AnyVirtualDirectories()
         {
-            return this.Any<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Any<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
         Int64 IBelriZoModelReaderBase.CountVirtualDirectories()
         {
-            return this.Count<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Count<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory()
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory()
         {
-            return this.Single<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.Single<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory(Guid id)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleVirtualDirectory(Guid id)
         {
-            return this.Single<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
+            return this.Single<global::BelriZo.Business.Data.IVirtualDirectory>(id);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)
         {
-            return this.SingleOrDefault<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
+            return this.SingleOrDefault<global::BelriZo.Business.Data.IVirtualDirectory>(id);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReaderBase.NewVirtualDirectory()
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReaderBase.NewVirtualDirectory()
         {
-            return this.New<global::Pleasant.VirtualFileSystem.IVirtualDirectory>();
+            return this.New<global::BelriZo.Business.Data.IVirtualDirectory>();
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelReader.VirtualDirectoryProxy(Guid id)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelReader.VirtualDirectoryProxy(Guid id)
         {
-            return this.GetProxy<global::Pleasant.VirtualFileSystem.IVirtualDirectory>(id);
+            return this.GetProxy<global::BelriZo.Business.Data.IVirtualDirectory>(id);
         }
 
         void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
@@ -1121,47 +1120,47 @@ namespace BelriZo.Business.Data
         /// Both forms refer to the same interface as long as no nearer Pleasant namespace shadows
         /// it.
         /// </summary>
-        void IBelriZoModelWriter.Create(Pleasant.VirtualFileSystem.IVirtualDirectory entity, Guid id)
+        void IBelriZoModelWriter.Create(global::BelriZo.Business.Data.IVirtualDirectory entity, Guid id)
         {
             this.Create(entity, id);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.CreateAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.CreateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.CreateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity, Guid id)
+        void IBelriZoModelWriter.CreateAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity, Guid id)
         {
             this.CreateAndFlush(entity, id);
         }
 
-        void IBelriZoModelWriter.UpdateAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.UpdateAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.UpdateAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.Save(Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.Save(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.Save(entity);
         }
 
-        void IBelriZoModelWriter.SaveAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.SaveAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.SaveAndFlush(entity);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelWriter.Merge(Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelWriter.Merge(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             return this.Merge(entity);
         }
 
-        Pleasant.VirtualFileSystem.IVirtualDirectory IBelriZoModelWriter.MergeAndFlush(global::Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        global::BelriZo.Business.Data.IVirtualDirectory IBelriZoModelWriter.MergeAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             return this.MergeAndFlush(entity);
         }
 
-        void IBelriZoModelWriter.DeleteAndFlush(Pleasant.VirtualFileSystem.IVirtualDirectory entity)
+        void IBelriZoModelWriter.DeleteAndFlush(global::BelriZo.Business.Data.IVirtualDirectory entity)
         {
             this.DeleteAndFlush(entity);
         }

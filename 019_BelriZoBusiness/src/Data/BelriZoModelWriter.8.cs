@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MelveTec;
 using MelveTec.Typed;
-using Pleasant.VirtualFileSystem.Model;
-using Pleasant.Processing.Database.Model;
-using Pleasant.Templating.Model;
-using BelriZo.Configuration.Model;
 using NHibernate;
 using NHibernate.Criterion;
 namespace BelriZo.Business.Data
@@ -52,19 +48,19 @@ namespace BelriZo.Business.Data
             return GetProxy<IVirtualFile>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             // This method does no null or state check of its own. Whatever the entity is, it
             // reaches the base Create unchanged, and any failure comes from there.
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(IVirtualFile entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFile entity)
         {
             Delete(entity);
         }
@@ -217,17 +213,17 @@ namespace BelriZo.Business.Data
             return GetProxy<IVirtualFileData>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(IVirtualFileData entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileData entity)
         {
             Delete(entity);
         }
@@ -356,17 +352,17 @@ namespace BelriZo.Business.Data
             return GetProxy<IVirtualFileMetadata>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(IVirtualFileMetadata entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(IVirtualFileMetadata entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(IVirtualFileMetadata entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.VirtualFileSystem.IVirtualFileMetadata entity)
         {
             Delete(entity);
         }
@@ -1050,17 +1046,17 @@ namespace BelriZo.Business.Data
             return GetProxy<ITemplate>(id);
         }
 
-        void IBelriZoModelWriterBase.Create(ITemplate entity)
+        void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplate entity)
         {
             Create(entity);
         }
 
-        void IBelriZoModelWriterBase.Update(ITemplate entity)
+        void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplate entity)
         {
             Update(entity);
         }
 
-        void IBelriZoModelWriterBase.Delete(ITemplate entity)
+        void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplate entity)
         {
             Delete(entity);
         }

@@ -1,32 +1,19 @@
 using System;
 using BelriZo.Business.Notifications;
 using Pleasant.Core;
-using Pleasant.Core.Messaging;
-using Pleasant.Crypto;
 using MelveTec;
-using MelveTec.Reading;
 using BeltaTor;
 using BeltaTor.DirectoryServices;
-using BeltaTor.Local;
 using BeltaTor.Model;
-using BeltaTor.Model.Absolute;
-using Pleasant.Localization;
 using Pleasant.Logging;
 using Pleasant.Net.Mail;
-using Pleasant.Parsing;
 using Pleasant.Processing;
 using Pleasant.Templating;
-using Pleasant.Templating.Email;
-using Pleasant.Templating.Json;
-using Pleasant.Templating.Razor;
-using Pleasant.Validation;
 using Pleasant.VirtualFileSystem;
 using SelviTia.Support;
-using SelviTia.Support.Collections;
 using SelviTia.Support.Wpf;
 using ClientConfig = BelriZo.Business.Data.ClientConfig;
 using IClientConfig = BelriZo.Business.Data.IClientConfig;
-using IEmailTemplate = BelriZo.Business.Data.IEmailTemplate;
 #pragma warning disable 1591
 
 namespace BelriZo.Business.Data

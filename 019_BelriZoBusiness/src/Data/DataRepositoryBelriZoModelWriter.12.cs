@@ -132,19 +132,19 @@ namespace BelriZo.Business.Data
 			return _repo.GetProxy<ITemplateContent>(id);
 		}
 
-		void IBelriZoModelWriterBase.Create(ITemplateContent entity)
+		void IBelriZoModelWriterBase.Create(global::Pleasant.Templating.ITemplateContent entity)
 		{
-			_repo.Create<ITemplateContent>(entity);
+			_repo.Create<global::Pleasant.Templating.ITemplateContent>(entity);
 		}
 
-		void IBelriZoModelWriterBase.Update(ITemplateContent entity)
+		void IBelriZoModelWriterBase.Update(global::Pleasant.Templating.ITemplateContent entity)
 		{
-			_repo.Update<ITemplateContent>(entity);
+			_repo.Update<global::Pleasant.Templating.ITemplateContent>(entity);
 		}
 
-		void IBelriZoModelWriterBase.Delete(ITemplateContent entity)
+		void IBelriZoModelWriterBase.Delete(global::Pleasant.Templating.ITemplateContent entity)
 		{
-			_repo.Delete<ITemplateContent>(entity);
+			_repo.Delete<global::Pleasant.Templating.ITemplateContent>(entity);
 		}
 
 		void IBelriZoModelWriterBase.DeleteTemplateContentById(Guid id)

@@ -5,11 +5,6 @@ namespace BelriZo.Business.Data
     using System.Linq;
 
     using BelriZo.Business.BackupRestore;
-    using BelriZo.Business.Discovery;
-    using BelriZo.Business.Discovery.Profiles;
-    using BelriZo.Business.Notifications.Emails;
-    using BelriZo.Business.PasswordExpiry;
-    using BelriZo.Business.Profiles;
     using Pleasant.Authorization;
     using MelveTec;
     using Pleasant.DependencyInjection;
@@ -684,7 +679,7 @@ namespace BelriZo.Business.Data
         {
             // The cron string uses Quartz's seven-field format: seconds, minutes, hours, day of
             // month, month, day of week, year. This one fires every 5 minutes.
-            SetupScheduledProcess<BelriZo.Business.TimedAccess.TimedAccessClass>(
+            SetupScheduledProcess<BelriZo.Business.TimedAccessClass>(
                 "C9BCB4C6-7962-4336-AE65-14E43F548A29", 
                 "TimedAccess",
                 "0 0/5 * 1/1 * ? * ");
@@ -779,7 +774,7 @@ namespace BelriZo.Business.Data
         /// <summary>
         /// Setup a trigger/processor pair for email.
         /// </summary>
-        private static void SetupEmailProcess<T>(string id, string name, TemplateProcessorParameters parameterObject) where T : ITrigger
+        private static void SetupEmailProcess<T>(string id, string name, TemplateProcessorParameters parameterObject) where T : Pleasant.Processing.Triggers.ITrigger
         {
             using (var uow = new DataScope())
             {
@@ -1375,6 +1370,15 @@ DefaultPermSetFull);
                     uow.Repository.DeleteAndFlush(ps);
                 }
             }
+        }
+
+        /// <summary>
+        /// Applies the non-enterprise restrictions again when the registration changes while the server runs (an
+        /// install that loses its enterprise registration keeps only the default access levels).
+        /// </summary>
+        internal static void RestrictNonEnterpriseInstall(bool isEnterprise, bool isRegistered)
+        {
+            RestrictAccessLevels(isEnterprise, isRegistered);
         }
 
         internal static void RestrictEmailTemplates(bool emailTemplatesEnabled, bool isRegistered)

@@ -1,39 +1,21 @@
 using Pleasant;
-using Pleasant.Model;
-using Pleasant.Mvvm;
-using Pleasant.Queries;
 using Pleasant.Services;
-using Pleasant.Transactions;
-using Pleasant.Types;
-using Pleasant.Review;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
-using SelviTia.Support.Expressions;
-using SelviTia.Support.Query;
 using SelviTia.Support;
-using SelviTia.Support.MetaData;
-using SelviTia.Support.MetaData.Expressions;
-using SelviTia.Support.SchemaCheck;
 using Pleasant.Registration;
-using Pleasant.Mvvm.Controls;
-using Pleasant.Mvvm.Validation;
-using Pleasant.Resolving;
 using BeltaTor.Model;
 using MelveTec;
 using BeltaTor;
 using Pleasant.Products;
-using Pleasant.Services.Identity;
 using Pleasant.Processing;
 using Pleasant.VirtualFileSystem;
 using BelriZo.Business.Data;
 using Pleasant.Templating;
 using Pleasant.Net.Mail.Smtp;
 using Pleasant.Net.Mail;
-using Pleasant.Templating.Data;
-using Pleasant.Templating.Model;
-using Pleasant.Templating.Services;
 
 namespace BelriZo.Business.Data
 {
@@ -100,7 +82,7 @@ namespace BelriZo.Business.Data
         /// <summary>
         /// Null means no status has been recorded.
         /// </summary>
-        System.Nullable<BelriZo.Business.Data.AuditStatusEnum> Status
+        System.Nullable<BelriZo.Business.AuditStatusEnum> Status
         {
             get;
             set;

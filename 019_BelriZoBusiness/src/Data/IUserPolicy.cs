@@ -2,20 +2,12 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using BeltaTor;
 using BelriZo.Business.Reports.AccessReport;
-using BelriZo.Business.Validation;
-using BelriZo.Configuration;
 using BelriZo.Licensing;
 using Pleasant.Core;
-using MelveTec.Reading;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Model;
-using BeltaTor.Model.Absolute;
-using Pleasant.Localization;
 using Pleasant.Logging;
-using Pleasant.Parsing;
 using Pleasant.Templating;
-using Pleasant.Templating.Json;
-using Pleasant.Validation;
 using SelviTia.Support;
 using SelviTia.Support.Wpf;
 using MelveTec;
@@ -62,6 +54,12 @@ namespace BelriZo.Business.Data
 		bool TwoFactorAllowRemember { get; set; }
 		string TwoFactorConfigurationData { get; set; }
 		bool TwoFactorRequired { get; set; }
+		/// <summary>
+		/// Whether a locked-out user is told by e-mail; what a client address matching no IP filter gets; the IP filters.
+		/// </summary>
+		bool LockoutUserAlertEnabled { get; set; }
+		IpFilteringAction DefaultAction { get; set; }
+		IObservableList<IIpFilteringPolicy> IpFilteringPolicies { get; }
 		new IChallengePolicy ChallengePolicy { get; set; }
 
 		void SetChallengePolicy(IChallengePolicy value, SetOptions options);

@@ -1,7 +1,6 @@
 using System;
 using Pleasant.Processing;
 using Pleasant.Activation;
-using Pleasant.Events.Web;
 using Castle.ActiveRecord;
 using SelviTia.Support;
 using Pleasant.Processing.Triggers;
@@ -52,7 +51,7 @@ namespace BelriZo.Business.Data
 
         public override TriggerFormat Format
         {
-            get { return TriggerFormat.Anonymous; }
+            get { return TriggerFormat.Manual; }
         }
 
         public override Type TriggerInstanceType
@@ -60,7 +59,7 @@ namespace BelriZo.Business.Data
             get { return typeof(IManualTrigger); }
         }
 
-        public virtual ITrigger TriggerInstance
+        public virtual Pleasant.Processing.ITrigger TriggerInstance
         {
             get { 
                     if (String.IsNullOrEmpty(TriggerType))
@@ -71,7 +70,7 @@ namespace BelriZo.Business.Data
                     }
                     // Creates a new trigger object on every read, so it needs a public
                     // parameterless constructor on the named type.
-                    return (ITrigger)Activator.CreateInstance(ActualTriggerType);
+                    return (Pleasant.Processing.ITrigger)Activator.CreateInstance(ActualTriggerType);
                 }
         }
 

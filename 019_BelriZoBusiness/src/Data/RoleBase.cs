@@ -4,6 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using NHibernate;
+using LinqKit;
 using Castle.ActiveRecord;
 
 using Pleasant;
@@ -22,10 +23,8 @@ using BeltaTor.Extensions;
 using BeltaTor.Model;
 
 using BelriZo.Business;
-using BelriZo.Business.Operations;
-using BelriZo.Business.Data.Operations;
 
-using ICredentialObject = BelriZo.Business.ICredentialObject;
+using ICredentialObject = BelriZo.Business.Data.ICredentialObject;
 
 
 namespace BelriZo.Business.Data {
@@ -516,7 +515,7 @@ namespace BelriZo.Business.Data {
 		}
 		public abstract IRole ToBusinessLayerObject();
 		
-		public virtual List<BelriZo.Business.ICredential> Credentials {
+		public virtual List<ICredential> Credentials {
 			get {
 				// Reading this loads the lazy AccessRows bag. Rows whose CredentialObject is a
 				// group, or null, are dropped by OfType. A new list is built on every read.
@@ -525,7 +524,7 @@ namespace BelriZo.Business.Data {
 			}
 		}
 		
-		public virtual List<BelriZo.Business.ICredentialGroup> CredentialGroups {
+		public virtual List<ICredentialGroup> CredentialGroups {
 			get {
 				// Same filter as Credentials, keeping only group targets.
 				var accessRows = AccessRows.Where(row => row.Role.Id == Id);

@@ -12,13 +12,14 @@ namespace BelriZo.Business.Notifications
     using SelviTia.Support;
     using SelviTia.Support.Wpf;
     using Templates;
+    using LinqKit;
 
     public class NotificationBusinessLayer : INotificationBusinessLayer
     {
         private readonly BusinessWrapper _businessWrapper;
 
         private readonly Expression<Func<INotification, IEnumerable<IUser>>> ReceipientsFromNotification = n
-            => n.Users.Select(u => u.User);
+            => n.RecipientUsers.Concat(n.RecipientRoles.SelectManyRecursiveCyclic(r => r.ParentRoles).SelectMany(r => r.DirectUsers)).Distinct();
 
         public IEnumerable<PasswordExpiryMessageData> GatherEmailMessages(BelriZoDataContext dataContext)
         {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using BelriZo.Business.Data;
 using Pleasant.Authorization;
-using Pleasant.Entities.Framework;
 using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;
-using ExpressionExtensions = Pleasant.ExpressionExtensions;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;
 using IpFilteringPolicy = BelriZo.Business.Data.IpFilteringPolicy;
 

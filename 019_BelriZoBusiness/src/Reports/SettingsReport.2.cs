@@ -1,24 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Pleasant;
-using Pleasant.Commands;
 using Pleasant.Security;
 using BelriZo.Business.Data;
-using BelriZo.Business.Identity;
 using BelriZo.Business.Security;
-using BelriZo.Configuration.Management;
-using BelriZo.Data;
-using BelriZo.Populate;
-using BelriZo.ProxyAuthorizationPolicy;
-using BelriZo.UI.ModelExtensions;
-using Pleasant.Assemblies;
-using Pleasant.Configuration.Management;
 using MelveTec;
 using BeltaTor.DirectoryServices;
 using Pleasant.Net.Mail;
 using Pleasant.Web;
-using Pleasant.Web.Applications;
-using Pleasant.Web.Security;
 
 namespace BelriZo.Business.Reports
 {

@@ -8,8 +8,6 @@ using Pleasant;
 using MelveTec;
 using Pleasant.EnvironmentInfo;
 using BeltaTor.DirectoryServices;
-using BelriZo.Business.Data.AuditEvents;
-using BeltaTor.DirectoryServices.Model;
 using Pleasant.DependencyInjection;
 using BeltaTor;
 using BeltaTor.Model;
@@ -17,6 +15,7 @@ using System.Linq.Expressions;
 using IRole = BelriZo.Business.Data.IRole;
 using IUser = BelriZo.Business.Data.IUser;
 using IUserPolicy = BelriZo.Business.Data.IUserPolicy;
+using IUserDirectory = BelriZo.Business.Data.IUserDirectory;
 
 namespace BelriZo.Business.Reports
 {
@@ -258,7 +257,7 @@ namespace BelriZo.Business.Reports
                 // GetAppliedPolicy returns for the built identity configuration. Indexing a lookup
                 // with a missing key gives an empty sequence, so a policy with no users gets an
                 // empty AppliedUsers list.
-                var policyToUserMap = scope.Repository.Linq<IUser>().ToLookup(u => u.GetAppliedPolicy(identityConfig).Id, u => u.UserName);
+                var policyToUserMap = scope.Repository.Linq<IUser>().ToLookup(u => u.GetAppliedPolicy<IUserPolicy>(identityConfig).Id, u => u.UserName);
 
                 UsersPolicies = scope.Repository.List<IUserPolicy>().Select(
                     p => new SettingsReportUserPolicy()

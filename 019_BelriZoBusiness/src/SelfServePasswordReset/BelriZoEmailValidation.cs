@@ -18,17 +18,17 @@ namespace BelriZo.Business.SelfServePasswordReset
 
         public BelriZoEmailValidation(BeltaTor.Messages.EmailValidation validationMessages, BeltaTor.IUserLocator<BeltaTor.Model.IUser> userLocator,
             ISelfServeResetBusinessLayer resetBusinessLayer)
-            : base(validationMessages, userLocator)
+            : base(validationMessages)
         {
             this._resetBusinessLayer = resetBusinessLayer;
         }
 
-        public override IEnumerable<IdentityValidationMessage> Validate(BeltaTor.Context.IIdentityOperationContext context,
-            BeltaTor.Model.IUser user, string emailToValidate)
+        public override IEnumerable<IdentityValidationMessage> Validate(BeltaTor.Model.IUser user, string emailToValidate,
+            BeltaTor.IIdentityConfiguration configuration)
         {
             // The base result is computed first but returned only when no reset account conflicts.
             // A reset conflict replaces the base messages with a single duplicate message.
-            var base_result = base.Validate(context, user, emailToValidate);
+            var base_result = base.Validate(user, emailToValidate, configuration);
             using (var data = new DataScope())
             {
                 if (!string.IsNullOrWhiteSpace(emailToValidate))

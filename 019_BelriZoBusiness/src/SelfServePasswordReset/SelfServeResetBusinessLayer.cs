@@ -7,7 +7,6 @@ using BeltaTor.DirectoryServices;
 using BeltaTor.Messages;
 using BeltaTor.TwoFactor;
 using BeltaTor.Validation;
-using Pleasant.Linq;
 using Pleasant.Services;
 using System;
 using System.Collections.Concurrent;
@@ -16,6 +15,7 @@ using System.Data.Common;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using BelriZo.Business.SelfServePasswordReset.Emails;
+using AdministerUsersPermission = BeltaTor.AdministerUsersPermission;
 
 namespace BelriZo.Business.SelfServePasswordReset
 {
@@ -91,7 +91,7 @@ namespace BelriZo.Business.SelfServePasswordReset
             return filtered.SingleOrDefault();
         }
 
-        private T FindByEmail<T>(DataRepository repo, string email) where T : IFindableUser
+        public T FindByEmail<T>(DataRepository repo, string email) where T : IFindableUser
         {
             email = email.Trim().ToLowerInvariant();
             return repo.Linq<T>().SingleOrDefault(x => x.Email.ToLowerInvariant() == email);
@@ -935,7 +935,7 @@ namespace BelriZo.Business.SelfServePasswordReset
             int attempt = 0;
             while (attempt < 10)
             {
-                using (var scope = new TransactionDataScope(1000 * 60))
+                using (var scope = new TransactionDataScope())
                 {
                     try
                     {
@@ -1249,7 +1249,7 @@ namespace BelriZo.Business.SelfServePasswordReset
 
             using (var directoryConnection = _dirConnectionFactory.CreateDirectoryConnection(user.Directory, IdentityConfiguration))
             {
-                if (directoryConnection.Bind())
+                if (directoryConnection.Bind(null))
                 {
                     directoryConnection.SetPassword(user, null, newPassword);
                 }
@@ -1466,7 +1466,7 @@ namespace BelriZo.Business.SelfServePasswordReset
 
                 using (var connection = _dirConnectionFactory.CreateDirectoryConnection(directory, IdentityConfiguration))
                 {
-                    if (connection.Bind())
+                    if (connection.Bind(null))
                     {
                         connection.SetPassword(user, null, newPassword);
                     }

@@ -11,6 +11,7 @@ using Pleasant.Extensions;
 using BeltaTor.Model;
 using BelriZo.Business.AccessVerification;
 using BelriZo.Business.Data;
+using LinqKit;
 using IUser = BelriZo.Business.Data.IUser;
 
 namespace BelriZo.Business.SessionRecording
@@ -352,7 +353,7 @@ namespace BelriZo.Business.SessionRecording
                     }
 
                     // Walks the folder and all its descendants and collects their credentials.
-                    var creds = credGrp.SelectManyRecursive(g => g.Children).SelectMany(g => g.Credentials);
+                    var creds = credGrp.SelectManyRecursiveCyclic(g => g.Children).SelectMany(g => g.Credentials);
 
                     return creds.Where(c => AccessLevelExpressions.HasAccessLevel<ICredential>(authenticatedUser, p => p.ViewRecordedSessions).Invoke(c))
                                 .SelectMany(c => c.ProxySessionRecords)

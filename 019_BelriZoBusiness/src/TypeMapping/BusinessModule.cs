@@ -33,12 +33,12 @@ using BeltaTor.Events.Directory;
 using BeltaTor.Events.Security;
 using BeltaTor.Events.Role;
 using BeltaTor.Events.SignIn;
-using Pleasant.Networking.Messaging;
 using Pleasant.Services;
 using BelriZo.Business.Activation;
 using BelriZo.Licensing;
 using Pleasant.Templating;
 using BelriZo.Business.Templates;
+using SettingsReportPermission = BelriZo.Business.Data.SettingsReportPermission;
 
 namespace BelriZo.Business.TypeMapping
 {

@@ -77,15 +77,15 @@ namespace MelveTec.Auditing
 			Type factory = null;
 			if (definition == typeof(ObservableBagType<>))
 			{
-				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentGenericBag<>).MakeGenericType(item), item);
+				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentObservableBag<>).MakeGenericType(item), item);
 			}
 			else if (definition == typeof(ObservableIdentifierBagType<>))
 			{
-				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentIdentifierBag<>).MakeGenericType(item), item);
+				factory = typeof(CustomBagMapperFactory<,>).MakeGenericType(typeof(PersistentObservableIdentifierBag<>).MakeGenericType(item), item);
 			}
 			else if (definition == typeof(ObservableListType<>))
 			{
-				factory = typeof(CustomListMapperFactory<,>).MakeGenericType(typeof(PersistentGenericList<>).MakeGenericType(item), item);
+				factory = typeof(CustomListMapperFactory<,>).MakeGenericType(typeof(PersistentObservableList<>).MakeGenericType(item), item);
 			}
 			return factory == null ? null : (ICustomCollectionMapperFactory)Activator.CreateInstance(factory);
 		}
@@ -99,12 +99,15 @@ namespace MelveTec.Auditing
 		public Revision(T item, IRevisionEntity revisionEntity, RevisionType revisionType)
 		{
 			Item = item;
+			RevisionEntity = revisionEntity;
 			RevisionNumber = revisionEntity.RevisionNumber;
 			RevisionDate = new DateTimeOffset(DateTime.SpecifyKind(revisionEntity.RevisionDate, DateTimeKind.Utc));
 			RevisionType = revisionType;
 		}
 
 		public T Item { get; private set; }
+		/// <summary>The model's revision entity (who made the change, for instance).</summary>
+		public IRevisionEntity RevisionEntity { get; private set; }
 		public long RevisionNumber { get; private set; }
 		public DateTimeOffset RevisionDate { get; private set; }
 		public RevisionType RevisionType { get; private set; }

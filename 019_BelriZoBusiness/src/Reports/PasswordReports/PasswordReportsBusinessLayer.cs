@@ -4,8 +4,6 @@ using System.Linq;
 using System.Web;
 using Pleasant;
 using Pleasant.Core;
-using Pleasant.Core.DbActivity;
-using Pleasant.Core.Utils;
 using MelveTec;
 using MelveTec.Linq;
 using BelriZo.Business.AccessVerification;
@@ -172,6 +170,21 @@ namespace BelriZo.Business.Reports.PasswordReports
 				&& m.RecordCreatedAt < end.DTO;
 		}
 
+
+		/// <summary>
+		/// The password fetches by the user name in the range, one row each, for the entries whose passwords the
+		/// current user may see.
+		/// </summary>
+		private static List<PasswordAccessReportInfo> GetPasswordAccessReportInfo(DataRepository repo, string username, Dtz start, Dtz end, IUser currentUser)
+		{
+			var fetchedEventTypes = repo.Linq<IAssignedAuditEventType>().Where(m => m.Identifier == AuditEventBase.PasswordFetchedIdentifier).ToList();
+			var visibleCreds = repo.Linq<ICredential>().Where(CredentialObjectExpressions.IsCredentialPasswordVisible(currentUser));
+			return repo.Linq<IAuditEvent>().Where(AuditEventUserAndDateRangeExpression(fetchedEventTypes, username, start, end))
+				.Where(m => visibleCreds.Any(c => c.Id == m.CredentialObjectId))
+				.ToList()
+				.Select(m => new PasswordAccessReportInfo(Credential.FromDataModel(repo.Single<ICredential>(m.CredentialObjectId.Value), currentUser), m.EventType, m.RecordCreatedAt.Value))
+				.ToList();
+		}
 
 		private static void SetPasswordModifiedInfo(DataRepository repo, List<PasswordAccessReportInfo> visiblePasswordAccessReportInfos, IUser currentUser)
 		{

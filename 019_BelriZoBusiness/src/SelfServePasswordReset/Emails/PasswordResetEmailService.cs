@@ -9,10 +9,11 @@ using BeltaTor;
 using Pleasant.Processing;
 using Pleasant.Processing.Triggers;
 using Quartz.Util;
+using AdministerUsersPermission = BeltaTor.AdministerUsersPermission;
 
 namespace BelriZo.Business.SelfServePasswordReset.Emails
 {
-    class ResetEmailProcessTrigger : Trigger<PasswordResetMessageData>
+    class ResetEmailProcessTrigger : Pleasant.Processing.Triggers.Trigger<PasswordResetMessageData>
     {
 
         public override string Description

@@ -71,6 +71,19 @@ namespace Pleasant.Extensions
 		/// <summary>The item and all that the selector reaches from it, as above.</summary>
 		public static IEnumerable<T> SelectManyRecursiveCyclic<T>(this T item, Func<T, IEnumerable<T>> selector) => new[] { item }.SelectManyRecursiveCyclic(selector);
 
+		/// <summary>The position of the first item equal to the one given, or -1.</summary>
+		public static int IndexOf<T>(this IEnumerable<T> items, T item)
+		{
+			var index = 0;
+			foreach (var each in items)
+			{
+				if (EqualityComparer<T>.Default.Equals(each, item))
+					return index;
+				index++;
+			}
+			return -1;
+		}
+
 	}
 
 	public static class StringBytesExtensions

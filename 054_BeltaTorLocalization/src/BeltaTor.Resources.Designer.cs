@@ -587,6 +587,12 @@ namespace BeltaTor.Localization {
             }
         }
         
+        public static string Inherited {
+            get {
+                return ResourceManager.GetString("Inherited", resourceCulture);
+            }
+        }
+        
         public static string InvalidIDListValues {
             get {
                 return ResourceManager.GetString("InvalidIDListValues", resourceCulture);
@@ -986,6 +992,54 @@ namespace BeltaTor.Localization {
         public static string PolicyAlreadyExists {
             get {
                 return ResourceManager.GetString("PolicyAlreadyExists", resourceCulture);
+            }
+        }
+        
+        public static string PreviewCannotDeleteUser {
+            get {
+                return ResourceManager.GetString("PreviewCannotDeleteUser", resourceCulture);
+            }
+        }
+        
+        public static string PreviewCannotDisableUser {
+            get {
+                return ResourceManager.GetString("PreviewCannotDisableUser", resourceCulture);
+            }
+        }
+        
+        public static string PreviewCannotFind {
+            get {
+                return ResourceManager.GetString("PreviewCannotFind", resourceCulture);
+            }
+        }
+        
+        public static string PreviewCannotRemoveAllChildrenFromRole {
+            get {
+                return ResourceManager.GetString("PreviewCannotRemoveAllChildrenFromRole", resourceCulture);
+            }
+        }
+        
+        public static string PreviewCannotRemoveAllUsersFromRole {
+            get {
+                return ResourceManager.GetString("PreviewCannotRemoveAllUsersFromRole", resourceCulture);
+            }
+        }
+        
+        public static string PreviewCannotRemoveRoles {
+            get {
+                return ResourceManager.GetString("PreviewCannotRemoveRoles", resourceCulture);
+            }
+        }
+        
+        public static string PreviewNotDirectoryRole {
+            get {
+                return ResourceManager.GetString("PreviewNotDirectoryRole", resourceCulture);
+            }
+        }
+        
+        public static string PreviewNotDirectoryUser {
+            get {
+                return ResourceManager.GetString("PreviewNotDirectoryUser", resourceCulture);
             }
         }
         

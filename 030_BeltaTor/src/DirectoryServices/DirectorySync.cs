@@ -199,11 +199,11 @@ namespace BeltaTor.DirectoryServices
             var validation = new List<IdentityValidationMessage>();
             if (dirUser.Email != null)
             {
-                validation.AddRange(EmailValidation.Validate(context, user, dirUser.Email));
+                validation.AddRange(EmailValidation.Validate(user, dirUser.Email, context.Config));
             }
             if (dirUser.Phone != null)
             {
-                validation.AddRange(PhoneValidation.Validate(context, user, dirUser.Phone));
+                validation.AddRange(PhoneValidation.Validate(user, dirUser.Phone, context.Config));
             }
             return validation;
         }

@@ -31,5 +31,6 @@ namespace BeltaTor.DirectoryServices
         string GetBindingNameFor(IUser user);
         string GetBindingNameFor(IUserDirectory directory, DirectoryUser user);
         IEnumerable<DirectoryGroup> GetGroupsForUser(DirectoryUser directoryUser);
+        IEnumerable<DirectoryUser> GetUsersForGroup(DirectoryGroup directoryGroup);
     }
 }

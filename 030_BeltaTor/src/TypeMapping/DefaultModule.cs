@@ -62,6 +62,10 @@ namespace BeltaTor.TypeMapping {
             typeMappings.Register<IDirectoryManager, DirectoryManager<IUserDirectory, IUser, IRole>>();
             typeMappings.Register<IRoleManager, RoleManager<IRole, IUser>>();
             typeMappings.Register<IPolicyManager, PolicyManager<IUserPolicy>>();
+            typeMappings.Register<IDirectorySync, DirectorySync<IUser, IRole, Context.IIdentityOperationContext>>();
+            typeMappings.Register<IRoleLocator, RoleLocator>();
+            typeMappings.Register<IRemoveRoleValidation, RemoveRoleValidation>();
+            typeMappings.Register<IOrderedPermissionsProvider, OrderedPermissionsProvider>();
 
             // Message classes are registered as themselves so they can be injected.
             typeMappings.Register<Messages.UserNameValidation>();

@@ -515,6 +515,36 @@ namespace BeltaTor.DirectoryServices.Ldap {
             return groupList;
         }
 
+        /// <summary>
+        /// The users that the group's member attribute names, the inverse of GetImmediateGroups. A member
+        /// that is no user of this schema (a nested group) or can't be read is left out.
+        /// </summary>
+        public virtual IEnumerable<DirectoryUser> GetUsersForGroup(DirectoryGroup directoryGroup) {
+            if (directoryGroup == null) throw new ArgumentNullException(nameof(directoryGroup));
+            ThrowIfDisposed();
+            ThrowIfNotBound();
+            var query = CreateQuery();
+            query.InitializeGroupQuery(_schema);
+            query.Base = directoryGroup.DistinguishedName;
+            query.AbsoluteBase = true;
+            query.SearchScope = SearchScope.Base;
+            var members = ExecuteSearch(query, "member").Cast<SearchResultEntry>()
+                .SelectMany(x => x.Attributes["member"]?.GetValues(typeof(string)).Cast<string>() ?? Enumerable.Empty<string>()).ToList();
+            var users = new List<DirectoryUser>();
+            foreach (var member in members) {
+                query.InitializeUserQuery(_schema);
+                query.Base = member;
+                query.AbsoluteBase = true;
+                try {
+                    users.AddRange(ExecuteSearch(query, _schema.FieldMappings.ListUserFields().ToArray()).ToDirectoryUsers(_schema));
+                }
+                catch (IdentityOperationException ex) {
+                    Log.Debug("LDAP Error fetching group member " + member, ex);
+                }
+            }
+            return users;
+        }
+
 
 
         /// <summary>

@@ -18,6 +18,14 @@ namespace Pleasant.Authorization
 
 		/// <summary>The category path the permission is listed under; none by default.</summary>
 		public virtual IEnumerable<string> Category => Enumerable.Empty<string>();
+
+		/// <summary>
+		/// Two permissions are the same right when their identifiers match: each list and each role's stored
+		/// permissions make instances of their own.
+		/// </summary>
+		public override bool Equals(object obj) => obj is Permission other && other.Identifier == Identifier;
+
+		public override int GetHashCode() => Identifier?.GetHashCode() ?? 0;
 	}
 
 	/// <summary>The permissions of one product or module.</summary>

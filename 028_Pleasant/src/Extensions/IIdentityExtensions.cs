@@ -182,5 +182,10 @@ namespace Pleasant.Extensions
 				claimsIdentity.HasClaim("http://schemas.priretia.com/ws/2014/12/identity/claims/permission", permissionIdentifier);
 		}
 		#endregion
+
+		/// <summary>
+		/// A principal for this identity alone.
+		/// </summary>
+		public static IPrincipal ToPrincipal(this IIdentity identity) => new ClaimsPrincipal(identity);
 	}
 }

@@ -39,5 +39,25 @@ namespace BeltaTor.Mvc
 
             return config;
         }
+
+        /// <summary>
+        /// Gets or stores the identity configuration object in the OWIN context, as the MVC one above.
+        /// </summary>
+        public static IIdentityConfiguration GetIdentityConfiguration(this IOwinContext context)
+        {
+            if (context == null)
+            {
+                throw new ArgumentNullException(nameof(context));
+            }
+
+            var config = context.Get<IIdentityConfiguration>(Constants.IdentityConfigurationKey);
+            if (config == null)
+            {
+                config = context.GetDependencyResolver().GetInstance<IIdentityConfigurationSource>().Build();
+                context.Set(Constants.IdentityConfigurationKey, config);
+            }
+
+            return config;
+        }
     }
 }

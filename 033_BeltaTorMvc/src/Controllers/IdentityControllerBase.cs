@@ -42,6 +42,26 @@ namespace BeltaTor.Mvc.Controllers
             this.MvcConfiguration = mvcConfigurationSource.Build();
         }
 
+        /// <summary>
+        /// For the controllers that work through the request's operation context; the configuration sources
+        /// come from the dependency resolver.
+        /// </summary>
+        protected IdentityControllerBase(IIdentityMvcOperationContextProvider contextProvider)
+            : this(DependencyResolver.Current.GetService<IIdentityConfigurationSource>(), DependencyResolver.Current.GetService<IIdentityMvcConfigurationSource>())
+        {
+            _contextProvider = contextProvider ?? throw new ArgumentNullException(nameof(contextProvider));
+        }
+
+        private readonly IIdentityMvcOperationContextProvider _contextProvider;
+
+        /// <summary>
+        /// The acting user and configuration of the request, for the calls that take an operation context.
+        /// </summary>
+        protected IIdentityMvcOperationContext Context
+        {
+            get { return _contextProvider.Build(HttpContext.GetOwinContext()); }
+        }
+
         protected TUser GetActiveUser<TUser>(DataRepository repo) where TUser : class, Model.IUser
         {
             return HttpContext.GetOwinContext().GetDependencyResolver().GetInstance<IUserLocator<TUser>>().GetUser(repo, this.User, false);

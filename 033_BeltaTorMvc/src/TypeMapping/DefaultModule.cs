@@ -52,6 +52,8 @@ namespace BeltaTor.Mvc.TypeMapping
             typeMappings.Register<IMvcModuleActivator, BeltaTorMvcActivator>();
 
             typeMappings.Register<IIdentityMvcConfigurationSource, DefaultIdentityMvcConfigurationSource>();
+            typeMappings.Register<IIdentityMvcOperationContextProvider, IdentityMvcOperationContextProvider>();
+            typeMappings.Register<ISiteNameProvider, AssemblySiteNameProvider>();
             typeMappings.Register<IPermissionVerifier, ClaimsPermissionVerifier>();
         }
 

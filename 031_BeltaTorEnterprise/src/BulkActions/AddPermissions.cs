@@ -5,7 +5,7 @@ namespace BeltaTor.Enterprise.BulkActions
 	using System.Collections.Generic;
 	using System.Linq;
 	using Events;
-	using Identity;
+	using BeltaTor;
 	using Model;
 	using Pleasant.Authorization;
 	using MelveTec;
@@ -59,7 +59,7 @@ namespace BeltaTor.Enterprise.BulkActions
 		{
 			// Union keeps existing direct permissions and adds the options without duplicates; the
 			// raw options go through, including identifiers the preview filtered out.
-			Manager.SetPermissions(context, entity,
+			Manager.SetPermissions(entity,
 				entity.GetDirectPermissions().Select(p => p.Identifier).Union(options).Distinct());
 			// No exception is caught here, so a failing SetPermissions is not turned into a
 			// failure result.

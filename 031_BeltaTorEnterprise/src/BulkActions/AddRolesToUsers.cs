@@ -45,7 +45,7 @@ namespace BeltaTor.Enterprise.BulkActions
         {
             // Only roles with no Directory are passed to SetDirectRoles, so a directory-sourced
             // role on the user or in the request is dropped from the set written back.
-            Manager.SetDirectRoles(context, user, user.DirectRoles.Union(roles).Where(r => r.Directory == null));
+            Manager.SetDirectRoles(user, user.DirectRoles.Union(roles).Where(r => r.Directory == null));
             return BulkExecuteResult.Passed(user);
         }
 

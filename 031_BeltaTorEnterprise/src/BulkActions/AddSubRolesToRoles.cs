@@ -47,7 +47,7 @@ namespace BeltaTor.Enterprise.BulkActions
         {
             // Existing child roles are kept. The union removes duplicates before the ids are
             // passed on, so an already present child is not listed twice.
-            Manager.SetChildRoles(context, role, role.ChildRoles.Union(children).Select(c => c.Id));
+            Manager.SetChildRoles(role, role.ChildRoles.Union(children).Select(c => c.Id));
             return BulkExecuteResult.Passed(role);
         }
 

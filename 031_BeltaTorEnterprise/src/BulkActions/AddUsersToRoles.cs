@@ -48,7 +48,7 @@ namespace BeltaTor.Enterprise.BulkActions
             // the others.
             try
             {
-                Manager.SetDirectUsers(context, role, role.DirectUsers.Union(users));
+                Manager.SetDirectUsers(role, role.DirectUsers.Union(users));
                 return BulkExecuteResult.Passed(role);
             }
             catch (Exception e)

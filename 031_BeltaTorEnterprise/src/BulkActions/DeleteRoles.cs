@@ -5,7 +5,7 @@ namespace BeltaTor.Enterprise.BulkActions
 	using System.Collections.Generic;
 	using System.Linq;
 	using Events;
-	using Identity;
+	using BeltaTor;
 	using Localization;
 	using Model;
 	using MelveTec;
@@ -51,7 +51,7 @@ namespace BeltaTor.Enterprise.BulkActions
 		{
 			try
 			{
-				Manager.Delete(context, role);
+				Manager.Delete(role);
 				return BulkExecuteResult.Passed(role);
 			}
 			catch (IdentityOperationException e)

@@ -44,7 +44,7 @@ namespace BeltaTor.Enterprise.BulkActions
             {
                 // Only IdentityOperationException becomes a per-user failure with its message; any
                 // other exception escapes the per-user call.
-                Manager.Delete(context, user);
+                Manager.Delete(user);
                 return BulkExecuteResult.Passed(user);
             }
             catch (IdentityOperationException ex)

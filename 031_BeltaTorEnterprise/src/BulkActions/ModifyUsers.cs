@@ -50,13 +50,13 @@ namespace BeltaTor.Enterprise.BulkActions
                 if (options.RequiresPasswordResetStatus == true)
                 {
                     user.Info.RequiresPasswordChange = true;
-                    Manager.Update(context, user);
+                    Manager.Update(user);
                     result.Success = true;
                 }
                 else
                 {
                     user.Info.RequiresPasswordChange = false;
-                    Manager.Update(context, user);
+                    Manager.Update(user);
                     result.Success = true;
                 }
             }
@@ -65,7 +65,7 @@ namespace BeltaTor.Enterprise.BulkActions
             {
                 if (options.EnabledStatus == true)
                 {
-                    Manager.EnableUser(context, user);
+                    Manager.EnableUser(user);
                     result.Success = true;
                 }
                 else
@@ -74,7 +74,7 @@ namespace BeltaTor.Enterprise.BulkActions
                     // the exception message instead of ending the run.
                     try
                     {
-                        Manager.DisableUser(context, user);
+                        Manager.DisableUser(user);
                         result.Success = true;
                     }
                     catch (IdentityOperationException e)

@@ -6,7 +6,7 @@ namespace BeltaTor.Enterprise.BulkActions
 	using System.Collections.Generic;
 	using System.Linq;
 	using Events;
-	using Identity;
+	using BeltaTor;
 	using Localization;
 	using Model;
 	using Pleasant.Authorization;
@@ -82,7 +82,7 @@ namespace BeltaTor.Enterprise.BulkActions
 			{
 				// The new direct set is the current one minus the requested identifiers, so
 				// identifiers the role never had make no difference.
-				Manager.SetPermissions(context, role,
+				Manager.SetPermissions(role,
 					role.GetDirectPermissions().Select(p => p.Identifier)
 						.Except(permissionIds)
 						.Distinct());

@@ -64,7 +64,7 @@ namespace BeltaTor.Enterprise.BulkActions
             }
 
             // As in adding, roles with a Directory are filtered out of the set written back.
-            Manager.SetDirectRoles(context, user, user.DirectRoles.Except(roles)
+            Manager.SetDirectRoles(user, user.DirectRoles.Except(roles)
                                                                   .Where(r => r.Directory == null));
             return BulkExecuteResult.Passed(user);
         }

@@ -9,7 +9,6 @@ using MelveTec;
 using BeltaTor.Validation;
 using Pleasant.Extensions;
 using Pleasant.Events.Domain;
-using BeltaTor.Authentication;
 using Pleasant.Authorization;
 using BeltaTor.Localization;
 
@@ -76,7 +75,7 @@ namespace BeltaTor.Enterprise.BulkActions
             try
             {
                 // The manager takes ids, so the remaining children are passed as ids.
-                Manager.SetChildRoles(context, role, role.ChildRoles.Except(children).Select(c => c.Id));
+                Manager.SetChildRoles(role, role.ChildRoles.Except(children).Select(c => c.Id));
 
                 return BulkExecuteResult.Passed(role);
             }

@@ -62,7 +62,7 @@ namespace BeltaTor.Enterprise.BulkActions
             {
                 // The new direct set is the current one minus the chosen users; users not directly
                 // on the role are unaffected, so repeating the action is harmless.
-                Manager.SetDirectUsers(context, role, role.DirectUsers.Except(users));
+                Manager.SetDirectUsers(role, role.DirectUsers.Except(users));
 
                 return BulkExecuteResult.Passed(role);
             }

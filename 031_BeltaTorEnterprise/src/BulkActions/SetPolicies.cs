@@ -52,7 +52,7 @@ namespace BeltaTor.Enterprise.BulkActions
         {
             // A null policy clears the direct assignment.
             user.DirectPolicy = policy;
-            Manager.Update(context, user);
+            Manager.Update(user);
             return BulkExecuteResult.Passed(user);
         }
 

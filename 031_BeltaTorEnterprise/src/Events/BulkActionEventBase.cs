@@ -6,11 +6,11 @@ namespace BeltaTor.Enterprise.Events
     /// <summary>
     /// Base for bulk start and finish events, recording how many entities the run covers.
     /// </summary>
-    public abstract class BulkActionEventBase : IdentityEventBase
+    public abstract class BulkActionEventBase : IdentityPrincipalEventBase
     {
         public int EntityCount { get; }
 
-        protected BulkActionEventBase(IIdentityOperationContext context, int entityCount) : base(context)
+        protected BulkActionEventBase(IIdentityOperationContext context, int entityCount) : base(context.ActingUser)
         {
             EntityCount = entityCount;
         }

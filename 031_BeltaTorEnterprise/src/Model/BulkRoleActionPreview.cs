@@ -16,7 +16,13 @@ namespace BeltaTor.Enterprise.Model
 		Added,
 		Removed,
 		CannotAdd,
-		CannotRemove
+		CannotRemove,
+		Inherited,
+		HighPermission,
+		// Names the MVC previews read.
+		Add = Added,
+		Remove = Removed,
+		InheritedNoChange = Inherited
 	}
 
 	/// <summary>
@@ -26,6 +32,11 @@ namespace BeltaTor.Enterprise.Model
 	{
 		DoesChange,
 		NoChange,
-		CannotChange
+		CannotChange,
+		// Names the actions and the MVC previews read.
+		Change = DoesChange,
+		Ok = DoesChange,
+		Execute = DoesChange,
+		Warning = CannotChange
 	}
 }

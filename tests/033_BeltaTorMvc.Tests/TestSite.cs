@@ -85,7 +85,7 @@ namespace BeltaTor.Mvc.Tests
             var site = Directory.CreateDirectory(Path.Combine(_root, "site", "bin")).Parent.FullName;
             foreach (var file in Directory.GetFiles(bin, "*.dll").Concat(Directory.GetFiles(bin, "*.dll.config")))
                 File.Copy(file, Path.Combine(site, "bin", Path.GetFileName(file)));
-            var runtime = XDocument.Load(Path.Combine(bin, "033_BeltaTorMvc.Tests.dll.config")).Root.Element("runtime");
+            var runtime = XDocument.Load(Path.Combine(bin, typeof(TestSiteHost).Assembly.GetName().Name + ".dll.config")).Root.Element("runtime");
             new XDocument(new XElement("configuration",
                 XElement.Parse("<configSections><sectionGroup name='system.web.webPages.razor' type='System.Web.WebPages.Razor.Configuration.RazorWebSectionGroup, System.Web.WebPages.Razor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35'>" +
                     "<section name='host' type='System.Web.WebPages.Razor.Configuration.HostSection, System.Web.WebPages.Razor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35'/>" +

@@ -9,15 +9,14 @@ using Microsoft.Ajax.Utilities;
 using CommonServiceLocator;
 using MelveTec;
 using Pleasant.Extensions;
-using BeltaTor.Authorization;
 using BeltaTor.Context;
 using BeltaTor.Enterprise.BulkActions;
 using BeltaTor.Enterprise.Model;
 using BeltaTor.Mvc.Controllers;
 using BeltaTor.Mvc.Models.User;
 using BeltaTor.Model;
-using Prisavo.Web.Mvc.Attributes;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.ViewModel;
 using BeltaTor.Enterprise.Mvc.Models.Role;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc;
@@ -74,9 +73,9 @@ namespace BeltaTor.Enterprise.Mvc.Controllers
         public ActionResult Bulk()
         {
             // The import option is shown only when directory support is configured.
-            ViewBag.DisplayImport = (Context.Config.DirectorySupportStatus != DirectorySupportStatus.None);
+            ViewBag.DisplayImport = (Context.Config.DirectorySupportStatus != DirectorySupportStatus.Disabled);
             ViewBag.DirectorySupportStatus = Context.Config.DirectorySupportStatus;
-            ViewBag.SetPermissions = VMRole_SetPermissions.AvailablePermissions(this.PermissionsProvider);
+            ViewBag.SetPermissions = VMRole_SetPermissions.AvailablePermissions();
             ViewBag.PermissionsList = VMPermission.FromModel(this.PermissionsProvider.AllPermissions);
 
             return View(new Models.Role.VMRoleListPrefilter());

@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web.Mvc;
+using System.Web.Mvc.Routing;
 using System.Web.UI.WebControls;
 using Kendo.Mvc;
 using Kendo.Mvc.Extensions;
@@ -23,8 +24,8 @@ using BeltaTor.Mvc.Controllers;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc.Models.Role;
 using BeltaTor.Mvc.Models.User;
-using Prisavo.Web.Mvc.Attributes;
-using Prisavo.Web.Mvc.ViewModel;
+using Pleasant.Web.Mvc.Attributes;
+using Pleasant.Web.Mvc.ViewModel;
 
 namespace BeltaTor.Enterprise.Mvc.Controllers
 {
@@ -306,7 +307,7 @@ namespace BeltaTor.Enterprise.Mvc.Controllers
             {
                 switch (vm.StatusSearch.Value)
                 {
-                    case SortableUserStatus.NoLinkedAccount:
+                    case SortableUserStatus.Disconnected:
                         // A user counts as not linked when they belong to a directory but have no
                         // UniqueDirectoryId, whether it is null or empty.
                         filters.Add(u => u.Directory != null && (u.Info.UniqueDirectoryId == null || u.Info.UniqueDirectoryId == string.Empty));
@@ -314,15 +315,15 @@ namespace BeltaTor.Enterprise.Mvc.Controllers
                     case SortableUserStatus.Disabled:
                         filters.Add(u => u.Info.Disabled);
                         break;
-                    case SortableUserStatus.AdHocLocked:
+                    case SortableUserStatus.LockedOut:
                         // Lockout is compared with the current time when the query runs. A past or
                         // null LockoutEndDate does not match.
                         filters.Add(u => u.Info.LockoutEndDate > DateTimeOffset.Now);
                         break;
-                    case SortableUserStatus.PendingConfirmation:
+                    case SortableUserStatus.Unconfirmed:
                         filters.Add(u => !u.Info.RegistrationConfirmed);
                         break;
-                    case SortableUserStatus.OK:
+                    case SortableUserStatus.Enabled:
                         // OK is a user who fits none of the other statuses: linked when in a
                         // directory, enabled, confirmed, and with no lockout in the future.
                         filters.Add(u => (u.Directory == null || (u.Info.UniqueDirectoryId != null && u.Info.UniqueDirectoryId != string.Empty)) && !u.Info.Disabled && u.Info.RegistrationConfirmed && (u.Info.LockoutEndDate == null || u.Info.LockoutEndDate <= DateTimeOffset.Now));

@@ -1,6 +1,5 @@
 using Pleasant.DependencyInjection;
 using Pleasant.Extensions;
-using Pleasant.Localization;
 
 namespace BeltaTor.Enterprise.Mvc.TypeMapping
 {

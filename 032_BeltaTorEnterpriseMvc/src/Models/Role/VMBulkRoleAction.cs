@@ -28,7 +28,7 @@ namespace BeltaTor.Enterprise.Mvc.Models.Role
             RemoveDirectSubRoles = GetRoles(roles);
         }
 
-        private static IEnumerable<VMBulkDropDownItem> GetUsers(IEnumerable<Identity.Model.IRole> roles)
+        private static IEnumerable<VMBulkDropDownItem> GetUsers(IEnumerable<BeltaTor.Model.IRole> roles)
         {
             // Distinct compares IUser instances by their Equals, so duplicates merge only if the
             // same user compares equal. Sorted by display name, then user name.
@@ -48,7 +48,7 @@ namespace BeltaTor.Enterprise.Mvc.Models.Role
                     .ToList();
         }
 
-        private static IEnumerable<SelectListItem> GetRoles(IEnumerable<Identity.Model.IRole> roles)
+        private static IEnumerable<SelectListItem> GetRoles(IEnumerable<BeltaTor.Model.IRole> roles)
         {
             // Only child roles with no Directory are offered for removal; roles that came from a
             // directory are left out.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BeltaTor.Mvc.Localization;
-using Pleasant.Web.Mvc.Validation.Attributes;
 using System.ComponentModel.DataAnnotations;
 using Pleasant.Web.Mvc.ViewModel;
 

@@ -1,6 +1,5 @@
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc.Models.User;
-using Pleasant.Web.Mvc.Validation.Attributes;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

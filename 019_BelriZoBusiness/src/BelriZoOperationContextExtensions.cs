@@ -35,5 +35,16 @@ namespace BelriZo.Business
                     return user;
                 });
         }
+
+        /// <summary>
+        /// The data context the business layer's methods take for this operation: the acting user's id
+        /// (empty without one), the session's user name, address, id and type.
+        /// </summary>
+        public static BelriZoDataContext ToDataContext(this IBelriZoOperationContext context)
+        {
+            if (context == null) throw new ArgumentNullException(nameof(context));
+            var id = context.ActingUser == null ? null : context.ActingUser.GetUserId();
+            return new BelriZoDataContext(id ?? Guid.Empty, context.SessionUserName, context.IpAddress, context.SessionId, context.SessionType);
+        }
     }
 }

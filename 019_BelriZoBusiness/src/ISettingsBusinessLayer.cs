@@ -32,5 +32,10 @@ namespace BelriZo.Business
         /// <param name="dataContext"></param>
         /// <param name="userSettings"></param>
         void UpdateUserSettingsNoUser(BelriZoDataContext dataContext, UserSettings userSettings);
+
+        /// <summary>
+        /// Update the proxy settings (proxy domain, SSH port and server key, RDP address) in public context
+        /// </summary>
+        void UpdateUserProxySettingsNoUser(IBelriZoOperationContext context, UserSettings userSettings);
     }
 }

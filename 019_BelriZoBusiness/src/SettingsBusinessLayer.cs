@@ -107,5 +107,14 @@ namespace BelriZo.Business
 			_gs.SetResetUserAlertThreshold(dataContext, userSettings.ResetUserAlertThreshold);
 			_gs.SetWebInterfaceBackgroundColour(dataContext, userSettings.WebInterfaceBackgroundColor);
 		}
+
+		public void UpdateUserProxySettingsNoUser(IBelriZoOperationContext context, UserSettings userSettings)
+		{
+			var dataContext = context.ToDataContext();
+			_gs.SetProxyDomain(dataContext, userSettings.ProxyDomain);
+			_gs.SetSshProxyPort(dataContext, userSettings.SshProxyPort);
+			_gs.SetSshProxyServerKey(dataContext, userSettings.SshServerKey);
+			_gs.SetRdpProxyAddress(dataContext, userSettings.RdpProxyAddress);
+		}
 	}
 }

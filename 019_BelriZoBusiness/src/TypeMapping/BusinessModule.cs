@@ -52,6 +52,7 @@ namespace BelriZo.Business.TypeMapping
 		{
             typeMappings.Register<IBelriZoBusinessLayer, BelriZoBusinessLayer>();
             typeMappings.Register<ISettingsBusinessLayer, SettingsBusinessLayer>();
+            typeMappings.Register<IInternalOperationContextProvider, InternalOperationContextProvider>();
             typeMappings.Register<ISecurityBusinessLayer, SecurityBusinessLayer>();
             typeMappings.Register<IGlobalSettings, GlobalSettings>();
             typeMappings.Register<IGrantAccessVerifier, GrantAccessVerifier>();

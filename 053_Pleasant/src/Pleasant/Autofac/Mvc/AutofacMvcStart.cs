@@ -16,6 +16,14 @@ namespace Pleasant.Autofac.Mvc
     /// </summary>
     public static class AutofacMvcStart
     {
+        /// <summary>
+        /// The site's container (the one built at the start; Initialize hands back that first one).
+        /// </summary>
+        public static global::Autofac.IContainer RootContainer
+        {
+            get { return PleasantAutofacMvc.Initialize(); }
+        }
+
         internal static void Initialize()
         {
             PleasantAutofacMvc.Initialize();

@@ -5,8 +5,8 @@ namespace BelriZo.Localization {
     
     
     /// <summary>
-    /// The designer class's header, which the slices of this class lack, and the keys the business layer reads
-    /// that no slice holds. The resources themselves are generated at build time from the keys (see the project).
+    /// The designer class's header, which the slices of this class lack, and the keys the business layer and the web
+    /// site read that no slice holds. The resources themselves are generated at build time from the keys (see the project).
     /// </summary>
     public partial class BelriZo_Website_Resources {
         
@@ -500,6 +500,402 @@ namespace BelriZo.Localization {
         public static string PasswordStrengthError {
             get {
                 return ResourceManager.GetString("PasswordStrengthError", resourceCulture);
+            }
+        }
+        
+        public static string AccessFrequencyReport {
+            get {
+                return ResourceManager.GetString("AccessFrequencyReport", resourceCulture);
+            }
+        }
+        
+        public static string AccessLevelPrivateFolderDefault {
+            get {
+                return ResourceManager.GetString("AccessLevelPrivateFolderDefault", resourceCulture);
+            }
+        }
+        
+        public static string AccessReports {
+            get {
+                return ResourceManager.GetString("AccessReports", resourceCulture);
+            }
+        }
+        
+        public static string ActiveDirectoryLDAP {
+            get {
+                return ResourceManager.GetString("ActiveDirectoryLDAP", resourceCulture);
+            }
+        }
+        
+        public static string AllAccessReport {
+            get {
+                return ResourceManager.GetString("AllAccessReport", resourceCulture);
+            }
+        }
+        
+        public static string AnswersNoChallengePolicyError {
+            get {
+                return ResourceManager.GetString("AnswersNoChallengePolicyError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersNotEnoughAnsweredError {
+            get {
+                return ResourceManager.GetString("AnswersNotEnoughAnsweredError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersParsingError {
+            get {
+                return ResourceManager.GetString("AnswersParsingError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetAccountLocked {
+            get {
+                return ResourceManager.GetString("AnswersResetAccountLocked", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetAuthenticationError {
+            get {
+                return ResourceManager.GetString("AnswersResetAuthenticationError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetDirectoryFailure {
+            get {
+                return ResourceManager.GetString("AnswersResetDirectoryFailure", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetEmailedFurtherInstructions {
+            get {
+                return ResourceManager.GetString("AnswersResetEmailedFurtherInstructions", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetInvalidPassword {
+            get {
+                return ResourceManager.GetString("AnswersResetInvalidPassword", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetLockedOutError {
+            get {
+                return ResourceManager.GetString("AnswersResetLockedOutError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetNoChallengePolicyError {
+            get {
+                return ResourceManager.GetString("AnswersResetNoChallengePolicyError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetNotEnrolledError {
+            get {
+                return ResourceManager.GetString("AnswersResetNotEnrolledError", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetPasswordDoesNotMeetRequirements {
+            get {
+                return ResourceManager.GetString("AnswersResetPasswordDoesNotMeetRequirements", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetProblem {
+            get {
+                return ResourceManager.GetString("AnswersResetProblem", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetSuccessful {
+            get {
+                return ResourceManager.GetString("AnswersResetSuccessful", resourceCulture);
+            }
+        }
+        
+        public static string AnswersResetsDisabledError {
+            get {
+                return ResourceManager.GetString("AnswersResetsDisabledError", resourceCulture);
+            }
+        }
+        
+        public static string AttachmentReport {
+            get {
+                return ResourceManager.GetString("AttachmentReport", resourceCulture);
+            }
+        }
+        
+        public static string AvailableEnterprise {
+            get {
+                return ResourceManager.GetString("AvailableEnterprise", resourceCulture);
+            }
+        }
+        
+        public static string Backup {
+            get {
+                return ResourceManager.GetString("Backup", resourceCulture);
+            }
+        }
+        
+        public static string BackupConfigErrorMessage {
+            get {
+                return ResourceManager.GetString("BackupConfigErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string BackupConfigSaveErrorMessage {
+            get {
+                return ResourceManager.GetString("BackupConfigSaveErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string BackupConfigSaveSuccessMessage {
+            get {
+                return ResourceManager.GetString("BackupConfigSaveSuccessMessage", resourceCulture);
+            }
+        }
+        
+        public static string BackupNotInDemoMessage {
+            get {
+                return ResourceManager.GetString("BackupNotInDemoMessage", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyInvalidMinAnsweredError {
+            get {
+                return ResourceManager.GetString("ChallengePolicyInvalidMinAnsweredError", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyInvalidNotEnoughQuestionsError {
+            get {
+                return ResourceManager.GetString("ChallengePolicyInvalidNotEnoughQuestionsError", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyInvalidQuestionError {
+            get {
+                return ResourceManager.GetString("ChallengePolicyInvalidQuestionError", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyInvalidSettingsError {
+            get {
+                return ResourceManager.GetString("ChallengePolicyInvalidSettingsError", resourceCulture);
+            }
+        }
+        
+        public static string EditChallengePolicy {
+            get {
+                return ResourceManager.GetString("EditChallengePolicy", resourceCulture);
+            }
+        }
+        
+        public static string Email {
+            get {
+                return ResourceManager.GetString("Email", resourceCulture);
+            }
+        }
+        
+        public static string EmailSubscriptionCouldNotReachServer {
+            get {
+                return ResourceManager.GetString("EmailSubscriptionCouldNotReachServer", resourceCulture);
+            }
+        }
+        
+        public static string EmailSubscriptionSaveToSeverFailed {
+            get {
+                return ResourceManager.GetString("EmailSubscriptionSaveToSeverFailed", resourceCulture);
+            }
+        }
+        
+        public static string EmailTemplates {
+            get {
+                return ResourceManager.GetString("EmailTemplates", resourceCulture);
+            }
+        }
+        
+        public static string Entries {
+            get {
+                return ResourceManager.GetString("Entries", resourceCulture);
+            }
+        }
+        
+        public static string ErrorWithRequestMessage {
+            get {
+                return ResourceManager.GetString("ErrorWithRequestMessage", resourceCulture);
+            }
+        }
+        
+        public static string Home {
+            get {
+                return ResourceManager.GetString("Home", resourceCulture);
+            }
+        }
+        
+        public static string HttpContextMustBeValid {
+            get {
+                return ResourceManager.GetString("HttpContextMustBeValid", resourceCulture);
+            }
+        }
+        
+        public static string LicenseUpdateUnableToUpdateKeyError {
+            get {
+                return ResourceManager.GetString("LicenseUpdateUnableToUpdateKeyError", resourceCulture);
+            }
+        }
+        
+        public static string LoadReport {
+            get {
+                return ResourceManager.GetString("LoadReport", resourceCulture);
+            }
+        }
+        
+        public static string LoggedEvents {
+            get {
+                return ResourceManager.GetString("LoggedEvents", resourceCulture);
+            }
+        }
+        
+        public static string LoggingExportError {
+            get {
+                return ResourceManager.GetString("LoggingExportError", resourceCulture);
+            }
+        }
+        
+        public static string Manage {
+            get {
+                return ResourceManager.GetString("Manage", resourceCulture);
+            }
+        }
+        
+        public static string ManageDirectories {
+            get {
+                return ResourceManager.GetString("ManageDirectories", resourceCulture);
+            }
+        }
+        
+        public static string ManageLoginResets {
+            get {
+                return ResourceManager.GetString("ManageLoginResets", resourceCulture);
+            }
+        }
+        
+        public static string ManagePolicies {
+            get {
+                return ResourceManager.GetString("ManagePolicies", resourceCulture);
+            }
+        }
+        
+        public static string ManageResetUsers {
+            get {
+                return ResourceManager.GetString("ManageResetUsers", resourceCulture);
+            }
+        }
+        
+        public static string ManageRoles {
+            get {
+                return ResourceManager.GetString("ManageRoles", resourceCulture);
+            }
+        }
+        
+        public static string ManageUsers {
+            get {
+                return ResourceManager.GetString("ManageUsers", resourceCulture);
+            }
+        }
+        
+        public static string ManualBackupErrorMessage {
+            get {
+                return ResourceManager.GetString("ManualBackupErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string ManualBackupSuccessfulMessage {
+            get {
+                return ResourceManager.GetString("ManualBackupSuccessfulMessage", resourceCulture);
+            }
+        }
+        
+        public static string NoPermissionUseProxy {
+            get {
+                return ResourceManager.GetString("NoPermissionUseProxy", resourceCulture);
+            }
+        }
+        
+        public static string None {
+            get {
+                return ResourceManager.GetString("None", resourceCulture);
+            }
+        }
+        
+        public static string NotificationTriggers {
+            get {
+                return ResourceManager.GetString("NotificationTriggers", resourceCulture);
+            }
+        }
+        
+        public static string OtherReports {
+            get {
+                return ResourceManager.GetString("OtherReports", resourceCulture);
+            }
+        }
+        
+        public static string PasswordAccessReport {
+            get {
+                return ResourceManager.GetString("PasswordAccessReport", resourceCulture);
+            }
+        }
+        
+        public static string PasswordProfiles {
+            get {
+                return ResourceManager.GetString("PasswordProfiles", resourceCulture);
+            }
+        }
+        
+        public static string ResetUserNoChallengePolicyError {
+            get {
+                return ResourceManager.GetString("ResetUserNoChallengePolicyError", resourceCulture);
+            }
+        }
+        
+        public static string RestUserLanguageUpdated {
+            get {
+                return ResourceManager.GetString("RestUserLanguageUpdated", resourceCulture);
+            }
+        }
+        
+        public static string RoleReport {
+            get {
+                return ResourceManager.GetString("RoleReport", resourceCulture);
+            }
+        }
+        
+        public static string SessionStateMustBeValidActive {
+            get {
+                return ResourceManager.GetString("SessionStateMustBeValidActive", resourceCulture);
+            }
+        }
+        
+        public static string SsoSessionRecording {
+            get {
+                return ResourceManager.GetString("SsoSessionRecording", resourceCulture);
+            }
+        }
+        
+        public static string SuccessfullySaved {
+            get {
+                return ResourceManager.GetString("SuccessfullySaved", resourceCulture);
+            }
+        }
+        
+        public static string SysLogConfig {
+            get {
+                return ResourceManager.GetString("SysLogConfig", resourceCulture);
             }
         }
     }

@@ -47,15 +47,13 @@ namespace BelriZo.Web
         public void PreApplicationStart()
         {
             Log.InfoFormat( "Initializing Pleasant Password Server version {0}", VersionInfoProvider.Version );
-            // Connection string migration comes first, because the database steps below depend on
-            // it.
-            DbConfigurationStore.MigrateRegistryConnectionString();
-            BelriZoDatabase.EncryptDatabase();
+            // The connection is the site's "PrimaryDatabase" setting; bringing the database to the
+            // current structure also runs its update steps (the password encryption among them).
             BelriZoDatabase.Initialize( TypedRepositoryRegistrator.Register, true );
             BelriZoDatabase.AddDatabaseLogger();
             // The seeding options come from PasswordServerActivation, which
             // BelriZoGeneralActivator initializes in its own PreApplicationStart.
-            DatabaseInitializer.Value.Initialize( PasswordServerActivation.EditAccessLevels,
+            BelriZo.Business.Data.DatabaseInitializer.Initialize( PasswordServerActivation.EditAccessLevels,
                                                   PasswordServerActivation.EditEmailTemplates,
                                                   PasswordServerActivation.IsRegistered,
                                                   PasswordServerActivation.IsResetEdition );

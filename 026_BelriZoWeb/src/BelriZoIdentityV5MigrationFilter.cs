@@ -2,6 +2,7 @@ using System.Linq;
 using System.Web.Mvc;
 using BelriZo.Business.Data;
 using MelveTec;
+using BeltaTor;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Migration;
 using BeltaTor.Mvc;
@@ -16,9 +17,10 @@ namespace BelriZo.Web
         public const string Key = "NeedsFinalization";
         private FinalizeIdentityFromV4Migrator IdentityMigrator { get; }
 
-        public BelriZoIdentityV5MigrationFilter( IDirectoryConnectionFactory directoryConnectionFactory )
+        public BelriZoIdentityV5MigrationFilter( IIdentityConfigurationSource identityConfigurationSource,
+                                                 IDirectoryConnectionFactory directoryConnectionFactory )
         {
-            IdentityMigrator = new FinalizeIdentityFromV4Migrator( directoryConnectionFactory );
+            IdentityMigrator = new FinalizeIdentityFromV4Migrator( identityConfigurationSource, directoryConnectionFactory );
         }
         
         public bool AllowMultiple => false;

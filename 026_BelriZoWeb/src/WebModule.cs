@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BelriZo.Business.Data;
 using BelriZo.Configuration;
 using BelriZo.Web.LiveDemo;
 using Pleasant.Authorization;
@@ -25,6 +26,7 @@ namespace BelriZo.Web
             typeMappings.Register<ILicenseMigrator, IsolatedStorageLicenseMigrator>();
 
             typeMappings.Register<BelriZoIdentityV5MigrationFilter>();
+            typeMappings.Register<DatabaseInitializer>();
 
             // BeltaTorMvcActivator is replaced by the activators below.
             typeMappings.Unregister<IMvcModuleActivator, BeltaTorMvcActivator>();

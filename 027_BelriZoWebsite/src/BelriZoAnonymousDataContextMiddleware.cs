@@ -22,7 +22,7 @@ namespace BelriZo.Website
 
         public override Task Invoke(IOwinContext context)
         {
-            var dataContext = new BelriZoDataContext(Guid.Empty, "anonymous", context.Request.RemoteIpAddress, "OWIN_Anonymous", AuditSessionType.WebForm);
+            var dataContext = new BelriZoDataContext(Guid.Empty, "anonymous", context.Request.RemoteIpAddress, "OWIN_Anonymous", AuditSessionType.Web);
             Service.Get<AmbientBelriZoDataContextProvider>().SetContext(dataContext);
 
             // The context is set before the rest of the pipeline runs so later middleware and

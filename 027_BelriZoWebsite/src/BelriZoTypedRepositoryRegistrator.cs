@@ -3,7 +3,9 @@ using NHibernate.Envers;
 using BelriZo.Business.Data;
 using BelriZo.Web;
 using Pleasant.Autofac;
+using Pleasant.Autofac.Mvc;
 using MelveTec;
+using MelveTec.Typed;
 using Pleasant.DependencyInjection;
 using System.Web;
 

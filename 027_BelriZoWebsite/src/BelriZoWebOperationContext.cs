@@ -16,7 +16,7 @@ namespace BelriZo.Website
     /// Combines the BelriZo context with the MVC identity context; BelriZo members delegate to the
     /// first and identity and site members to the second.
     /// </summary>
-    public class BelriZoWebOperationContext : IBelriZoIdentityOperationContext
+    public class BelriZoWebOperationContext : IBelriZoIdentityOperationContext, IIdentityMvcOperationContext
     {
         public BelriZoWebOperationContext(IBelriZoOperationContext belriZoContext, IIdentityMvcOperationContext mvcContext)
         {

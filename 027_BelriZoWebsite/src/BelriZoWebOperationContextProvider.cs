@@ -49,11 +49,11 @@ namespace BelriZo.Website
             }
 
             var sessionId = user?.FindFirstClaimValue("AuditSessionId");
-            // Api wins over AccountReset, which wins over Standard; a null user yields Standard.
+            // RestApi wins over Reset, which wins over Web; a null user yields Web.
             var sessionType = user != null && user.FindFirstClaimValue("ApiAuditSession") != null
-                ? AuditSessionType.Api : user?.FindFirstClaimValue("ResetUser") != null 
-                    ? AuditSessionType.AccountReset
-                    : AuditSessionType.Standard;
+                ? AuditSessionType.RestApi : user?.FindFirstClaimValue("ResetUser") != null 
+                    ? AuditSessionType.Reset
+                    : AuditSessionType.Web;
 
             string userIp = RequestHelper.GetClientIpAddress(context);
             // The audit session id may be null when the principal carries no AuditSessionId claim.

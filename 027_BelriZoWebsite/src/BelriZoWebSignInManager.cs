@@ -12,8 +12,6 @@ using BeltaTor.Events.SignIn;
 using Pleasant.Events.Domain;
 using MelveTec;
 using Pleasant.Extensions;
-using BelriZo.Business.Query;
-using BeltaTor.Events.DataChanged;
 using BelriZo.Business.AccessVerification;
 
 namespace BelriZo.Website

@@ -22,14 +22,14 @@ namespace BelriZo.Website
                 results.Count(x => !x.Success),
                 objectType);
 
-            // Any failure turns the summary into a warning and adds one warning per failed item;
+            // Any failure turns the summary into an alert and adds one alert per failed item;
             // empty results give a success alert with both counts zero.
             if (results.Any(x => !x.Success))
             {
-                alerts.Add(new AlertMessage(message, null, AlertMessageType.Warning, false, false, true));
+                alerts.Add(new AlertMessage(message, null, AlertMessageType.Alert, false, false, true));
                 foreach (var result in results.Where(x => !x.Success))
                 {
-                    alerts.Add(new AlertMessage(string.Format(BeltaTor_Mvc_Resources.BulkResultErrorMessage, result.Name, result.Message), null, AlertMessageType.Warning, false, false, true));
+                    alerts.Add(new AlertMessage(string.Format(BeltaTor_Mvc_Resources.BulkResultErrorMessage, result.Name, result.Message), null, AlertMessageType.Alert, false, false, true));
                 }
             }
             else

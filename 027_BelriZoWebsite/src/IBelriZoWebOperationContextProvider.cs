@@ -1,6 +1,4 @@
 using Pleasant.DependencyInjection;
-using BeltaTor.Business;
-using BeltaTor.Business.Entities;
 using Microsoft.Owin;
 using BelriZo.Business;
 

@@ -3,19 +3,18 @@ using BeltaTor.Model;
 using BeltaTor.Mvc;
 using BeltaTor.Mvc.Security;
 using Pleasant.Templating;
+using Pleasant.EnvironmentInfo;
 
 namespace BelriZo.Website
 {
     /// <summary>
-    /// Lockout notifications fixed to IUser, IUserPolicy and the MVC operation context; only the
-    /// notification info and template types remain open.
+    /// Lockout notifications sent through the secure email template processor; the notification
+    /// info and template types remain open.
     /// </summary>
-    public class SecureLockoutNotificationService<TDropAdmin, TTemplateDataAdmin, TDropUser, TTemplateDataUser> :
-        LockoutNotificationService<IUser, IUserPolicy, IIdentityMvcOperationContext, TDropAdmin, TTemplateDataAdmin, TDropUser, TTemplateDataUser>
-    where TDropAdmin : LockoutNotificationInfo<IUser, IIdentityMvcOperationContext>, new()
-    where TTemplateDataAdmin: SimpleTemplateData<TDropAdmin>
-    where TDropUser : LockoutNotificationInfo<IUser, IIdentityMvcOperationContext>, new()
-    where TTemplateDataUser: SimpleTemplateData<TDropUser>
+    public class SecureLockoutNotificationService<TDrop, TTemplateData> :
+        LockoutNotificationService<TDrop, TTemplateData>
+    where TDrop : LockoutNotificationInfo, new()
+    where TTemplateData: SimpleTemplateData<TDrop>
     {
         #region Constructor 
 
@@ -23,7 +22,7 @@ namespace BelriZo.Website
         /// Takes the secure email template processor specifically, rather than any template
         /// processor.
         /// </summary>
-        public SecureLockoutNotificationService(SecureEmailTemplateProcesssor emailTemplateProcessor, string loggerName = null) : base(emailTemplateProcessor, loggerName)
+        public SecureLockoutNotificationService(SecureEmailTemplateProcesssor emailTemplateProcessor, IPrimaryAssemblyProvider primaryAssemblyProvider, string loggerName = null) : base(emailTemplateProcessor, primaryAssemblyProvider, loggerName)
         {
         }
 

@@ -52,7 +52,7 @@ namespace BelriZo.Website
 					return;
 				}
 
-				var token = TokenProvider.GenerateToken(user, TokenType, Lifespan);
+				var token = TokenProvider.GenerateToken(user, Purpose, Lifespan);
 				var expirationDate = DateTimeOffset.Now.Add(Lifespan);
 
 				try
@@ -81,7 +81,7 @@ namespace BelriZo.Website
 			{
 				/* --- Fetch Data --- */
 				var data = _resetBusinessLayer.GetUserOrResetUser(userId);
-				var dataContext = new BelriZoDataContext(data.Id, data.UserName, "0.0.0.0", Guid.NewGuid().ToString(), BelriZo.Business.Data.AuditSessionType.SelfServeReset);
+				var dataContext = new BelriZoDataContext(data.Id, data.UserName, "0.0.0.0", Guid.NewGuid().ToString(), BelriZo.Business.Data.AuditSessionType.Reset);
 
 				/* --- Reset Password --- */
 				// Reset the password

@@ -8,7 +8,6 @@ using Pleasant.Extensions;
 using System.Net;
 using System.Security.Claims;
 using BeltaTor.Context;
-using BeltaTor.Mvc.Extensions;
 using BeltaTor.Owin;
 
 namespace BelriZo.Website

@@ -1,6 +1,5 @@
 using Microsoft.Owin;
 using Owin;
-using Pleasant.DependencyInjection.Owin;
 using BeltaTor.Owin;
 using BelriZo.Website;
 

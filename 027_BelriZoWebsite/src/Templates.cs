@@ -1,10 +1,7 @@
 using Pleasant.Web.Mvc;
 using System;
 using System.Linq;
-using Pleasant.Templating.TemplateGroup;
-using BelriZo.Business.Repository.Data;
 using Pleasant.Templating;
-using BeltaTor.Mvc.UserNotifier;
 using BeltaTor.Model;
 using System.Web.Mvc;
 using BelriZo.Business.Templates;

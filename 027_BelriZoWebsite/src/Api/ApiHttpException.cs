@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http;
 using System.Web.Http;
+using System.Linq;
 using Obtics.Collections;
 using BelriZo.Business;
 using BeltaTor;
@@ -31,18 +32,18 @@ namespace BelriZo.Website.Api
 	    }
 
 	    /// <summary>
-	    /// Categories with no case of their own fall back to 400, the same code as Input.
+	    /// Categories with no case of their own fall back to 400, the same code as InvalidArgument.
 	    /// </summary>
 	    private static HttpStatusCode MapBLExceptionToHttpCode(BLFaultException exception)
 	    {
 		    switch (exception.ExceptionType)
 		    {
-				case BLFaultExceptionType.Authorization:
+				case BLFaultExceptionType.AccessDenied:
 				    return HttpStatusCode.Forbidden;
-			    case BLFaultExceptionType.Input:
+			    case BLFaultExceptionType.InvalidArgument:
 				    return HttpStatusCode.BadRequest;
-			    case BLFaultExceptionType.State:
-				    // State faults map to 412, which tells clients the request was valid but the
+			    case BLFaultExceptionType.ConditionValidationFailure:
+				    // Failed conditions map to 412, which tells clients the request was valid but the
 				    // stored state did not allow it.
 				    return HttpStatusCode.PreconditionFailed;
 			    default:

@@ -5,7 +5,6 @@ using System.Web.Http;
 using BelriZo.Business;
 using BelriZo.Client;
 using BelriZo.Client.ServiceModels;
-using BelriZo.Client.V3;
 using BelriZo.Localization;
 using MelveTec;
 using BeltaTor;
@@ -311,11 +310,11 @@ namespace BelriZo.Website.Api
             {
                 // The password change only persists when FlushAndComplete runs; if an exception is
                 // thrown first, the scope is disposed without completing.
-                using (new TransactionDataScope())
+                using (var scope = new TransactionDataScope())
                 {
-                    var user = BelriZo.Business.Data.User.GetActiveUser();
+                    var user = BeltaTor.Model.User.GetActiveUser();
                     UserManager.ChangePassword(user, args.OldPassword, args.NewPassword);
-                    TransactionDataScope.Current.FlushAndComplete();
+                    scope.FlushAndComplete();
                 }
             }
             catch (IdentityOperationException ex)

@@ -1,5 +1,6 @@
 using BelriZo.Business;
-using BelriZo.Business.BusinessObjects;
+using Credential = BelriZo.Business.Credential;
+using CredentialGroup = BelriZo.Business.CredentialGroup;
 using BelriZo.Business.Data;
 using BelriZo.Client;
 using BelriZo.Client.ServiceModels;

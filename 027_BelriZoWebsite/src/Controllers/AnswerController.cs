@@ -22,6 +22,8 @@ using Castle.Core.Internal;
 using BeltaTor.Model;
 using BeltaTor.TwoFactor;
 using IUser = BelriZo.Business.Data.IUser;
+using Question = BelriZo.Business.Question;
+using ChallengePolicy = BelriZo.Business.ChallengePolicy;
 
 namespace BelriZo.Website.Controllers
 {
@@ -220,7 +222,7 @@ namespace BelriZo.Website.Controllers
             if (user == null)
             {
                 // The posted value may be an email address instead of a user name.
-                user = BelriZo.Business.Data.User.FindByEmail(vm.User);
+                user = (IUser)BeltaTor.Model.User.FindByEmail(vm.User);
                 if (user == null)
                 {
                     // A null user means the request ends with the generic problem message and no

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Web.Mvc;
 using BeltaTor;
-using BeltaTor.Daemon;
 using BeltaTor.Mvc.Models.SignIn;
 using Pleasant.Web.Mvc.AlertMessenger;
 using Pleasant.Web.Mvc.Attributes;
@@ -74,7 +73,7 @@ namespace BelriZo.Website.Controllers
         {
             switch (signInResult)
             {
-                case SignInResults.ProxyUseDenied:
+                case BelriZoWebSignInManager.ProxyUserDeniedResult:
                     Pleasant.Web.Mvc.AlertMessenger.AlertMessenger.Error("You do not have permission to use the Proxy service.  Please contact your network administrator.");
                     break;
             }

@@ -31,6 +31,7 @@ using BelriZo.Website.Models;
 using Pleasant.Web.Mvc.AlertMessenger;
 using Pleasant.Web.Mvc.Attributes;
 using Kendo.Mvc.Extensions;
+using Question = BelriZo.Business.Question;
 
 namespace BelriZo.Website.Controllers
 {
@@ -163,7 +164,7 @@ namespace BelriZo.Website.Controllers
                 Question question = _ssrbl.ReadQuestion(CurrentDataContext, questionId);
                 Answer newAnswer;
 
-                if (question.QuestionType == QuestionTypeEnum.MultipleChoice)
+                if (question.QuestionType == QuestionTypeEnum.Image)
                 {
                     Guid choiceId;
                     if (!Guid.TryParse(answer.Value, out choiceId))
@@ -801,7 +802,7 @@ namespace BelriZo.Website.Controllers
 
         [ValidateAntiForgeryToken]
         [HttpPost]
-        [Permission(typeof(AdministerUserDirectoryPermission))]
+        [Permission(typeof(BeltaTor.AdministerUserDirectoryPermission))]
         public ActionResult SyncResetUser(VMDirectory_ResetUserSyncRequest request)
         {
             return HandleIdentityAction(

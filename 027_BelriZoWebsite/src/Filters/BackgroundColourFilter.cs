@@ -32,7 +32,7 @@ namespace BelriZo.Website.Filters
             // read.
             if (PasswordServerActivation.HasFeature(PasswordServerActivation.Branding))
             {
-                var userSettings = _settingsBusinessLayer.ReadUserSettingsNoUser();
+                var userSettings = _settingsBusinessLayer.ReadUserSettingsNoUser(null);
                 colour = userSettings.WebInterfaceBackgroundColor;
             }
 

@@ -33,7 +33,7 @@ namespace BelriZo.Website.Filters
               principal.Identity.IsAuthenticated ? principal.GetUserName() : "anonymous",
              Helpers.RequestHelper.GetClientIpAddress(request),
              principal.FindFirstClaimValue("OAuth_Session_Id") ?? Helpers.RequestHelper.GetSessionId(request),
-            BelriZo.Business.Data.AuditSessionType.WEBAPI);
+            BelriZo.Business.Data.AuditSessionType.RestApi);
 
             Service.Get<AmbientBelriZoDataContextProvider>().SetContext(context);
 

@@ -2,7 +2,6 @@ using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Migration;
-using BeltaTor.Mvc.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Linq;

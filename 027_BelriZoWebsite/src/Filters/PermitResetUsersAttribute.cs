@@ -34,7 +34,7 @@ namespace BelriZo.Website.Filters
                     user.GetUserId().GetValueOrDefault(),
                     user.GetUserName(),
                     remoteIpAddress,
-                    new Pleasant.DataValidation.Guid().ToString(),
+                    System.Guid.NewGuid().ToString(),
                     AuditSessionType.Internal);
                 return AuthorizeUser.Yes;
             }

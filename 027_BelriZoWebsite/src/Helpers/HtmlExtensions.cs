@@ -10,9 +10,6 @@ using Pleasant.Extensions;
 using BeltaTor;
 using Pleasant.VirtualFileSystem;
 using Pleasant.Web.Mvc.Attributes;
-using Pleasant.Web.Mvc.ControllerContract;
-using Pleasant.Web.Mvc.ModelContract;
-using Guid = Pleasant.DataValidation.Guid;
 
 namespace BelriZo.Website.Helpers
 {

@@ -20,6 +20,11 @@ namespace BelriZo.Website.Helpers
             return GetClientIpAddress(ctx.Request);
         }
 
+        public static string GetClientIpAddress(this Microsoft.Owin.IOwinContext context)
+        {
+            return GetClientIpAddress(context.Request.RemoteIpAddress, context.Request.Headers["X_FORWARDED_FOR"]);
+        }
+
         public static string GetSessionId(this HttpContextBase context)
         {
             if (context == null || context.Session == null)

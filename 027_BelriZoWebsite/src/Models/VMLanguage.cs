@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using BelriZo.Business.Localization;
 
 namespace BelriZo.Website.Models
 {

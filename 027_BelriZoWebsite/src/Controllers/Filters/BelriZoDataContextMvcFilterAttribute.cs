@@ -39,7 +39,7 @@ namespace BelriZo.Website.Controllers.Filters
                 principal.Identity.IsAuthenticated ? principal.GetUserId().Value : Guid.Empty,
                 principal.Identity.IsAuthenticated ? principal.GetUserName() : "anonymous",
              Helpers.RequestHelper.GetClientIpAddress(httpContext.Request),
-                session.SessionID, BelriZo.Business.Data.AuditSessionType.MVC);
+                session.SessionID, BelriZo.Business.Data.AuditSessionType.Web);
 
             // The context is set both on the ambient provider and in HttpContext.Items so business
             // code and later MVC code see the same audit identity.

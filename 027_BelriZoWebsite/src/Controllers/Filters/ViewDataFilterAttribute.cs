@@ -11,7 +11,7 @@ namespace BelriZo.Website.Controllers.Filters
         public override void OnAuthorization(AuthorizationContext filterContext)
         {
             IPrincipal user = filterContext.HttpContext.User;
-            filterContext.Controller.ViewData["IsAdministrator"] = user.HasPermission(new AdministerUsersPermission());
+            filterContext.Controller.ViewData["IsAdministrator"] = user.HasPermission(new BeltaTor.AdministerUsersPermission());
             filterContext.Controller.ViewData["IsExpired"] = PasswordServerActivation.IsExpired;
         }
     }

@@ -50,7 +50,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
         {
             // The image check applies only to image-challenge questions; && binds tighter than ||,
             // so a text question with no image still passes.
-            if (!ModelState.IsValid || question.QuestionText.IsNullOrEmpty() || question.QuestionType == QuestionTypeEnum.ImageChallenge &&
+            if (!ModelState.IsValid || question.QuestionText.IsNullOrEmpty() || question.QuestionType == QuestionTypeEnum.Image &&
                 question.ImageInput.IsNullOrEmpty())
             {
                 AlertMessenger.Error(BelriZo_Website_Resources.ChallengePolicyInvalidQuestionError);

@@ -103,7 +103,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
 
                 // Redirecting after the post stops a browser refresh from submitting the form
                 // again.
-                return RedirectToAction(ActionNames.Index);
+                return RedirectToAction("Index");
             }
         }
 

@@ -56,7 +56,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             if (users == null)
             {
                 AlertMessenger.Alert(BelriZo_Website_Resources.ReportEnrollmentNoSelected);
-                return RedirectToAction(MVC.Admin.EnrollmentReport.ActionNames.Index);
+                return RedirectToAction("Index");
             }
 
             // Users with no email address are skipped, so the list sent to the email service can
@@ -80,7 +80,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                AlertMessenger.Error(BelriZo_Website_Resources.ReportEnrollmentSmtpError);
             }
 
-            return RedirectToAction(MVC.Admin.EnrollmentReport.ActionNames.Index);
+            return RedirectToAction("Index");
         }
     }
 }

@@ -191,7 +191,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                 var files = _bl.ReadLocalBackups(dc, folderPath).Select(child => new {
                         path = child.Path,
                         name = child.Name,
-                        hasChildren = child.Type == DbRestoreSystemItem.ItemType.Folder,
+                        hasChildren = child.Type == DbRestoreSystemItem.ItemType.Directory,
                         type = GetCssFromRestoreItemType(child.Type)
                     }).OrderBy(f => f.name);
 
@@ -211,7 +211,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
         {
             switch (type)
             {
-                case DbRestoreSystemItem.ItemType.Folder:
+                case DbRestoreSystemItem.ItemType.Directory:
                     return "folder-icon";
                 case DbRestoreSystemItem.ItemType.File:
                     return string.Empty;

@@ -1,7 +1,6 @@
 using Kendo.Mvc;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
-using BelriZo.Business.Reports.PasswordReports.ViewModels;
 using BelriZo.Business.Reports.PasswordReports;
 using BelriZo.Website.Areas.Admin.Models;
 using BelriZo.Website.Controllers;
@@ -53,7 +52,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             // The range is half-open in local time: start at the start of its day, end at the
             // start of the day after end. For example start and end both on the 3rd cover the
             // whole of the 3rd. With no end, the range runs to the end of today.
-            IEnumerable<CredentialItemAccessedVM> accesses = passwordReportsBusinessLayer.GetCredentialsAccess(dataContext, accessUsername, accessStart.Value.ToDtzLocal().StartOfDay, (accessEnd.HasValue ? accessEnd.Value.ToDtzLocal() : Pleasant.Core.Dtz.NowAndHere).AddCalendarDays(1).StartOfDay);
+            IEnumerable<PasswordAccessReportInfo> accesses = passwordReportsBusinessLayer.GetCredentialsAccess(dataContext, accessUsername, accessStart.Value.ToDtzLocal().StartOfDay, (accessEnd.HasValue ? accessEnd.Value.ToDtzLocal() : Pleasant.Core.Dtz.NowAndHere).AddCalendarDays(1).StartOfDay);
 
             return Json(accesses.ToDataSourceResult(request));
         }

@@ -2,10 +2,8 @@ using System;
 using System.Security.Principal;
 using BelriZo.Business;
 using BelriZo.Business.Data;
-using Pleasant.Caching;
 using MelveTec;
 using Pleasant.Extensions;
-using Pleasant.Security.Authorization;
 
 namespace BelriZo.Website.Areas.Admin.Models
 {

@@ -36,12 +36,12 @@ namespace BelriZo.Website.Areas.Admin.Models
 			if (ShowCredObjName) { columns |= AllAccessColumns.CredObjName; }
 			if (ShowCredObjId) { columns |= AllAccessColumns.CredObjId; }
 			if (ShowUserName) { columns |= AllAccessColumns.UserName; }
-			// The access level checkboxes map to the effective-permission columns, EffPermName and
-			// EffPermId.
-			if (ShowAccessLevelName) { columns |= AllAccessColumns.EffPermName; }
-			if (ShowAccessLevelId) { columns |= AllAccessColumns.EffPermId; }
-			// For example, ticking user name and expiry gives UserName | Expiry.
-			if (ShowAccessExpiry) { columns |= AllAccessColumns.Expiry; }
+			// The access level checkboxes map to the access level columns, AccessLevelName and
+			// AccessLevelId.
+			if (ShowAccessLevelName) { columns |= AllAccessColumns.AccessLevelName; }
+			if (ShowAccessLevelId) { columns |= AllAccessColumns.AccessLevelId; }
+			// For example, ticking user name and expiry gives UserName | AccessExpiry.
+			if (ShowAccessExpiry) { columns |= AllAccessColumns.AccessExpiry; }
 			return columns;
 		}
 	}

@@ -5,6 +5,7 @@ using Pleasant.Web.Mvc.ViewModel;
 using BelriZo.Business;
 using BelriZo.Business.BackupRestore;
 using BelriZo.Business.Data;
+using ConfigRule = BelriZo.Business.ConfigRule;
 using Pleasant.Processing;
 using BelriZo.Localization;
 using Lang = BelriZo.Localization.BelriZo_Website_Resources;

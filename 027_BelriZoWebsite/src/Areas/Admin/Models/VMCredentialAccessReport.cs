@@ -22,11 +22,11 @@ namespace BelriZo.Website.Areas.Admin.Models
 		public Guid[] CredentialPath { get; set; }
 
 		/// <summary>
-		/// Defaults to a one-month window ending now, matching the OneMonth duration.
+		/// Defaults to a one-month window ending now, matching the LastMonth duration.
 		/// </summary>
 		public VMCredentialAccessReport()
 		{
-			Duration = CredentialAccessDuration.OneMonth;
+			Duration = CredentialAccessDuration.LastMonth;
 			
 			// Read once so the start and end are exactly one month apart, e.g. now 15 March gives
 			// 15 February to 15 March.

@@ -164,10 +164,10 @@ namespace BelriZo.Website.Areas.Admin.Models
 			GrantSetBlockInheritance = model.GrantSetBlockInheritance;
 			ViewOffline = model.ViewOffline;
 			GrantViewOffline = model.GrantViewOffline;
-			// Supply rules keep their plain name; every other rule type is shown in brackets, so a
+			// User rules keep their plain name; every other rule type is shown in brackets, so a
 			// rule named Admins of another type shows as "[Admins]". ToList runs the query once
 			// here, so later reads of WhereInUse do not re-enumerate accessRows.
-			WhereInUse = accessRows.Select(z => new AccessLevelRule { path = z.FullPath, Name = z.AccessRuleType == AccessRuleType.Supply ? z.Name : string.Format("[{0}]", z.Name), AccessRuleType = z.AccessRuleType.ToString() }).ToList();
+			WhereInUse = accessRows.Select(z => new AccessLevelRule { path = z.FullPath, Name = z.AccessRuleType == AccessRuleType.User ? z.Name : string.Format("[{0}]", z.Name), AccessRuleType = z.AccessRuleType.ToString() }).ToList();
 		}
 		/// <summary>
 		/// Builds a new PermissionSet from the posted form values.

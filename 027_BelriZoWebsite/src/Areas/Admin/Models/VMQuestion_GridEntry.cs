@@ -32,7 +32,7 @@ namespace BelriZo.Website.Areas.Admin.Models
             QuestionType = question.QuestionType;
             QuestionTitle = question.QuestionTitle;
             // Picture questions show the image count in the grid, e.g. "Pick yours (3 images)".
-            if (question.QuestionType == QuestionTypeEnum.Picture) QuestionText = question.QuestionText + " (" + question.AnswerMedia.Count + " images)";
+            if (question.QuestionType == QuestionTypeEnum.Image) QuestionText = question.QuestionText + " (" + question.AnswerMedia.Count + " images)";
             else QuestionText = question.QuestionText;
         }
     }

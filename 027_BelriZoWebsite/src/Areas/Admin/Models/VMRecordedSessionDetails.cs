@@ -9,6 +9,7 @@ using Kendo.Mvc.UI;
 using Kendo.Mvc.UI.Fluent;
 using BelriZo.Business;
 using BelriZo.Business.Data;
+using Credential = BelriZo.Business.Credential;
 using BelriZo.Business.SessionRecording;
 
 namespace BelriZo.Website.Areas.Admin.Models {

@@ -15,7 +15,6 @@ using BelriZo.Business.Reports.CredentialAccessReport;
 using BeltaTor.Model;
 using BelriZo.Business.Data;
 using MelveTec;
-using MelveTec.Filter;
 using Quartz;
 using IUser = BelriZo.Business.Data.IUser;
 using IRole = BelriZo.Business.Data.IRole;

@@ -17,7 +17,7 @@ using Pleasant.Web.Mvc.ViewModel;
 namespace BelriZo.Website.Areas.WebClient.Controllers
 {
     [PermitAuthenticatedUsers]
-    public class CredentialAttachmentGridController : GridController<VMCredentialAttachment, IFileAttachment>
+    public class CredentialAttachmentGridController : KendoGridController<VMCredentialAttachment, IFileAttachment>
     {
         private readonly IBelriZoBusinessLayer _bl;
         private readonly IBelriZoDataContextProvider _contextProvider;
@@ -39,15 +39,14 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
         /// <summary>
         /// Limits the grid to attachments of the requested credential.
         /// </summary>
-        protected override IQueryable<IFileAttachment> Query(DataRepository repo, GridCommand command)
+        protected override IQueryable<IFileAttachment> Query(DataRepository repo)
         {
-            return base.Query(repo, command).Where(a => a.CredentialObject.Id == CredentialId);
+            return base.Query(repo).Where(a => a.CredentialObject.Id == CredentialId);
         }
 
         [ValidateAntiForgeryToken, HttpPost]
-        public override ActionResult Delete([DataSourceRequest]DataSourceRequest request, VMCredentialAttachment vm)
+        public override ActionResult Destroy([DataSourceRequest]DataSourceRequest request, VMCredentialAttachment vm)
         {
-            OnBeforeAction();
             if (ModelState.IsValid)
             {
                 // The credential id is passed along with the attachment id, so the business layer

@@ -2,6 +2,7 @@ using System.Web.Mvc;
 using Kendo.Mvc;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
+using System.Linq;
 using Obtics.Collections;
 using BelriZo.Business;
 using BelriZo.Website.Controllers;

@@ -8,7 +8,6 @@ using BelriZo.Business.Data;
 using BelriZo.Localization;
 using BelriZo.Website.Areas.WebClient.Models;
 using Pleasant.Web.Mvc.Attributes;
-using Pleasant.Web.Mvc.Constants;
 using Pleasant.Web.Mvc.ControllerBases;
 
 namespace BelriZo.Website.Areas.WebClient.Controllers

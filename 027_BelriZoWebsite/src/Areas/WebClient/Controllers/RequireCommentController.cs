@@ -80,7 +80,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
             // first, and an invalid-argument fault falls back to the credential lookup.
             try
             {
-                cobj = _bl.ReadCredentialGroup(dc, credentialObjectId);
+                cobj = _bl.ReadCredentialGroup(dc, credentialObjectId, 0);
             }
             catch(BLFaultExceptionInvalidArgument)
             {
@@ -140,7 +140,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
             CredentialObject cobj;
             try
             {
-                cobj = _bl.ReadCredentialGroup(dc, id);
+                cobj = _bl.ReadCredentialGroup(dc, id, 0);
             }
             catch(BLFaultExceptionInvalidArgument)
             {

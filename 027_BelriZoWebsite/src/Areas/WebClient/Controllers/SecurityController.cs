@@ -71,7 +71,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
 		public PartialViewResult Group(Guid id)
 		{
 			var dc = CurrentDataContext;
-			var group = _bl.ReadCredentialGroup(dc, id);
+			var group = _bl.ReadCredentialGroup(dc, id, 0);
 			if (!group.HasAnyGrantPermission && !group.HasSetBlockInheritanceAccess && !group.HasViewSecurityAccess)
 				return PartialView("_ErrorPartial");
 			var vm = new VMCredentialSecurity

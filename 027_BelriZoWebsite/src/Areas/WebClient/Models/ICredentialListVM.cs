@@ -1,5 +1,4 @@
 using BelriZo.Business.Data;
-using Pleasant.DataAccess.Filtering;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 using System.Web.Mvc;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using BelriZo.Business;
 using BelriZo.Business.Data;
+using CustomField = BelriZo.Business.CustomField;
 using BelriZo.Localization;
 
 namespace BelriZo.Website.Areas.WebClient.Models {
@@ -87,7 +88,7 @@ namespace BelriZo.Website.Areas.WebClient.Models {
                 Id = Id,
                 Name = Key,
                 Value = Value ?? "",
-                FieldType = CustomFieldType.String
+                FieldType = CustomFieldType.CustomUserField
             };
         }
     }

@@ -104,7 +104,7 @@ namespace BelriZo.Website.Areas.WebClient.Models
         public string[] ProxyRedirectUrls { get; set; }
 
         [Display(Name = "Notification Settings")]
-        public Notification[] Notifications { get; set; }
+        public BelriZo.Business.Notification[] Notifications { get; set; }
 
         public bool HasRestorePermission { get; set; }
 

@@ -3,20 +3,14 @@ using Pleasant.Web.Mvc;
 using BelriZo.Business;
 using BelriZo.Localization;
 using BelriZo.Website.Models;
-using BelriZo.Website.Resources;
 using BeltaTor;
 using BeltaTor.DirectoryServices;
 using BeltaTor.Localization;
 using BeltaTor.Mvc;
-using BeltaTor.Mvc.Helpers;
-using BeltaTor.Mvc.Providers;
 using Pleasant.Web.Mvc.Attributes;
 using Kendo.Mvc.Extensions;
 using BeltaTor.Mvc.Models;
-using BeltaTor.Queue;
 using BeltaTor.TwoFactor;
-using Pleasant.Queue;
-using BelriZo.Business.Policies;
 
 namespace BelriZo.Website.Areas.Users.Controllers.Directories
 {
@@ -30,8 +24,8 @@ namespace BelriZo.Website.Areas.Users.Controllers.Directories
     public class DirectoriesController : BeltaTor.Mvc.Controllers.DirectoriesController
     {
         private readonly IDirectoryConnectionFactory _directoryConnectionFactory;
-        public DirectoriesController(IIdentityMvcOperationContextProvider contextProvider, IDirectoryManager directoryManager, IDirectoryConnectionFactory directoryConnectionFactory, DirectoryImportViewModelFactory directoryImportViewModelFactory)
-            : base(contextProvider, directoryManager, directoryConnectionFactory, directoryImportViewModelFactory)
+        public DirectoriesController(IIdentityConfigurationSource identityConfigSource, IIdentityMvcConfigurationSource mvcConfigSource, IDirectoryManager directoryManager, IDirectoryConnectionFactory directoryConnectionFactory, DirectoryImportViewModelFactory directoryImportViewModelFactory)
+            : base(identityConfigSource, mvcConfigSource, directoryManager, directoryConnectionFactory, directoryImportViewModelFactory)
         {
             // Kept in a private field although the base class also receives the same factory.
             _directoryConnectionFactory = directoryConnectionFactory;

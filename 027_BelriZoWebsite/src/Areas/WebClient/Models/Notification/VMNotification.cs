@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 
+using System.Linq;
 using Obtics.Collections;
 
 using BelriZo.Business;

@@ -1,6 +1,7 @@
 using System;
 using BelriZo.Business;
 using BelriZo.Business.Data;
+using NotificationTrigger = BelriZo.Business.NotificationTrigger;
 
 namespace BelriZo.Website.Areas.WebClient.Models.Notification
 {

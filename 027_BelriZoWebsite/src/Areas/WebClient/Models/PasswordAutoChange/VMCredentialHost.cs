@@ -41,11 +41,11 @@ namespace BelriZo.Website.Areas.WebClient.Models.PasswordAutoChange
             get
             {
                 string config = "<b>" + BelriZo_Website_Resources.Type + ": </b>" + HostType + "<br/>";
-                if (HostType == CredentialHostType.WindowsActiveDirectory)
+                if (HostType == CredentialHostType.ActiveDirectory)
                 {
                     config += ActiveDirectoryHostConfig.ToString();
                 }
-                else if (HostType == CredentialHostType.Ldap)
+                else if (HostType == CredentialHostType.OpenLDAP)
                 {
                     config += LdapHostConfig.ToString();
                 }
@@ -87,7 +87,7 @@ namespace BelriZo.Website.Areas.WebClient.Models.PasswordAutoChange
             // Construct default host configs
             UnixHostConfig = new PasswordChangerUnixHostConfig {Address = "", Port = 22};
             LdapHostConfig = new PasswordChangerDirectoryHostConfig{
-                 HostType = CredentialHostType.Ldap,
+                 HostType = CredentialHostType.OpenLDAP,
                  Address = "",
                  Alias = "",
                  Port = 389,
@@ -95,7 +95,7 @@ namespace BelriZo.Website.Areas.WebClient.Models.PasswordAutoChange
                  AuthType = DirectoryAuthType.Basic
             };
             ActiveDirectoryHostConfig = new PasswordChangerDirectoryHostConfig{
-                HostType = CredentialHostType.WindowsActiveDirectory,
+                HostType = CredentialHostType.ActiveDirectory,
                 Address = "",
                 Alias = "",
                 Port = 389,

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using BelriZo.Business;
 using BelriZo.Localization;
-using Pleasant.Web.Mvc.ViewModel.Toolkit.DictionaryExtensionMethods;
 
 namespace BelriZo.Website.Areas.WebClient.Models.RequireComment
 {

@@ -8,7 +8,6 @@ using BelriZo.Business;
 using BelriZo.Localization;
 using Pleasant.Extensions;
 using Pleasant.Web.Mvc.ViewModel;
-using Pleasant.Web.Mvc.ViewModel.Emitters.ValidationEmitters;
 
 namespace BelriZo.Website.Areas.WebClient.Models.RequireComment
 {

@@ -36,9 +36,9 @@ namespace BelriZo.Proxy.Rdp
 
         public IBelriZoOperationContext GetContext(string username, string ip)
         {
-            // Every context built here is tagged as a remote console session, so audit entries
+            // Every context built here is tagged as an RDP proxy session, so audit entries
             // from this gateway share one session type.
-            return base.GetContext(username, AuditSessionType.RdpConsole, ip);
+            return base.GetContext(username, AuditSessionType.RdpProxy, ip);
         }
 
         #endregion

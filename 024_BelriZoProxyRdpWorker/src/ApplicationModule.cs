@@ -9,6 +9,7 @@ namespace BelriZo.Proxy.Rdp.Worker
         public void Build(TypeMappingCollection typeMappings)
         {
             typeMappings.Register<IProductFolderNameProvider, RdpProxyFolderNameProvider>();
+            typeMappings.Register<BelriZo.Configuration.IPrimaryPortProvider, RdpProxyPrimaryPortProvider>();
             typeMappings.Register<IRdpProxyOperationContextProvider, RdpProxyOperationContextProvider>();
             // Singleton so every resolve shares one proxy host; a per-resolve instance would split
             // sessions across separate hosts.

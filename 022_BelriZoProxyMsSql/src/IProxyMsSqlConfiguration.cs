@@ -1,0 +1,10 @@
+namespace BelriZo.Proxy.MsSql
+{
+    /// <summary>
+    /// The port the MSSQL proxy listens on.
+    /// </summary>
+    public interface IProxyMsSqlConfiguration
+    {
+        int Port { get; }
+    }
+}

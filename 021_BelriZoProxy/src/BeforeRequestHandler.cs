@@ -7,7 +7,6 @@ using BelriZo.Proxy.CredentialReplacement;
 using BelriZo.Proxy.DelayMode;
 using BelriZo.Proxy.RequestFiltering;
 using Pleasant.Logging;
-using Pleasant.Proxy;
 using Pleasant.Web;
 
 namespace BelriZo.Proxy

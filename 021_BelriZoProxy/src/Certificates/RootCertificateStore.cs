@@ -3,6 +3,7 @@ using Org.BouncyCastle.X509;
 using BelriZo.Business;
 using Pleasant.Logging;
 using System.Security.Cryptography.X509Certificates;
+using X509Certificate = Org.BouncyCastle.X509.X509Certificate;
 
 namespace BelriZo.Proxy.Certificates
 {

@@ -19,12 +19,12 @@ namespace BelriZo.Proxy.CredentialReplacement
         /// </summary>
         public BelriZoDataContext GetDataContext(string username, string ip)
         {
-            using (new DataScope())
+            using (var scope = new DataScope())
             {
                 // A name that is not found is not checked here before user.Id is read.
-                var user = User.FindByName(username);
+                var user = new BeltaTor.UserLocator<IUser>().FindByName(scope.Repository, username);
 
-                return new BelriZoDataContext(user.Id, ((BeltaTor.Model.IUser)user).DirectoryQualifiedName(), ip, "Proxy Server Context", AuditSessionType.ProxySession);
+                return new BelriZoDataContext(user.Id, ((BeltaTor.Model.IUser)user).DirectoryQualifiedName(), ip, "Proxy Server Context", AuditSessionType.Proxy);
             }
         }
     }

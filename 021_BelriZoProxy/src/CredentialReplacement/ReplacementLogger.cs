@@ -24,7 +24,7 @@ namespace BelriZo.Proxy.CredentialReplacement
 		public void LogReplacement(string username, string ip, Guid credentialId, string url)
 		{
 			BelriZoDataContext userDataContext = _dataContextProvider.GetDataContext(username, ip);
-			_belriZoBusinessLayer.LogProxyReplacement(userDataContext, credentialId, url);
+			_belriZoBusinessLayer.LogSsoHttpReplacement(userDataContext, credentialId, url);
 		}
 	}
 }

@@ -59,5 +59,16 @@ namespace BelriZo.Proxy.Startup
                 return IsProxyRegistered || IsProxyTrial;
             }
         }
+
+        /// <summary>
+        /// The licence holds one proxy feature, so each proxy type is covered as HasProxy is.
+        /// </summary>
+        public static bool HasWebSso => HasProxy;
+
+        public static bool HasSshSso => HasProxy;
+
+        public static bool HasRdpSso => HasProxy;
+
+        public static bool HasDbSso => HasProxy;
     }
 }

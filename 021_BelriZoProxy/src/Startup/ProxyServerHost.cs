@@ -65,7 +65,7 @@ namespace BelriZo.Proxy.Startup
 			// initialization still completes.
 			try
 			{
-				var currentUserSettings = new BelriZo.Business.SettingsBusinessLayer().ReadUserSettingsNoUser();
+				var currentUserSettings = new BelriZo.Business.SettingsBusinessLayer().ReadUserSettingsNoUser(null);
 				sshConfiguration = new BelriZo.Proxy.Ssh.ProxySshConfiguration(currentUserSettings);
 				rdpConfiguration = new BelriZo.Proxy.Rdp.ProxyRdpConfiguration(currentUserSettings);
 				msSqlConfiguration = new MsSql.ProxyMsSqlConfiguration();
@@ -101,7 +101,7 @@ namespace BelriZo.Proxy.Startup
 							_sshServer = Service.Get<IProxySshServerHost>();
 							_sshServer.Start();
 							break;
-						case ProxyType.Http:
+						case ProxyType.Web:
 							Log.Info("Starting HTTP SSO server.");
 							_proxyServer.Start();
 							break;
@@ -135,8 +135,8 @@ namespace BelriZo.Proxy.Startup
 			{
 				return Path.GetFullPath(assembly.Location);
 			}
-			var path = Path.GetFullPath(codeBase.Substring("file:///".Length).Replace('/', '\\'));
-			return Path.GetDirectoryName(path) + "\\" + ((subFolder == null) ? "" : subFolder + "\\") + Path.GetFileName(path);
+			var path = Path.GetFullPath(new Uri(codeBase).LocalPath);
+			return Path.Combine(Path.GetDirectoryName(path), subFolder ?? "", Path.GetFileName(path));
 		}
 		public void Stop(ProxyType type)
 		{
@@ -148,7 +148,7 @@ namespace BelriZo.Proxy.Startup
 					Log.Info("Stopping SSH SSO server.");
 					_sshServer.Stop();
 					break;
-				case ProxyType.Http:
+				case ProxyType.Web:
 					if (_proxyServer == null) return;
 					Log.Info("Stopping HTTP SSO server.");
 					_proxyServer.Stop();
@@ -171,8 +171,8 @@ namespace BelriZo.Proxy.Startup
 		public void UpdateConfiguration()
 		{
 			// Pushes settings to the SSH server only when it was started, the proxy is licensed
-			// and SSH status is On.
-			if (_sshServer != null && LicenseService.HasProxy && ProxyServices.ProxyConfiguration.SshStatus == ProxyStatus.On)
+			// and SSH status is Running.
+			if (_sshServer != null && LicenseService.HasProxy && ProxyServices.ProxyConfiguration.SshStatus == ProxyStatus.Running)
 			{
 				_sshServer.UpdateConfiguration();
 			}

@@ -67,10 +67,10 @@ namespace BelriZo.Website.Controllers
                     && _contextProvider.Current != null
                     && _contextProvider.Current.CurrentUser != null
                     && User.HasPermission("41C0DDAC-B766-4160-8645-2040D3F24C6F"),
-                IsSshProxyOn = _proxyConfiguration.SshStatus == ProxyStatus.ON,
-                IsHttpProxyOn = _proxyConfiguration.HttpStatus == ProxyStatus.ON,
-                IsRdpProxyOn = _proxyConfiguration.RdpStatus == ProxyStatus.ON,
-                IsMssqlProxyOn = _proxyConfiguration.MssqlStatus == ProxyStatus.ON,
+                IsSshProxyOn = _proxyConfiguration.SshStatus == ProxyStatus.Running,
+                IsHttpProxyOn = _proxyConfiguration.HttpStatus == ProxyStatus.Running,
+                IsRdpProxyOn = _proxyConfiguration.RdpStatus == ProxyStatus.Running,
+                IsMssqlProxyOn = _proxyConfiguration.MssqlStatus == ProxyStatus.Running,
                 SshSessionRecording = us.EnableSshRecording,
                 Port = _proxyConfiguration.Port,
                 Host = Request.Headers["Host"],
@@ -105,14 +105,14 @@ namespace BelriZo.Website.Controllers
             var proxyService = Service.Get<IProxyServerHost>();
             // Without a proxy licence an ON request stops the proxy instead, and OFF is what gets
             // saved, so stored status always matches the running state.
-            if (proxyStatus == ProxyStatus.ON && LicenseService.HasProxy)
+            if (proxyStatus == ProxyStatus.Running && LicenseService.HasProxy)
             {
                 proxyService.Start(proxyType);
             }
             else
             {
                 proxyService.Stop(proxyType);
-                proxyStatus = ProxyStatus.OFF;
+                proxyStatus = ProxyStatus.Stopped;
             }
             // set based db status
             _proxyConfiguration.SaveProxyStatus(proxyType, proxyStatus);
@@ -137,7 +137,7 @@ namespace BelriZo.Website.Controllers
             // Only SSH has a recording setting; other proxy types save the settings unchanged.
             switch (proxyType)
             {
-                case ProxyType.SSH:
+                case ProxyType.Ssh:
                     settings.EnableSshRecording = status;
                     break;
                 default:

@@ -13,7 +13,7 @@ namespace BelriZo.Website.Filters
             // The status is read after the action has run, so a disabled HTTP proxy replaces
             // whatever result the action produced with a redirect to the proxy index.
             var config = Service.Get<IProxyServerHost>().ProxyServices.ProxyConfiguration;
-            if (config.HttpStatus != ProxyStatus.ON)
+            if (config.HttpStatus != ProxyStatus.Running)
             {
                 // redirect to index if disabled
                 filterContext.Result = new RedirectToRouteResult(new System.Web.Routing.RouteValueDictionary { { "Area", "" },{ "Controller", "Proxy" },{ "Action", "Index" }});

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using BelriZo.Proxy.CredentialPreFilter;
 using BelriZo.Proxy.CredentialReplacement;
@@ -157,14 +158,37 @@ namespace BelriZo.Proxy.Startup
 					Log.Info("Stopping RDP SSO server.");
 					// RDP and MSSQL run as separate processes. Every process named after the
 					// worker assembly is killed, and then the port is closed.
-					Process.GetProcessesByName(Assembly.GetAssembly(typeof(Rdp.Worker.Program)).GetName().Name).ForEach(x => x.Kill());
+					WorkerProcesses(Assembly.GetAssembly(typeof(Rdp.Worker.Program))).ForEach(x => x.Kill());
 					ProxyFirewallRules.Close(ProxyServices.RdpConfiguration.Port);
 					break;
 				case ProxyType.Mssql:
 					Log.Info("Stopping MSSQL SSO server.");
-					Process.GetProcessesByName(Assembly.GetAssembly(typeof(MsSql.Program)).GetName().Name).ForEach(x => x.Kill());
+					WorkerProcesses(Assembly.GetAssembly(typeof(MsSql.Program))).ForEach(x => x.Kill());
 					ProxyFirewallRules.Close(ProxyServices.MsSqlConfiguration.Port);
 					break;
+			}
+		}
+
+		/// <summary>
+		/// The worker's processes by its name; under Mono a worker runs as the runtime (mono-sgen), and is found by the
+		/// program its command line names.
+		/// </summary>
+		private static Process[] WorkerProcesses(Assembly worker)
+		{
+			var file = Path.GetFileName(worker.Location);
+			return Process.GetProcesses().Where(x => x.ProcessName == worker.GetName().Name
+				|| (x.ProcessName.StartsWith("mono") && CommandLine(x).Contains(file))).ToArray();
+		}
+
+		private static string CommandLine(Process process)
+		{
+			try
+			{
+				return File.ReadAllText("/proc/" + process.Id + "/cmdline");
+			}
+			catch (Exception)
+			{
+				return "";
 			}
 		}
 

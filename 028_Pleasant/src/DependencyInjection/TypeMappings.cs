@@ -37,10 +37,15 @@ namespace Pleasant.DependencyInjection
       Register(concreteType, concreteType, scope);
     }
 
+    /// <summary>
+    /// A concrete type registered again for the same abstract type replaces its earlier mapping, so two modules that
+    /// register the same type (as the site's and its web module's activators) give one instance of it.
+    /// </summary>
     public void Register(Type abstractType, Type concreteType, InstanceScope scope = null)
     {
       if (abstractType == null) throw new ArgumentNullException(nameof(abstractType));
       if (concreteType == null) throw new ArgumentNullException(nameof(concreteType));
+      _mappings.RemoveAll(m => m.AbstractType == abstractType && m.ConcreteType == concreteType);
       Add(new TypeMapping(abstractType, concreteType, null, scope));
     }
 

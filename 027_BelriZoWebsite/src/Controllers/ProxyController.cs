@@ -58,7 +58,7 @@ namespace BelriZo.Website.Controllers
             };
               
 
-            var us = _settingsBusinessLayer.ReadUserSettingsNoUser();
+            var us = _settingsBusinessLayer.ReadUserSettingsNoUser(null);
             var model = new VMProxy()
             {
                 EnableProxyButton =
@@ -74,8 +74,8 @@ namespace BelriZo.Website.Controllers
                 SshSessionRecording = us.EnableSshRecording,
                 Port = _proxyConfiguration.Port,
                 Host = Request.Headers["Host"],
-                SshPort = _settingsBusinessLayer.ReadUserSettingsNoUser().SshProxyPort,
-                RdpProxyAddress = _settingsBusinessLayer.ReadUserSettingsNoUser().RdpProxyAddress,
+                SshPort = _settingsBusinessLayer.ReadUserSettingsNoUser(null).SshProxyPort,
+                RdpProxyAddress = _settingsBusinessLayer.ReadUserSettingsNoUser(null).RdpProxyAddress,
                 SshServerKeyMD5 = this._proxySshConfiguration.ServerKey.CalculateFingerprintMD5(),
                 SshServerKeySHA1 = this._proxySshConfiguration.ServerKey.CalculateFingerprintSHA1(),
                 MssqlPort = 3333,

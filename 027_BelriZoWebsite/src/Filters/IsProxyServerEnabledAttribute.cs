@@ -9,7 +9,7 @@ namespace BelriZo.Website.Filters
         public override void OnActionExecuted(ActionExecutedContext filterContext)
         {
             var proxyConfig = Service.Get<IProxyServerHost>().ProxyServices.ProxyConfiguration;
-            if (proxyConfig.Status != ProxyStatus.Active)
+            if (proxyConfig.HttpStatus != ProxyStatus.Running)
             {
                 // Redirect user to Main area; skipping remaining processing
                 filterContext.Result = new RedirectToRouteResult(new System.Web.Routing.RouteValueDictionary()

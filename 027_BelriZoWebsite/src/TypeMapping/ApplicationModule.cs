@@ -32,6 +32,9 @@ using Pleasant.Web.Mvc.Activation;
 using Pleasant.Web.Mvc.Navbar;
 using SmtpAccount = Pleasant.Net.Mail.Smtp.SmtpAccount;
 using System.Web.Mvc;
+using BelriZoMvcActivator = BelriZo.Web.BelriZoApplicationActivator;
+using BelriZoActivationInitializer = BelriZo.Web.BelriZoGeneralActivator;
+using ProxyServerMvcActivator = BelriZo.Web.ProxyServerMvcActivator;
 
 namespace BelriZo.Website.TypeMapping
 {
@@ -93,11 +96,11 @@ namespace BelriZo.Website.TypeMapping
 			// Controller filters.
             typeMappings.Register<IIdentityMvcConfigurationSource>(x => new DefaultIdentityMvcConfigurationSource());
 
-            typeMappings.Register<Filter>(x => new Filter(new BelriZoDataContextMvcFilterAttribute(), FilterScope.Global));
+            typeMappings.Register<Filter>(x => new Filter(new BelriZoDataContextMvcFilterAttribute(), FilterScope.Global, null));
 			typeMappings.Register<System.Web.Http.Filters.FilterInfo>(x => new System.Web.Http.Filters.FilterInfo(new Filters.BelriZoDataContextWebApiFilterAttribute(), System.Web.Http.Filters.FilterScope.Global));
-			typeMappings.Register<Filter>(x => new Filter(new ViewDataFilterAttribute(), FilterScope.Global));
-            typeMappings.Register<Filter>(x => new Filter(new FeedbackDataFilterAttribute(), FilterScope.Global));
-			typeMappings.Register<Filter>(x => new Filter(new BackgroundColourFilter(new Business.SettingsBusinessLayer()), FilterScope.Global));
+			typeMappings.Register<Filter>(x => new Filter(new ViewDataFilterAttribute(), FilterScope.Global, null));
+            typeMappings.Register<Filter>(x => new Filter(new FeedbackDataFilterAttribute(), FilterScope.Global, null));
+			typeMappings.Register<Filter>(x => new Filter(new BackgroundColourFilter(new Business.SettingsBusinessLayer()), FilterScope.Global, null));
 
             typeMappings.Register<IEmbeddedResourceAssembly>(x => new EmbeddedResourceAssembly("BelriZo.Website"));
 

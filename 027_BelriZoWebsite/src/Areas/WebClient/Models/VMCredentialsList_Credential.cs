@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using BelriZo.Business;
 using BelriZo.Business.Data;
+using Credential = BelriZo.Business.Credential;
 using BelriZo.Proxy.Startup;
 
 namespace BelriZo.Website.Areas.WebClient.Models

@@ -6,9 +6,9 @@ using Pleasant.Web.Mvc.Config;
 namespace Pleasant.Web.Mvc.Filters
 {
 	/// <summary>
-	/// Guards the actions that carry no permission attribute, on themselves or their controller:
-	/// with Permission required nobody reaches them, with Authentication required only signed-in
-	/// users do.
+	/// Guards the actions that carry no permission attribute (nor MVC's AllowAnonymous), on themselves
+	/// or their controller: with Permission required nobody reaches them, with Authentication required
+	/// only signed-in users do.
 	/// </summary>
 	public class GlobalMandatoryPermissionFilter : IAuthorizationFilter
 	{
@@ -23,7 +23,8 @@ namespace Pleasant.Web.Mvc.Filters
 		{
 			if (RequiredAuthorization == RequiredAuthorization.None ||
 			    filterContext.ActionDescriptor.IsDefined(typeof(PermissionBaseAttribute), true) ||
-			    filterContext.ActionDescriptor.ControllerDescriptor.IsDefined(typeof(PermissionBaseAttribute), true))
+			    filterContext.ActionDescriptor.ControllerDescriptor.IsDefined(typeof(PermissionBaseAttribute), true) ||
+			    filterContext.ActionDescriptor.IsDefined(typeof(AllowAnonymousAttribute), true))
 				return;
 
 			var user = filterContext.HttpContext.User;

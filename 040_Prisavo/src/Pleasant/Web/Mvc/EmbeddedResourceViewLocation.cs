@@ -37,8 +37,9 @@ namespace Pleasant.Web.Mvc
 			return GetViewResource(controllerContext, viewName, false, fileExtensions, useCache);
 		}
 		/// <summary>
-		/// The controller's own assembly is searched first, then every other registered assembly in
-		/// registration order.
+		/// The controller's own assembly is searched first, then the assemblies of the controllers it
+		/// derives from (a site's controller that extends a module's keeps the module's views), then
+		/// every other registered assembly in registration order.
 		/// </summary>
 		protected ViewLocatorResult GetViewResource(ControllerContext controllerContext, string viewName, bool isPartial, IEnumerable<string> fileExtensions, bool useCache)
 		{
@@ -53,6 +54,14 @@ namespace Pleasant.Web.Mvc
 							  let viewPath = FindViewPath(controllerAssembly, viewName + "." + fex, useCache)
 							  where viewPath != null
 							  select viewPath).FirstOrDefault();
+
+			for (var baseType = controllerContext.Controller.GetType().BaseType; result == null && baseType != null && baseType != typeof(Controller); baseType = baseType.BaseType)
+			{
+				result = (from fex in fileExtensions
+						  let viewPath = FindViewPath(baseType.Assembly, viewName + "." + fex, useCache)
+						  where viewPath != null
+						  select viewPath).FirstOrDefault();
+			}
 
 			if (result == null)
 			{

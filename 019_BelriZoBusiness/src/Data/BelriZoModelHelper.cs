@@ -70,6 +70,10 @@ namespace BelriZo.Business.Data
                 typeof(SshServerKeyHash),
                 typeof(SysLog),
                 typeof(Tag),
+                typeof(TaskActionConfiguration),
+                typeof(TaskConfiguration),
+                typeof(TaskExecutionLock),
+                typeof(TaskExecutionLog),
                 typeof(Template),
                 typeof(TemplateContent),
                 typeof(TriggerInstance),
@@ -147,6 +151,14 @@ namespace BelriZo.Business.Data
                 new KeyValuePair<Type, Type>(typeof(BeltaTor.Model.IRole), typeof(Role)),
                 new KeyValuePair<Type, Type>(typeof(IScheduledTrigger), typeof(ScheduledTrigger)),
                 new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.IScheduledTrigger), typeof(ScheduledTrigger)),
+                new KeyValuePair<Type, Type>(typeof(ITaskActionConfiguration), typeof(TaskActionConfiguration)),
+                new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskActionConfiguration), typeof(TaskActionConfiguration)),
+                new KeyValuePair<Type, Type>(typeof(ITaskConfiguration), typeof(TaskConfiguration)),
+                new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskConfiguration), typeof(TaskConfiguration)),
+                new KeyValuePair<Type, Type>(typeof(ITaskExecutionLock), typeof(TaskExecutionLock)),
+                new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskExecutionLock), typeof(TaskExecutionLock)),
+                new KeyValuePair<Type, Type>(typeof(ITaskExecutionLog), typeof(TaskExecutionLog)),
+                new KeyValuePair<Type, Type>(typeof(Pleasant.Processing.Database.ITaskExecutionLog), typeof(TaskExecutionLog)),
                 new KeyValuePair<Type, Type>(typeof(ISetting), typeof(Setting)),
                 new KeyValuePair<Type, Type>(typeof(ISmtpConfig), typeof(SmtpConfig)),
                 new KeyValuePair<Type, Type>(typeof(ISshServerKeyHash), typeof(SshServerKeyHash)),
@@ -720,7 +732,10 @@ namespace BelriZo.Business.Data
                     RelationTypeEnum.ManyToMany,
                     "DirectRoles",
                     "DirectUsers",
-                    false)
+                    false),
+                new RelationInfo(typeof(TaskActionConfiguration), typeof(TaskConfiguration), RelationTypeEnum.OneToMany, "Task", "Actions", false),
+                new RelationInfo(typeof(TaskExecutionLock), typeof(TaskConfiguration), RelationTypeEnum.OneToMany, "Task", "Locks", false),
+                new RelationInfo(typeof(TaskExecutionLog), typeof(TaskConfiguration), RelationTypeEnum.OneToMany, "Task", "ExecutionLogs", false)
             };
         }
 

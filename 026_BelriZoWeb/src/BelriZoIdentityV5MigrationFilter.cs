@@ -15,12 +15,18 @@ namespace BelriZo.Web
     public class BelriZoIdentityV5MigrationFilter : IMvcFilter, IActionFilter
     {
         public const string Key = "NeedsFinalization";
-        private FinalizeIdentityFromV4Migrator IdentityMigrator { get; }
+        private readonly System.Lazy<FinalizeIdentityFromV4Migrator> _identityMigrator;
+        private FinalizeIdentityFromV4Migrator IdentityMigrator => _identityMigrator.Value;
 
+        /// <summary>
+        /// The migrator is made on first use: it reads the identity configuration from the database, which the
+        /// application activator that holds this filter starts.
+        /// </summary>
         public BelriZoIdentityV5MigrationFilter( IIdentityConfigurationSource identityConfigurationSource,
                                                  IDirectoryConnectionFactory directoryConnectionFactory )
         {
-            IdentityMigrator = new FinalizeIdentityFromV4Migrator( identityConfigurationSource, directoryConnectionFactory );
+            _identityMigrator = new System.Lazy<FinalizeIdentityFromV4Migrator>(
+                () => new FinalizeIdentityFromV4Migrator( identityConfigurationSource, directoryConnectionFactory ) );
         }
         
         public bool AllowMultiple => false;

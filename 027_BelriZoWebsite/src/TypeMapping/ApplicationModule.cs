@@ -64,6 +64,7 @@ namespace BelriZo.Website.TypeMapping
             typeMappings.Register<ISignInManager, BusinessWrapperSignInManager>();
 			typeMappings.Register<BusinessWrapperSignInManager>();
 			typeMappings.Register<ResetUserSignInManager>();
+			typeMappings.Register<BelriZoWebSignInManager>();
 
             typeMappings.Register<BelriZo.Proxy.Ssh.Startup.IProxySshServerHost, BelriZo.Proxy.Ssh.Startup.ProxySshServerHost>();
 

@@ -18,9 +18,15 @@ namespace BelriZo.Website.TypeMapping
 		public void Build(TypeMappingCollection typeMappings)
 		{
 			typeMappings.RegisterModuleControllers(this);
+			// The account pages are BelriZoAccountController's; the proxy portal's sign-in controller derives from the
+			// same base, and registering the controllers gave the base to whichever came last.
+			typeMappings.Unregister(typeof(BeltaTor.Mvc.Controllers.Account.AccountController));
+			typeMappings.Register(typeof(BeltaTor.Mvc.Controllers.Account.AccountController), typeof(Controllers.BelriZoAccountController), new InstancePerWebRequest());
 
 			typeMappings.Register<IRouteConfigProvider, RouteConfig>();
 			typeMappings.Register<IWebApiConfigProvider, WebApiConfig>();
+			typeMappings.Register<IPrimaryPortProvider, PrimaryPortProvider>();
+			typeMappings.Register<BelriZo.Web.IBelriZoTypedRepositoryRegistrator, BelriZoTypedRepositoryRegistrator>();
 
 			typeMappings.Register<IPrimaryAssemblyProvider>(x => this, InstanceScope.Singleton);
 		}

@@ -1,0 +1,41 @@
+using System.Net;
+using Xunit;
+
+namespace BelriZo.Website.Tests
+{
+    [Collection("site")]
+    public class SiteTests
+    {
+        private readonly TestSite _site;
+
+        public SiteTests(TestSite site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void The_administrator_signs_in_on_the_sign_in_page_and_a_wrong_password_is_refused()
+        {
+            var browser = new Browser(_site);
+            Assert.Contains("name=\"UserName\"", browser.Get("Account/SignIn"));
+
+            browser.Post("Account/SignIn", "UserName", "admin", "Password", "wrong");
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Contains("The user name or password is incorrect.", browser.Page);
+            Assert.Null(browser.Cookie(".AspNet.ApplicationCookie"));
+
+            browser.Post("Account/SignIn?ReturnUrl=%2FAccount", "UserName", "admin", "Password", "admin");
+            Assert.Equal(HttpStatusCode.Found, browser.Status);
+            Assert.Equal("/Account", browser.Location);
+            Assert.Contains("<h1>admin</h1>", browser.Get("Account"));
+        }
+
+        [Fact]
+        public void The_service_status_answers_success_once_the_database_answers()
+        {
+            var browser = new Browser(_site);
+            Assert.Equal("SUCCESS", browser.Get("ServiceStatus"));
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+        }
+    }
+}

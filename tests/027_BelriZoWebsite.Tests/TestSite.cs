@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using LicensingServer;
+using MelveTec;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelriZo.Website.Tests
+{
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<TestSite>
+    {
+    }
+
+    /// <summary>
+    /// The site as the program serves it: a site folder with the site's assemblies in its bin and its own Web.config,
+    /// served by the program's embedded web server; the config's database is a new PostgreSQL database
+    /// (MELVETEC_TEST_POSTGRESQL names a role that may create one), and its activation server the licensing stand-in.
+    /// </summary>
+    public sealed class TestSite : IDisposable
+    {
+        public static readonly string PostgreSQL = Environment.GetEnvironmentVariable("MELVETEC_TEST_POSTGRESQL")
+            ?? "Server=localhost;Port=5432;Database=melvetec;User ID=melvetec;Password=melvetec";
+
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "belrizo-" + Guid.NewGuid().ToString("N"));
+        private readonly AppDomain _domain;
+        private readonly dynamic _host;
+        private readonly ActivationServer _activation;
+
+        public TestSite()
+        {
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            var site = Directory.CreateDirectory(Path.Combine(_root, "site", "bin")).Parent.FullName;
+            foreach (var file in new[] { "*.dll", "*.exe", "*.config" }.SelectMany(pattern => Directory.GetFiles(bin, pattern)))
+                File.Copy(file, Path.Combine(site, "bin", Path.GetFileName(file)));
+
+            var database = "belrizo_" + Guid.NewGuid().ToString("N");
+            using (var admin = new Npgsql.NpgsqlConnection(PostgreSQL + ";Pooling=false"))
+            {
+                admin.Open();
+                using (var command = admin.CreateCommand())
+                {
+                    command.CommandText = "CREATE DATABASE " + database;
+                    command.ExecuteNonQuery();
+                }
+            }
+            var port = FreePort();
+            Url = "http://127.0.0.1:" + port + "/";
+            var activationUrl = "http://127.0.0.1:" + FreePort() + "/api/v1/";
+            _activation = new ActivationServer(activationUrl);
+            _activation.Start();
+
+            var config = XDocument.Load(Path.Combine(bin, "Site.config"));
+            config.Descendants("add").Single(x => (string)x.Attribute("name") == "PrimaryDatabase")
+                .SetAttributeValue("connectionString", Database.SetConnectionStringVariable(PostgreSQL, "Database", database));
+            config.Descendants("add").Single(x => (string)x.Attribute("key") == "PrimaryPort").SetAttributeValue("value", port);
+            config.Root.Element("Activation").Element("WebClient").SetAttributeValue("baseUrl", activationUrl);
+            config.Save(Path.Combine(site, "Web.config"));
+
+            var hostConfig = Path.Combine(_root, "host.config");
+            File.WriteAllText(hostConfig, "<configuration><appSettings><add key='address' value='127.0.0.1'/><add key='port' value='" + port + "'/>" +
+                "<add key='siteFolder' value='" + site + "'/></appSettings></configuration>");
+            _domain = AppDomain.CreateDomain("web server", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = hostConfig });
+            _host = _domain.CreateInstanceAndUnwrap("Pleasant.WilcoWebServer", "Pleasant.WilcoWebServer.Service.Host");
+            _host.Start();
+        }
+
+        public string Url { get; }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            _host.Stop();
+            AppDomain.Unload(_domain);
+            _activation.Dispose();
+            try { Directory.Delete(_root, true); } catch (IOException) { }
+        }
+    }
+
+    /// <summary>A browser: its cookies, the last page and where it was sent.</summary>
+    public class Browser
+    {
+        private readonly TestSite _site;
+        private readonly CookieContainer _cookies = new CookieContainer();
+
+        public Browser(TestSite site)
+        {
+            _site = site;
+        }
+
+        public HttpStatusCode Status { get; private set; }
+
+        public string Page { get; private set; }
+
+        public string Location { get; private set; }
+
+        public string Get(string path) => Send(path, null);
+
+        /// <summary>Posts the form fields with the anti-forgery token of the last page.</summary>
+        public string Post(string path, params string[] fields)
+        {
+            var token = Regex.Match(Page ?? "", "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value;
+            var form = fields.Concat(new[] { "__RequestVerificationToken", token }).ToArray();
+            return Send(path, string.Join("&", Enumerable.Range(0, form.Length / 2).Select(i => form[2 * i] + "=" + Uri.EscapeDataString(form[2 * i + 1]))));
+        }
+
+        public string Cookie(string name) => _cookies.GetCookies(new Uri(_site.Url))[name]?.Value;
+
+        private string Send(string path, string form)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(_site.Url + path.TrimStart('/'));
+            request.CookieContainer = _cookies;
+            request.Timeout = 300000;
+            request.AllowAutoRedirect = false;
+            if (form != null)
+            {
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var writer = new StreamWriter(request.GetRequestStream()))
+                    writer.Write(form);
+            }
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e) when (e.Response != null)
+            {
+                response = (HttpWebResponse)e.Response;
+            }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                Status = response.StatusCode;
+                Location = response.Headers["Location"];
+                Page = reader.ReadToEnd();
+            }
+            return Page;
+        }
+    }
+}

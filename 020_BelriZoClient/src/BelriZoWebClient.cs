@@ -59,6 +59,12 @@ namespace BelriZo.Client
 
         public string UploadString(string address, string method, string data)
         {
+            // The client hands every request its one header collection, from which a finished request
+            // (under Mono) takes the content type: a body sent without one is JSON.
+            if (string.IsNullOrEmpty(Headers[HttpRequestHeader.ContentType]))
+            {
+                Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
+            }
             try
             {
                 return base.UploadString(address, method, data);

@@ -31,6 +31,17 @@ namespace BelriZo.Website.Tests
         }
 
         [Fact]
+        public void The_licence_page_of_a_server_never_activated_shows_it_unlicensed()
+        {
+            var browser = new Browser(_site);
+            browser.Get("Account/SignIn");
+            browser.Post("Account/SignIn", "UserName", "admin", "Password", "admin");
+
+            Assert.Contains("<strong id=\"license-status\">Unlicensed</strong>", browser.Get("License/Status"));
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+        }
+
+        [Fact]
         public void The_service_status_answers_success_once_the_database_answers()
         {
             var browser = new Browser(_site);

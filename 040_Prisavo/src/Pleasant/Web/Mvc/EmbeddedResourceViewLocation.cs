@@ -46,8 +46,12 @@ namespace Pleasant.Web.Mvc
             var controllerAssembly = System.Reflection.Assembly.GetAssembly(controllerContext.Controller.GetType());
 
 			// Full views are prefixed with the controller route value, giving "Home.Index.cshtml";
-			// partial names are used as given.
-			if (!isPartial)
+			// partial names are used as given. A view named by its path in the site
+			// ("~/Views/Account/ChangePassword.cshtml") is the embedded "Account.ChangePassword".
+			var sitePath = System.Text.RegularExpressions.Regex.Match(viewName, @"^~/Views/([^/]+)/([^/]+)\.[^./]+$");
+			if (sitePath.Success)
+				viewName = sitePath.Groups[1].Value + "." + sitePath.Groups[2].Value;
+			else if (!isPartial)
 				viewName = controllerContext.Controller.ValueProvider.GetValue("controller").RawValue + "." + viewName;
 
 			var result = (from fex in fileExtensions

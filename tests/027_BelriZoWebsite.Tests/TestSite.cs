@@ -32,6 +32,7 @@ namespace BelriZo.Website.Tests
         private readonly AppDomain _domain;
         private readonly dynamic _host;
         private readonly ActivationServer _activation;
+        private readonly string _database;
 
         public TestSite()
         {
@@ -40,16 +41,8 @@ namespace BelriZo.Website.Tests
             foreach (var file in new[] { "*.dll", "*.exe", "*.config" }.SelectMany(pattern => Directory.GetFiles(bin, pattern)))
                 File.Copy(file, Path.Combine(site, "bin", Path.GetFileName(file)));
 
-            var database = "belrizo_" + Guid.NewGuid().ToString("N");
-            using (var admin = new Npgsql.NpgsqlConnection(PostgreSQL + ";Pooling=false"))
-            {
-                admin.Open();
-                using (var command = admin.CreateCommand())
-                {
-                    command.CommandText = "CREATE DATABASE " + database;
-                    command.ExecuteNonQuery();
-                }
-            }
+            _database = "site_" + Guid.NewGuid().ToString("N");
+            Execute("CREATE DATABASE " + _database);
             var port = FreePort();
             Url = "http://127.0.0.1:" + port + "/";
             var activationUrl = "http://127.0.0.1:" + FreePort() + "/api/v1/";
@@ -58,7 +51,7 @@ namespace BelriZo.Website.Tests
 
             var config = XDocument.Load(Path.Combine(bin, "Site.config"));
             config.Descendants("add").Single(x => (string)x.Attribute("name") == "PrimaryDatabase")
-                .SetAttributeValue("connectionString", Database.SetConnectionStringVariable(PostgreSQL, "Database", database));
+                .SetAttributeValue("connectionString", Database.SetConnectionStringVariable(PostgreSQL, "Database", _database));
             config.Descendants("add").Single(x => (string)x.Attribute("key") == "PrimaryPort").SetAttributeValue("value", port);
             config.Root.Element("Activation").Element("WebClient").SetAttributeValue("baseUrl", activationUrl);
             config.Save(Path.Combine(site, "Web.config"));
@@ -72,6 +65,19 @@ namespace BelriZo.Website.Tests
         }
 
         public string Url { get; }
+
+        private static void Execute(string sql)
+        {
+            using (var admin = new Npgsql.NpgsqlConnection(PostgreSQL + ";Pooling=false"))
+            {
+                admin.Open();
+                using (var command = admin.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
 
         private static int FreePort()
         {
@@ -87,6 +93,7 @@ namespace BelriZo.Website.Tests
             _host.Stop();
             AppDomain.Unload(_domain);
             _activation.Dispose();
+            Execute("DROP DATABASE " + _database + " WITH (FORCE)");
             try { Directory.Delete(_root, true); } catch (IOException) { }
         }
     }

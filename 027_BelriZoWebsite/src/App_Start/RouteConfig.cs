@@ -6,7 +6,7 @@ namespace BelriZo.Website
 {
     /// <summary>
     /// The site's MVC routes, after its attribute routes and Web API routes: the areas (Admin, WebClient), then
-    /// "{controller}/{action}/{id}", whose start page is the signed-in user's account.
+    /// "{controller}/{action}/{id}", whose start page is the client downloads page.
     /// </summary>
     public class RouteConfig : IRouteConfigProvider
     {
@@ -19,8 +19,8 @@ namespace BelriZo.Website
             routes.MapRoute(
                 "Default",
                 "{controller}/{action}/{id}",
-                new { controller = "Account", action = "Index", id = UrlParameter.Optional },
-                new[] { "BelriZo.Website.Controllers", "BeltaTor.Mvc.Controllers.Account" });
+                new { controller = "Download", action = "Index", id = UrlParameter.Optional },
+                new[] { "BelriZo.Website.Controllers" });
         }
     }
 }

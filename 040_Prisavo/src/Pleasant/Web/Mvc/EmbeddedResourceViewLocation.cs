@@ -47,8 +47,8 @@ namespace Pleasant.Web.Mvc
 
 			// Full views are prefixed with the controller route value, giving "Home.Index.cshtml";
 			// partial names are used as given. A view named by its path in the site
-			// ("~/Views/Account/ChangePassword.cshtml") is the embedded "Account.ChangePassword".
-			var sitePath = System.Text.RegularExpressions.Regex.Match(viewName, @"^~/Views/([^/]+)/([^/]+)\.[^./]+$");
+			// ("~/Views/Account/ChangePassword.cshtml", or in an area's folder) is the embedded "Account.ChangePassword".
+			var sitePath = System.Text.RegularExpressions.Regex.Match(viewName, @"^~/(?:Areas/[^/]+/)?Views/([^/]+)/([^/]+)\.[^./]+$");
 			if (sitePath.Success)
 				viewName = sitePath.Groups[1].Value + "." + sitePath.Groups[2].Value;
 			else if (!isPartial)

@@ -898,5 +898,617 @@ namespace BelriZo.Localization {
                 return ResourceManager.GetString("SysLogConfig", resourceCulture);
             }
         }
+        
+        public static string Access {
+            get {
+                return ResourceManager.GetString("Access", resourceCulture);
+            }
+        }
+        
+        public static string AccessExpires {
+            get {
+                return ResourceManager.GetString("AccessExpires", resourceCulture);
+            }
+        }
+        
+        public static string AccessLevel {
+            get {
+                return ResourceManager.GetString("AccessLevel", resourceCulture);
+            }
+        }
+        
+        public static string AccessReportCredentialCount {
+            get {
+                return ResourceManager.GetString("AccessReportCredentialCount", resourceCulture);
+            }
+        }
+        
+        public static string AccessReportFolderCount {
+            get {
+                return ResourceManager.GetString("AccessReportFolderCount", resourceCulture);
+            }
+        }
+        
+        public static string AccessReportUsername {
+            get {
+                return ResourceManager.GetString("AccessReportUsername", resourceCulture);
+            }
+        }
+        
+        public static string AccessSetOn {
+            get {
+                return ResourceManager.GetString("AccessSetOn", resourceCulture);
+            }
+        }
+        
+        public static string Action {
+            get {
+                return ResourceManager.GetString("Action", resourceCulture);
+            }
+        }
+        
+        public static string AddEntries {
+            get {
+                return ResourceManager.GetString("AddEntries", resourceCulture);
+            }
+        }
+        
+        public static string AddFolders {
+            get {
+                return ResourceManager.GetString("AddFolders", resourceCulture);
+            }
+        }
+        
+        public static string Address {
+            get {
+                return ResourceManager.GetString("Address", resourceCulture);
+            }
+        }
+        
+        public static string AllowResets {
+            get {
+                return ResourceManager.GetString("AllowResets", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyAffectedUserPolicies {
+            get {
+                return ResourceManager.GetString("ChallengePolicyAffectedUserPolicies", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyEnabled {
+            get {
+                return ResourceManager.GetString("ChallengePolicyEnabled", resourceCulture);
+            }
+        }
+        
+        public static string ChallengePolicyEnrolled {
+            get {
+                return ResourceManager.GetString("ChallengePolicyEnrolled", resourceCulture);
+            }
+        }
+        
+        public static string ClientIPRange {
+            get {
+                return ResourceManager.GetString("ClientIPRange", resourceCulture);
+            }
+        }
+        
+        public static string DefaultAction {
+            get {
+                return ResourceManager.GetString("DefaultAction", resourceCulture);
+            }
+        }
+        
+        public static string DoNotExpire {
+            get {
+                return ResourceManager.GetString("DoNotExpire", resourceCulture);
+            }
+        }
+        
+        public static string EmailAuth {
+            get {
+                return ResourceManager.GetString("EmailAuth", resourceCulture);
+            }
+        }
+        
+        public static string EncryptionFilePath {
+            get {
+                return ResourceManager.GetString("EncryptionFilePath", resourceCulture);
+            }
+        }
+        
+        public static string EndDate_CanLeaveBlank {
+            get {
+                return ResourceManager.GetString("EndDate_CanLeaveBlank", resourceCulture);
+            }
+        }
+        
+        public static string ExpireAfter {
+            get {
+                return ResourceManager.GetString("ExpireAfter", resourceCulture);
+            }
+        }
+        
+        public static string ExpireOn {
+            get {
+                return ResourceManager.GetString("ExpireOn", resourceCulture);
+            }
+        }
+        
+        public static string Expires {
+            get {
+                return ResourceManager.GetString("Expires", resourceCulture);
+            }
+        }
+        
+        public static string ExpiryDate {
+            get {
+                return ResourceManager.GetString("ExpiryDate", resourceCulture);
+            }
+        }
+        
+        public static string Filename {
+            get {
+                return ResourceManager.GetString("Filename", resourceCulture);
+            }
+        }
+        
+        public static string HostType {
+            get {
+                return ResourceManager.GetString("HostType", resourceCulture);
+            }
+        }
+        
+        public static string Hours {
+            get {
+                return ResourceManager.GetString("Hours", resourceCulture);
+            }
+        }
+        
+        public static string Inherits {
+            get {
+                return ResourceManager.GetString("Inherits", resourceCulture);
+            }
+        }
+        
+        public static string IpFilterPolicies {
+            get {
+                return ResourceManager.GetString("IpFilterPolicies", resourceCulture);
+            }
+        }
+        
+        public static string Last12Months {
+            get {
+                return ResourceManager.GetString("Last12Months", resourceCulture);
+            }
+        }
+        
+        public static string Last3Months {
+            get {
+                return ResourceManager.GetString("Last3Months", resourceCulture);
+            }
+        }
+        
+        public static string Last6Months {
+            get {
+                return ResourceManager.GetString("Last6Months", resourceCulture);
+            }
+        }
+        
+        public static string LastMonth {
+            get {
+                return ResourceManager.GetString("LastMonth", resourceCulture);
+            }
+        }
+        
+        public static string LatestRevisionNumber {
+            get {
+                return ResourceManager.GetString("LatestRevisionNumber", resourceCulture);
+            }
+        }
+        
+        public static string LockoutMaxAttempts {
+            get {
+                return ResourceManager.GetString("LockoutMaxAttempts", resourceCulture);
+            }
+        }
+        
+        public static string Message {
+            get {
+                return ResourceManager.GetString("Message", resourceCulture);
+            }
+        }
+        
+        public static string MessageCannotBeEmpty {
+            get {
+                return ResourceManager.GetString("MessageCannotBeEmpty", resourceCulture);
+            }
+        }
+        
+        public static string MinAnswersToReset {
+            get {
+                return ResourceManager.GetString("MinAnswersToReset", resourceCulture);
+            }
+        }
+        
+        public static string MinQuestionsToEnroll {
+            get {
+                return ResourceManager.GetString("MinQuestionsToEnroll", resourceCulture);
+            }
+        }
+        
+        public static string ModifiedAt {
+            get {
+                return ResourceManager.GetString("ModifiedAt", resourceCulture);
+            }
+        }
+        
+        public static string ModifiedBy {
+            get {
+                return ResourceManager.GetString("ModifiedBy", resourceCulture);
+            }
+        }
+        
+        public static string MoveEntries {
+            get {
+                return ResourceManager.GetString("MoveEntries", resourceCulture);
+            }
+        }
+        
+        public static string MoveFolders {
+            get {
+                return ResourceManager.GetString("MoveFolders", resourceCulture);
+            }
+        }
+        
+        public static string Name {
+            get {
+                return ResourceManager.GetString("Name", resourceCulture);
+            }
+        }
+        
+        public static string Notes {
+            get {
+                return ResourceManager.GetString("Notes", resourceCulture);
+            }
+        }
+        
+        public static string Notification {
+            get {
+                return ResourceManager.GetString("Notification", resourceCulture);
+            }
+        }
+        
+        public static string NotificationTrigger {
+            get {
+                return ResourceManager.GetString("NotificationTrigger", resourceCulture);
+            }
+        }
+        
+        public static string OneAtATimeQuestions {
+            get {
+                return ResourceManager.GetString("OneAtATimeQuestions", resourceCulture);
+            }
+        }
+        
+        public static string Password {
+            get {
+                return ResourceManager.GetString("Password", resourceCulture);
+            }
+        }
+        
+        public static string RestoreEncryptionKey {
+            get {
+                return ResourceManager.GetString("RestoreEncryptionKey", resourceCulture);
+            }
+        }
+        
+        public static string RestoreEncryptionKeyDescription {
+            get {
+                return ResourceManager.GetString("RestoreEncryptionKeyDescription", resourceCulture);
+            }
+        }
+        
+        public static string RestoreEncyptionKeyLengthError {
+            get {
+                return ResourceManager.GetString("RestoreEncyptionKeyLengthError", resourceCulture);
+            }
+        }
+        
+        public static string Role {
+            get {
+                return ResourceManager.GetString("Role", resourceCulture);
+            }
+        }
+        
+        public static string Roles {
+            get {
+                return ResourceManager.GetString("Roles", resourceCulture);
+            }
+        }
+        
+        public static string Setting_RdpSsoIp {
+            get {
+                return ResourceManager.GetString("Setting_RdpSsoIp", resourceCulture);
+            }
+        }
+        
+        public static string Setting_RdpSsoPort {
+            get {
+                return ResourceManager.GetString("Setting_RdpSsoPort", resourceCulture);
+            }
+        }
+        
+        public static string SettingsBackgroundColor {
+            get {
+                return ResourceManager.GetString("SettingsBackgroundColor", resourceCulture);
+            }
+        }
+        
+        public static string SettingsEnableUserFavourites {
+            get {
+                return ResourceManager.GetString("SettingsEnableUserFavourites", resourceCulture);
+            }
+        }
+        
+        public static string SettingsStartingFolderLock {
+            get {
+                return ResourceManager.GetString("SettingsStartingFolderLock", resourceCulture);
+            }
+        }
+        
+        public static string Settings_EnableArchive {
+            get {
+                return ResourceManager.GetString("Settings_EnableArchive", resourceCulture);
+            }
+        }
+        
+        public static string ShowAccessExpiry {
+            get {
+                return ResourceManager.GetString("ShowAccessExpiry", resourceCulture);
+            }
+        }
+        
+        public static string ShowAccessLevelID {
+            get {
+                return ResourceManager.GetString("ShowAccessLevelID", resourceCulture);
+            }
+        }
+        
+        public static string ShowAccessLevelName {
+            get {
+                return ResourceManager.GetString("ShowAccessLevelName", resourceCulture);
+            }
+        }
+        
+        public static string ShowCredentialObjectID {
+            get {
+                return ResourceManager.GetString("ShowCredentialObjectID", resourceCulture);
+            }
+        }
+        
+        public static string ShowCredentialObjectName {
+            get {
+                return ResourceManager.GetString("ShowCredentialObjectName", resourceCulture);
+            }
+        }
+        
+        public static string ShowFilesAtLeastMB {
+            get {
+                return ResourceManager.GetString("ShowFilesAtLeastMB", resourceCulture);
+            }
+        }
+        
+        public static string ShowPasswordsThatHaveExpired {
+            get {
+                return ResourceManager.GetString("ShowPasswordsThatHaveExpired", resourceCulture);
+            }
+        }
+        
+        public static string ShowPasswordsWithStrengthLessThanEqualTo {
+            get {
+                return ResourceManager.GetString("ShowPasswordsWithStrengthLessThanEqualTo", resourceCulture);
+            }
+        }
+        
+        public static string ShowSuggestionImproveButtonMessage {
+            get {
+                return ResourceManager.GetString("ShowSuggestionImproveButtonMessage", resourceCulture);
+            }
+        }
+        
+        public static string ShowUserName {
+            get {
+                return ResourceManager.GetString("ShowUserName", resourceCulture);
+            }
+        }
+        
+        public static string SortOrder {
+            get {
+                return ResourceManager.GetString("SortOrder", resourceCulture);
+            }
+        }
+        
+        public static string SshKeyMd5Label {
+            get {
+                return ResourceManager.GetString("SshKeyMd5Label", resourceCulture);
+            }
+        }
+        
+        public static string SshKeySha1Label {
+            get {
+                return ResourceManager.GetString("SshKeySha1Label", resourceCulture);
+            }
+        }
+        
+        public static string StartingFolderPrivateFolder {
+            get {
+                return ResourceManager.GetString("StartingFolderPrivateFolder", resourceCulture);
+            }
+        }
+        
+        public static string StartingFolderRoot {
+            get {
+                return ResourceManager.GetString("StartingFolderRoot", resourceCulture);
+            }
+        }
+        
+        public static string StartingFolderUserFavourites {
+            get {
+                return ResourceManager.GetString("StartingFolderUserFavourites", resourceCulture);
+            }
+        }
+        
+        public static string Tags {
+            get {
+                return ResourceManager.GetString("Tags", resourceCulture);
+            }
+        }
+        
+        public static string Title {
+            get {
+                return ResourceManager.GetString("Title", resourceCulture);
+            }
+        }
+        
+        public static string Alias {
+            get {
+                return ResourceManager.GetString("Alias", resourceCulture);
+            }
+        }
+        
+        public static string BackupEnableAutomatic {
+            get {
+                return ResourceManager.GetString("BackupEnableAutomatic", resourceCulture);
+            }
+        }
+        
+        public static string BackupEncryptionKey {
+            get {
+                return ResourceManager.GetString("BackupEncryptionKey", resourceCulture);
+            }
+        }
+        
+        public static string BackupEncryptionKeyDescription {
+            get {
+                return ResourceManager.GetString("BackupEncryptionKeyDescription", resourceCulture);
+            }
+        }
+        
+        public static string BackupEncryptionKeyLengthError {
+            get {
+                return ResourceManager.GetString("BackupEncryptionKeyLengthError", resourceCulture);
+            }
+        }
+        
+        public static string BackupFileNamePrefix {
+            get {
+                return ResourceManager.GetString("BackupFileNamePrefix", resourceCulture);
+            }
+        }
+        
+        public static string BackupFileNamePrefixDescription {
+            get {
+                return ResourceManager.GetString("BackupFileNamePrefixDescription", resourceCulture);
+            }
+        }
+        
+        public static string BackupFileNamePrefixError {
+            get {
+                return ResourceManager.GetString("BackupFileNamePrefixError", resourceCulture);
+            }
+        }
+        
+        public static string BackupFolderNameError {
+            get {
+                return ResourceManager.GetString("BackupFolderNameError", resourceCulture);
+            }
+        }
+        
+        public static string BackupFolderPath {
+            get {
+                return ResourceManager.GetString("BackupFolderPath", resourceCulture);
+            }
+        }
+        
+        public static string BackupFolderPathDescription {
+            get {
+                return ResourceManager.GetString("BackupFolderPathDescription", resourceCulture);
+            }
+        }
+        
+        public static string BackupInvalidNumberOfBackupsError {
+            get {
+                return ResourceManager.GetString("BackupInvalidNumberOfBackupsError", resourceCulture);
+            }
+        }
+        
+        public static string BackupNumberOfBackups {
+            get {
+                return ResourceManager.GetString("BackupNumberOfBackups", resourceCulture);
+            }
+        }
+        
+        public static string BackupSchedule {
+            get {
+                return ResourceManager.GetString("BackupSchedule", resourceCulture);
+            }
+        }
+        
+        public static string CannotHaveSlashName {
+            get {
+                return ResourceManager.GetString("CannotHaveSlashName", resourceCulture);
+            }
+        }
+        
+        public static string EmailAddress {
+            get {
+                return ResourceManager.GetString("EmailAddress", resourceCulture);
+            }
+        }
+        
+        public static string EmailMustBeValid {
+            get {
+                return ResourceManager.GetString("EmailMustBeValid", resourceCulture);
+            }
+        }
+        
+        public static string EmailsPerYear {
+            get {
+                return ResourceManager.GetString("EmailsPerYear", resourceCulture);
+            }
+        }
+        
+        public static string Facility {
+            get {
+                return ResourceManager.GetString("Facility", resourceCulture);
+            }
+        }
+        
+        public static string HostName {
+            get {
+                return ResourceManager.GetString("HostName", resourceCulture);
+            }
+        }
+        
+        public static string MajorVersions {
+            get {
+                return ResourceManager.GetString("MajorVersions", resourceCulture);
+            }
+        }
+        
+        public static string MinorVersions {
+            get {
+                return ResourceManager.GetString("MinorVersions", resourceCulture);
+            }
+        }
+        
+        public static string SecurityAlerts {
+            get {
+                return ResourceManager.GetString("SecurityAlerts", resourceCulture);
+            }
+        }
     }
 }

@@ -42,6 +42,18 @@ namespace BelriZo.Website.Tests
         }
 
         [Fact]
+        public void The_audit_log_page_lists_the_administrators_sign_in()
+        {
+            var browser = new Browser(_site);
+            browser.Get("Account/SignIn");
+            browser.Post("Account/SignIn", "UserName", "admin", "Password", "admin");
+
+            Assert.Contains("Logged events", browser.Get("Admin/Logging"));
+            var events = browser.Post("Admin/LoggingEventsGrid/Select", "page", "1", "pageSize", "0");
+            Assert.Contains("\"Username\":\"admin\",\"EventType\":\"Session Log On\"", events);
+        }
+
+        [Fact]
         public void The_service_status_answers_success_once_the_database_answers()
         {
             var browser = new Browser(_site);

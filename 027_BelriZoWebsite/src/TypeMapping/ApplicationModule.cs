@@ -104,6 +104,9 @@ namespace BelriZo.Website.TypeMapping
 			typeMappings.Register<Filter>(x => new Filter(new BackgroundColourFilter(new Business.SettingsBusinessLayer()), FilterScope.Global, null));
 
             typeMappings.Register<IEmbeddedResourceAssembly>(x => new EmbeddedResourceAssembly("BelriZo.Website"));
+            // The identity and two-factor parts' views, which the site's own controllers show by their paths too.
+            foreach (var viewAssembly in new[] { "BeltaTor.Mvc", "BeltaTor.Mvc.TwoFactor.Google", "BeltaTor.Mvc.TwoFactor.Radius", "BeltaTor.Mvc.TwoFactor.YubiKey" })
+                typeMappings.Register<IEmbeddedResourceAssembly>(x => new EmbeddedResourceAssembly(viewAssembly));
 
 			// Set a default navbar view model.
             typeMappings.Register<INavbarProvider, Navbar.ApplicationNavbarProvider>();

@@ -8,9 +8,10 @@ using Pleasant.Extensions;
 namespace Pleasant.Web.Mvc.Attributes
 {
 	/// <summary>
-	/// Provides the base for all Authorize attributes in Pleasant Web
+	/// Provides the base for all Authorize attributes in Pleasant Web, on MVC and Web API
+	/// controllers alike.
 	/// </summary>
-	public abstract class PermissionBaseAttribute : AuthorizeAttribute
+	public abstract class PermissionBaseAttribute : AuthorizeAttribute, System.Web.Http.Filters.IAuthorizationFilter
 	{
 		protected PermissionBaseAttribute()
 			: base()
@@ -60,6 +61,18 @@ namespace Pleasant.Web.Mvc.Attributes
 				return;
 			}
 			base.HandleUnauthorizedRequest(filterContext);
+		}
+
+		/// <summary>
+		/// On a Web API action: a denied caller gets 401, a rejected one 403.
+		/// </summary>
+		System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage> System.Web.Http.Filters.IAuthorizationFilter.ExecuteAuthorizationFilterAsync(
+			System.Web.Http.Controllers.HttpActionContext actionContext, System.Threading.CancellationToken cancellationToken, System.Func<System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage>> continuation)
+		{
+			var outcome = IsAuthorized(actionContext.RequestContext.Principal);
+			if (outcome == AuthorizeUser.Allow)
+				return continuation();
+			return System.Threading.Tasks.Task.FromResult(new System.Net.Http.HttpResponseMessage(outcome == AuthorizeUser.Reject ? HttpStatusCode.Forbidden : HttpStatusCode.Unauthorized));
 		}
 
 		/// <summary>

@@ -43,5 +43,33 @@ namespace BelriZo.Website.Tests
                 Assert.Equal(new[] { id }, client.GetCredentialGroup(groupId).Credentials.Select(c => c.Id));
             }
         }
+
+        [Fact]
+        public void The_api_refuses_a_request_without_a_token_and_answers_an_unknown_path_with_not_found()
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, Status("api/v3/rest/credentialgroup/root", null));
+
+            var token = new WebClient().UploadString(_site.Url + "OAuth2/Token", "grant_type=password&username=admin&password=admin");
+            var bearer = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(token)["access_token"];
+            Assert.Equal(HttpStatusCode.OK, Status("api/v3/rest/credentialgroup/root", bearer));
+            Assert.Equal(HttpStatusCode.NotFound, Status("api/v3/rest/no/such/endpoint", bearer));
+        }
+
+        private HttpStatusCode Status(string path, string bearer)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(_site.Url + path);
+            if (bearer != null)
+                request.Headers["Authorization"] = "Bearer " + bearer;
+            try
+            {
+                using (var response = (HttpWebResponse)request.GetResponse())
+                    return response.StatusCode;
+            }
+            catch (WebException e) when (e.Response != null)
+            {
+                using (var response = (HttpWebResponse)e.Response)
+                    return response.StatusCode;
+            }
+        }
     }
 }

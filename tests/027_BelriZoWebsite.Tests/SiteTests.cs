@@ -31,7 +31,7 @@ namespace BelriZo.Website.Tests
         }
 
         [Fact]
-        public void The_licence_page_of_a_server_never_activated_shows_it_unlicensed()
+        public void The_licence_page_of_a_server_never_activated_shows_it_unlicensed_and_a_refused_activation_leaves_it_so()
         {
             var browser = new Browser(_site);
             browser.Get("Account/SignIn");
@@ -39,6 +39,10 @@ namespace BelriZo.Website.Tests
 
             Assert.Contains("<strong id=\"license-status\">Unlicensed</strong>", browser.Get("License/Status"));
             Assert.Equal(HttpStatusCode.OK, browser.Status);
+
+            // The activation server (its stand-in) refuses every key: the page says so and the server stays unlicensed.
+            Assert.Contains("Activation Failed!  Licensing Server error: Activation refused", browser.Post("License/Status", "ProductKey", "ABCDE-FGHJK-MNPQR-TUVWX", "option", "online"));
+            Assert.Contains("<strong id=\"license-status\">Unlicensed</strong>", browser.Get("License/Status"));
         }
 
         [Fact]

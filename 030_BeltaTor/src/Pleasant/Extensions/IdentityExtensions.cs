@@ -56,13 +56,5 @@ namespace Pleasant.Extensions
 			// A missing claim or a value that isn't a GUID gives null instead of throwing.
 			return Guid.TryParse(value, out s) ? s : default(Guid?);
 		}
-
-		/// <summary>
-		/// A principal holding the identity.
-		/// </summary>
-		public static ClaimsPrincipal ToPrincipal(this IIdentity identity)
-		{
-			return new ClaimsPrincipal(identity);
-		}
 	}
 }

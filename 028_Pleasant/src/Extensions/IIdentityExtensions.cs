@@ -186,6 +186,6 @@ namespace Pleasant.Extensions
 		/// <summary>
 		/// A principal for this identity alone.
 		/// </summary>
-		public static IPrincipal ToPrincipal(this IIdentity identity) => new ClaimsPrincipal(identity);
+		public static ClaimsPrincipal ToPrincipal(this IIdentity identity) => new ClaimsPrincipal(identity);
 	}
 }

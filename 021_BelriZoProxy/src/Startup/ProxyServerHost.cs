@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using BelriZo.Proxy.CredentialPreFilter;
 using BelriZo.Proxy.CredentialReplacement;
@@ -65,7 +66,7 @@ namespace BelriZo.Proxy.Startup
 			// initialization still completes.
 			try
 			{
-				var currentUserSettings = new BelriZo.Business.SettingsBusinessLayer().ReadUserSettingsNoUser();
+				var currentUserSettings = new BelriZo.Business.SettingsBusinessLayer().ReadUserSettingsNoUser(null);
 				sshConfiguration = new BelriZo.Proxy.Ssh.ProxySshConfiguration(currentUserSettings);
 				rdpConfiguration = new BelriZo.Proxy.Rdp.ProxyRdpConfiguration(currentUserSettings);
 				msSqlConfiguration = new MsSql.ProxyMsSqlConfiguration();
@@ -101,7 +102,7 @@ namespace BelriZo.Proxy.Startup
 							_sshServer = Service.Get<IProxySshServerHost>();
 							_sshServer.Start();
 							break;
-						case ProxyType.Http:
+						case ProxyType.Web:
 							Log.Info("Starting HTTP SSO server.");
 							_proxyServer.Start();
 							break;
@@ -135,8 +136,8 @@ namespace BelriZo.Proxy.Startup
 			{
 				return Path.GetFullPath(assembly.Location);
 			}
-			var path = Path.GetFullPath(codeBase.Substring("file:///".Length).Replace('/', '\\'));
-			return Path.GetDirectoryName(path) + "\\" + ((subFolder == null) ? "" : subFolder + "\\") + Path.GetFileName(path);
+			var path = Path.GetFullPath(new Uri(codeBase).LocalPath);
+			return Path.Combine(Path.GetDirectoryName(path), subFolder ?? "", Path.GetFileName(path));
 		}
 		public void Stop(ProxyType type)
 		{
@@ -148,7 +149,7 @@ namespace BelriZo.Proxy.Startup
 					Log.Info("Stopping SSH SSO server.");
 					_sshServer.Stop();
 					break;
-				case ProxyType.Http:
+				case ProxyType.Web:
 					if (_proxyServer == null) return;
 					Log.Info("Stopping HTTP SSO server.");
 					_proxyServer.Stop();
@@ -157,22 +158,45 @@ namespace BelriZo.Proxy.Startup
 					Log.Info("Stopping RDP SSO server.");
 					// RDP and MSSQL run as separate processes. Every process named after the
 					// worker assembly is killed, and then the port is closed.
-					Process.GetProcessesByName(Assembly.GetAssembly(typeof(Rdp.Worker.Program)).GetName().Name).ForEach(x => x.Kill());
+					WorkerProcesses(Assembly.GetAssembly(typeof(Rdp.Worker.Program))).ForEach(x => x.Kill());
 					ProxyFirewallRules.Close(ProxyServices.RdpConfiguration.Port);
 					break;
 				case ProxyType.Mssql:
 					Log.Info("Stopping MSSQL SSO server.");
-					Process.GetProcessesByName(Assembly.GetAssembly(typeof(MsSql.Program)).GetName().Name).ForEach(x => x.Kill());
+					WorkerProcesses(Assembly.GetAssembly(typeof(MsSql.Program))).ForEach(x => x.Kill());
 					ProxyFirewallRules.Close(ProxyServices.MsSqlConfiguration.Port);
 					break;
+			}
+		}
+
+		/// <summary>
+		/// The worker's processes by its name; under Mono a worker runs as the runtime (mono-sgen), and is found by the
+		/// program its command line names.
+		/// </summary>
+		private static Process[] WorkerProcesses(Assembly worker)
+		{
+			var file = Path.GetFileName(worker.Location);
+			return Process.GetProcesses().Where(x => x.ProcessName == worker.GetName().Name
+				|| (x.ProcessName.StartsWith("mono") && CommandLine(x).Contains(file))).ToArray();
+		}
+
+		private static string CommandLine(Process process)
+		{
+			try
+			{
+				return File.ReadAllText("/proc/" + process.Id + "/cmdline");
+			}
+			catch (Exception)
+			{
+				return "";
 			}
 		}
 
 		public void UpdateConfiguration()
 		{
 			// Pushes settings to the SSH server only when it was started, the proxy is licensed
-			// and SSH status is On.
-			if (_sshServer != null && LicenseService.HasProxy && ProxyServices.ProxyConfiguration.SshStatus == ProxyStatus.On)
+			// and SSH status is Running.
+			if (_sshServer != null && LicenseService.HasProxy && ProxyServices.ProxyConfiguration.SshStatus == ProxyStatus.Running)
 			{
 				_sshServer.UpdateConfiguration();
 			}

@@ -10,7 +10,6 @@ using Pleasant.Authorization;
 using Pleasant.Extensions;
 using BeltaTor;
 using BeltaTor.Mvc;
-using SelviTia.Mvc.TypeMapping;
 using Pleasant.Net.Mail;
 using Pleasant.Net.Mail.Smtp;
 using Pleasant.Processing.Mvc;
@@ -22,30 +21,20 @@ using BelriZo.Proxy.RequestFiltering;
 using BelriZo.Proxy.Ssh;
 using BelriZo.Proxy.Startup;
 using BeltaTor.Mvc.Security;
-using BeltaTor.Mvc.Security.TwoFactor.Google;
-using BeltaTor.Mvc.Security.TwoFactor.YubiKey;
 using BeltaTor.Security;
 using BeltaTor.TwoFactor;
 using BeltaTor.TwoFactor.Google;
-using BeltaTor.TwoFactor.Google.Mvc.Security.TwoFactor.Google;
-using BeltaTor.TwoFactor.Security;
 using BeltaTor.TwoFactor.YubiKey;
-using BeltaTor.TwoFactor.YubiKey.Mvc;
-using BeltaTor.TwoFactor.YubiKey.Mvc.Security.TwoFactor.YubiKey;
-using Pleasant.Net.Mail.ProcessState;
-using Pleasant.Security.Membership;
 using Pleasant.Templating;
 using Pleasant.Templating.Mvc.TypeMapping;
 using Pleasant.Web.Mvc;
 using Pleasant.Web.Mvc.Activation;
 using Pleasant.Web.Mvc.Navbar;
-using ClientApiConfig = BelriZo.Client.ApiConfig;
-using ProxyDownloadInfoModel = BelriZo.Client.ProxyDownloadInfoModel;
 using SmtpAccount = Pleasant.Net.Mail.Smtp.SmtpAccount;
-using Document = Pleasant.Templating.Document;
-using BelriZo.Client.Web;
-using CredentialSearchCriteria = BelriZo.Client.CredentialSearchCriteria;
 using System.Web.Mvc;
+using BelriZoMvcActivator = BelriZo.Web.BelriZoApplicationActivator;
+using BelriZoActivationInitializer = BelriZo.Web.BelriZoGeneralActivator;
+using ProxyServerMvcActivator = BelriZo.Web.ProxyServerMvcActivator;
 
 namespace BelriZo.Website.TypeMapping
 {
@@ -107,11 +96,11 @@ namespace BelriZo.Website.TypeMapping
 			// Controller filters.
             typeMappings.Register<IIdentityMvcConfigurationSource>(x => new DefaultIdentityMvcConfigurationSource());
 
-            typeMappings.Register<Filter>(x => new Filter(new BelriZoDataContextMvcFilterAttribute(), FilterScope.Global));
+            typeMappings.Register<Filter>(x => new Filter(new BelriZoDataContextMvcFilterAttribute(), FilterScope.Global, null));
 			typeMappings.Register<System.Web.Http.Filters.FilterInfo>(x => new System.Web.Http.Filters.FilterInfo(new Filters.BelriZoDataContextWebApiFilterAttribute(), System.Web.Http.Filters.FilterScope.Global));
-			typeMappings.Register<Filter>(x => new Filter(new ViewDataFilterAttribute(), FilterScope.Global));
-            typeMappings.Register<Filter>(x => new Filter(new FeedbackDataFilterAttribute(), FilterScope.Global));
-			typeMappings.Register<Filter>(x => new Filter(new BackgroundColourFilter(new Business.SettingsBusinessLayer()), FilterScope.Global));
+			typeMappings.Register<Filter>(x => new Filter(new ViewDataFilterAttribute(), FilterScope.Global, null));
+            typeMappings.Register<Filter>(x => new Filter(new FeedbackDataFilterAttribute(), FilterScope.Global, null));
+			typeMappings.Register<Filter>(x => new Filter(new BackgroundColourFilter(new Business.SettingsBusinessLayer()), FilterScope.Global, null));
 
             typeMappings.Register<IEmbeddedResourceAssembly>(x => new EmbeddedResourceAssembly("BelriZo.Website"));
 

@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Text;
+using BelriZo.Client;
+using BelriZo.Client.ServiceModels;
 using BelriZo.Service.Contract;
 using BelriZo.Service.Contract.Model;
 using BelriZo.Data;
@@ -332,8 +337,19 @@ namespace BelriZo.Service.Server
         {
             get
             {
+                // Mono's WCF checks HTTP Basic credentials with the configured validator but never sets the security
+                // context; there the caller is the user the request's Basic credentials name.
+                if (System.ServiceModel.ServiceSecurityContext.Current == null)
+                    return BasicAuthenticationUsername();
                 return System.ServiceModel.ServiceSecurityContext.Current.PrimaryIdentity.Name;
             }
+        }
+
+        private static string BasicAuthenticationUsername()
+        {
+            var request = (HttpRequestMessageProperty)OperationContext.Current.IncomingMessageProperties[HttpRequestMessageProperty.Name];
+            var credentials = Encoding.UTF8.GetString(Convert.FromBase64String(request.Headers[HttpRequestHeader.Authorization].Substring("Basic ".Length)));
+            return credentials.Substring(0, credentials.IndexOf(':'));
         }
 
         

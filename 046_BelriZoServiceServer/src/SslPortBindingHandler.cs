@@ -5,6 +5,7 @@ namespace BelriZo.Service.Server
     using System.Linq;
     using System.Net;
     using System.Security.Cryptography.X509Certificates;
+    using BelriZo.WindowsService;
     using CodePlex.Tools.HttpSysConfig;
     using System.ComponentModel;
 
@@ -15,7 +16,7 @@ namespace BelriZo.Service.Server
         public static bool PortBindingIsValid()
         {
             // find the X509
-            X509Certificate2 belrizoCertificate = CertificateHandler.FindCertificate(CertificateHandler.GetCertInfo());
+            X509Certificate2 belrizoCertificate = CertificateHandler.FetchCertificate();
 
             if ( belrizoCertificate == null )
                 return false;
@@ -57,7 +58,7 @@ namespace BelriZo.Service.Server
 
         public static void BindPort()
         {
-            X509Certificate2 belrizoCertificate = CertificateHandler.FindCertificate(CertificateHandler.GetCertInfo());
+            X509Certificate2 belrizoCertificate = CertificateHandler.FetchCertificate();
             var endpointBaseAddress = GetEndpointBaseAddress();
 
             if (belrizoCertificate == null)

@@ -25,6 +25,9 @@ namespace WebActivatorEx
 
         public string MethodName { get; }
 
+        /// <summary>Methods of a lower order run first (all of the site's assemblies together); the default is 0.</summary>
+        public int Order { get; set; }
+
         internal void Invoke()
         {
             var method = Type.GetMethod(MethodName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
@@ -71,7 +74,7 @@ namespace WebActivatorEx
         internal static void Invoke<T>() where T : BaseActivationMethodAttribute
         {
             var assemblies = BuildManager.GetReferencedAssemblies().Cast<Assembly>();
-            foreach (var attribute in assemblies.Where(x => !x.IsDynamic).SelectMany(x => x.GetCustomAttributes<T>()).ToList())
+            foreach (var attribute in assemblies.Where(x => !x.IsDynamic).SelectMany(x => x.GetCustomAttributes<T>()).OrderBy(x => x.Order).ToList())
                 attribute.Invoke();
         }
     }

@@ -4,7 +4,7 @@ namespace BelriZo.MultiTenantDemo
 {
     public class CreateProxyEndpointWrapper : ICreateProxyEndpointWrapper
     {
-        public Proxy CreateProxyEndpoint(int port)
+        public Fiddler.Proxy CreateProxyEndpoint(int port)
         {
             // Opens a FiddlerCore proxy endpoint on the given port with its options set to true
             // and an empty string.

@@ -19,20 +19,20 @@ namespace BelriZo.MultiTenantDemo
         public void Start()
         {
             ISchedulerFactory factory = new StdSchedulerFactory();
-            _scheduler = factory.GetScheduler();
-            _scheduler.Start();
+            _scheduler = factory.GetScheduler().GetAwaiter().GetResult();
+            _scheduler.Start().GetAwaiter().GetResult();
 
             IJobDetail job = JobBuilder.Create<ExpiryJob>().WithIdentity("ExpiryJob", null).Build();
 
             ITrigger trigger = TriggerBuilder.Create()
                 .WithIdentity("trigger").WithCronSchedule("0 0 2 * * ?").Build();
 
-            _scheduler.ScheduleJob(job, trigger);
+            _scheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
         }
 
         public void Stop()
         {
-            _scheduler.Shutdown();
+            _scheduler.Shutdown().GetAwaiter().GetResult();
         }
 
         public void CloseExpiredProxies()
@@ -53,9 +53,10 @@ namespace BelriZo.MultiTenantDemo
 
         private class ExpiryJob : IJob
         {
-            public void Execute(IJobExecutionContext context)
+            public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
             {
                 Service.Get<IExpiryPoller>().CloseExpiredProxies();
+                return System.Threading.Tasks.Task.CompletedTask;
             }
         }
     }

@@ -7,6 +7,6 @@ namespace BelriZo.MultiTenantDemo
         /// <summary>
         /// Opens a proxy endpoint listening on the given port.
         /// </summary>
-        Proxy CreateProxyEndpoint(int port);
+        Fiddler.Proxy CreateProxyEndpoint(int port);
     }
 }

@@ -8,6 +8,6 @@ namespace BelriZo.MultiTenantDemo
         /// Returns null when no endpoint could be created; sshPort is -1 when no SSH port was
         /// obtained.
         /// </summary>
-        Proxy Create(string host, out int sshPort);
+        Fiddler.Proxy Create(string host, out int sshPort);
     }
 }

@@ -8,6 +8,7 @@ using BelriZo.Proxy;
 using BelriZo.Proxy.MultiTenantDemo;
 using BelriZo.Proxy.Startup;
 using MelveTec;
+using Pleasant.Context;
 using Pleasant.DependencyInjection;
 
 namespace BelriZo.MultiTenantDemo
@@ -51,7 +52,11 @@ namespace BelriZo.MultiTenantDemo
                 _lastHit.OrderByDescending(p => p.Value).Skip(500).ToList().ForEach(p =>
                 {
                     _lastHit.Remove(p.Key);
+                    // The registry is the ambient host's: the dropped tenant's engine is unregistered as that host.
+                    var ambientContext = Service.Get<IAmbientContext>();
+                    ambientContext["Host"] = p.Key;
                     _databaseEngineRegistry.Unregister(_databaseEngineRegistry.DefaultEngine);
+                    ambientContext["Host"] = key;
                 });
             }
             return MultiTenantBusinessLayer.TestDomains.Contains(key) || File.GetCreationTime(DatabaseEngineService.PathFromHost(key)) > DateTime.Now.AddMonths(-1);

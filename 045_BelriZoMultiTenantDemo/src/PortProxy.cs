@@ -52,10 +52,10 @@ namespace BelriZo.MultiTenantDemo
                 _sshConfiguration.ServerPort = sshPort;
                 
                 SettingsBusinessLayer settingsBusinessLayer = new SettingsBusinessLayer();
-                UserSettings userSettings = settingsBusinessLayer.ReadUserSettingsNoUser();
+                UserSettings userSettings = settingsBusinessLayer.ReadUserSettingsNoUser(null);
                 userSettings.SshProxyPort = sshPort;
                 userSettings.SshServerKey = _sshConfiguration.ServerKey;
-                settingsBusinessLayer.UpdateUserSettingsNoUser(userSettings);
+                settingsBusinessLayer.UpdateUserSettingsNoUser(null, userSettings);
 
                 _sshListener = new SshListener(_sshConfiguration, host);
                 _sshListener.SessionClosed += ProxyServerOnSessionClosed;

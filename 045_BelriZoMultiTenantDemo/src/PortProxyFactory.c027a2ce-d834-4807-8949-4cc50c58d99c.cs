@@ -1,6 +1,7 @@
 using BelriZo.Business;
 using BelriZo.Configuration;
 using BelriZo.MultiTenantDemo.Data;
+using BelriZo.Proxy;
 using BelriZo.Proxy.Authentication;
 using BelriZo.Proxy.CredentialPreFilter;
 using BelriZo.Proxy.CredentialReplacement;

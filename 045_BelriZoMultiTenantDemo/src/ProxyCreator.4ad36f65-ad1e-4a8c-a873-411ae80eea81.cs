@@ -27,7 +27,7 @@ namespace BelriZo.MultiTenantDemo
             _multiTenantBusinessLayer = multiTenantBusinessLayer;
         }
 
-        public Proxy Create(string host, out int sshPort)
+        public Fiddler.Proxy Create(string host, out int sshPort)
         {
             // -1 tells the caller that no SSH port was obtained.
             sshPort = -1;
@@ -57,7 +57,7 @@ namespace BelriZo.MultiTenantDemo
             return this.CreateNew(host, out sshPort);
         }
 
-        private Proxy CreateNew(string host, out int sshPort)
+        private Fiddler.Proxy CreateNew(string host, out int sshPort)
         {
             sshPort = -1;
             for (var i = 0; i < Retries; ++i)
@@ -81,7 +81,7 @@ namespace BelriZo.MultiTenantDemo
             return null;
         }
 
-        private Proxy CreateProxy(int port)
+        private Fiddler.Proxy CreateProxy(int port)
         {
             return this._createProxyEndpointWrapper.CreateProxyEndpoint(port);
         }

@@ -8,8 +8,6 @@ using BelriZo.Proxy.RequestFiltering;
 using BelriZo.Proxy.Startup;
 using MelveTec;
 using Pleasant.DependencyInjection;
-using Pleasant.Web.MapProcessing;
-using Pleasant.Web.MapProcessing.Pipeline;
 using Pleasant.Web.Mvc.Activation;
 
 namespace BelriZo.MultiTenantDemo.TypeMapping
@@ -32,6 +30,9 @@ namespace BelriZo.MultiTenantDemo.TypeMapping
             typeMappings.Register<IDatabaseEngineService, DatabaseEngineService>(InstanceScope.Singleton);
             typeMappings.Register<MultiTenantDemoEngine>(InstanceScope.Singleton);
             typeMappings.Register<MultiTenantDatabaseEngineRegistry>(InstanceScope.Singleton);
+            // The demo's activators replace the site's database and proxy activators (026's web module registers them).
+            typeMappings.Unregister<IMvcModuleActivator, BelriZo.Web.BelriZoApplicationActivator>();
+            typeMappings.Unregister<IMvcModuleActivator, BelriZo.Web.ProxyServerMvcActivator>();
             typeMappings.Register<IMvcModuleActivator, MultiTenantBelriZoMvcActivator>();
             // Two MVC activators are registered under the same interface.
             typeMappings.Register<IMvcModuleActivator, MultiTenantProxyServerMvcActivator>();
@@ -53,6 +54,7 @@ namespace BelriZo.MultiTenantDemo.TypeMapping
             typeMappings.Register<IPortAllocator, PortAllocator>(InstanceScope.Singleton);
             typeMappings.Register<IExpiryPoller, ExpiryPoller>(InstanceScope.Singleton);
             typeMappings.Register<IProxyDomainProvider, MultiTenantProxyDomainProvider>();
+            typeMappings.Register<BelriZo.Web.LiveDemo.ILiveDemoMiddlewareProvider, MultiTenantLiveDemoMiddlewareProvider>();
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System;
 using System.Linq.Expressions;
 using Pleasant.Extensions;
 using SelviTia.Support;
-using Criteria = MelveTec.Criteria;
 using System.ComponentModel;
 
 namespace BelriZo.MultiTenantDemo.Data.Model

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using MelveTec;
 using Pleasant.Extensions;
 using SelviTia.Support;
-using Criteria = MelveTec.Criteria;
 
 namespace BelriZo.MultiTenantDemo.Data.Model
 {

@@ -34,7 +34,7 @@ namespace BelriZo.MultiTenantDemo.Data
         {
             using (var dc = NewScope())
             {
-                var dest = dc.Repository.New<MultiTenantInfo>();
+                var dest = new MultiTenantInfo();
                 CopyTo(sourceMultiTenantInfo, dest);
                 dc.Repository.CreateAndFlush(dest);
                 return dest.Id;

@@ -49,7 +49,7 @@ namespace BelriZo.Business
             // rather than to a user. The context is disposed afterwards.
             using (var ctx = this.InternalContextProvider.Build("Timed Access Processor"))
             {
-                this.SecurityBusinessLayer.Value.CheckAndDeleteExpiredAccessRows(ctx);
+                this.SecurityBusinessLayer.Value.CheckAndDeleteExpiredAccessRows(ctx.ToDataContext());
             }
             return null;
         }

@@ -30,13 +30,35 @@ namespace BelriZo.Website
         private readonly IIdentityConfigurationSource _configurationSource;
         private readonly ResetUserSignInManager _rusim;
         private readonly AccessVerifier _accessVerifier;
+        private readonly IBelriZoWebOperationContextProvider _contextProvider;
+        private readonly Microsoft.Owin.IOwinContext _owinContext;
 
-        public BelriZoWebSignInManager(IIdentityConfigurationSource configurationSource, IUserLocator<IUser> userLocator, IUserManager userManager, IDirectoryManager directoryManager, ITwoFactorProviderList twoFactorProviders, IClaimsIdentityFactory claimsIdentityFactory, IAuthenticationManager authenticationManager, ResetUserSignInManager rusim)
+        public BelriZoWebSignInManager(IIdentityConfigurationSource configurationSource, IUserLocator<IUser> userLocator, IUserManager userManager, IDirectoryManager directoryManager, ITwoFactorProviderList twoFactorProviders, IClaimsIdentityFactory claimsIdentityFactory, IAuthenticationManager authenticationManager, ResetUserSignInManager rusim, IBelriZoWebOperationContextProvider contextProvider, Microsoft.Owin.IOwinContext owinContext)
             : base(configurationSource, userLocator, userManager, directoryManager, twoFactorProviders, claimsIdentityFactory, authenticationManager)
         {
             _configurationSource = configurationSource;
             _rusim = rusim;
             _accessVerifier = new AccessVerifier();
+            _contextProvider = contextProvider;
+            _owinContext = owinContext;
+        }
+
+        /// <summary>
+        /// The user's policy may refuse the request's address (its IP filter, SignInHelper): such a sign-in fails as a
+        /// wrong password does, so a refused address learns nothing of the password.
+        /// </summary>
+        protected override string ExecuteVerifyAdditional(IUser user, IUserPolicy policy, out ClaimsIdentity identity, ClaimsIdentity previousIdentity = null)
+        {
+            identity = null;
+            return IsAddressDenied(policy) ? "VerificationFailure" : base.ExecuteVerifyAdditional(user, policy, out identity, previousIdentity);
+        }
+
+        private bool IsAddressDenied(IUserPolicy policy)
+        {
+            using (var context = _contextProvider.Build(_owinContext))
+            {
+                return SignInHelper.DetermineSignInRequirements(context, policy) == IpFilteringAction.Deny;
+            }
         }
 
         protected override ClaimsIdentity CreateVerifiedIdentity(IUser user, string authenticationType)
@@ -178,7 +200,7 @@ namespace BelriZo.Website
 
                 if (resetUser != null)
                 {
-                    result = _rusim.SignInPasswordResetUser(resetUser, password);
+                    result = IsAddressDenied(GetActivePolicyFor(resetUser.CopyToUser(), _configurationSource.Build())) ? "VerificationFailure" : _rusim.SignInPasswordResetUser(resetUser, password);
                     return result = result == "Success" ? (BelriZoWebSignInManager.ResetSuccessResult) : result;
                 }
             }

@@ -17,9 +17,9 @@ namespace BelriZo.Website
         private BusinessWrapper _businessWrappper;
         private BelriZoWebSignInManager _belriZoSignInManager;
 
-        public BusinessWrapperSignInManager(BeltaTor.IIdentityConfigurationSource configurationSource, BeltaTor.IUserLocator<IUser> userLocator, BeltaTor.IUserManager userManager, BeltaTor.IDirectoryManager directoryManager, BeltaTor.TwoFactor.ITwoFactorProviderList twoFactorProviders, BeltaTor.IClaimsIdentityFactory claimsIdentityFactory, Microsoft.Owin.Security.IAuthenticationManager authenticationManager, ResetUserSignInManager rusim)
+        public BusinessWrapperSignInManager(BeltaTor.IIdentityConfigurationSource configurationSource, BeltaTor.IUserLocator<IUser> userLocator, BeltaTor.IUserManager userManager, BeltaTor.IDirectoryManager directoryManager, BeltaTor.TwoFactor.ITwoFactorProviderList twoFactorProviders, BeltaTor.IClaimsIdentityFactory claimsIdentityFactory, Microsoft.Owin.Security.IAuthenticationManager authenticationManager, ResetUserSignInManager rusim, IBelriZoWebOperationContextProvider contextProvider, Microsoft.Owin.IOwinContext owinContext)
         {
-            _belriZoSignInManager = new BelriZoWebSignInManager(configurationSource, userLocator, userManager, directoryManager, twoFactorProviders, claimsIdentityFactory, authenticationManager, rusim);
+            _belriZoSignInManager = new BelriZoWebSignInManager(configurationSource, userLocator, userManager, directoryManager, twoFactorProviders, claimsIdentityFactory, authenticationManager, rusim, contextProvider, owinContext);
             _businessWrappper = new BusinessWrapper();
         }
 

@@ -115,6 +115,9 @@ namespace BelriZo.Website.Tests
 
         public string Location { get; private set; }
 
+        /// <summary>The client's address as a proxy in front of the site names it (X_FORWARDED_FOR), if set.</summary>
+        public string ForwardedFor { get; set; }
+
         public string Get(string path) => Send(path, null);
 
         /// <summary>Posts the form fields with the anti-forgery token of the last page.</summary>
@@ -133,6 +136,8 @@ namespace BelriZo.Website.Tests
             request.CookieContainer = _cookies;
             request.Timeout = 300000;
             request.AllowAutoRedirect = false;
+            if (ForwardedFor != null)
+                request.Headers["X_FORWARDED_FOR"] = ForwardedFor;
             if (form != null)
             {
                 request.Method = "POST";

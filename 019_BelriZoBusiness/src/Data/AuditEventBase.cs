@@ -733,6 +733,8 @@ namespace BelriZo.Business.Data {
         public static readonly Guid RestorationOccurredIdentifier = new Guid(0x3c19ba7c, 0x6de6, 0x47fb, 180, 20, 0x24, 0x9e, 0xa6, 8, 0xc5, 150);
         public static readonly Guid EmailTemplateUpdatedIdentifier = new Guid(0x61ed456b, 0x2a7f, 0x4673, 0x93, 0x2c, 0xb2, 100, 0x88, 0x65, 0xdd, 0xa3);
         public static readonly Guid EmailTemplateResetIdentifier = new Guid(0x4e5b2e12, 0x934b, 0x49f0, 0xbe, 0xcc, 0xec, 40, 0xb2, 0x62, 0x40, 0x9c);
+        public static readonly Guid PolicyCreatedIdentifier = new Guid(0x85d600a9, 0xd446, 0x493d, 0xb5, 0xb8, 0x05, 0xb3, 0xfe, 0x8c, 0x4e, 0xdf);
+        public static readonly Guid PolicyUpdatedIdentifier = new Guid(0x30db03dd, 0xe98c, 0x4c5f, 0x86, 0x82, 0x30, 0x13, 0x15, 0x64, 0x1f, 0x2c);
 
         /// <summary>
         /// Resolves the type by AssignedEventType.Identifier. The available catalog is checked
@@ -878,7 +880,7 @@ namespace BelriZo.Business.Data {
         /// </summary>
         public static IEnumerable<IAuditEventType> AvailableEventTypes {
             get {
-                return _eventTypes ?? (_eventTypes = new IAuditEventType[] { UserCreated, UserDeleted, UserUpdated, UserAddRole, UserRemoveRole, UserNameChanged, UserEmailChanged, UserPasswordChanged, UserChangeEnabled, UserForcePasswordChange, UserLockedOutChange, UserCopied, RoleCreated, RoleDeleted, RoleNameChanged, RoleAddSubRole, RoleRemoveSubRole, AccessRowAdded, AccessRowDeleted, ExpiredAccessRowDeleted, InheritanceBlockSet, InheritanceUnblockSet, AccessRowChanged, AccessSetUpdated, PermissionSetCreated, PermissionSetDeleted, PermissionSetNameChanged, PermissionSetUpdated, SessionLogOn, SessionLogOff, IdentityVerified, AccessDenied, SessionRecordPlayback, SsoHttpReplacement, SsoCredentialFetched, CredentialProxySettingsUpdated, FolderProxySettingsUpdated, UpdateCredentialProxySettingsUserName, UpdateCredentialProxySettingsPassword, UpdateCredentialProxyPostUrls, UpdateCredentialProxySettingsRedirectUrls, UpdateCredentialProxySettingsGroupUserName, UpdateCredentialProxySettingsGroupPassword, RequireCommentCreated, RequireCommentDeleted, RequireCommentUpdated, CredentialHostCreated, CredentialHostDeleted, CredentialHostUpdated, CredentialHostSelected, CredentialHostDeselected, PasswordAutoChangeProcessorExecuted, PasswordAutoUpdateSucceeded, PasswordAutoUpdateFailed, NotificationTriggerCreated, NotificationTriggerDeleted, NotificationTriggerNameChanged, NotificationTriggerUpdated, PasswordProfileCreated, PasswordProfileDeleted, PasswordProfileUpdated, NotificationCreated, NotificationDeleted, NotificationUpdated, CredentialGroupCreated, CredentialGroupDeleted, CredentialGroupUpdated, CredentialGroupMoved, PrivateCredentialGroupCreated, OfflineSync, PasswordFetched, CredentialCreated, CredentialDeleted, CredentialDuplicated, CredentialUpdated, CredentialMoved, PasswordFetchFailed, ConfigRuleCreated, ConfigRuleUpdated, ConfigRuleDeleted, CommentTriggerCreated, CommentTriggerDeleted, CommentTriggerNameChanged, CommentTriggerUpdated, ClientConfigCreated, ClientConfigUpdated, ClientConfigDeleted, BackupConfigured, BackupOccurred, BackupTriggered, RestorationOccurred, QuestionCreated, QuestionDeleted, QuestionUpdated, AnswerSet, AnswersReset, ChallengePolicyCreated, ChallengePolicyDeleted, ChallengePolicyUpdated, ChallengePolicyAssignedToUserPolicy, SelfServePasswordReset, EnrollmentSet, EmailTemplateUpdated, EmailTemplateReset });
+                return _eventTypes ?? (_eventTypes = new IAuditEventType[] { UserCreated, UserDeleted, UserUpdated, UserAddRole, UserRemoveRole, UserNameChanged, UserEmailChanged, UserPasswordChanged, UserChangeEnabled, UserForcePasswordChange, UserLockedOutChange, UserCopied, RoleCreated, RoleDeleted, RoleNameChanged, RoleAddSubRole, RoleRemoveSubRole, AccessRowAdded, AccessRowDeleted, ExpiredAccessRowDeleted, InheritanceBlockSet, InheritanceUnblockSet, AccessRowChanged, AccessSetUpdated, PermissionSetCreated, PermissionSetDeleted, PermissionSetNameChanged, PermissionSetUpdated, SessionLogOn, SessionLogOff, IdentityVerified, AccessDenied, SessionRecordPlayback, SsoHttpReplacement, SsoCredentialFetched, CredentialProxySettingsUpdated, FolderProxySettingsUpdated, UpdateCredentialProxySettingsUserName, UpdateCredentialProxySettingsPassword, UpdateCredentialProxyPostUrls, UpdateCredentialProxySettingsRedirectUrls, UpdateCredentialProxySettingsGroupUserName, UpdateCredentialProxySettingsGroupPassword, RequireCommentCreated, RequireCommentDeleted, RequireCommentUpdated, CredentialHostCreated, CredentialHostDeleted, CredentialHostUpdated, CredentialHostSelected, CredentialHostDeselected, PasswordAutoChangeProcessorExecuted, PasswordAutoUpdateSucceeded, PasswordAutoUpdateFailed, NotificationTriggerCreated, NotificationTriggerDeleted, NotificationTriggerNameChanged, NotificationTriggerUpdated, PasswordProfileCreated, PasswordProfileDeleted, PasswordProfileUpdated, NotificationCreated, NotificationDeleted, NotificationUpdated, CredentialGroupCreated, CredentialGroupDeleted, CredentialGroupUpdated, CredentialGroupMoved, PrivateCredentialGroupCreated, OfflineSync, PasswordFetched, CredentialCreated, CredentialDeleted, CredentialDuplicated, CredentialUpdated, CredentialMoved, PasswordFetchFailed, ConfigRuleCreated, ConfigRuleUpdated, ConfigRuleDeleted, CommentTriggerCreated, CommentTriggerDeleted, CommentTriggerNameChanged, CommentTriggerUpdated, ClientConfigCreated, ClientConfigUpdated, ClientConfigDeleted, BackupConfigured, BackupOccurred, BackupTriggered, RestorationOccurred, QuestionCreated, QuestionDeleted, QuestionUpdated, AnswerSet, AnswersReset, ChallengePolicyCreated, ChallengePolicyDeleted, ChallengePolicyUpdated, ChallengePolicyAssignedToUserPolicy, SelfServePasswordReset, EnrollmentSet, EmailTemplateUpdated, EmailTemplateReset, PolicyCreated, PolicyUpdated });
             }
         }
 
@@ -1594,6 +1596,18 @@ namespace BelriZo.Business.Data {
         public static IAuditEventType EmailTemplateReset {
             get {
                 return new SimpleAuditEventType<IAuditEvent>(EmailTemplateResetIdentifier, "Email Template Reset", "When an Email Template is reset to default", ItemType.EmailTemplate, new string[] { EmailTemplateCategory }, args => string.Format("reset email template <{0}>", args.EmailTemplate), "Email Template: the name of the email template");
+            }
+        }
+
+        public static IAuditEventType PolicyCreated {
+            get {
+                return new SimpleAuditEventType<IAuditEvent>(PolicyCreatedIdentifier, "User Policy Created", "When a user policy is created", ItemType.UserPolicy, new string[] { UserCategory }, args => string.Format("created user policy <{0}>", args.UserPolicy), "User Policy: the name of the user policy");
+            }
+        }
+
+        public static IAuditEventType PolicyUpdated {
+            get {
+                return new SimpleAuditEventType<IAuditEvent>(PolicyUpdatedIdentifier, "User Policy Updated", "When a user policy is updated", ItemType.UserPolicy, new string[] { UserCategory }, args => string.Format("updated user policy <{0}>", args.UserPolicy), "User Policy: the name of the user policy");
             }
         }
 

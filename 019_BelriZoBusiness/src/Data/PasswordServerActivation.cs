@@ -253,6 +253,15 @@ namespace BelriZo.Business.Data
       }
     }
 
+    public static bool IpFilteringPolicy
+    {
+      get
+      {
+        return Lease.Segment<BelriZo.Licensing.Segments.Features>().IpFilteringPolicy == true ||
+              BelriZo.Business.Activation.EditionFeatureMap.HasFeature(Lease.Segment<BelriZo.Licensing.Segments.Edition>().EditionKey, "IpFilteringPolicy");
+      }
+    }
+
     public static bool EmailNotifications
     {
       get

@@ -105,7 +105,7 @@ namespace BelriZo.Business.Policies
                 dataScope.Repository.CreateAndFlush(owner);
                 // The audit entry is written only after the flush succeeds, so a failed insert
                 // leaves no PolicyCreated record.
-                AuditService.Success(dataContext, AuditEventBase.PolicyCreated, new AuditObjects(userPolicy: owner));
+                AuditService.Success(dataContext.ToDataContext(), AuditEventBase.PolicyCreated, new AuditObjects(userPolicy: owner));
             }
         }
 
@@ -149,7 +149,7 @@ namespace BelriZo.Business.Policies
                 IUserPolicy owner = dataScope.Repository.Single<IUserPolicy>(belriZoUserPolicy.Id);
                 belriZoUserPolicy.CopyToModel(owner);
                 dataScope.Repository.SaveAndFlush(owner);
-                AuditService.Success(dataContext, AuditEventBase.PolicyUpdated, new AuditObjects(userPolicy: owner));
+                AuditService.Success(dataContext.ToDataContext(), AuditEventBase.PolicyUpdated, new AuditObjects(userPolicy: owner));
             }
         }
 

@@ -24,6 +24,7 @@ using BelriZo.Business.Reports.CredentialAccessReport;
 using BelriZo.Business.Reports.EnrollmentReport;
 using BelriZo.Business.Reports;
 using BelriZo.Business.SessionRecording;
+using BelriZo.Business.Policies;
 using Pleasant.Activation;
 using Pleasant.Activation.Events.Manager;
 using Pleasant.Authorization;
@@ -71,6 +72,7 @@ namespace BelriZo.Business.TypeMapping
 			typeMappings.Register<IPasswordAutoChangeBusinessLayer, PasswordAutoChangeBusinessLayer>();
             typeMappings.Register<IPasswordProfileBusinessLayer, PasswordProfileBusinessLayer>();
             typeMappings.Register<IAttachmentReportBusinessLayer, AttachmentReportBusinessLayer>();
+            typeMappings.Register<IPoliciesBusinessLayer, PoliciesBusinessLayer>();
 
 			// Add User Manager and identity domain events
 			typeMappings.Register<IUserManager, BelriZoUserManager>();
@@ -155,6 +157,7 @@ namespace BelriZo.Business.TypeMapping
             typeMappings.Register<IDbBackupRestoreService, DbBackupRestoreService>();
             // Processors and triggers are registered separately from each other.
             typeMappings.RegisterProcessor<DbBackupProcessor>();
+            // TimedAccessProcessor is the operation-context copy of this processor (same name and work); this one is scheduled.
             typeMappings.RegisterProcessor<TimedAccessClass>();
             typeMappings.RegisterProcessor<PasswordExpiryProcessor>();
             typeMappings.RegisterProcessor<PasswordAutoChangeProcessor>();

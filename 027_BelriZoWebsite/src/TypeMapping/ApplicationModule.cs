@@ -65,6 +65,7 @@ namespace BelriZo.Website.TypeMapping
 			typeMappings.Register<BusinessWrapperSignInManager>();
 			typeMappings.Register<ResetUserSignInManager>();
 			typeMappings.Register<BelriZoWebSignInManager>();
+			typeMappings.Register<IBelriZoWebOperationContextProvider, BelriZoWebOperationContextProvider>();
 
             typeMappings.Register<BelriZo.Proxy.Ssh.Startup.IProxySshServerHost, BelriZo.Proxy.Ssh.Startup.ProxySshServerHost>();
 

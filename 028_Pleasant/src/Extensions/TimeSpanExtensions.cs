@@ -56,7 +56,7 @@ namespace Pleasant.Extensions
         /// <summary>
         /// Displays e.g. "46.55 min" for 2793 seconds
         /// </summary>
-        public static string ToStringGraduated(this TimeSpan timeSpan, int decimalPlaces, bool addDecimalForSingleDigit)
+        public static string ToStringGraduated(this TimeSpan timeSpan, int decimalPlaces = 1, bool addDecimalForSingleDigit = false)
         {
             double totalSeconds = timeSpan.TotalSeconds;
 

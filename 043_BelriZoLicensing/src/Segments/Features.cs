@@ -28,6 +28,7 @@ namespace BelriZo.Licensing.Segments
         public const string EditEmailTemplatesKey = "EditEmailTemplates";
         public const string BrandingKey = "Branding";
         public const string OldBrandingKey = "OldBranding";
+        public const string IpFilteringPolicyKey = "IpFilteringPolicy";
 
         /// <summary>
         /// Stored as text, for example 25 becomes "25"; non-integer text makes int.Parse throw on
@@ -143,6 +144,11 @@ namespace BelriZo.Licensing.Segments
         {
             get { return this.NullableGetter(OldBrandingKey, bool.Parse); }
             set { this.NullableSetter(OldBrandingKey, value, x => x.ToString()); }
+        }
+
+        public bool? IpFilteringPolicy
+        {
+            get { return this.NullableGetter(IpFilteringPolicyKey, bool.Parse); }
         }
     }
 }

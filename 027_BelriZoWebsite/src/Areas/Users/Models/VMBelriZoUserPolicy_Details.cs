@@ -7,7 +7,6 @@ using BelriZo.Business;
 using BelriZo.Business.Policies;
 using BeltaTor.Mvc.Localization;
 using BeltaTor.Mvc.Models.Policy;
-using BeltaTor.Mvc.Providers;
 using BeltaTor.TwoFactor;
 using BeltaTor.Localization;
 using BelriZo.Localization;

@@ -58,6 +58,10 @@ namespace BelriZo.Business.BackupRestore
                     Directory.GetAccessControl(folder);
                 }
             }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono keeps no access control lists to read: the folder exists, and the copy tells whether it may be written.
+            }
             catch (Exception ex)
             {
                 throw new InvalidOperationException(String.Format("'{0}' cannot be created or insufficient write permissions.", folder), ex);

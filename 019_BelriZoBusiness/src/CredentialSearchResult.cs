@@ -30,7 +30,7 @@ namespace BelriZo.Business {
 				csr.Notes = model.Notes;
 				csr.Path = model.Path;
 				// Tags are joined as "a, b"; a null Tags collection throws here.
-				csr.Tags = string.Join(", ", model.Tags);
+				csr.Tags = string.Join(", ", model.Tags.Select(t => t.Name));
 				}
 
 			return csr;

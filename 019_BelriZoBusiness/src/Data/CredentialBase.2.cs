@@ -13,7 +13,8 @@ namespace BelriZo.Business.Data
         {
             get
             {
-                return Obfuscation.DeobfuscateToString(Password);
+                // An entry saved without a password (a null one means "unchanged") has none to deobfuscate.
+                return Password == null ? null : Obfuscation.DeobfuscateToString(Password);
             }
             set
             {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Web.Http;
@@ -165,6 +167,7 @@ namespace BelriZo.Website.Api
             Handle(dc =>
             {
                 var credential = ServiceObjectConverter.ConvertCredentialToBusinessObject(sCredential);
+                KeepWhatIsNotSent(credential, () => BL.ReadCredential(dc, credential.Id));
                 // The usage comment comes from the request body model, so a client that omits it
                 // sends null.
                 BL.UpdateCredential(dc, credential, sCredential.UsageComment, true); 
@@ -181,6 +184,16 @@ namespace BelriZo.Website.Api
         {
             // A missing body is passed on as a null comment rather than rejected.
             Handle(dc => BL.DeleteCredential(dc, id, comment == null ? null : comment.Comment));
+        }
+
+        /// <summary>
+        /// Example, "POST /api/ApiVersion3/OfflineSync" with {"Comment" : "Some comment"}: the passwords the user may
+        /// view offline, by entry id.
+        /// </summary>
+        [HttpPost]
+        public Dictionary<Guid, string> OfflineSync([FromBody] SUsageComment comment)
+        {
+            return Handle(dc => BL.OfflineSync(dc, comment == null ? null : comment.Comment));
         }
 
         /// <summary>
@@ -218,7 +231,7 @@ namespace BelriZo.Website.Api
         public Guid GetRootCredentialGroupId()
         {
             // A null id with recursion 0 reads only the root group, just to return its id.
-            return Handle(dc => BL.ReadCredentialGroup(dc, null, 0).Id);
+            return Handle(dc => Visible(BL.ReadCredentialGroup(dc, null, 0)).Id);
         }
 
         /// <summary>
@@ -228,8 +241,17 @@ namespace BelriZo.Website.Api
 		[ActionName("CredentialGroup")]
 		public TGroup GetDatabaseHierarchy() 
 		{
-			return Handle(dc => ServiceObjectConverter.ConvertCredentialGroupToServiceObject(BL.ReadFullTreeForApi(dc)));
+			return Handle(dc => ServiceObjectConverter.ConvertCredentialGroupToServiceObject(Visible(BL.ReadFullTreeForApi(dc))));
 		}
+
+        /// <summary>
+        /// Example, "GET /api/ApiVersion3/GetDatabaseHierarchyOffline": the tree the user may view offline.
+        /// </summary>
+        [HttpGet]
+        public TGroup GetDatabaseHierarchyOffline()
+        {
+            return Handle(dc => ServiceObjectConverter.ConvertCredentialGroupToServiceObject(Visible(BL.ReadFullTreeOffline(dc))));
+        }
 
         /// <summary>
         /// Example, "GET /api/ApiVersion3/CredentialGroup/123e4567-e89b-12d3-a456-426655440000?recurseLevel=0
@@ -238,7 +260,7 @@ namespace BelriZo.Website.Api
         [ActionName("CredentialGroup")]
         public TGroup GetCredentialGroup(Guid id, int recurseLevel = 1)
         {
-            return Handle(dc => ServiceObjectConverter.ConvertCredentialGroupToServiceObject(BL.ReadCredentialGroup(dc, id, recurseLevel)));
+            return Handle(dc => ServiceObjectConverter.ConvertCredentialGroupToServiceObject(Visible(BL.ReadCredentialGroup(dc, id, recurseLevel))));
         }
         
         /// <summary>
@@ -278,6 +300,7 @@ namespace BelriZo.Website.Api
             Handle(dc =>
             {
 				var credentialGroup = ServiceObjectConverter.ConvertCredentialGroupToBusinessObject(sCredentialGroup);
+                KeepWhatIsNotSent(credentialGroup, () => BL.ReadCredentialGroup(dc, credentialGroup.Id, 0));
                 // This takes the comment after the flag, the reverse of the order UpdateCredential
                 // uses.
                 BL.UpdateCredentialGroup(dc, credentialGroup, true, sCredentialGroup.UsageComment);
@@ -357,6 +380,119 @@ namespace BelriZo.Website.Api
                 }
                 return null;
             });
+        }
+
+        /// <summary>
+        /// Example, "GET /api/ApiVersion3/CanUserAddEntry/123e4567-e89b-12d3-a456-426655440000" (a folder)
+        /// </summary>
+        [HttpGet]
+        [ActionName("CanUserAddEntry")]
+        public bool GetCanUserAddEntry(Guid id)
+        {
+            return Handle(dc => BL.CanUserAddEntry(dc, id));
+        }
+
+        /// <summary>
+        /// Example, "GET /api/ApiVersion3/CanUserAddGroup/123e4567-e89b-12d3-a456-426655440000" (a folder)
+        /// </summary>
+        [HttpGet]
+        [ActionName("CanUserAddGroup")]
+        public bool GetCanUserAddGroup(Guid id)
+        {
+            return Handle(dc => BL.CanUserAddGroup(dc, id));
+        }
+
+        /// <summary>
+        /// Example, "POST /api/ApiVersion3/Search" with {"Search" : "router"}: the entries and folders the user may
+        /// see that match.
+        /// </summary>
+        [HttpPost]
+        public SSearchResults Search([FromBody] SearchArguments args)
+        {
+            if (args == null)
+            {
+                throw ApiHttpException.Create(HttpStatusCode.BadRequest);
+            }
+            return Handle(dc => new SSearchResults
+            {
+                Credentials = BL.FindCredentials(dc, args.Search).Select(ServiceObjectConverter.ConvertCredentialSearchResultToServiceObject).ToList(),
+                Groups = BL.FindCredentialGroups(dc, args.Search).Select(ServiceObjectConverter.ConvertCredentialGroupSearchResultToServiceObject).ToList()
+            });
+        }
+
+        /// <summary>
+        /// Example, "POST /api/ApiVersion3/IsCommentRequired/123e4567-e89b-12d3-a456-426655440000" with
+        /// {"ActionName" : "ViewEntryPassword"}
+        /// </summary>
+        [HttpPost]
+        public bool IsCommentRequired(Guid id, [FromBody] SCommentAction action)
+        {
+            if (action == null || action.ActionName == null)
+            {
+                throw ApiHttpException.Create(HttpStatusCode.BadRequest);
+            }
+            return Handle(dc => BL.IsCommentRequired(dc, id, action.ActionName));
+        }
+
+        /// <summary>
+        /// Example, "GET /api/ApiVersion3/IsOfflineAvailable"
+        /// </summary>
+        [HttpGet]
+        public bool IsOfflineAvailable()
+        {
+            return Handle(dc => BL.IsOfflineAvailable(dc));
+        }
+
+        /// <summary>
+        /// Example, "GET /api/ApiVersion3/GetDaysTillOfflineExpiry": the days the user's offline copy is kept.
+        /// </summary>
+        [HttpGet]
+        public int GetDaysTillOfflineExpiry()
+        {
+            return Handle(dc => BL.GetDaysTillOfflineExpiryForUser(dc, dc.ActiveUserId));
+        }
+
+        /// <summary>
+        /// A folder the business layer reads as null is one the user may not see.
+        /// </summary>
+        private static T Visible<T>(T group) where T : class
+        {
+            if (group == null)
+            {
+                throw ApiHttpException.Create(HttpStatusCode.Forbidden);
+            }
+            return group;
+        }
+
+        /// <summary>
+        /// An update copies the object the client sent onto the stored one; what the client's form does not carry
+        /// stays as stored: the creation date, and the tags and attachments unless it sends some. Where the stored
+        /// object can't be read, the update itself refuses (and audits) it.
+        /// </summary>
+        private static void KeepWhatIsNotSent(CredentialObject sent, Func<CredentialObject> readStored)
+        {
+            CredentialObject stored;
+            try
+            {
+                stored = readStored();
+            }
+            catch (BLFaultException)
+            {
+                return;
+            }
+            if (stored == null)
+            {
+                return;
+            }
+            sent.Created = stored.Created;
+            if (sent.Tags.Count == 0)
+            {
+                sent.Tags = stored.Tags;
+            }
+            if (sent.FileAttachments.Count == 0)
+            {
+                sent.FileAttachments = stored.FileAttachments;
+            }
         }
 
         /// <summary>

@@ -27,9 +27,14 @@ namespace Pleasant.Web.Mvc
 				_registeredAssemblies.Add(assemblyName);
 		}
 
+		/// <summary>
+		/// A partial is looked for in its controller's views first ("Security.CredentialObject", where several
+		/// controllers have a partial of that name), then by its name alone.
+		/// </summary>
 		public ViewLocatorResult FindPartialView(ControllerContext controllerContext, string partialViewName, IEnumerable<string> fileExtensions, bool useCache)
 		{
-			return GetViewResource(controllerContext, partialViewName, true, fileExtensions, useCache);
+			var own = GetViewResource(controllerContext, partialViewName, false, fileExtensions, useCache);
+			return own.FoundView ? own : GetViewResource(controllerContext, partialViewName, true, fileExtensions, useCache);
 		}
 
 		public ViewLocatorResult FindView(ControllerContext controllerContext, string viewName, string masterName, IEnumerable<string> fileExtensions, bool useCache)

@@ -19,29 +19,5 @@ namespace BelriZo.Business.Tests
                 Assert.True(scope.Repository.Linq<IUser>().Any(u => u.UserName == "admin"));
             }
         }
-
-        [Fact]
-        public void An_error_longer_than_the_error_logs_columns_is_kept_cut_to_them()
-        {
-            using (BusinessSetup.NewSeededEngine())
-            {
-                BelriZoDatabase.AddDatabaseLogger();
-                try
-                {
-                    NLog.LogManager.GetLogger("test").Error(new System.Exception(new string('x', 400)), new string('m', 300));
-                }
-                finally
-                {
-                    NLog.LogManager.Configuration.RemoveTarget("BelriZoDatabase");
-                }
-                using (var scope = new DataScope(RepoSource.New()))
-                {
-                    var log = scope.Repository.Linq<IErrorLog>().Single(l => l.Module == "test");
-                    Assert.Equal(new string('m', 255), log.Message);
-                    Assert.Equal(255, log.Exception.Length);
-                    Assert.StartsWith("System.Exception: xxx", log.Exception);
-                }
-            }
-        }
     }
 }

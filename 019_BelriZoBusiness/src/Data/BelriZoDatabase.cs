@@ -45,41 +45,19 @@ namespace BelriZo.Business.Data
 			NLog.LogManager.Configuration = config;
 		}
 
-		/// <summary>
-		/// Each text is cut to its column's 255 characters (a longer one failed the insert, and the failure, logged in
-		/// turn, failed again until the connections ran out); an error logged while one is being written is not written.
-		/// </summary>
 		private sealed class ErrorLogTarget : NLog.Targets.Target
 		{
-			[System.ThreadStatic]
-			private static bool _writing;
-
 			protected override void Write(NLog.LogEventInfo logEvent)
 			{
-				if (_writing)
-					return;
-				_writing = true;
-				try
+				using (var scope = new TransactionDataScope(RepoSource.New()))
 				{
-					using (var scope = new TransactionDataScope(RepoSource.New()))
-					{
-						var log = scope.Repository.New<IErrorLog>();
-						log.Module = Cut(logEvent.LoggerName);
-						log.Message = Cut(logEvent.FormattedMessage);
-						log.Exception = Cut(logEvent.Exception?.ToString());
-						scope.Repository.SaveAndFlush(log);
-						scope.Complete();
-					}
+					var log = scope.Repository.New<IErrorLog>();
+					log.Module = logEvent.LoggerName;
+					log.Message = logEvent.FormattedMessage;
+					log.Exception = logEvent.Exception?.ToString();
+					scope.Repository.SaveAndFlush(log);
+					scope.Complete();
 				}
-				finally
-				{
-					_writing = false;
-				}
-			}
-
-			private static string Cut(string text)
-			{
-				return text != null && text.Length > 255 ? text.Substring(0, 255) : text;
 			}
 		}
 

@@ -99,7 +99,7 @@ namespace BelriZo.Business.PasswordAutoChange
             {
                 ActiveDirectorySchema schema = new ActiveDirectorySchema()
                 {
-                    PasswordSendFormat= DirectoryPasswordFormat.PlainText
+                    PasswordSendFormat= DirectoryPasswordFormat.QuotedUnicode
                 };
                 directory.Name = "AD";
                 directory.ConnectionType = "ActiveDirectory";
@@ -112,7 +112,7 @@ namespace BelriZo.Business.PasswordAutoChange
             {
                 OpenLdapSchema schema = new OpenLdapSchema()
                 {
-                    PasswordSendFormat = DirectoryPasswordFormat.QuotedUnicode
+                    PasswordSendFormat = DirectoryPasswordFormat.PlainText
                 };
                 directory.Name = "OpenLdap";
                 directory.ConnectionType = "OpenLdap";

@@ -20,7 +20,7 @@ namespace BelriZo.Business
         /// Kept as an expression so a LINQ provider can translate the projection into the query,
         /// including the HasFolder existence check. Directory users are shown as name@alias.
         /// </summary>
-        internal static readonly Expression<Func<IUser, PrivateFolder>> SelectExpr = user => new PrivateFolder
+        public static readonly Expression<Func<IUser, PrivateFolder>> SelectExpr = user => new PrivateFolder
         {
             Id = user.Id,
             FullName = user.DisplayName,

@@ -66,6 +66,9 @@ namespace BelriZo.Website.Tests
 
         public string Url { get; }
 
+        /// <summary>The site's database.</summary>
+        public string ConnectionString => Database.SetConnectionStringVariable(PostgreSQL, "Database", _database);
+
         private static void Execute(string sql)
         {
             using (var admin = new Npgsql.NpgsqlConnection(PostgreSQL + ";Pooling=false"))
@@ -123,14 +126,25 @@ namespace BelriZo.Website.Tests
         /// <summary>Posts the form fields with the anti-forgery token of the last page.</summary>
         public string Post(string path, params string[] fields)
         {
-            var token = Regex.Match(Page ?? "", "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value;
-            var form = fields.Concat(new[] { "__RequestVerificationToken", token }).ToArray();
+            var form = fields.Concat(new[] { "__RequestVerificationToken", Token() }).ToArray();
             return Send(path, string.Join("&", Enumerable.Range(0, form.Length / 2).Select(i => form[2 * i] + "=" + Uri.EscapeDataString(form[2 * i + 1]))));
         }
 
+        /// <summary>Posts the form fields and one file as multipart/form-data, with the anti-forgery token of the last page.</summary>
+        public string PostFile(string path, string fileField, string fileName, string fileContent, params string[] fields)
+        {
+            var boundary = Guid.NewGuid().ToString("N");
+            var form = fields.Concat(new[] { "__RequestVerificationToken", Token() }).ToArray();
+            var parts = Enumerable.Range(0, form.Length / 2).Select(i => "Content-Disposition: form-data; name=\"" + form[2 * i] + "\"\r\n\r\n" + form[2 * i + 1])
+                .Concat(new[] { "Content-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\n\r\n" + fileContent });
+            return Send(path, string.Concat(parts.Select(part => "--" + boundary + "\r\n" + part + "\r\n")) + "--" + boundary + "--\r\n", "multipart/form-data; boundary=" + boundary);
+        }
+
+        private string Token() => Regex.Match(Page ?? "", "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value;
+
         public string Cookie(string name) => _cookies.GetCookies(new Uri(_site.Url))[name]?.Value;
 
-        private string Send(string path, string form)
+        private string Send(string path, string form, string contentType = "application/x-www-form-urlencoded")
         {
             var request = (HttpWebRequest)WebRequest.Create(_site.Url + path.TrimStart('/'));
             request.CookieContainer = _cookies;
@@ -141,7 +155,7 @@ namespace BelriZo.Website.Tests
             if (form != null)
             {
                 request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
+                request.ContentType = contentType;
                 using (var writer = new StreamWriter(request.GetRequestStream()))
                     writer.Write(form);
             }

@@ -16,7 +16,7 @@ namespace BelriZo.Business.Notifications
 
     public class NotificationBusinessLayer : INotificationBusinessLayer
     {
-        private readonly BusinessWrapper _businessWrapper;
+        private readonly BusinessWrapper _businessWrapper = new BusinessWrapper();
 
         private readonly Expression<Func<INotification, IEnumerable<IUser>>> ReceipientsFromNotification = n
             => n.RecipientUsers.Concat(n.RecipientRoles.SelectManyRecursiveCyclic(r => r.ParentRoles).SelectMany(r => r.DirectUsers)).Distinct();

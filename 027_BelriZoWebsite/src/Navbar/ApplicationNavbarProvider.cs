@@ -108,7 +108,7 @@ namespace BelriZo.Website.Navbar
                     {
                         l.AddActionLink( BelriZo_Website_Resources.LoggedEvents, "Index", "Logging" ).InArea( "Admin" ).WithAttribute( "class", "enterprise2" ).WithId( "pleasant_belrizo_auditlogging" );
                         l.AddActionLink( BelriZo_Website_Resources.LoggingSettings, "Settings", "Logging" ).InArea( "Admin" ).WithAttribute( "class", "enterprise2" ).WithId( "pleasant_belrizo_eventsettings" );
-                        l.AddActionLink( BelriZo_Website_Resources.SysLogConfig, "Index", "SysLog" ).InArea( "Admin" ).WithAttribute( "class", "enterprise2" ).WithId( "pleasant_belrizo_syslog" );
+                        l.AddActionLink( BelriZo_Website_Resources.SysLogConfig, "SysLog", "Logging" ).InArea( "Admin" ).WithAttribute( "class", "enterprise2" ).WithId( "pleasant_belrizo_syslog" );
                     } ).AddWrapper( node => new AttributeNavbarGroupWrapper( node )
                         .WithAttribute( "class", "enterprise2" ) );
 

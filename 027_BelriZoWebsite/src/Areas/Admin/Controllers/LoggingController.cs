@@ -49,7 +49,8 @@ namespace BelriZo.Website.Areas.Admin.Controllers
         public ActionResult SysLog()
         {
             BelriZoDataContext dataContext = CurrentDataContext;
-            var model = new VMSyslog();
+            var config = _bl.ReadSysLogConfiguration(dataContext);
+            var model = new VMSyslog { Host = config.Host, Port = config.Port, Facility = config.Facility, Enabled = config.IsEnabled };
             return View(model);
         }
 
@@ -60,8 +61,14 @@ namespace BelriZo.Website.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult SysLog(VMSyslog settings)
         {
+            if (!ModelState.IsValid)
+            {
+                return View(settings);
+            }
+
             BelriZoDataContext dataContext = CurrentDataContext;
-            var oldData = new VMSyslog();
+            _bl.UpdateSysLogConfiguration(dataContext, settings.Host, settings.Port, settings.Facility, settings.Enabled);
+            AlertMessenger.Success(BelriZo_Website_Resources.UpdatedSysLogConfigSuccess);
             return RedirectToAction("Index");
         }
     }

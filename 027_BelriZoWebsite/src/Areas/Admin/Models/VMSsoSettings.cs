@@ -75,6 +75,7 @@ namespace BelriZo.Website.Areas.Admin.Models
         public int SshProxyPort { get; set; }
 
         [Display(Name = "PasswordProxySshServerHostKey", ResourceType = typeof(BelriZo_Website_Resources))]
+        [DataType(DataType.MultilineText)]
         public string SshServerKey { get; set; }
 
         [ReadOnly(true)]

@@ -74,8 +74,24 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
 		public ActionResult Update(VmCredentialObjectNotifications vm, Guid credentialObjectId, Guid ChosenTrigger, string Name, List<Guid> RecipientRoles, List<Guid> TriggeringRoles, List<Guid> RecipientUsers, List<Guid> TriggeringUsers)
 		{
 			var dc = CurrentDataContext;
+			// The notification keeps its entry and trigger; its name and the four lists are replaced by the posted ones.
+			var notification = _bl.ReadNotification(dc, vm.Id);
+			notification.Name = Name;
+			notification.RecipientRoles = RecipientRoles?.Select(x => new NotificationRole{Id = x}).ToList() ?? new List<NotificationRole>();
+			notification.TriggeringRoles = TriggeringRoles?.Select(x => new NotificationRole{Id = x}).ToList() ?? new List<NotificationRole>();
+			notification.RecipientUsers = RecipientUsers?.Select(x => new NotificationUser {Id = x}).ToList() ?? new List<NotificationUser>();
+			notification.TriggeringUsers = TriggeringUsers?.Select(x => new NotificationUser {Id = x}).ToList() ?? new List<NotificationUser>();
 
-			return new JsonResult();
+			try
+			{
+				_bl.UpdateNotification(dc, notification, vm.Comment);
+				return Json(new { status = "success" });
+			}
+			catch (BLFaultException f)
+			{
+				Response.StatusCode = 403;
+				return Json(new { status = "Error", Error = f.ToString(), Message = f.Message });
+			}
 		}
 
 		[HttpPost]

@@ -18,6 +18,11 @@ namespace BelriZo.Business.Notifications
     {
         private readonly BusinessWrapper _businessWrapper;
 
+        public NotificationBusinessLayer()
+        {
+            _businessWrapper = new BusinessWrapper();
+        }
+
         private readonly Expression<Func<INotification, IEnumerable<IUser>>> ReceipientsFromNotification = n
             => n.RecipientUsers.Concat(n.RecipientRoles.SelectManyRecursiveCyclic(r => r.ParentRoles).SelectMany(r => r.DirectUsers)).Distinct();
 

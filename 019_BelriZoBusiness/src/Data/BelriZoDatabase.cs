@@ -47,16 +47,33 @@ namespace BelriZo.Business.Data
 
 		private sealed class ErrorLogTarget : NLog.Targets.Target
 		{
+			/// <summary>
+			/// Set while this thread stores an error: what is logged meanwhile (the store's own failure among it) is
+			/// not stored, so a failing store neither comes back here nor holds a connection per turn.
+			/// </summary>
+			[System.ThreadStatic]
+			private static bool _storing;
+
 			protected override void Write(NLog.LogEventInfo logEvent)
 			{
-				using (var scope = new TransactionDataScope(RepoSource.New()))
+				if (_storing)
+					return;
+				_storing = true;
+				try
 				{
-					var log = scope.Repository.New<IErrorLog>();
-					log.Module = logEvent.LoggerName;
-					log.Message = logEvent.FormattedMessage;
-					log.Exception = logEvent.Exception?.ToString();
-					scope.Repository.SaveAndFlush(log);
-					scope.Complete();
+					using (var scope = new TransactionDataScope(RepoSource.New()))
+					{
+						var log = scope.Repository.New<IErrorLog>();
+						log.Module = logEvent.LoggerName;
+						log.Message = logEvent.FormattedMessage;
+						log.Exception = logEvent.Exception?.ToString();
+						scope.Repository.SaveAndFlush(log);
+						scope.Complete();
+					}
+				}
+				finally
+				{
+					_storing = false;
 				}
 			}
 		}

@@ -42,7 +42,7 @@ namespace BelriZo.Business.Data
 		///&#13&#13There is no defined maximum length for this field.
 		/// <para>Database column type: String</para>
 		/// </summary>
-		[Property(ColumnType = "String", Access = PropertyAccess.FieldCamelcaseUnderscore)]
+		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Exception
 		{
 			get { return _exception; }
@@ -78,7 +78,7 @@ namespace BelriZo.Business.Data
 		///&#13&#13There is no defined maximum length for this field.
 		/// <para>Database column type: String</para>
 		/// </summary>
-		[Property(ColumnType = "String", Access = PropertyAccess.FieldCamelcaseUnderscore)]
+		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Message
 		{
 			get { return _message; }
@@ -111,7 +111,7 @@ namespace BelriZo.Business.Data
 		///&#13&#13There is no defined maximum length for this field.
 		/// <para>Database column type: String</para>
 		/// </summary>
-		[Property(ColumnType = "String", Access = PropertyAccess.FieldCamelcaseUnderscore)]
+		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Module
 		{
 			get { return _module; }

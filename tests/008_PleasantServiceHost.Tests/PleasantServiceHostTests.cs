@@ -1,7 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace PleasantServiceHost.Tests
@@ -52,7 +55,7 @@ namespace PleasantServiceHost.Tests
         private const string WebServerXml = "<Service><Config>web.config</Config><Assembly>EmbeddedWebserver</Assembly>" +
             "<ServiceHosts><ServiceHostClass>EmbeddedWebserver.Host</ServiceHostClass></ServiceHosts></Service>";
 
-        private PleasantServiceHost NewService(string serviceFolder)
+        private string WriteConfig(string serviceFolder)
         {
             Directory.CreateDirectory(_root);
             var config = Path.Combine(_root, "PleasantServiceHost.exe.config");
@@ -61,7 +64,12 @@ namespace PleasantServiceHost.Tests
                 "<appSettings><add key='serviceFolder' value='" + serviceFolder + "'/></appSettings>" +
                 "<nlog><targets><target name='file' type='File' fileName='" + Path.Combine(_root, "log.txt") + "'/></targets>" +
                 "<rules><logger name='*' minlevel='Info' writeTo='file'/></rules></nlog></configuration>");
-            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config };
+            return config;
+        }
+
+        private PleasantServiceHost NewService(string serviceFolder)
+        {
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = WriteConfig(serviceFolder) };
             var domain = AppDomain.CreateDomain("service host " + _port, null, setup);
             return (PleasantServiceHost)domain.CreateInstanceAndUnwrap("PleasantServiceHost", typeof(PleasantServiceHost).FullName);
         }
@@ -131,6 +139,54 @@ namespace PleasantServiceHost.Tests
             finally
             {
                 service.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Mono's listener answers a POST without a body (no Content-Length) with 411 itself, yet hands the request on
+        /// with its connection closed. The program runs as mono-service runs it, in a process of its own: the test host
+        /// outlives an exception that no code catches, the program does not.
+        /// </summary>
+        [Fact]
+        public void The_web_server_answers_after_a_POST_without_a_body()
+        {
+            MakeWebServerFolder(WebServerXml);
+            WriteConfig(Path.Combine(_root, "services"));
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+                File.Copy(file, Path.Combine(_root, Path.GetFileName(file)));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PleasantServiceHost.exe"), Path.Combine(_root, "PleasantServiceHost.exe"));
+            using (var program = Process.Start(new ProcessStartInfo("mono-service", "--no-daemon -d:" + _root + " -l:" + Path.Combine(_root, "lock") + " PleasantServiceHost.exe") { UseShellExecute = false }))
+            {
+                try
+                {
+                    for (var tries = 0; tries < 120 && !Answers(); tries++)
+                        Thread.Sleep(500);
+                    using (var client = new TcpClient("127.0.0.1", _port))
+                    {
+                        var request = Encoding.ASCII.GetBytes("POST /Default.aspx HTTP/1.1\r\nHost: 127.0.0.1:" + _port + "\r\n\r\n");
+                        client.GetStream().Write(request, 0, request.Length);
+                        Assert.StartsWith("HTTP/1.1 411", new StreamReader(client.GetStream(), Encoding.ASCII).ReadLine());
+                    }
+                    Assert.False(program.WaitForExit(2000));
+                    Assert.Equal("GET 1 ", Get());
+                }
+                finally
+                {
+                    if (!program.HasExited)
+                        program.Kill();
+                }
+            }
+        }
+
+        private bool Answers()
+        {
+            try
+            {
+                return Get() == "GET 1 ";
+            }
+            catch (WebException)
+            {
+                return false;
             }
         }
 

@@ -84,9 +84,11 @@ namespace Pleasant.WilcoWebServer.Service
 
         private void Serve(object state)
         {
-            var connection = new Connection((HttpListenerContext)state);
+            Connection connection = null;
             try
             {
+                // Mono hands on a request it has already answered and closed (411 to a POST without a body).
+                connection = new Connection((HttpListenerContext)state);
                 try
                 {
                     GetWorker().ProcessRequest(connection);
@@ -100,7 +102,7 @@ namespace Pleasant.WilcoWebServer.Service
             }
             catch (Exception)
             {
-                connection.Fail();
+                connection?.Fail();
             }
         }
 

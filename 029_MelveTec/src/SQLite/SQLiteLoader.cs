@@ -69,6 +69,9 @@ namespace MelveTec.SQLite
                             // Single quotes are doubled so the key stays one SQL string literal.
                             command.CommandText += "; PRAGMA key = '" + key.Replace("'", "''") + "'";
                         }
+                        // Write-ahead logging: a connection that has read does not block another's commit (a sign-in
+                        // commits its own transaction while the business wrapper's, on another connection, is open).
+                        command.CommandText += "; PRAGMA journal_mode = WAL";
 
                         command.ExecuteNonQuery();
                     }

@@ -13,9 +13,13 @@ namespace Pleasant.WilcoWebServer
             HttpRuntime.ProcessRequest(new WorkerRequest(connection));
         }
 
+        /// <summary>
+        /// Unloads the site's domain before returning: its DomainUnload handlers (the site's shutdown) run first, then
+        /// its threads are stopped.
+        /// </summary>
         public void Unload()
         {
-            HttpRuntime.UnloadAppDomain();
+            AppDomain.Unload(AppDomain.CurrentDomain);
         }
 
         /// <summary>

@@ -67,6 +67,9 @@ namespace WebActivatorEx
             if (_started)
                 return;
             _started = true;
+            // Mono's ASP.NET unloads the domain without disposing the application instances: the shutdown methods then
+            // run as the domain unloads, before its threads are stopped (and, subscribed first, before NLog closes).
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => StartMethodCallingModule.ShutDown();
             Invoke<PreApplicationStartMethodAttribute>();
             HttpApplication.RegisterModule(typeof(StartMethodCallingModule));
         }
@@ -84,13 +87,17 @@ namespace WebActivatorEx
     {
         private static readonly object Lock = new object();
         private static int _instances;
+        private static bool _running;
 
         public void Init(HttpApplication context)
         {
             lock (Lock)
             {
                 if (_instances++ == 0)
+                {
                     ActivationManager.Invoke<PostApplicationStartMethodAttribute>();
+                    _running = true;
+                }
             }
         }
 
@@ -99,7 +106,19 @@ namespace WebActivatorEx
             lock (Lock)
             {
                 if (--_instances == 0)
-                    ActivationManager.Invoke<ApplicationShutdownMethodAttribute>();
+                    ShutDown();
+            }
+        }
+
+        /// <summary>Runs the shutdown methods once, after the post-start methods ran.</summary>
+        internal static void ShutDown()
+        {
+            lock (Lock)
+            {
+                if (!_running)
+                    return;
+                _running = false;
+                ActivationManager.Invoke<ApplicationShutdownMethodAttribute>();
             }
         }
     }

@@ -176,8 +176,22 @@ namespace BelriZo.Proxy.Startup
 		private static Process[] WorkerProcesses(Assembly worker)
 		{
 			var file = Path.GetFileName(worker.Location);
-			return Process.GetProcesses().Where(x => x.ProcessName == worker.GetName().Name
-				|| (x.ProcessName.StartsWith("mono") && CommandLine(x).Contains(file))).ToArray();
+			return Process.GetProcesses().Where(x => IsWorker(x, worker.GetName().Name, file)).ToArray();
+		}
+
+		/// <summary>
+		/// A process that exits while it is looked at is no worker (its name can no longer be read).
+		/// </summary>
+		private static bool IsWorker(Process process, string name, string file)
+		{
+			try
+			{
+				return process.ProcessName == name || (process.ProcessName.StartsWith("mono") && CommandLine(process).Contains(file));
+			}
+			catch (InvalidOperationException)
+			{
+				return false;
+			}
 		}
 
 		private static string CommandLine(Process process)

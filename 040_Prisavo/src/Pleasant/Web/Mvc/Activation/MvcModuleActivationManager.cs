@@ -11,6 +11,8 @@ namespace Pleasant.Web.Mvc.Activation
     /// </summary>
     public static class MvcModuleActivationManager 
     {
+        private static readonly Pleasant.Logging.ILog Log = Pleasant.Logging.LogManager.GetCurrentClassLogger();
+
         static MvcModuleActivationManager()
         {
             // Starts empty so the sorted list is never null before initialization.
@@ -45,14 +47,12 @@ namespace Pleasant.Web.Mvc.Activation
         /// </summary>
         public static void PreApplicationStart()
         {
-            foreach (var activator in SortedMvcModuleActivators)
-                activator.PreApplicationStart();
+            Run(SortedMvcModuleActivators, activator => activator.PreApplicationStart());
         }
 
         public static void PostApplicationStart()
         {
-            foreach (var activator in SortedMvcModuleActivators)
-                activator.PostApplicationStart();
+            Run(SortedMvcModuleActivators, activator => activator.PostApplicationStart());
         }
 
         /// <summary>
@@ -60,8 +60,24 @@ namespace Pleasant.Web.Mvc.Activation
         /// </summary>
         public static void ApplicationShutdown()
         {
-            foreach (var activator in SortedMvcModuleActivators.Reverse())
-                activator.ApplicationShutdown();
+            Run(SortedMvcModuleActivators.Reverse(), activator => activator.ApplicationShutdown());
+        }
+
+        /// <summary>
+        /// A failing step is logged, then rethrown: ASP.NET shows it to the first request only.
+        /// </summary>
+        private static void Run(IEnumerable<IMvcModuleActivator> activators, Action<IMvcModuleActivator> step)
+        {
+            try
+            {
+                foreach (var activator in activators)
+                    step(activator);
+            }
+            catch (Exception ex)
+            {
+                Log.Fatal("The site's start or shutdown failed.", ex);
+                throw;
+            }
         }
 
         internal static void Clear()

@@ -16,7 +16,12 @@ namespace BelriZo.Business.Notifications
 
     public class NotificationBusinessLayer : INotificationBusinessLayer
     {
-        private readonly BusinessWrapper _businessWrapper = new BusinessWrapper();
+        private readonly BusinessWrapper _businessWrapper;
+
+        public NotificationBusinessLayer()
+        {
+            _businessWrapper = new BusinessWrapper();
+        }
 
         private readonly Expression<Func<INotification, IEnumerable<IUser>>> ReceipientsFromNotification = n
             => n.RecipientUsers.Concat(n.RecipientRoles.SelectManyRecursiveCyclic(r => r.ParentRoles).SelectMany(r => r.DirectUsers)).Distinct();

@@ -40,9 +40,9 @@ namespace BelriZo.Business.Data
 		/// <summary>
 		/// Gets or sets the exception.
 		///&#13&#13There is no defined maximum length for this field.
-		/// <para>Database column type: String</para>
+		/// <para>Database column type: StringClob</para>
 		/// </summary>
-		[Property(ColumnType = "String", Access = PropertyAccess.FieldCamelcaseUnderscore)]
+		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Exception
 		{
 			get { return _exception; }
@@ -76,9 +76,9 @@ namespace BelriZo.Business.Data
 		/// <summary>
 		/// Gets or sets the message.
 		///&#13&#13There is no defined maximum length for this field.
-		/// <para>Database column type: String</para>
+		/// <para>Database column type: StringClob</para>
 		/// </summary>
-		[Property(ColumnType = "String", Access = PropertyAccess.FieldCamelcaseUnderscore)]
+		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Message
 		{
 			get { return _message; }

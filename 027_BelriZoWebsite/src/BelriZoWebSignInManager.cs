@@ -164,7 +164,7 @@ namespace BelriZo.Website
 
             using (DataScope scope = new DataScope())
             {
-                IUser user = UserLocator.GetUser(scope.Repository, userId, true);
+                IUser user = UserLocator.GetUser(scope.Repository, userId);
 
                 if (user == null)
                 {

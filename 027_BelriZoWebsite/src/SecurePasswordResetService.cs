@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Microsoft.Owin.Security.DataProtection;
 using Pleasant.DataValidation;
 using MelveTec;
@@ -81,6 +82,10 @@ namespace BelriZo.Website
 			{
 				/* --- Fetch Data --- */
 				var data = _resetBusinessLayer.GetUserOrResetUser(userId);
+				ValidateToken(data, token);
+				var passwordErrors = PasswordValidation.Validate(data, newPassword, ConfigurationSource.Build());
+				if (passwordErrors.Any())
+					throw new IdentityValidationException(passwordErrors);
 				var dataContext = new BelriZoDataContext(data.Id, data.UserName, "0.0.0.0", Guid.NewGuid().ToString(), BelriZo.Business.Data.AuditSessionType.Reset);
 
 				/* --- Reset Password --- */

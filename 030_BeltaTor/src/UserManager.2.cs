@@ -608,6 +608,8 @@ namespace BeltaTor
             if (user.Directory == null)
             {
                 user.SetLocalPassword(password);
+                // A required change is met, as the directory connection clears it for a directory user.
+                user.Info.RequiresPasswordChange = false;
                 //save logic will look for change in password and save a new hash of a tier to go along with it.
             }
             else

@@ -141,7 +141,7 @@ namespace Microsoft.Owin.Host.SystemWeb
             public bool HeadersSent { get; set; }
         }
 
-        /// <summary>The request as System.Web has it; the principal stays HttpContext.User.</summary>
+        /// <summary>The request as System.Web has it; the principal is HttpContext.User and, as System.Web sets it, the thread's.</summary>
         private class SystemWebRequest : OwinRequest
         {
             private readonly HttpContext _http;
@@ -167,7 +167,7 @@ namespace Microsoft.Owin.Host.SystemWeb
             public override System.Security.Principal.IPrincipal User
             {
                 get { return _http.User; }
-                set { _http.User = value; }
+                set { _http.User = value; Thread.CurrentPrincipal = value; }
             }
         }
     }

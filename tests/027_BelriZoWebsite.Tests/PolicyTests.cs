@@ -28,8 +28,8 @@ namespace BelriZo.Website.Tests
             try
             {
                 // The default policy refuses every address but those of its one filter's range (a field's first value
-                // is the one read; the seeded minimum password length, 0, is one the form does not take).
-                admin.Post(edit, new[] { "PasswordMinLength", "1", "DefaultAction", "Deny", "IpFilterPolicies.Index", "0", "IpFilterPolicies[0].Action", "Allow", "IpFilterPolicies[0].IpRange", "198.51.100.0/24" }.Concat(fields).ToArray());
+                // is the one read).
+                admin.Post(edit, new[] { "DefaultAction", "Deny", "IpFilterPolicies.Index", "0", "IpFilterPolicies[0].Action", "Allow", "IpFilterPolicies[0].IpRange", "198.51.100.0/24" }.Concat(fields).ToArray());
                 Assert.Equal("/Users/Policies/" + id + "/Detail", admin.Location);
                 Assert.Contains("\"IpRange\":\"198.51.100.0/24\"", admin.Post("Users/Policies/" + id + "/Details/SelectIpFilteringPolicies", "page", "1", "pageSize", "0"));
 
@@ -47,7 +47,7 @@ namespace BelriZo.Website.Tests
             finally
             {
                 admin.Get(edit);
-                admin.Post(edit, new[] { "PasswordMinLength", "1", "DefaultAction", "Allow" }.Concat(fields).ToArray());
+                admin.Post(edit, new[] { "DefaultAction", "Allow" }.Concat(fields).ToArray());
             }
         }
 

@@ -41,11 +41,13 @@ namespace BelriZo.Business.Data
         protected TwoFactorConfigurationHydrator TwoFactorConfigurationHydrator;
 
         /// <summary>
-        /// A new policy starts with the column defaults: sessions and tokens of 30 minutes, lockout
-        /// off with 5 failures allowed when it is turned on, and the account may edit its details.
+        /// A new policy starts with the column defaults: passwords of at least 1 character, sessions
+        /// and tokens of 30 minutes, lockout off with 5 failures allowed when it is turned on, and
+        /// the account may edit its details.
         /// </summary>
         public UserPolicyBase()
         {
+            this._passwordMinLength = 1;
             this._canModifyDisplayName = true;
             this._canModifyEmailAddress = true;
             this._canModifyPhone = true;
@@ -279,7 +281,7 @@ namespace BelriZo.Business.Data
             }
         }
 
-        [Property(ColumnType="Int32", Access=PropertyAccess.FieldCamelcaseUnderscore, NotNull=true, Default="0")]
+        [Property(ColumnType="Int32", Access=PropertyAccess.FieldCamelcaseUnderscore, NotNull=true, Default="1")]
         public virtual int PasswordMinLength
         {
             get => 

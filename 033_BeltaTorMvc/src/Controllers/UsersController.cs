@@ -421,14 +421,14 @@ namespace BeltaTor.Mvc.Controllers
 		}
 
 		/// <summary>
-		/// Signs the administrator in as the chosen user with a read-only scope and changes nothing
-		/// in the database. RedirectToLocal handles returnUrl.
+		/// Signs the administrator in as the chosen user, read in a plain scope that the sign-in
+		/// manager's own transaction joins. RedirectToLocal handles returnUrl.
 		/// </summary>
 		[OverrideableRoute("{id:guid}/SignInAs")]
 		[HttpPost, ValidateAntiForgeryToken]
 		public RedirectResult SignInAs(Guid id, string returnUrl, bool rememberMe = false)
 		{
-			using (var rt = new ReadTransactionDataScope())
+			using (var rt = new DataScope())
 			{
 				var user = rt.Repository.Single<IUser>(id);
 				SignInManager.SignIn(user, rememberMe);

@@ -41,7 +41,7 @@ namespace BeltaTor.Mvc.Controllers
             return user.GetAppliedPolicy<IUserPolicy>(IdentityConfiguration);
         }
 
-        [Routing.OverrideableRoute("Account/yubikey-embedded", Name = "TwoFactor/Account/yubikey-embedded")]
+        [Routing.OverrideableRoute("~/Account/yubikey-embedded", Name = "TwoFactor/Account/yubikey-embedded")]
         [PermitAuthenticatedUsers(OverrideRequiredAuthorizationPermissions = true)]
         [HttpGet]
         public ActionResult AccountConfigure()
@@ -66,10 +66,10 @@ namespace BeltaTor.Mvc.Controllers
 
                     return View(vm);
                 }
-            }, () => RedirectToAction("Detail", "Account", new { userId = "" }));
+            }, () => RedirectToAction("Detail", "Account", new { area = "" }));
         }
 
-        [Routing.OverrideableRoute("Account/yubikey-embedded/Disable")]
+        [Routing.OverrideableRoute("~/Account/yubikey-embedded/Disable")]
         [PermitAuthenticatedUsers(OverrideRequiredAuthorizationPermissions = true)]
         [ValidateAntiForgeryToken]
         [HttpPost]
@@ -87,7 +87,7 @@ namespace BeltaTor.Mvc.Controllers
                     // Owners may only switch the key off when the policy allows it; otherwise the
                     // request is ignored without saving or a message.
                     if (!policyCfg.AllowAccountDisable)
-                        return RedirectToAction("Detail", "Account", new { userId = "" });
+                        return RedirectToAction("Detail", "Account", new { area = "" });
 
                     // The policy builds the updated account configuration, so policy rules are
                     // applied on every save rather than just flipping a flag.
@@ -98,12 +98,12 @@ namespace BeltaTor.Mvc.Controllers
 
                     AlertMessenger.Success(string.Format(BeltaTor_TwoFactor_YubiKey_Mvc_Resources.Disabled, Provider.Name));
 
-                    return RedirectToAction("Detail", "Account", new { userId = "" });
+                    return RedirectToAction("Detail", "Account", new { area = "" });
                 }
-            }, () => RedirectToAction("Detail", "Account", new { userId = "" }));
+            }, () => RedirectToAction("Detail", "Account", new { area = "" }));
         }
 
-        [Routing.OverrideableRoute("Account/yubikey-embedded/Enable")]
+        [Routing.OverrideableRoute("~/Account/yubikey-embedded/Enable")]
         [PermitAuthenticatedUsers(OverrideRequiredAuthorizationPermissions = true)]
         [ValidateAntiForgeryToken]
         [HttpPost]
@@ -125,9 +125,9 @@ namespace BeltaTor.Mvc.Controllers
 
                     AlertMessenger.Success(string.Format(BeltaTor_TwoFactor_YubiKey_Mvc_Resources.Enabled, Provider.Name));
 
-                    return RedirectToAction("Detail", "Account", new { userId = "" });
+                    return RedirectToAction("Detail", "Account", new { area = "" });
                 }
-            }, () => RedirectToAction("Detail", "Account", new { userId = "" }));
+            }, () => RedirectToAction("Detail", "Account", new { area = "" }));
         }
 
         [Routing.OverrideableRoute("Policies/{id:guid}/yubikey-embedded", Name = "TwoFactor/Policy/yubikey-embedded")]

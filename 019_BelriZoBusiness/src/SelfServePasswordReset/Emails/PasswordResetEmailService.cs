@@ -82,9 +82,9 @@ namespace BelriZo.Business.SelfServePasswordReset.Emails
                 // The policy is refreshed from the database so that AlertAdmins reflects the
                 // current setting.
                 dataScope.Repository.Refresh(userPolicy);
-                // A null return means the applied policy does not ask for admin alerts, and Send
-                // then queues nothing.
-                if (!userPolicy.ChallengePolicy.AlertAdmins)
+                // A null return means the applied policy has no challenge policy or does not ask
+                // for admin alerts, and Send then queues nothing.
+                if (userPolicy.ChallengePolicy?.AlertAdmins != true)
                     return null;
                 var message = new PasswordResetMessageData
                               {ChallengePolicy = userPolicy.ChallengePolicy.Title, User = user.UserName, Subject = "Pleasant Password Server: Password Reset Alert"};

@@ -40,7 +40,7 @@ namespace BelriZo.Business.Data
 		/// <summary>
 		/// Gets or sets the exception.
 		///&#13&#13There is no defined maximum length for this field.
-		/// <para>Database column type: String</para>
+		/// <para>Database column type: StringClob</para>
 		/// </summary>
 		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Exception
@@ -76,7 +76,7 @@ namespace BelriZo.Business.Data
 		/// <summary>
 		/// Gets or sets the message.
 		///&#13&#13There is no defined maximum length for this field.
-		/// <para>Database column type: String</para>
+		/// <para>Database column type: StringClob</para>
 		/// </summary>
 		[Property(ColumnType = "StringClob", Access = PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual string Message

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Reflection;
 using BelriZo.Tests;
 using BeltaTor.DirectoryServices.OpenLdap;
 using MelveTec;
@@ -54,9 +53,7 @@ namespace BelriZo.Website.Tests
         /// </summary>
         private void AddDirectoryUser(Slapd slapd, string uid)
         {
-            // TestSite keeps its database's name to itself.
-            var database = (string)typeof(TestSite).GetField("_database", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_site);
-            using (var db = new NpgsqlConnection(Database.SetConnectionStringVariable(TestSite.PostgreSQL, "Database", database) + ";Pooling=false"))
+            using (var db = new NpgsqlConnection(_site.ConnectionString + ";Pooling=false"))
             {
                 db.Open();
                 var directory = Guid.NewGuid();

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -290,8 +289,7 @@ namespace BelriZo.Website.Tests
         /// <summary>Points the database's mail settings (read for each message) at the server on this machine's port, or turns them off.</summary>
         private void SetMailServer(bool enabled, int port)
         {
-            var database = (string)typeof(TestSite).GetField("_database", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_site);
-            using (var connection = new Npgsql.NpgsqlConnection(MelveTec.Database.SetConnectionStringVariable(TestSite.PostgreSQL, "Database", database) + ";Pooling=false"))
+            using (var connection = new Npgsql.NpgsqlConnection(_site.ConnectionString + ";Pooling=false"))
             using (var command = new Npgsql.NpgsqlCommand("UPDATE \"SmtpConfig\" SET \"Enabled\" = @enabled, \"Host\" = @host, \"Port\" = @port, \"Username\" = @none, \"From\" = @from", connection))
             {
                 connection.Open();

@@ -76,13 +76,14 @@ namespace BelriZo.WindowsService
 
             // The subject, store and location match the defaults that FetchCertificate searches,
             // so the new certificate is found by name afterwards.
-            var makeCert = String.Format(@"tools\makecert.exe -r -pe -n ""CN={0}"" -len 2048 -ss {1} -sr {2} -sky exchange",
+            var makeCert = String.Format(@"-r -pe -n ""CN={0}"" -len 2048 -ss {1} -sr {2} -sky exchange",
                 DefaultCertificateName, StoreName.My, StoreLocation.LocalMachine);
 
-            var process = new CoreProcess("cmd.exe", string.Format("/C {0}", makeCert));
-            // The relative tools path resolves against the service assembly's folder, not the
-            // process's current directory.
-            process.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Path());
+            // The tools folder is the service assembly's, not the process's current directory; the tool is started
+            // by that full path (no cmd.exe here to resolve it).
+            var folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Path());
+            var process = new CoreProcess(Path.Combine(folder, "tools", "makecert.exe"), makeCert);
+            process.WorkingDirectory = folder;
             process.ExecuteAndSaveOutput();
 
             // Any text on standard error is taken as failure; the exit code is not checked.

@@ -40,6 +40,7 @@ namespace Pleasant.WilcoWebServer
         public override int GetRemotePort() => _request.RemotePort;
         public override string GetLocalAddress() => _request.LocalAddress;
         public override int GetLocalPort() => _request.LocalPort;
+        public override bool IsSecure() => true;
         public override string GetServerName() => GetKnownRequestHeader(HeaderHost)?.Split(':')[0] ?? _request.LocalAddress;
 
         public override string GetAppPath() => HttpRuntime.AppDomainAppVirtualPath;

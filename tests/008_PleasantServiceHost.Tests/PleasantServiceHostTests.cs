@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using BelriZo.WindowsService;
 using Xunit;
 
 namespace PleasantServiceHost.Tests
@@ -14,6 +15,13 @@ namespace PleasantServiceHost.Tests
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "psh-" + Guid.NewGuid().ToString("N"));
         private readonly int _port = FreePort();
+
+        static PleasantServiceHostTests()
+        {
+            // The web server serves HTTPS with the program's own certificate.
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName;
+        }
 
         public void Dispose()
         {
@@ -29,14 +37,15 @@ namespace PleasantServiceHost.Tests
             return port;
         }
 
-        private string Url => "http://127.0.0.1:" + _port + "/Default.aspx?q=1";
+        private string Url => "https://127.0.0.1:" + _port + "/Default.aspx?q=1";
 
         private void MakeWebServerFolder(string serviceXml)
         {
             var bin = AppDomain.CurrentDomain.BaseDirectory;
             var folder = Directory.CreateDirectory(Path.Combine(_root, "services", "web")).FullName;
-            foreach (var dll in new[] { "EmbeddedWebserver.dll", "Pleasant.WilcoWebServer.dll", "Pleasant.dll" })
-                File.Copy(Path.Combine(bin, dll), Path.Combine(folder, dll));
+            Directory.CreateDirectory(Path.Combine(folder, "tools"));
+            foreach (var file in new[] { "EmbeddedWebserver.dll", "Pleasant.WilcoWebServer.dll", "Pleasant.dll", "NLog.dll", "BelriZo.WindowsService.dll", "tools/makecert.exe" })
+                File.Copy(Path.Combine(bin, file), Path.Combine(folder, file));
             File.WriteAllText(Path.Combine(folder, "PleasantServiceHost.xml"), serviceXml);
             File.WriteAllText(Path.Combine(folder, "web.config"), "<configuration><appSettings>" +
                 "<add key='address' value='127.0.0.1'/><add key='port' value='" + _port + "'/>" +

@@ -3,6 +3,7 @@ using System.Net;
 using System.Security;
 using BelriZo.Client;
 using BelriZo.Client.ServiceModels;
+using BelriZo.WindowsService;
 using Xunit;
 
 namespace BelriZo.Website.Tests
@@ -23,7 +24,9 @@ namespace BelriZo.Website.Tests
             var secure = new SecureString();
             foreach (var c in password)
                 secure.AppendChar(c);
-            return new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "admin", secure, () => false);
+            // The client's user trusts the server's own certificate (its name is not the host's).
+            return new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "admin", secure, () => true,
+                (sender, certificate, chain, errors) => certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName);
         }
 
         [Fact]

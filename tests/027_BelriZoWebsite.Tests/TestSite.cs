@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using BelriZo.WindowsService;
 using LicensingServer;
 using MelveTec;
 using Xunit;
@@ -20,8 +21,9 @@ namespace BelriZo.Website.Tests
 
     /// <summary>
     /// The site as the program serves it: a site folder with the site's assemblies in its bin and its own Web.config,
-    /// served by the program's embedded web server; the config's database is a new PostgreSQL database
-    /// (MELVETEC_TEST_POSTGRESQL names a role that may create one), and its activation server the licensing stand-in.
+    /// served by the program's embedded web server over HTTPS for every host name (its own certificate trusted here); the
+    /// config's database is a new PostgreSQL database (MELVETEC_TEST_POSTGRESQL names a role that may create one), and
+    /// its activation server the licensing stand-in.
     /// </summary>
     public sealed class TestSite : IDisposable
     {
@@ -44,7 +46,9 @@ namespace BelriZo.Website.Tests
             _database = "site_" + Guid.NewGuid().ToString("N");
             Execute("CREATE DATABASE " + _database);
             var port = FreePort();
-            Url = "http://127.0.0.1:" + port + "/";
+            Url = "https://127.0.0.1:" + port + "/";
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName;
             var activationUrl = "http://127.0.0.1:" + FreePort() + "/api/v1/";
             _activation = new ActivationServer(activationUrl);
             _activation.Start();
@@ -57,7 +61,7 @@ namespace BelriZo.Website.Tests
             config.Save(Path.Combine(site, "Web.config"));
 
             var hostConfig = Path.Combine(_root, "host.config");
-            File.WriteAllText(hostConfig, "<configuration><appSettings><add key='address' value='127.0.0.1'/><add key='port' value='" + port + "'/>" +
+            File.WriteAllText(hostConfig, "<configuration><appSettings><add key='address' value='*'/><add key='port' value='" + port + "'/>" +
                 "<add key='siteFolder' value='" + site + "'/></appSettings></configuration>");
             _domain = AppDomain.CreateDomain("web server", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = hostConfig });
             _host = _domain.CreateInstanceAndUnwrap("Pleasant.WilcoWebServer", "Pleasant.WilcoWebServer.Service.Host");
@@ -66,20 +70,26 @@ namespace BelriZo.Website.Tests
 
         public string Url { get; }
 
-        private static void Execute(string sql)
+        /// <summary>Runs SQL on the site's database, for what no page of the site sets.</summary>
+        public void ExecuteOnSite(string sql, params object[] values) =>
+            Execute(sql, Database.SetConnectionStringVariable(PostgreSQL, "Database", _database), values);
+
+        private static void Execute(string sql, string connectionString = null, params object[] values)
         {
-            using (var admin = new Npgsql.NpgsqlConnection(PostgreSQL + ";Pooling=false"))
+            using (var admin = new Npgsql.NpgsqlConnection((connectionString ?? PostgreSQL) + ";Pooling=false"))
             {
                 admin.Open();
                 using (var command = admin.CreateCommand())
                 {
                     command.CommandText = sql;
+                    for (var i = 0; i < values.Length; i++)
+                        command.Parameters.AddWithValue("p" + i, values[i]);
                     command.ExecuteNonQuery();
                 }
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

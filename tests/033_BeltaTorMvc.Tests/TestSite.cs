@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using BelriZo.WindowsService;
 using BeltaTor.Model;
 using BeltaTor.Owin;
 using MelveTec;
@@ -71,7 +72,7 @@ namespace BeltaTor.Mvc.Tests
 
     /// <summary>
     /// A site folder with this assembly and the parts in its bin, started as the site starts, served by the
-    /// program's embedded web server; its database is a new SQLite file.
+    /// program's embedded web server over HTTPS (its own certificate trusted here); its database is a new SQLite file.
     /// </summary>
     public sealed class TestSiteHost : IDisposable
     {
@@ -103,7 +104,9 @@ namespace BeltaTor.Mvc.Tests
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
+            Url = "https://127.0.0.1:" + port + "/";
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName;
             var config = Path.Combine(_root, "host.config");
             File.WriteAllText(config, "<configuration><appSettings><add key='address' value='127.0.0.1'/><add key='port' value='" + port + "'/>" +
                 "<add key='siteFolder' value='" + site + "'/></appSettings></configuration>");

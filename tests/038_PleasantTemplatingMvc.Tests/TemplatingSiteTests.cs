@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using BelriZo.WindowsService;
 using MelveTec;
 using Newtonsoft.Json.Linq;
 using Pleasant.DependencyInjection;
@@ -103,7 +104,9 @@ namespace Pleasant.Templating.Mvc.Tests
                 image.Save(stream, ImageFormat.Png);
                 png = stream.ToArray();
             }
-            using (var client = new HttpClient())
+            // HttpClient's handler trusts the web server's own certificate itself.
+            using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) =>
+                certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName }))
             using (var form = new MultipartFormDataContent { { new StringContent("logos/"), "path" }, { new ByteArrayContent(png), "file", "logo.png" } })
             {
                 client.DefaultRequestHeaders.Add("X-Test-User", "ann");

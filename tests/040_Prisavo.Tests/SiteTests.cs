@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Xml.Linq;
+using BelriZo.WindowsService;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -11,7 +12,8 @@ namespace Pleasant.Web.Mvc.Tests
 {
     /// <summary>
     /// A site folder with the framework and this assembly in its bin, started by Pleasant.Autofac.Mvc as the site
-    /// starts, served by the program's embedded web server; its database is a new SQLite file.
+    /// starts, served by the program's embedded web server over HTTPS (its own certificate trusted here); its database is a
+    /// new SQLite file.
     /// </summary>
     public sealed class TestSiteHost : IDisposable
     {
@@ -39,7 +41,9 @@ namespace Pleasant.Web.Mvc.Tests
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
+            Url = "https://127.0.0.1:" + port + "/";
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName;
             var config = Path.Combine(_root, "host.config");
             File.WriteAllText(config, "<configuration><appSettings><add key='address' value='127.0.0.1'/><add key='port' value='" + port + "'/>" +
                 "<add key='siteFolder' value='" + site + "'/></appSettings></configuration>");

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Security.Claims;
 using System.Web;
 using System.Xml.Linq;
+using BelriZo.WindowsService;
 using MelveTec;
 using SelviTia.Support;
 
@@ -14,8 +15,8 @@ namespace Pleasant.Tests.Web
 {
     /// <summary>
     /// A site folder with the test assembly and what it references in its bin, started by Pleasant.Autofac.Mvc as the
-    /// site starts, served by the program's embedded web server; Razor views compile as the site's config sets them up,
-    /// and appSetting testDatabase names a new SQLite file.
+    /// site starts, served by the program's embedded web server over HTTPS (its own certificate trusted here); Razor
+    /// views compile as the site's config sets them up, and appSetting testDatabase names a new SQLite file.
     /// </summary>
     public sealed class SiteHost : IDisposable
     {
@@ -51,7 +52,9 @@ namespace Pleasant.Tests.Web
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
+            Url = "https://127.0.0.1:" + port + "/";
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName;
             var config = Path.Combine(_root, "host.config");
             File.WriteAllText(config, "<configuration><appSettings><add key='address' value='127.0.0.1'/><add key='port' value='" + port + "'/>" +
                 "<add key='siteFolder' value='" + site + "'/></appSettings></configuration>");

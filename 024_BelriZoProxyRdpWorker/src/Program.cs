@@ -1,5 +1,8 @@
+using System;
 using Autofac;
 using BelriZo.Business.Data;
+using BelriZo.Configuration;
+using MelveTec;
 using Pleasant;
 using Pleasant.Autofac;
 using Pleasant.DependencyInjection;
@@ -8,12 +11,20 @@ namespace BelriZo.Proxy.Rdp.Worker
 {
 	public class Program
 	{
+		private const string DatabaseTypeVariable = "PrimaryDatabaseType";
+
 		/// <summary>
 		/// Each step depends on the one before: the container first, then the database, activation
 		/// and seed data.
 		/// </summary>
 		internal static void Main()
 		{
+			// Started by the server (StartProcess), the worker works on the server's database, not on the one its
+			// own config names.
+			var database = Environment.GetEnvironmentVariable(BelriZoDatabase.ConnectionName);
+			if (database != null)
+				Database.AddInternalConnectionStringSettings(BelriZoDatabase.ConnectionName, Environment.GetEnvironmentVariable(DatabaseTypeVariable), database);
+
 			// init IoC
 			PleasantAutofac.Initialize(new NullModuleLevel(), new DefaultModuleLevel(), new BusinessModuleLevel(), new ServiceModuleLevel(), new ApplicationModuleLevel());
 
@@ -42,9 +53,9 @@ namespace BelriZo.Proxy.Rdp.Worker
 
 		/// <summary>
 		/// With no location given, this relaunches the current entry executable, so it needs no
-		/// path of its own.
+		/// path of its own. The worker is handed this program's database and web site port (in its environment).
 		/// </summary>
-		public static void StartProcess(string location = null)
+		public static System.Diagnostics.Process StartProcess(string location = null)
 		{
 			// The child gets no arguments, no window and no shell; UseShellExecute must stay
 			// false, or redirecting output throws.
@@ -56,7 +67,11 @@ namespace BelriZo.Proxy.Rdp.Worker
 				CreateNoWindow = true,
                 FileName = location ?? System.Reflection.Assembly.GetEntryAssembly().Location
             };
-			System.Diagnostics.Process.Start(startInfo);
+			var database = Database.GetInternalConnectionStringSetting(BelriZoDatabase.ConnectionName);
+			startInfo.EnvironmentVariables[BelriZoDatabase.ConnectionName] = database.ConnectionString;
+			startInfo.EnvironmentVariables[DatabaseTypeVariable] = database.ProviderName;
+			startInfo.EnvironmentVariables[RdpProxyPrimaryPortProvider.PortName] = Service.Get<IPrimaryPortProvider>().Port.ToString();
+			return System.Diagnostics.Process.Start(startInfo);
 		}
     }
 }

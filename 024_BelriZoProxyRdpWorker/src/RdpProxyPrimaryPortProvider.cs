@@ -5,12 +5,15 @@ namespace BelriZo.Proxy.Rdp.Worker
 
     public class RdpProxyPrimaryPortProvider : IPrimaryPortProvider
     {
+        public const string PortName = "PrimaryPort";
+
         /// <summary>
-        /// The web site's port, which this separate process reads from its appSetting PrimaryPort.
+        /// The web site's port: as the server that started this separate process hands it on (in its environment),
+        /// else its appSetting PrimaryPort.
         /// </summary>
         public int Port
         {
-            get { return int.Parse(ConfigurationManager.AppSettings["PrimaryPort"]); }
+            get { return int.Parse(System.Environment.GetEnvironmentVariable(PortName) ?? ConfigurationManager.AppSettings[PortName]); }
         }
     }
 }

@@ -11,6 +11,8 @@ namespace BelriZo.MultiTenantDemo
         /// </summary>
         private IProxySshConfiguration _Configuration;
 
+        public IProxySshConfiguration Configuration => _Configuration;
+
         public void Start()
         {
         }

@@ -166,7 +166,7 @@ namespace BelriZo.Proxy.Tests
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -194,8 +194,8 @@ namespace BelriZo.Proxy.Tests
     }
 
     /// <summary>
-    /// What the web site registers for the proxy in the program (027's ApplicationModule): its port, and the proxy
-    /// host's services.
+    /// What the web site registers for the proxy in the program (027's ApplicationModule): its port, the SSH proxy's
+    /// host, and the proxy host's services.
     /// </summary>
     public class SiteModule : ITypeMappingModule
     {
@@ -207,6 +207,7 @@ namespace BelriZo.Proxy.Tests
         public void Build(TypeMappingCollection typeMappings)
         {
             typeMappings.Register<BelriZo.Configuration.IPrimaryPortProvider, SitePort>();
+            typeMappings.Register<Ssh.Startup.IProxySshServerHost, Ssh.Startup.ProxySshServerHost>();
             typeMappings.Register<IProxyConfiguration>(x => x.GetInstance<IProxyServerHost>().ProxyServices.ProxyConfiguration);
             typeMappings.Register<IDelayTimer>(x => x.GetInstance<IProxyServerHost>().ProxyServices.DelayTimer);
             typeMappings.Register<IProxyDomainProvider>(x => x.GetInstance<IProxyServerHost>().ProxyServices.ProxyDomainProvider);

@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using BelriZo.Business;
 using BelriZo.Business.Data;
@@ -20,7 +20,7 @@ namespace BelriZo.Proxy.Rdp.Worker.Tests
             ?? "Server=localhost;Port=5432;Database=melvetec;User ID=melvetec;Password=melvetec";
 
         [Fact]
-        public void The_worker_starts_on_the_servers_database_and_listens_on_the_configured_port()
+        public void The_worker_the_server_starts_works_on_the_servers_database_and_listens_on_the_port_set_there()
         {
             // A new database, with the RDP proxy's address set to a free port on this machine.
             // The worker's modules are found in its own (entry) assembly, loaded here as in its process.
@@ -45,25 +45,34 @@ namespace BelriZo.Proxy.Rdp.Worker.Tests
                 settings.UpdateUserSettingsNoUser(null, userSettings);
             }
 
-            // The worker's own start, as its process runs it, on that database.
+            // That database is the server's, and the worker is started as the server starts it (021's ProxyServerHost):
+            // a process of its own, whose config names the tests' database.
             Database.AddInternalConnectionStringSettings(BelriZoDatabase.ConnectionName, "PostgreSQL", connection);
-            new Thread(() => typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null)) { IsBackground = true }.Start();
-
-            var watch = Stopwatch.StartNew();
-            while (true)
+            using (var worker = Program.StartProcess(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelriZo.Proxy.Rdp.Worker.exe")))
             {
                 try
                 {
-                    using (var client = new TcpClient("127.0.0.1", port))
+                    var watch = Stopwatch.StartNew();
+                    while (true)
                     {
-                        // The RDP session itself is not built: the proxy closes the connection.
-                        Assert.Equal(0, client.GetStream().Read(new byte[16], 0, 16));
-                        return;
+                        try
+                        {
+                            using (var client = new TcpClient("127.0.0.1", port))
+                            {
+                                // The RDP session itself is not built: the proxy closes the connection.
+                                Assert.Equal(0, client.GetStream().Read(new byte[16], 0, 16));
+                                return;
+                            }
+                        }
+                        catch (SocketException) when (watch.Elapsed < TimeSpan.FromSeconds(90))
+                        {
+                            Thread.Sleep(500);
+                        }
                     }
                 }
-                catch (SocketException) when (watch.Elapsed < TimeSpan.FromSeconds(90))
+                finally
                 {
-                    Thread.Sleep(500);
+                    worker.Kill();
                 }
             }
         }

@@ -101,6 +101,8 @@ namespace BelriZo.Proxy.Startup
 							Log.Info("Starting SSH SSO server.");
 							_sshServer = Service.Get<IProxySshServerHost>();
 							_sshServer.Start();
+							// The proxies page shows the running proxy's key, which its first start makes.
+							ProxyServices.SshConfiguration = _sshServer.Configuration;
 							break;
 						case ProxyType.Web:
 							Log.Info("Starting HTTP SSO server.");
@@ -199,6 +201,7 @@ namespace BelriZo.Proxy.Startup
 			if (_sshServer != null && LicenseService.HasProxy && ProxyServices.ProxyConfiguration.SshStatus == ProxyStatus.Running)
 			{
 				_sshServer.UpdateConfiguration();
+				ProxyServices.SshConfiguration = _sshServer.Configuration;
 			}
 		}
 

@@ -8,5 +8,8 @@ namespace BelriZo.Proxy.Ssh.Startup
         void Start();
         void Stop();
         void UpdateConfiguration();
+
+        /// <summary>The port and key the running proxy uses (the key is made on the first start).</summary>
+        IProxySshConfiguration Configuration { get; }
     }
 }

@@ -22,6 +22,8 @@ namespace BelriZo.Proxy.Ssh.Startup
             _settingsBusinessLayer = settingsBusinessLayer;
         }
 
+        public IProxySshConfiguration Configuration => _configuration;
+
         public void Start()
         {
             _configuration = _configurationBuilder.Build(_settingsBusinessLayer.ReadUserSettingsNoUser(null));

@@ -18,21 +18,10 @@ namespace BelriZo.Website.Tests
             _site = site;
         }
 
-        private BelriZoClient Client(string password)
-        {
-            BelriZoClient.ClearToken();
-            var secure = new SecureString();
-            foreach (var c in password)
-                secure.AppendChar(c);
-            // The client's user trusts the server's own certificate (its name is not the host's).
-            return new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "admin", secure, () => true,
-                (sender, certificate, chain, errors) => certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName);
-        }
-
         [Fact]
         public void The_api_client_creates_a_folder_and_an_entry_and_reads_the_entry_and_its_password_back()
         {
-            using (var client = Client("admin"))
+            using (var client = _site.ApiClient())
             {
                 var root = client.GetRootCredentialGroupId();
                 var groupId = client.AddCredentialGroup(new SCredentialGroup { Name = "Servers", ParentId = root });

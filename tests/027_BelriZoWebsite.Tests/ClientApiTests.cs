@@ -19,19 +19,10 @@ namespace BelriZo.Website.Tests
             _site = site;
         }
 
-        private BelriZoClient Client()
-        {
-            BelriZoClient.ClearToken();
-            var password = new SecureString();
-            foreach (var c in "admin")
-                password.AppendChar(c);
-            return new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "admin", password, () => false);
-        }
-
         [Fact]
         public void The_client_finds_an_entry_by_search_and_reads_its_custom_fields_back_as_it_sent_them()
         {
-            using (var client = Client())
+            using (var client = _site.ApiClient())
             {
                 var folder = client.AddCredentialGroup(new SCredentialGroup { Name = "Network", ParentId = client.GetRootCredentialGroupId() });
                 var fields = new Dictionary<string, string> { { "port", "22" }, { "pin", "1234" } };
@@ -50,7 +41,7 @@ namespace BelriZo.Website.Tests
         [Fact]
         public void An_update_through_the_client_changes_what_it_sends_and_keeps_the_tags_and_the_creation_date()
         {
-            using (var client = Client())
+            using (var client = _site.ApiClient())
             {
                 var folder = client.AddCredentialGroup(new SCredentialGroup { Name = "Lab", ParentId = client.GetRootCredentialGroupId() });
                 var id = client.AddCredential(new SCredential { Name = "Router", GroupId = folder, Tags = { new STag { Name = "wan" } } });
@@ -69,7 +60,7 @@ namespace BelriZo.Website.Tests
         [Fact]
         public void A_folder_the_caller_may_not_see_is_refused_with_forbidden()
         {
-            using (var client = Client())
+            using (var client = _site.ApiClient())
             {
                 var outer = client.AddCredentialGroup(new SCredentialGroup { Name = "Vault", ParentId = client.GetRootCredentialGroupId() });
                 var inner = client.AddCredentialGroup(new SCredentialGroup { Name = "Inner", ParentId = outer });

@@ -33,25 +33,34 @@ namespace BelriZo.Website.Tests
                 // The site's first request makes its tables.
                 var wrong = new Browser(_site);
                 wrong.Get("Account/SignIn");
-                AddDirectoryUser(slapd, "alice");
+                var id = AddDirectoryUser(slapd, "alice");
+                try
+                {
+                    Assert.Contains("The user name or password is incorrect.", wrong.Post("Account/SignIn", "UserName", "alice", "Password", "bob-pw"));
+                    Assert.Null(wrong.Cookie(".AspNet.ApplicationCookie"));
 
-                Assert.Contains("The user name or password is incorrect.", wrong.Post("Account/SignIn", "UserName", "alice", "Password", "bob-pw"));
-                Assert.Null(wrong.Cookie(".AspNet.ApplicationCookie"));
-
-                var alice = new Browser(_site);
-                alice.Get("Account/SignIn");
-                alice.Post("Account/SignIn", "UserName", "alice", "Password", "alice-pw");
-                Assert.Equal(HttpStatusCode.Found, alice.Status);
-                Assert.NotNull(alice.Cookie(".AspNet.ApplicationCookie"));
+                    var alice = new Browser(_site);
+                    alice.Get("Account/SignIn");
+                    alice.Post("Account/SignIn", "UserName", "alice", "Password", "alice-pw");
+                    Assert.Equal(HttpStatusCode.Found, alice.Status);
+                    Assert.NotNull(alice.Cookie(".AspNet.ApplicationCookie"));
+                }
+                finally
+                {
+                    var admin = new Browser(_site);
+                    admin.Get("Account/SignIn");
+                    admin.Post("Account/SignIn", "UserName", "admin", "Password", "admin");
+                    admin.DeleteUser(id.ToString());
+                }
             }
         }
 
         /// <summary>
         /// The directory (OpenLDAP defaults, the server's manager as its account) and its user in the Administration
         /// role, written into the site's database as the program saves them: the schema as JSON, the account's
-        /// password obfuscated. The site's form for a new directory is not used (it fails to save).
+        /// password obfuscated.
         /// </summary>
-        private void AddDirectoryUser(Slapd slapd, string uid)
+        private Guid AddDirectoryUser(Slapd slapd, string uid)
         {
             using (var db = new NpgsqlConnection(_site.ConnectionString + ";Pooling=false"))
             {
@@ -74,6 +83,7 @@ namespace BelriZo.Website.Tests
                 command.Parameters.AddWithValue("stamp", Guid.NewGuid().ToString());
                 command.Parameters.AddWithValue("link", Guid.NewGuid());
                 command.ExecuteNonQuery();
+                return user;
             }
         }
     }

@@ -47,7 +47,7 @@ namespace BelriZo.Website.Tests
             }
             finally
             {
-                DeleteUser(admin, id);
+                admin.DeleteUser(id);
             }
         }
 
@@ -84,7 +84,7 @@ namespace BelriZo.Website.Tests
                 finally
                 {
                     SetMailServer(false, 25);
-                    DeleteUser(admin, id);
+                    admin.DeleteUser(id);
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace BelriZo.Website.Tests
             }
             finally
             {
-                DeleteUser(admin, id);
+                admin.DeleteUser(id);
             }
         }
 
@@ -173,8 +173,8 @@ namespace BelriZo.Website.Tests
                 }
                 finally
                 {
-                    DeleteUser(admin, google);
-                    DeleteUser(admin, radiusUser);
+                    admin.DeleteUser(google);
+                    admin.DeleteUser(radiusUser);
                 }
             }
         }
@@ -206,7 +206,7 @@ namespace BelriZo.Website.Tests
             }
             finally
             {
-                DeleteUser(admin, id);
+                admin.DeleteUser(id);
             }
         }
 
@@ -232,12 +232,6 @@ namespace BelriZo.Website.Tests
                 admin.Post("Users/Manage/" + id + "/Edit", new[] { "DirectPolicy", policy }.Concat(FormFields(admin.Page)).ToArray());
             }
             return id;
-        }
-
-        private static void DeleteUser(Browser admin, string id)
-        {
-            admin.Get("Users/Manage/" + id + "/Detail");
-            admin.Post("Users/Manage/" + id + "/Delete");
         }
 
         /// <summary>A new policy that requires two-factor sign-in, else with the form's defaults.</summary>

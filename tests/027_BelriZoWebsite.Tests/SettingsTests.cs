@@ -132,11 +132,7 @@ namespace BelriZo.Website.Tests
         public void A_notifications_update_renames_it()
         {
             Guid entryId;
-            BelriZoClient.ClearToken();
-            var password = new SecureString();
-            foreach (var c in "admin")
-                password.AppendChar(c);
-            using (var client = new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "admin", password, () => false))
+            using (var client = _site.ApiClient())
                 entryId = client.AddCredential(new SCredential { Name = "Watched", Password = "x", GroupId = client.GetRootCredentialGroupId() });
             var trigger = Read((bl, dc) => bl.ReadNotificationTriggers(dc)).First(t => !t.ExpiringPassword).Id.ToString();
             Submit("Admin/NotificationTrigger", "WebClient/Notification/Create", "credentialObjectId", entryId.ToString(), "ChosenTrigger", trigger, "Name", "Watch");

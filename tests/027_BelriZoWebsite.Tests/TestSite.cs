@@ -3,8 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using BelriZo.Client;
 using BelriZo.WindowsService;
 using LicensingServer;
 using MelveTec;
@@ -70,6 +72,17 @@ namespace BelriZo.Website.Tests
 
         public string Url { get; }
 
+        /// <summary>The API client (020) signed in as admin; its user trusts the server's own certificate (its name is not the host's).</summary>
+        public BelriZoClient ApiClient(string password = "admin")
+        {
+            BelriZoClient.ClearToken();
+            var secure = new SecureString();
+            foreach (var c in password)
+                secure.AppendChar(c);
+            return new BelriZoClient(Url + "OAuth2/Token", Url + "api/v3/rest", "admin", secure, () => true,
+                (sender, certificate, chain, errors) => certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName);
+        }
+
         /// <summary>The site's database.</summary>
         public string ConnectionString => Database.SetConnectionStringVariable(PostgreSQL, "Database", _database);
 
@@ -131,6 +144,14 @@ namespace BelriZo.Website.Tests
         public string ForwardedFor { get; set; }
 
         public string Get(string path) => Send(path, null);
+
+        /// <summary>Deletes a user on the users' page, signed in as admin: an unlicensed server allows three users, so a
+        /// test removes those it makes.</summary>
+        public void DeleteUser(string id)
+        {
+            Get("Users/Manage/" + id + "/Detail");
+            Post("Users/Manage/" + id + "/Delete");
+        }
 
         /// <summary>Posts the form fields with the anti-forgery token of the last page.</summary>
         public string Post(string path, params string[] fields)

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BelriZo.Website.Tests
@@ -64,19 +65,26 @@ namespace BelriZo.Website.Tests
             var id = Regex.Match(admin.Post("WebClient/CredentialListGrid/Select", "CredentialGroupId", folder), "\"Id\":\"([^\"]+)\"").Groups[1].Value;
             admin.Get("Users/Manage/Create");
             admin.Post("Users/Manage/Create", "UserName", "carol", "DisplayName", "Carol", "Email", "carol@example.com", "Password", "Carol-pass-1", "ConfirmPassword", "Carol-pass-1", "createAnother", "false");
+            var carolId = (string)JObject.Parse(admin.Post("Users/Manage/Read", "page", "1", "pageSize", "0"))["Data"].Single(u => (string)u["UserName"] == "carol")["Id"];
+            try
+            {
+                var security = admin.Get("WebClient/Security/Group/" + folder);
+                string Option(string list, string text) => Regex.Match(security.Substring(security.IndexOf("name=\"" + list + "\"")), "<option value=\"([^\"]+)\">" + text + "</option>").Groups[1].Value;
+                Assert.Contains("\"status\":\"success\"", admin.Post("WebClient/Security/Create", "CredentialObjectId", folder, "ChosenUser", Option("ChosenUser", "carol"), "ChosenPermission", Option("ChosenPermission", "Read-only")));
 
-            var security = admin.Get("WebClient/Security/Group/" + folder);
-            string Option(string list, string text) => Regex.Match(security.Substring(security.IndexOf("name=\"" + list + "\"")), "<option value=\"([^\"]+)\">" + text + "</option>").Groups[1].Value;
-            Assert.Contains("\"status\":\"success\"", admin.Post("WebClient/Security/Create", "CredentialObjectId", folder, "ChosenUser", Option("ChosenUser", "carol"), "ChosenPermission", Option("ChosenPermission", "Read-only")));
-
-            var carol = new Browser(_site);
-            carol.Get("Account/SignIn");
-            carol.Post("Account/SignIn", "UserName", "carol", "Password", "Carol-pass-1");
-            Assert.Contains("\"Name\":\"Printer\"", carol.Post("WebClient/CredentialListGrid/Select", "CredentialGroupId", folder));
-            Assert.Contains("<code id=\"password\">ink</code>", carol.Get("WebClient/Main/Password?id=" + id));
-            Assert.DoesNotContain(">Save</button>", carol.Get("WebClient/Main/Edit?id=" + id));
-            Assert.Contains("does not have permission to update entry", carol.Post("WebClient/Main/Edit", "Id", id, "CredentialGroupId", folder, "Name", "Mine"));
-            Assert.Contains("\"Name\":\"Printer\"", admin.Post("WebClient/CredentialListGrid/Select", "CredentialGroupId", folder));
+                var carol = new Browser(_site);
+                carol.Get("Account/SignIn");
+                carol.Post("Account/SignIn", "UserName", "carol", "Password", "Carol-pass-1");
+                Assert.Contains("\"Name\":\"Printer\"", carol.Post("WebClient/CredentialListGrid/Select", "CredentialGroupId", folder));
+                Assert.Contains("<code id=\"password\">ink</code>", carol.Get("WebClient/Main/Password?id=" + id));
+                Assert.DoesNotContain(">Save</button>", carol.Get("WebClient/Main/Edit?id=" + id));
+                Assert.Contains("does not have permission to update entry", carol.Post("WebClient/Main/Edit", "Id", id, "CredentialGroupId", folder, "Name", "Mine"));
+                Assert.Contains("\"Name\":\"Printer\"", admin.Post("WebClient/CredentialListGrid/Select", "CredentialGroupId", folder));
+            }
+            finally
+            {
+                admin.DeleteUser(carolId);
+            }
         }
     }
 }

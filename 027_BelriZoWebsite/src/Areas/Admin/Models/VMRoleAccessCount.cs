@@ -8,7 +8,7 @@ using Pleasant.Web.Mvc.ViewModel;
 namespace BelriZo.Website.Areas.Admin.Models
 {
 	/// <summary>
-	/// A read-only report row; the private ModelMap fields are never assigned in this class.
+	/// A read-only report row: the role and the folders and entries its access rows reach.
 	/// </summary>
 	[ReadOnly(true)]
 	public class VMRoleAccessCount : VMBase<VMRoleAccessCount,IRole>
@@ -20,6 +20,14 @@ namespace BelriZo.Website.Areas.Admin.Models
 		private ModelMap FolderCountMap;
 
 		private ModelMap CredentialCountMap;
+
+		public VMRoleAccessCount() : base(true)
+		{
+			IdMap = ModelMap(m => m.Id);
+			NameMap = ModelMap(m => m.Name);
+			FolderCountMap = ModelMap(m => m.VisibleCredentialGroupsCount);
+			CredentialCountMap = ModelMap(m => m.VisibleCredentialsCount);
+		}
 
 		/// <summary>
 		/// The role name is shown next to its folder and credential access counts.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using BelriZo.Business.Data;
@@ -13,9 +14,6 @@ namespace BelriZo.Website.Areas.Admin.Models
 	[ReadOnly(true)]
 	public class VMUserAccessCount : VMBase<VMUserAccessCount,IUser>
 	{
-		/// <summary>
-		/// These ModelMap fields are declared but never assigned in this class.
-		/// </summary>
 		private ModelMap IdMap;
 		
 		private ModelMap FullNameMap;
@@ -27,6 +25,19 @@ namespace BelriZo.Website.Areas.Admin.Models
 		private ModelMap FolderCountMap;
 
 		private ModelMap CredentialCountMap;
+
+		/// <summary>
+		/// The counts are the folders and entries the user reaches through its own access rows or its direct roles'.
+		/// </summary>
+		public VMUserAccessCount() : base(true)
+		{
+			IdMap = ModelMap(m => m.Id);
+			FullNameMap = ModelMap(m => m.DisplayName);
+			UserNameMap = ModelMap(m => m.UserName);
+			RoleStringMap = ModelMap(m => string.Join(", ", m.DirectRoles.Select(r => r.Name)));
+			FolderCountMap = ModelMap(m => m.VisibleCredentialGroupsCount);
+			CredentialCountMap = ModelMap(m => m.VisibleCredentialsCount);
+		}
 
 		[Display(ResourceType = typeof(BelriZo_Website_Resources), Name = "FullName")]  
 		public string FullName{get;set;}

@@ -21,6 +21,9 @@ namespace Pleasant.Web.Mvc
 			:base(controllerContext, viewPath, layoutPath, runViewStartPages, viewStartFileExtensions, viewPageActivator)
 		{}
 
+		/// <summary>The layout the page starts with, before it or its view start sets one; null for none.</summary>
+		public string DefaultLayoutPath { get; set; }
+
 		// Copied because StartPageLookup method is private, and there isn't a hook for us otherwise.
 		internal static WebPageRenderingBase StartPageLookup(WebPageRenderingBase page, string fileName,
 															 System.Collections.Generic.IEnumerable<string> supportedExtensions)
@@ -74,6 +77,7 @@ namespace Pleasant.Web.Mvc
 			webViewPage.ViewContext = viewContext;
 			webViewPage.ViewData = viewContext.ViewData;
 			webViewPage.InitHelpers();
+			webViewPage.Layout = DefaultLayoutPath;
 			WebPageRenderingBase startPage = null;
 			if (RunViewStartPages)
 			{

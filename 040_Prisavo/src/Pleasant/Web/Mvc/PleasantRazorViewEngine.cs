@@ -38,8 +38,10 @@ namespace Pleasant.Web.Mvc
             if (mvcResult.FoundView)
             {
                 // Located views are wrapped in PleasantEmbeddedRazorView, which receives the
-                // master name and this engine's file extensions.
-                return new ViewEngineResult(new PleasantEmbeddedRazorView(controllerContext,mvcResult.ViewPath, masterName , true, this.FileExtensions), this);
+                // master name and this engine's file extensions. The layout ("_Layout", found as
+                // views are) is every such view's default; a view may set its own or none.
+                var layout = ViewLocator.FindPartialView(controllerContext, "_Layout", this.FileExtensions, useCache);
+                return new ViewEngineResult(new PleasantEmbeddedRazorView(controllerContext,mvcResult.ViewPath, masterName , true, this.FileExtensions) { DefaultLayoutPath = layout.ViewPath }, this);
             }
 
             //Create combined result for searched locations

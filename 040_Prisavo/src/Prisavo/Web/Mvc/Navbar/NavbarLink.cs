@@ -163,7 +163,13 @@ namespace Pleasant.Web.Mvc.Navbar
             }
             catch (Exception ex)
             {
-                Log.Error("Unable to resolve ActionDescriptor from link.", ex);
+                // A link to a controller that the site lacks (the factory's 404) is no fault of the page that shows
+                // the menu, which every page does: a warning, where other failures are errors.
+                var httpException = ex as HttpException;
+                if (httpException != null && httpException.GetHttpCode() == 404)
+                    Log.Warn("Unable to resolve ActionDescriptor from link.", ex);
+                else
+                    Log.Error("Unable to resolve ActionDescriptor from link.", ex);
 
                 // The existing style key is reused whatever its case, so a second "Style" entry is
                 // never added.
@@ -195,14 +201,22 @@ namespace Pleasant.Web.Mvc.Navbar
                 return null;
             }
 
-            if (!routeData.Values.ContainsKey("controller"))
+            // An attribute route's controller and action are the values of its first match.
+            var values = routeData.Values;
+            var directMatches = values["MS_DirectRouteMatches"] as IEnumerable<RouteData>;
+            if (directMatches != null)
+            {
+                values = directMatches.First().Values;
+            }
+
+            if (!values.ContainsKey("controller"))
             {
                 return null;
             }
 
             // Assumes the route value is a string; any other type throws, and the caller logs that
             // and marks the link red.
-            var controllerName = (string)routeData.Values["controller"];
+            var controllerName = (string)values["controller"];
             if (string.IsNullOrEmpty(controllerName))
             {
                 return null;
@@ -211,9 +225,9 @@ namespace Pleasant.Web.Mvc.Navbar
             // When the route gives no action, an empty name is looked up.
             var actionName = string.Empty;
 
-            if (routeData.Values.ContainsKey("action"))
+            if (values.ContainsKey("action"))
             {
-                actionName = (string)routeData.Values["action"];
+                actionName = (string)values["action"];
             }
 
             var controllerFactory = ControllerBuilder.Current.GetControllerFactory();
@@ -283,14 +297,31 @@ namespace Pleasant.Web.Mvc.Navbar
         {
             #region Constructors (1)
 
+            private readonly string _appRelativePath;
+
             public MockHttpRequestWrapper(string url)
                 : base(new HttpRequest("", url, ""))
             {
+                _appRelativePath = VirtualPathUtility.ToAppRelative(new Uri(url).AbsolutePath);
             }
 
             #endregion Constructors
 
-            #region Properties (1)
+            #region Properties (3)
+
+            /// <summary>
+            /// The link's path, which routing reads (Mono's HttpRequest without a worker request answers "/" for
+            /// every URL).
+            /// </summary>
+            public override string AppRelativeCurrentExecutionFilePath
+            {
+                get { return _appRelativePath; }
+            }
+
+            public override string PathInfo
+            {
+                get { return string.Empty; }
+            }
 
             public override string HttpMethod
             {

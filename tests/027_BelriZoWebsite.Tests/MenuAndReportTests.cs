@@ -1,7 +1,7 @@
 using System;
-using System.Security;
-using BelriZo.Client;
+using System.Linq;
 using BelriZo.Client.ServiceModels;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BelriZo.Website.Tests
@@ -37,22 +37,26 @@ namespace BelriZo.Website.Tests
             admin.Post("Users/Manage/Create", "UserName", "menu-user", "DisplayName", "Menu user", "Email", "menu-user@example.com",
                 "Password", "Menu-pass-123!", "ConfirmPassword", "Menu-pass-123!", "createAnother", "false");
 
-            page = SignIn("menu-user", "Menu-pass-123!").Get("Account");
-            Assert.Contains("<h1>menu-user</h1>", page);
-            Assert.Contains("<nav>", page);
-            Assert.DoesNotContain("href=\"/Admin/LoadReport\"", page);
-            Assert.DoesNotContain("href=\"/Users/Manage\"", page);
+            var id = (string)JObject.Parse(admin.Post("Users/Manage/Read", "page", "1", "pageSize", "0"))["Data"].Single(u => (string)u["UserName"] == "menu-user")["Id"];
+            try
+            {
+                page = SignIn("menu-user", "Menu-pass-123!").Get("Account");
+                Assert.Contains("<h1>menu-user</h1>", page);
+                Assert.Contains("<nav>", page);
+                Assert.DoesNotContain("href=\"/Admin/LoadReport\"", page);
+                Assert.DoesNotContain("href=\"/Users/Manage\"", page);
+            }
+            finally
+            {
+                admin.DeleteUser(id);
+            }
         }
 
         [Fact]
         public void The_reports_show_rows_computed_from_entries_made_and_read_through_the_api()
         {
             Guid expired;
-            BelriZoClient.ClearToken();
-            var password = new SecureString();
-            foreach (var c in "admin")
-                password.AppendChar(c);
-            using (var client = new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "admin", password, () => false))
+            using (var client = _site.ApiClient())
             {
                 var group = client.AddCredentialGroup(new SCredentialGroup { Name = "Switches", ParentId = client.GetRootCredentialGroupId() });
                 expired = client.AddCredential(new SCredential { Name = "Old switch", Username = "root", Password = "123", GroupId = group, Expires = DateTimeOffset.Now.AddDays(-1) });

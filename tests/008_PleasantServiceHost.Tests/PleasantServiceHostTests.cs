@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -171,10 +172,12 @@ namespace PleasantServiceHost.Tests
                     for (var tries = 0; tries < 120 && !Answers(); tries++)
                         Thread.Sleep(500);
                     using (var client = new TcpClient("127.0.0.1", _port))
+                    using (var tls = new SslStream(client.GetStream(), false, ServicePointManager.ServerCertificateValidationCallback))
                     {
+                        tls.AuthenticateAsClient("127.0.0.1");
                         var request = Encoding.ASCII.GetBytes("POST /Default.aspx HTTP/1.1\r\nHost: 127.0.0.1:" + _port + "\r\n\r\n");
-                        client.GetStream().Write(request, 0, request.Length);
-                        Assert.StartsWith("HTTP/1.1 411", new StreamReader(client.GetStream(), Encoding.ASCII).ReadLine());
+                        tls.Write(request, 0, request.Length);
+                        Assert.StartsWith("HTTP/1.1 411", new StreamReader(tls, Encoding.ASCII).ReadLine());
                     }
                     Assert.False(program.WaitForExit(2000));
                     Assert.Equal("GET 1 ", Get());

@@ -133,8 +133,6 @@ namespace System.DirectoryServices.Protocols
         /// <summary>The attribute, or null when the entry has none of that name.</summary>
         public DirectoryAttribute this[string attributeName] => _attributes.TryGetValue(attributeName, out var attribute) ? attribute : null;
 
-        public int Count => _attributes.Count;
-
         public bool Contains(string attributeName) => _attributes.ContainsKey(attributeName);
 
         internal void Add(DirectoryAttribute attribute) => _attributes[attribute.Name] = attribute;
@@ -232,14 +230,11 @@ namespace System.DirectoryServices.Protocols
             Type = type;
             _value = value ?? new byte[0];
             IsCritical = isCritical;
-            ServerSide = serverSide;
         }
 
         public string Type { get; }
 
         public bool IsCritical { get; set; }
-
-        public bool ServerSide { get; set; }
 
         public byte[] GetValue() => (byte[])_value.Clone();
     }

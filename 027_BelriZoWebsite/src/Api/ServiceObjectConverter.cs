@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BelriZo.Business;
 using BelriZo.Client.ServiceModels;
+using BelriZo.Website.Api.V3;
 
 namespace BelriZo.Website.Api
 {
@@ -12,6 +13,8 @@ namespace BelriZo.Website.Api
     /// </summary>
     public class ServiceObjectConverter : IServiceObjectConverter<SCredential, SCredentialGroup>
     {
+        private static readonly ServiceObjectConverterV3 V3 = new ServiceObjectConverterV3();
+
         public Credential ConvertCredentialToBusinessObject(SCredential sCredential)
         {
             var credential = new Credential
@@ -94,38 +97,14 @@ namespace BelriZo.Website.Api
             return group;
         }
 
-        public SAboutServer ConvertAboutServerToServiceObject(AboutServer blObj)
-        {
-            return new SAboutServer
-            {
-                ServerVersion = blObj.ServerVersion,
-                NetVersion = blObj.NetVersion,
-                OsVersion = blObj.OsVersion,
-                PortSettings = blObj.PortSettings,
-                DnsInformation = blObj.DnsInformation,
-                Ping = blObj.Ping
-            };
-        }
+        // The server's details and the search results have one service model in every version of the API.
+        public SAboutServer ConvertAboutServerToServiceObject(AboutServer blObj) => V3.ConvertAboutServerToServiceObject(blObj);
 
-        public SCredentialSearchResult ConvertCredentialSearchResultToServiceObject(CredentialSearchResult result)
-        {
-            return new SCredentialSearchResult
-            {
-                Id = result.Id,
-                Name = result.Name,
-                Username = result.Username,
-                Url = result.Url,
-                Notes = result.Notes,
-                Tags = result.Tags,
-                GroupId = result.GroupId,
-                Path = result.Path
-            };
-        }
+        public SCredentialSearchResult ConvertCredentialSearchResultToServiceObject(CredentialSearchResult result) =>
+            V3.ConvertCredentialSearchResultToServiceObject(result);
 
-        public SCredentialGroupSearchResult ConvertCredentialGroupSearchResultToServiceObject(CredentialGroupSearchResult result)
-        {
-            return new SCredentialGroupSearchResult { Id = result.Id, Name = result.Name, FullPath = result.FullPath };
-        }
+        public SCredentialGroupSearchResult ConvertCredentialGroupSearchResultToServiceObject(CredentialGroupSearchResult result) =>
+            V3.ConvertCredentialGroupSearchResultToServiceObject(result);
 
         /// <summary>
         /// An entry of the tree read for the API; its password is not part of the tree.

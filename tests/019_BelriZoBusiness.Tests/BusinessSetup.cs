@@ -90,7 +90,7 @@ namespace BelriZo.Business.Tests
 {
     /// <summary>
     /// What the web site hands the business layer in the program: the port it answers on (the embedded web
-    /// server's 10001).
+    /// server's 10001), and the mail account stored in the database.
     /// </summary>
     public class SiteModule : ITypeMappingModule
     {
@@ -102,6 +102,7 @@ namespace BelriZo.Business.Tests
         public void Build(TypeMappingCollection typeMappings)
         {
             typeMappings.Register<BelriZo.Configuration.IPrimaryPortProvider, SitePort>();
+            typeMappings.Register<Pleasant.Net.Mail.Smtp.IPrimarySmtpAccountSource, OldDbSmtpAccountSource>();
         }
 
         public void BuildDebug(TypeMappingCollection typeMappings)

@@ -91,7 +91,7 @@ public abstract partial class TemplateContentBase
     /// Update=false writes TemplateId only on insert, so moving a saved part to another template is
     /// not persisted. NotNull means every part must have a template.
     /// </summary>
-    [BelongsTo("TemplateId", Type = typeof(Template), Access = PropertyAccess.Property, Update = false, NotNull = true, UniqueKey="TemplateIdentifier")]
+    [BelongsTo("TemplateId", Type = typeof(Template), Access = PropertyAccess.FieldCamelcaseUnderscore, Update = false, NotNull = true, UniqueKey="TemplateIdentifier")]
     public virtual ITemplate Template
     {
         get { return _template; }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Security;
+using System.Text.RegularExpressions;
 using BelriZo.Business;
 using BelriZo.Business.Data;
 using BelriZo.Client;
@@ -78,6 +79,25 @@ namespace BelriZo.Website.Tests
             Assert.Equal("127.0.0.1", syslog.Host);
             Assert.Equal(1514, syslog.Port);
             Assert.Equal(SyslogNet.Client.Facility.LocalUse3, syslog.Facility);
+        }
+
+        [Fact]
+        public void An_event_type_switched_off_on_the_logging_settings_page_is_no_longer_recorded()
+        {
+            SignedIn();
+            var logOn = Read((bl, dc) => bl.ReadAssignableEventsForSettings(dc)).Single(e => e.Name == "Session Log On").Id.ToString();
+            var admin = Submit("Admin/Logging/Settings", "Admin/LogSettingsGrid/Update", "Id", logOn, "Enabled", "false");
+            try
+            {
+                Func<int> logOns = () => Regex.Matches(admin.Post("Admin/LoggingEventsGrid/Select", "page", "1", "pageSize", "0"), "\"EventType\":\"Session Log On\"").Count;
+                var before = logOns();
+                SignedIn();
+                Assert.Equal(before, logOns());
+            }
+            finally
+            {
+                Submit("Admin/Logging/Settings", "Admin/LogSettingsGrid/Update", "Id", logOn, "Enabled", "true");
+            }
         }
 
         [Fact]

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Security;
+using System.Text.RegularExpressions;
 using BelriZo.Business;
+using BelriZo.Business.BackupRestore;
 using BelriZo.Business.Data;
 using BelriZo.Client;
 using BelriZo.Client.ServiceModels;
@@ -28,6 +31,8 @@ namespace BelriZo.Website.Tests
             foreach (var name in typeof(BelriZoBusinessLayer).Assembly.GetReferencedAssemblies().Where(n => !n.Name.StartsWith("System")))
                 System.Reflection.Assembly.Load(name);
             PleasantAutofac.Initialize(new NullModuleLevel(), new DefaultModuleLevel(), new BusinessModuleLevel(), new Pleasant.Web.Mvc.WebModuleLevel());
+            // The licence state of a read here, as the site's start sets it.
+            PasswordServerActivation.Initialize(Service.Get<Pleasant.Activation.ActivationManager>());
         }
 
         public SettingsTests(TestSite site)
@@ -126,6 +131,25 @@ namespace BelriZo.Website.Tests
             var settings = Read(Settings);
             Assert.False(settings.CreatePrivateFoldersForImports);
             Assert.Equal(DatabaseInitializer.DefaultPermSetRead, settings.DefaultPermissionForPrivateFolders);
+        }
+
+        [Fact]
+        public void The_backup_page_saves_the_schedule_and_the_backups_parameters()
+        {
+            // The fields the page renders, as a browser posts them, with the administrator's values typed in.
+            var typed = new Dictionary<string, string> { { "Enabled", "true" }, { "CronExpression", "0 0 2 ? * MON *" }, { "Parameters.NumberOfBackups", "3" },
+                { "Parameters.Key", "backup key" }, { "Parameters.Folder", "/tmp/Nightly" }, { "Parameters.Prefix", "Nightly" } };
+            var page = SignedIn().Get("Admin/ManageDb/Backup");
+            var fields = Regex.Matches(page, "<input [^>]*name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\"").Cast<Match>()
+                .GroupBy(input => input.Groups[1].Value, input => WebUtility.HtmlDecode(input.Groups[2].Value)).Where(input => input.Key != "__RequestVerificationToken")
+                .SelectMany(input => new[] { input.Key, typed.TryGetValue(input.Key, out var value) ? value : input.First() });
+            Save("Admin/ManageDb/Backup", fields.ToArray());
+
+            var config = Read((bl, dc) => Service.Get<IDbBackupRestoreBusinessLayer>().ReadBackupConfig(dc));
+            Assert.True(config.Enabled);
+            Assert.Equal("0 0 2 ? * MON *", config.CronExpression);
+            Assert.Equal(new object[] { 3, "backup key", "/tmp/Nightly", "Nightly" },
+                new object[] { config.Parameters.NumberOfBackups, config.Parameters.Key, config.Parameters.Folder, config.Parameters.Prefix });
         }
 
         [Fact]

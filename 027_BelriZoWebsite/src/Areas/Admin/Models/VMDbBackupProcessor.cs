@@ -34,10 +34,10 @@ namespace BelriZo.Website.Areas.Admin.Models
 
         /// <summary>
         /// Folder is optional, but when given it must be 1 to 150 letters, digits, colons, spaces,
-        /// underscores, backslashes or hyphens.
+        /// underscores, slashes, backslashes, dots or hyphens (the stored folder is a path of this platform).
         /// </summary>
         [Display(Name = "BackupFolderPath", ResourceType = typeof(Lang), Description = "BackupFolderPathDescription")]
-        [RegularExpression(@"^[a-zA-Z0-9: _\\-]{1,150}$", ErrorMessageResourceName = "BackupFolderNameError", ErrorMessageResourceType = typeof(Lang))]
+        [RegularExpression(@"^[a-zA-Z0-9: _/.\\-]{1,150}$", ErrorMessageResourceName = "BackupFolderNameError", ErrorMessageResourceType = typeof(Lang))]
         public string Folder { get; set; }
 
         [Required]

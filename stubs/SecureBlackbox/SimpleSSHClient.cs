@@ -1,13 +1,15 @@
 // Stand-in for SecureBlackbox (not served here): the simple SSH client that 019's Unix password changer drives,
 // handed on to SSH.NET. Open connects with the password (also answering keyboard-interactive prompts with it),
-// asks the caller to validate the server key by its SHA-1 fingerprint, opens a shell on a terminal and sends the
-// commands; the shell's output is then read with CanReceive and ReceiveText.
+// asks the caller to validate the server key by its SHA-1 fingerprint, then runs the commands one after another,
+// each in its own exec channel of the account's shell (no login banner, no history); what each prints, its output
+// then its errors, is read with CanReceive and ReceiveText.
 using System;
 using System.Collections;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Renci.SshNet;
 using Renci.SshNet.Common;
 using SBSSHCommon;
@@ -69,7 +71,8 @@ namespace SBSimpleSSH
 	{
 		private SshClient _ssh;
 		private SshClient _destroyed;
-		private ShellStream _shell;
+		private Task _running;
+		private readonly StringBuilder _received = new StringBuilder();
 
 		public event TSSHKeyValidateEvent OnKeyValidate;
 		public event TSSHAuthenticationFailedEvent OnAuthenticationFailed;
@@ -78,15 +81,16 @@ namespace SBSimpleSSH
 		public int Port { get; set; }
 		public string Username { get; set; }
 		public string Password { get; set; }
-		/// <summary>Sent to the shell, one line each, once it is open.</summary>
+		/// <summary>Run once the client is open, one after another.</summary>
 		public IList Commands { get; } = new ArrayList();
 		/// <summary>Milliseconds to wait for the connection.</summary>
 		public int SocketTimeout { get; set; }
-		public bool RequestTerminal { get; set; }
 		public bool UseUTF8 { get; set; }
 		public string SoftwareName { get; set; }
 
-		// Settings the callers set to their defaults; SSH.NET picks these itself.
+		// Settings the callers set to their defaults; SSH.NET picks these itself. It runs a command without a
+		// terminal, so RequestTerminal is only kept.
+		public bool RequestTerminal { get; set; }
 		public int AuthAttempts { get; set; }
 		public int AuthenticationTypes { get; set; }
 		public bool AutoAdjustCiphers { get; set; }
@@ -132,12 +136,12 @@ namespace SBSimpleSSH
 		public string WebTunnelUserId { get; set; }
 		public int Versions { get; set; }
 
-		public bool Active { get { return _shell != null && _ssh != null && _ssh.IsConnected; } }
+		public bool Active { get { return _running != null && _ssh != null && _ssh.IsConnected; } }
 
 		public bool IsDisposed { get; private set; }
 
 		/// <summary>
-		/// Connects, authenticates and opens the shell. A handler of OnKeyValidate or OnAuthenticationFailed may
+		/// Connects, authenticates and starts the commands. A handler of OnKeyValidate or OnAuthenticationFailed may
 		/// Destroy the client; Open then stops on the destroyed client.
 		/// </summary>
 		public void Open()
@@ -175,27 +179,48 @@ namespace SBSimpleSSH
 			{
 				_destroyed?.Dispose();
 			}
-			_shell = _ssh.CreateShellStream("xterm", 80, 24, 800, 600, 4096);
-			foreach (var command in Commands.Cast<string>())
+			var commands = Commands.Cast<string>().Select(text => _ssh.CreateCommand(text)).ToList();
+			_running = Task.Run(() =>
 			{
-				_shell.WriteLine(command);
-			}
+				foreach (var command in commands)
+				{
+					using (command)
+					{
+						command.Execute();
+						lock (_received)
+						{
+							_received.Append(command.Result).Append(command.Error);
+						}
+					}
+				}
+			});
 		}
 
 		/// <summary>True once output is there to read, waiting up to the timeout (milliseconds) for it.</summary>
 		public bool CanReceive(int timeout)
 		{
 			var until = DateTime.UtcNow.AddMilliseconds(timeout);
-			while (!_shell.DataAvailable && DateTime.UtcNow < until && _ssh.IsConnected)
+			while (Received == 0 && !_running.IsCompleted && DateTime.UtcNow < until)
 			{
 				Thread.Sleep(20);
 			}
-			return _shell.DataAvailable;
+			return Received > 0;
 		}
 
+		/// <summary>What the commands have printed since the last call.</summary>
 		public string ReceiveText()
 		{
-			return _shell.Read();
+			lock (_received)
+			{
+				var text = _received.ToString();
+				_received.Clear();
+				return text;
+			}
+		}
+
+		private int Received
+		{
+			get { lock (_received) return _received.Length; }
 		}
 
 		public void Close()
@@ -203,11 +228,9 @@ namespace SBSimpleSSH
 			Close(false);
 		}
 
-		/// <summary>Ends the shell and the connection (at once or not, the same here).</summary>
+		/// <summary>Ends the connection and with it a command still running (at once or not, the same here).</summary>
 		public void Close(bool forced)
 		{
-			_shell?.Dispose();
-			_shell = null;
 			if (_ssh != null && _ssh.IsConnected && _destroyed == null)
 			{
 				_ssh.Disconnect();

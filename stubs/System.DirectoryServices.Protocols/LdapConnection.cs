@@ -150,8 +150,10 @@ namespace System.DirectoryServices.Protocols
             {
                 if (_ldap.Connected) _ldap.Disconnect();
             }
-            catch (Ldap.LdapException)
+            catch (Exception)
             {
+                // Mono's client may already be tearing the connection down (its reader thread shuts it down too, and
+                // Disconnect then throws, e.g. NullReferenceException): a closed connection is all Dispose is for.
             }
             _server?.Close();
             _ldap = null;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using BelriZo.Client.ServiceModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -50,6 +51,18 @@ namespace BelriZo.Website.Tests
             {
                 admin.DeleteUser(id);
             }
+        }
+
+        [Fact]
+        public void The_menus_home_link_leads_to_the_web_clients_main_screen()
+        {
+            var admin = SignIn("admin", "admin");
+            Assert.Contains("<li><a href=\"/Home\" >Home</a></li>", admin.Get("Admin/Settings"));
+            admin.Get("Home");
+            Assert.Equal(HttpStatusCode.Found, admin.Status);
+            Assert.Equal("/WebClient/Main", admin.Location);
+            admin.Get(admin.Location);
+            Assert.Equal(HttpStatusCode.OK, admin.Status);
         }
 
         [Fact]

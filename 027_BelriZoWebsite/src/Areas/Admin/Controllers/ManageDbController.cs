@@ -155,7 +155,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                 AlertMessenger.Success(BelriZo_Website_Resources.DatabaseRestoreSuccessMessage);
                 // After a restore the current data has been replaced, so the user is sent to the
                 // home page instead of back to the form.
-                return RedirectToAction("Index", "Home", new {input = ""});
+                return RedirectToAction("Index", "Home", new {area = "", input = ""});
             }
             catch (Exception ex)
             {

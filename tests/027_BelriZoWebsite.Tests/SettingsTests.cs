@@ -67,12 +67,32 @@ namespace BelriZo.Website.Tests
         }
 
         [Fact]
-        public void The_single_sign_on_page_saves_the_ssh_proxys_port()
+        public void The_single_sign_on_page_saves_the_ssh_proxys_port_and_the_running_proxy_takes_the_new_domain()
         {
-            Save("Admin/Settings/SSO", "ProxyDomain", "proxy.example.test", "RdpProxyIp", "127.0.0.1", "RdpProxyPort", "7070", "SshProxyPort", "2222", "SshServerKey", "");
-            var settings = Read(Settings);
-            Assert.Equal(2222, settings.SshProxyPort);
-            Assert.Equal("127.0.0.1:7070", settings.RdpProxyAddress);
+            // The proxy sends the browser to its domain's sign-in leg (/Auth), which the portal answers; proxy.net at first.
+            Assert.StartsWith("/ProxyPortalAuth/ProxySignIn", SignInLeg("proxy.net"));
+            try
+            {
+                Save("Admin/Settings/SSO", "ProxyDomain", "proxy.example.test", "RdpProxyIp", "127.0.0.1", "RdpProxyPort", "7070", "SshProxyPort", "2222", "SshServerKey", "");
+                var settings = Read(Settings);
+                Assert.Equal(2222, settings.SshProxyPort);
+                Assert.Equal("127.0.0.1:7070", settings.RdpProxyAddress);
+                // No restart: the proxy's domain is the new one.
+                Assert.StartsWith("/ProxyPortalAuth/ProxySignIn", SignInLeg("proxy.example.test"));
+                Assert.Null(SignInLeg("proxy.net"));
+            }
+            finally
+            {
+                Save("Admin/Settings/SSO", "ProxyDomain", "proxy.net", "RdpProxyIp", "127.0.0.1", "RdpProxyPort", "7070", "SshProxyPort", "2222", "SshServerKey", "");
+            }
+        }
+
+        /// <summary>Where the proxy domain's sign-in leg on that host sends the browser; null where no such page answers.</summary>
+        private string SignInLeg(string host)
+        {
+            var browser = new Browser(_site) { Host = host };
+            browser.Get("Auth?RetUrl=http%3a%2f%2fintranet.test%2f");
+            return browser.Location;
         }
 
         [Fact]

@@ -143,6 +143,9 @@ namespace BelriZo.Website.Tests
         /// <summary>The client's address as a proxy in front of the site names it (X_FORWARDED_FOR), if set.</summary>
         public string ForwardedFor { get; set; }
 
+        /// <summary>The host name the request names, if not the site's.</summary>
+        public string Host { get; set; }
+
         public string Get(string path) => Send(path, null);
 
         /// <summary>Deletes a user on the users' page, signed in as admin: an unlicensed server allows three users, so a
@@ -182,6 +185,8 @@ namespace BelriZo.Website.Tests
             request.AllowAutoRedirect = false;
             if (ForwardedFor != null)
                 request.Headers["X_FORWARDED_FOR"] = ForwardedFor;
+            if (Host != null)
+                request.Host = Host;
             if (form != null)
             {
                 request.Method = "POST";

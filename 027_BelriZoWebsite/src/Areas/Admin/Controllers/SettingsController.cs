@@ -6,6 +6,7 @@ using System.Web.Mvc;
 using BelriZo.Business;
 using BelriZo.Business.Data;
 using BelriZo.Localization;
+using BelriZo.Proxy;
 using BelriZo.Website.Areas.Admin.Models;
 using BelriZo.Website.Controllers;
 using MelveTec;
@@ -26,12 +27,15 @@ namespace BelriZo.Website.Areas.Admin.Controllers
         private readonly ISettingsBusinessLayer _settingsBusinessLayer;
         private readonly IBelriZoBusinessLayer _bl;
         private readonly IBelriZoSmtpTestService _smtpTestService;
+        private readonly IProxyMessagingService _proxyMessagingService;
 
-        public SettingsController(ISettingsBusinessLayer settingsBusinessLayer, IBelriZoBusinessLayer bl, IBelriZoSmtpTestService smtpTestService)
+        public SettingsController(ISettingsBusinessLayer settingsBusinessLayer, IBelriZoBusinessLayer bl, IBelriZoSmtpTestService smtpTestService,
+            IProxyMessagingService proxyMessagingService)
         {
             _settingsBusinessLayer = settingsBusinessLayer;
             _bl = bl;
             _smtpTestService = smtpTestService;
+            _proxyMessagingService = proxyMessagingService;
         }
 
         public ActionResult Index()
@@ -117,7 +121,13 @@ namespace BelriZo.Website.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult SSO(VMSsoSettings vm)
         {
-            return Save(SsoModel(vm), vm.UpdateSettings, "SSO", "SSO");
+            var result = Save(SsoModel(vm), vm.UpdateSettings, "SSO", "SSO");
+            if (ModelState.IsValid)
+            {
+                // The running proxies take the saved proxy domain (and the SSH proxy its port and key) at once.
+                _proxyMessagingService.OnSettingsChanged();
+            }
+            return result;
         }
 
         /// <summary>

@@ -1,6 +1,9 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
+using BelriZo.Client.ServiceModels;
+using BelriZo.Tests;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -84,6 +87,81 @@ namespace BelriZo.Website.Tests
             finally
             {
                 admin.DeleteUser(carolId);
+            }
+        }
+
+        /// <summary>
+        /// A new user sees no folder (the business layer's tree is null): the web client shows none, and the Move
+        /// page, which lists the folders, answers with its fault (the root is not the user's to see) shown on the web client.
+        /// </summary>
+        [Fact]
+        public void A_user_who_may_see_no_folder_gets_the_web_client_and_its_move_page_with_no_folders()
+        {
+            var admin = new Browser(_site);
+            admin.Get("Account/SignIn");
+            admin.Post("Account/SignIn", "UserName", "admin", "Password", "admin");
+            var root = Regex.Match(admin.Get("WebClient/Main"), "name=\"parentId\" value=\"([^\"]+)\"").Groups[1].Value;
+            admin.Get("Users/Manage/Create");
+            admin.Post("Users/Manage/Create", "UserName", "dora", "DisplayName", "Dora", "Email", "dora@example.com", "Password", "Dora-pass-1", "ConfirmPassword", "Dora-pass-1", "createAnother", "false");
+            var doraId = (string)JObject.Parse(admin.Post("Users/Manage/Read", "page", "1", "pageSize", "0"))["Data"].Single(u => (string)u["UserName"] == "dora")["Id"];
+            try
+            {
+                var dora = new Browser(_site);
+                dora.Get("Account/SignIn");
+                dora.Post("Account/SignIn", "UserName", "dora", "Password", "Dora-pass-1");
+                Assert.Contains("<ul id=\"folders\">\n</ul>", dora.Get("WebClient/Main"));
+                Assert.Equal(HttpStatusCode.OK, dora.Status);
+
+                dora.Get("WebClient/Main/Move?CredentialObjectId=" + root + "&IsCredential=false");
+                Assert.Equal("/WebClient/Main", dora.Location);
+                Assert.Contains("does not have permission to view folder", dora.Get("WebClient/Main"));
+                Assert.Equal(HttpStatusCode.OK, dora.Status);
+            }
+            finally
+            {
+                admin.DeleteUser(doraId);
+            }
+        }
+
+        /// <summary>
+        /// The directory DN set on the entry form stays through a second save of the page's own fields and an update
+        /// through the API client (whose model has no DN), and the directory password changer, run on the entry
+        /// from its password auto change page, gives the directory user (a slapd of the test's own) a new password.
+        /// </summary>
+        [Fact]
+        public void The_directory_dn_set_on_the_entry_form_stays_through_saves_and_the_directory_password_changer_uses_it()
+        {
+            using (var slapd = new Slapd())
+            {
+                var admin = new Browser(_site);
+                admin.Get("Account/SignIn");
+                admin.Post("Account/SignIn", "UserName", "admin", "Password", "admin");
+                var root = Regex.Match(admin.Get("WebClient/Main"), "name=\"parentId\" value=\"([^\"]+)\"").Groups[1].Value;
+                admin.Post("WebClient/Main/CreateFolder", "parentId", root, "name", "Directory");
+                var folder = Regex.Match(admin.Location, "itemId=([0-9a-f-]+)").Groups[1].Value;
+                admin.Get("WebClient/Main/Create?groupId=" + folder);
+                admin.Post("WebClient/Main/Create", "CredentialGroupId", folder, "Name", "Alice", "Username", "alice", "DirectoryDistinguishedName", Slapd.Dn("alice"),
+                    "Password", "alice-pw", "PasswordConfirmation", "alice-pw");
+                var id = Regex.Match(admin.Post("WebClient/CredentialListGrid/Select", "CredentialGroupId", folder), "\"Id\":\"([^\"]+)\"").Groups[1].Value;
+                string Dn() => Regex.Match(admin.Get("WebClient/Main/Edit?id=" + id), "name=\"DirectoryDistinguishedName\" type=\"text\" value=\"([^\"]*)\"").Groups[1].Value;
+
+                admin.Post("WebClient/Main/Edit", "Id", id, "CredentialGroupId", folder, "Name", "Alice", "Username", "alice", "DirectoryDistinguishedName", Dn(), "Notes", "saved twice");
+                using (var client = _site.ApiClient())
+                    client.UpdateCredential(new SCredential { Id = Guid.Parse(id), Name = "Alice", Username = "alice", GroupId = Guid.Parse(folder), Notes = "updated" });
+                Assert.Equal(Slapd.Dn("alice"), Dn());
+
+                admin.Get("WebClient/PasswordAutoChange/CredentialObject?id=" + folder);
+                admin.Post("WebClient/PasswordAutoChange/Create", "OwnerCredentialGroupId", folder, "Name", "Example", "HostType", "OpenLDAP", "LdapHostConfig.Address", "127.0.0.1",
+                    "LdapHostConfig.Alias", "example", "LdapHostConfig.Port", slapd.Port.ToString(), "Schedule", "0 0 3 * * ?", "IsEnabled", "true");
+                var host = Regex.Match(admin.Post("WebClient/CredentialHostGrid/Select", "credentialObjectId", folder), "\"Id\":\"([^\"]+)\",\"Name\":\"Example\"").Groups[1].Value;
+                admin.Get("WebClient/PasswordAutoChange/CredentialObject?id=" + id);
+                admin.Post("WebClient/PasswordAutoChange/Select", "credentialHostId", host, "currentCredentialObjectId", id);
+                admin.Get("WebClient/PasswordAutoChange/CredentialObject?id=" + id);
+                Assert.Contains("success", admin.Post("WebClient/PasswordAutoChange/ChangePasswords", "credentialHostId", host, "currentCredentialObjectId", id));
+
+                var password = Regex.Match(admin.Get("WebClient/Main/Password?id=" + id), "<code id=\"password\">([^<]*)</code>").Groups[1].Value;
+                Assert.NotEqual("alice-pw", password);
+                Assert.True(slapd.CanBind(Slapd.Dn("alice"), WebUtility.HtmlDecode(password)));
             }
         }
     }

@@ -466,7 +466,7 @@ namespace BelriZo.Website.Api
 
         /// <summary>
         /// An update copies the object the client sent onto the stored one; what the client's form does not carry
-        /// stays as stored: the creation date, and the tags and attachments unless it sends some. Where the stored
+        /// stays as stored: the creation date, an entry's directory DN, and the tags and attachments unless it sends some. Where the stored
         /// object can't be read, the update itself refuses (and audits) it.
         /// </summary>
         private static void KeepWhatIsNotSent(CredentialObject sent, Func<CredentialObject> readStored)
@@ -485,6 +485,10 @@ namespace BelriZo.Website.Api
                 return;
             }
             sent.Created = stored.Created;
+            if (sent is Credential)
+            {
+                ((Credential)sent).DirectoryDistinguishedName = ((Credential)stored).DirectoryDistinguishedName;
+            }
             if (sent.Tags.Count == 0)
             {
                 sent.Tags = stored.Tags;

@@ -153,11 +153,11 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
 		}
 
 		/// <summary>
-		/// Each folder by its path, but the one moved and those under it.
+		/// Each folder by its path, but the one moved and those under it; none where the user may see no folder (no tree).
 		/// </summary>
 		private static void AddFolders(List<SelectListItem> folders, CredentialGroup group, string path, Guid moved)
 		{
-			if (group.Id == moved)
+			if (group == null || group.Id == moved)
 				return;
 			path += "/" + group.Name;
 			folders.Add(new SelectListItem { Text = path, Value = group.Id.ToString() });

@@ -18,6 +18,8 @@ namespace AutoFeedback.Client
         private readonly IUserIdentifierProvider _userIdentifierProvider;
         private readonly IPrimaryAssemblyProvider _primaryAssemblyProvider;
         private string _assemblyName;
+        [ThreadStatic]
+        private static bool _reportingFailure;
         public AutoFeedbackSender(IVersionInfoProvider versionInfoProvider, IUserIdentifierProvider userIdentifierProvider, IPrimaryAssemblyProvider primaryAssemblyProvider)
         {
             _versionInfoProvider = versionInfoProvider;
@@ -43,6 +45,8 @@ namespace AutoFeedback.Client
         {
             // A missing setting leaves sending on; any value other than 1 turns it off, and a
             // non-numeric value throws here on the caller's thread.
+            if (_reportingFailure)
+                return;
             var autosend = ConfigurationManager.AppSettings["automaticFeedback"];
             if(autosend!=null)
                 if (Convert.ToInt64(autosend) != 1)
@@ -70,8 +74,16 @@ namespace AutoFeedback.Client
                 catch (Exception ex)
                 {
                     // Failures are logged, not rethrown; since this class may itself be the log
-                    // sink, such errors can come back through Send.
-                    LogManager.GetCurrentClassLogger().Error("Error Contacting Autofeedback Service: " + ex, ex);
+                    // sink, such errors are not sent again through Send.
+                    _reportingFailure = true;
+                    try
+                    {
+                        LogManager.GetCurrentClassLogger().Error("Error Contacting Autofeedback Service: " + ex, ex);
+                    }
+                    finally
+                    {
+                        _reportingFailure = false;
+                    }
                 }
             });
         }

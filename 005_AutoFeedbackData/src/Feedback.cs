@@ -90,9 +90,9 @@ namespace AutoFeedback.Data
       }
     }
     /// <summary>
-    /// Cascade All: saving or deleting a feedback carries through to its AppInfo as well.
+    /// Cascade SaveUpdate: saving a feedback carries through to its AppInfo as well.
     /// </summary>
-    [Castle.ActiveRecord.BelongsToAttribute("AppInfoId", Type=typeof(AppInfo), Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore, Cascade=Castle.ActiveRecord.CascadeEnum.All)]
+    [Castle.ActiveRecord.BelongsToAttribute("AppInfoId", Type=typeof(AppInfo), Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore, Cascade=Castle.ActiveRecord.CascadeEnum.SaveUpdate)]
     public virtual IAppInfo AppInfo
     {
       get

@@ -242,7 +242,7 @@ namespace Pleasant.Reporting
         outputFileStream.WriteLine(htmlString);
         outputFileStream.Close();
         PleasantSmtpClient pleasant = new PleasantSmtpClient(new SmtpClientAppConfigFactory(), new DefaultMailLogger());
-        pleasant.sendhtmlfile(htmlStringModif, "Plain Text here", recipient, subject);
+        pleasant.sendhtmlfile(htmlStringModif, preamble, recipient, subject);
       }
       finally
       {
@@ -357,14 +357,13 @@ namespace Pleasant.Reporting
     {
       EditingReportManager toret = new EditingReportManager();
       toret.tempReportPath = System.IO.Path.GetTempFileName();
-      toret.oldReportString = null;
+      toret.oldReportString = rm.stiReport.SaveToString();
 
-      // The new StiReport is replaced at once by the source manager's instance, so both managers
-      // share one report object. oldReportString stays null, so any design result counts as
-      // changed.
+      // The new StiReport is loaded from a saved copy of the source manager's report, so the two
+      // managers do not share one report object.
       toret.stiReport = new StiReport();
-      toret.stiReport = rm.stiReport;
-      toret.stiReport.Save(toret.tempReportPath);
+      rm.stiReport.Save(toret.tempReportPath);
+      toret.stiReport.Load(toret.tempReportPath);
       toret.internalReportPath = toret.tempReportPath;
       StiOptions.Dictionary.BusinessObjects.MaxLevel = 1;
       return toret;

@@ -85,6 +85,7 @@ namespace ZendaVia.Client.Wpf
 				if (_Running) {
 					// Turning polling on polls at once only if the last poll is older than the
 					// current interval.
+					_GetMessagesTimer.Start();
 					PollIfNeeded();
 				}
 				else {

@@ -34,10 +34,10 @@ namespace KeywordBuilder.Data {
 		}
 		
 		/// <summary>
-		/// Name is recomputed by callback whenever the master's name, the group list or any group's
+		/// Name is recomputed by callback whenever either master or its name, the group list or any group's
 		/// name changes.
 		/// </summary>
-		[ModellerModifierPropertyCallbackAttribute("ComputeCombinationNameCallback", "Name", "Master", "Master.Name", "Groups", "Groups.Name")]
+		[ModellerModifierPropertyCallbackAttribute("ComputeCombinationNameCallback", "Name", "AvailableMaster", "AvailableMaster.Name", "SelectedMaster", "SelectedMaster.Name", "Groups", "Groups.Name")]
 		string Name {
 			get;
 		}

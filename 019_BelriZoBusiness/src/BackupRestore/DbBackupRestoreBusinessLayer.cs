@@ -125,6 +125,7 @@ namespace BelriZo.Business.BackupRestore
         {
             // A folder starting with a backslash falls back to the data folder, so "\\x" and
             // "\\\\server\\share" both resolve to the data folder.
+            if (config.Parameters == null) throw new BLFaultException("No backup configuration found");
             string configured = config.Parameters.Folder;
 
             return configured.StartsWith("\\") ? _dataFolder : configured;

@@ -218,7 +218,9 @@ namespace BelriZo.Business.BackupRestore
             {
                 return dbBackupConnStr;
             }
-            dbBackupConnStr += ";Key=aes256:" + key;
+            var keyBuilder = new System.Data.Common.DbConnectionStringBuilder();
+            keyBuilder["Key"] = "aes256:" + key;
+            dbBackupConnStr += ";" + keyBuilder.ConnectionString;
             return dbBackupConnStr;
         }
         #endregion

@@ -63,7 +63,10 @@ namespace MelveTec.SQLite
                     {
                         command.CommandText = "PRAGMA foreign_keys = ON";
 
-                        String key = Database.ParseConnectionStringVariable(connection.ConnectionString, "Key");
+                        // The key is read as the connection string quotes it, so a key holding ';', '=' or quotes
+                        // comes back whole.
+                        var connectionStringBuilder = new DbConnectionStringBuilder { ConnectionString = connection.ConnectionString };
+                        String key = connectionStringBuilder.ContainsKey("Key") ? (String)connectionStringBuilder["Key"] : null;
                         if (String.IsNullOrEmpty(key) == false)
                         {
                             // Single quotes are doubled so the key stays one SQL string literal.

@@ -225,12 +225,11 @@ namespace BelriZo.Business
                     (changedRow, otherRows, selfGrant) =>
                     {
 
-                        // When inheritance was not blocked, any row difference is treated as
-                        // beyond the user's ability, so both loops stop at the first ungrantable
-                        // difference.
-                        if (!inheritanceWasBlocked)
+                        // When inheritance was blocked, the move does not change the object's
+                        // access, so any row difference is allowed.
+                        if (inheritanceWasBlocked)
                         {
-                            return false;
+                            return true;
                         }
                         // A permission counts as new only if no row for the same principal Id in
                         // otherRows already carries it. For example, with MoveFolders and

@@ -189,6 +189,22 @@ namespace BelriZo.Business
 
                 foreach (var subGroup in group.Children)
                 {
+                    // A hidden subfolder is copied only when it holds an entry the user sees or
+                    // leads to something visible below it, as the folder tree shows it.
+                    var subGroupId = subGroup.Id;
+                    bool subGroupVisible = dataScope.Repository.Linq<ICredentialGroup>()
+                        .Where(m => m.Id == subGroupId)
+                        .Where(CredentialObjectExpressions.IsFolderVisible(user))
+                        .Any()
+                        || dataScope.Repository.Linq<ICredential>()
+                        .Where(m => m.CredentialGroup.Id == subGroupId)
+                        .Where(CredentialObjectExpressions.IsCredentialVisible(user))
+                        .Any()
+                        || subGroup.UserCanSeeDescendantOfInvisibleGroup(user);
+                    if (!subGroupVisible)
+                    {
+                        continue;
+                    }
                     DuplicateCredentialGroupRecursive(user, subGroup, model,
                                                       originalCredentials,
                                                       originalPath, originalPaths,

@@ -50,7 +50,7 @@ namespace BelriZo.Business
                     string oldFieldValue;
                     if (!newCustomApplicationFieldDictionary.TryGetValue(oldCustomApplicationField.Name, out oldFieldValue))
                     {
-                        if (oldCustomApplicationField.Name == "CustomIconId")
+                        if (oldCustomApplicationField.Name.StartsWith("CustomIcon:", StringComparison.Ordinal))
                         {
                             var shortPrefixLength = "CustomIcon:".Length;
                             var iconIdString = oldCustomApplicationField.Name.Substring(shortPrefixLength);

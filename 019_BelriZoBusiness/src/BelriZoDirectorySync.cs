@@ -46,7 +46,11 @@ namespace BelriZo.Business
                 throw new IdentityValidationException(errors);
             }
 
-            ValidateResetUser(resetUser.Directory, match);
+            var conflict = ValidateResetUser(resetUser.Directory, match);
+            if (conflict != null)
+            {
+                throw conflict;
+            }
             
             // Copying happens only after both lookups and validation have passed, so a failed sync
             // leaves the reset user untouched.
@@ -64,13 +68,15 @@ namespace BelriZo.Business
                 // A username only conflicts within the same directory. The same name in another
                 // directory is allowed.
                 if (scope.Repository.Linq<IResetUser>().Any(
-                    x => x.UserName == match.UserName && x.Directory == directory))
+                    x => x.UserName == match.UserName && x.Directory == directory
+                         && x.Info.UniqueDirectoryId != match.UniqueDirectoryId))
                 {
                     return new IdentityValidationException("UserName",
                                                            "A reset user with this username already exists.");
                 }
                 if (scope.Repository.Linq<IResetUser>().Any(
-                    x => x.UserName == match.Email))
+                    x => match.Email != null && x.Email == match.Email
+                         && !(x.Directory == directory && x.Info.UniqueDirectoryId == match.UniqueDirectoryId)))
                 {
                     return new IdentityValidationException("Email",
                                                            "A reset user with this email already exists.");

@@ -179,10 +179,10 @@ namespace BelriZo.Business
 
       foreach (var blField in CustomUserFields)
       {
-        // This lookup matches by name only, across both field kinds. A user field and an
-        // application field with the same name resolve to the same stored field, and
-        // SingleOrDefault throws if the model holds two fields with that name.
-        var f = model.CustomFields.SingleOrDefault(cf => cf.Name == blField.Name);
+        // This lookup matches by name among user fields only, so an application field with the
+        // same name is kept apart. SingleOrDefault throws if the model holds two user fields
+        // with that name.
+        var f = model.CustomFields.SingleOrDefault(cf => cf.Name == blField.Name && cf.FieldType == CustomFieldType.CustomUserField);
 
         if (f == null)
         {
@@ -203,7 +203,7 @@ namespace BelriZo.Business
 
       foreach (var blField in CustomApplicationFields)
       {
-        var f = model.CustomFields.SingleOrDefault(cf => cf.Name == blField.Name);
+        var f = model.CustomFields.SingleOrDefault(cf => cf.Name == blField.Name && cf.FieldType == CustomFieldType.CustomApplicationField);
 
         if (f == null)
         {

@@ -16,8 +16,8 @@ namespace BelriZo.Business.Data
 
 		public int GetHashCode(IAccessRow obj)
 		{
-			// Throws for a row whose CredentialObject is null, although Equals tolerates it.
-			return obj.CredentialObject.Id.GetHashCode();
+			// Rows without a CredentialObject share one hash code; Equals keeps them apart.
+			return obj.CredentialObject == null ? 0 : obj.CredentialObject.Id.GetHashCode();
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace BelriZo.Business.Data
 		/// </summary>
 		public int GetHashCode(IAccessRow obj)
 		{
-			return obj.CredentialObject.Id.GetHashCode();
+			return obj.CredentialObject == null ? 0 : obj.CredentialObject.Id.GetHashCode();
 		}
 	}
 }

@@ -37,9 +37,9 @@ namespace BelriZo.Business.Data
                     EnableFavourites = HasFeature && !string.IsNullOrEmpty(enableFavouritesSetting?.Value) && bool.Parse(enableFavouritesSetting.Value);
 
                     var systemStartingFolderSetting = scope.Repository.Linq<ISetting>().FirstOrDefault(s => s.Key == "SystemStartingFolder");
-                    // An empty setting defaults to Root; the parse ignores case but throws on an
-                    // unknown name.
-                    SystemStartingFolder = string.IsNullOrEmpty(systemStartingFolderSetting?.Value) ? StartingFolderOptions.Root : (StartingFolderOptions)Enum.Parse(typeof(StartingFolderOptions), systemStartingFolderSetting.Value, true);
+                    // An empty setting defaults to UserPreference; the parse ignores case but throws
+                    // on an unknown name.
+                    SystemStartingFolder = string.IsNullOrEmpty(systemStartingFolderSetting?.Value) ? StartingFolderOptions.UserPreference : (StartingFolderOptions)Enum.Parse(typeof(StartingFolderOptions), systemStartingFolderSetting.Value, true);
 
                     var user = scope.Repository.SingleOrDefault<IUser>(userId);
                     // A reset user is looked up only when no regular user has this id.

@@ -22,7 +22,7 @@ namespace BelriZo.Business.Data
 		/// <summary>
 		/// The column is non-null and defaults to false, so existing rows read as archiving off.
 		/// </summary>
-		[Castle.ActiveRecord.PropertyAttribute(ColumnType="Boolean", Access=Castle.ActiveRecord.PropertyAccess.FieldLowercaseUnderscore, NotNull = true, Default="false")]
+		[Castle.ActiveRecord.PropertyAttribute(ColumnType="Boolean", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore, NotNull = true, Default="false")]
 		public virtual bool ArchiveEnabled
 		{
 			get
@@ -42,7 +42,7 @@ namespace BelriZo.Business.Data
 		/// <summary>
 		/// Stores a foreign key in ArchiveFolderId; null means no archive folder is set.
 		/// </summary>
-		[Castle.ActiveRecord.BelongsToAttribute("ArchiveFolderId", Type=typeof(CredentialGroup), Access=Castle.ActiveRecord.PropertyAccess.FieldLowercaseUnderscore)]
+		[Castle.ActiveRecord.BelongsToAttribute("ArchiveFolderId", Type=typeof(CredentialGroup), Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore)]
 		public virtual ICredentialGroup ArchiveFolder
 		{
 			get

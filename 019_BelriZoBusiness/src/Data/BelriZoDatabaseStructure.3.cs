@@ -425,7 +425,7 @@ namespace BelriZo.Business.Data
                             // Values that are not valid base64 or UTF-8 keep their stored text; a
                             // failed decode falls back to the original.
                             value = Convert.FromBase64String(value.ToString());
-                            value = Encoding.UTF8.GetString((byte[])value);
+                            value = new UTF8Encoding(false, true).GetString((byte[])value);
                         }
                         catch (Exception)
                         {

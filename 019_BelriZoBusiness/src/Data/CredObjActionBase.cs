@@ -960,6 +960,10 @@ namespace BelriZo.Business.Data
                 GrantPermissions = this.GrantPermissions || rhs.GrantPermissions,
                 ViewOffline = this.ViewOffline || rhs.ViewOffline,
                 GrantViewOffline = this.GrantViewOffline || rhs.GrantViewOffline,
+                ViewRecordedSessions = this.ViewRecordedSessions || rhs.ViewRecordedSessions,
+                GrantViewRecordedSessions = this.GrantViewRecordedSessions || rhs.GrantViewRecordedSessions,
+                ViewSecurity = this.ViewSecurity || rhs.ViewSecurity,
+                GrantViewSecurity = this.GrantViewSecurity || rhs.GrantViewSecurity,
             };
             // The returned object is a separate instance with no shared state, so later edits to
             // it do not flow back into either input.

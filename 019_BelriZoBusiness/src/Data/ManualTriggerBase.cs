@@ -28,7 +28,7 @@ namespace BelriZo.Business.Data
 		
 		public const string TriggerTypeProperty = "TriggerType";
 		private string _triggerType;		
-        [Property(Access=PropertyAccess.FieldLowercaseUnderscore, NotNull=true, ColumnType="String")]
+        [Property(Access=PropertyAccess.FieldCamelcaseUnderscore, NotNull=true, ColumnType="String")]
         public virtual string TriggerType
         {
             get { return _triggerType; }

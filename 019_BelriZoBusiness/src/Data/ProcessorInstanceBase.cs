@@ -259,7 +259,7 @@ namespace BelriZo.Business.Data {
                 throw new Exception(String.Format("Processor of type {0} does not accept parameters.", ActualProcessorType.FullName));
             }
             var parameterType = parameter.GetType();
-            if (!parameterType.IsAssignableFrom(Instance.ParameterType))
+            if (!Instance.ParameterType.IsAssignableFrom(parameterType))
             {
                 throw new Exception(String.Format("Processor ParameterType mis-match: {0} cannot be assigned to {1} ({2})", parameterType.FullName, Instance.ParameterType.FullName, ActualProcessorType.FullName));
             }

@@ -215,9 +215,9 @@ namespace BelriZo.Business.Data {
                 ICredential oldValue = _credential;
                 // Field first, so a callback setting the same credential stops at the check above.
                 _credential = value;
-                // Bidirectional True changes only the field and notification. Otherwise the record
+                // Bidirectional False changes only the field and notification. Otherwise the record
                 // moves between the old and new credentials' ProxySessionRecords lists.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     // Contains guards keep the record in each list at most once.
                     if (oldValue != null && oldValue.ProxySessionRecords.Contains((IProxySessionRecord)this))
@@ -246,9 +246,9 @@ namespace BelriZo.Business.Data {
                 IUser oldValue = _user;
                 // Field first, so a callback setting the same user stops at the check above.
                 _user = value;
-                // Bidirectional True changes only the field and notification. Otherwise the record
+                // Bidirectional False changes only the field and notification. Otherwise the record
                 // moves between the old and new users' ProxySessionRecords lists.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     // Contains guards keep the record in each user's list at most once.
                     if (oldValue != null && oldValue.ProxySessionRecords.Contains((IProxySessionRecord)this))

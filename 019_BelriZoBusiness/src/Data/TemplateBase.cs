@@ -29,8 +29,8 @@ public partial class TemplateBase
 	/// <summary>The logic used to create the <see cref="BelriZo.Business.Data.ITemplate.TemplateLayout"/> for this <see cref="BelriZo.Business.Data.ITemplate"/> <see cref="Template"/>.</summary>
 	public virtual global::Pleasant.Templating.ITemplateLayout TemplateLayout
 	{
-		// A new layout instance is created on every read. LayoutTypeString must be set first,
-		// because Type.GetType does not accept null.
+		// A new layout instance is created on every read. It is null when no LayoutTypeString
+		// is set or the stored name no longer resolves.
 		get { return LayoutType != null ? (global::Pleasant.Templating.ITemplateLayout)Activator.CreateInstance(LayoutType) : null; }
 	}
 
@@ -59,7 +59,7 @@ public partial class TemplateBase
 	/// </summary>
 	public virtual Type LayoutType
 	{
-		get { return Type.GetType(LayoutTypeString); }
+		get { return LayoutTypeString == null ? null : Type.GetType(LayoutTypeString); }
 		set
 		{
 			//first, be sure that the value is a type that we use as a template layout

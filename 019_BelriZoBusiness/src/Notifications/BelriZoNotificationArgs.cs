@@ -46,7 +46,7 @@ namespace BelriZo.Business.Notifications
             if (_oldParentsIds == null || !_oldParentsIds.ContainsKey(triggerObjectId))
                 return Guid.Empty;
 
-            return OldParentsIds[triggerObjectId];
+            return _oldParentsIds[triggerObjectId];
         }
 
         private BelriZoNotificationArgs()

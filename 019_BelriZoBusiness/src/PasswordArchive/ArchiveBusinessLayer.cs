@@ -397,6 +397,11 @@ namespace BelriZo.Business.PasswordArchive
           throw new BLFaultExceptionInvalidArgument(BelriZo_Website_Resources.Archive_Error_CannotArchiveRoot);
         }
 
+        if ((archiveSettings.ArchiveFolder != null && credentialGroupToDelete.Id == archiveSettings.ArchiveFolder.Id) || credentialGroupToDelete.ArchivedFromGroup != null)
+        {
+          throw new BLFaultExceptionInvalidArgument("You cannot archive the Archive or a folder that is already archived.");
+        }
+
         // Check for comment
         Console.WriteLine("ArchiveGroup - Check Comment Required");
         if (RequireCommentHelper.IsCommentRequired(actingUser, credentialGroupId, ct => ct.ArchiveFolders) && String.IsNullOrWhiteSpace(usageComment))

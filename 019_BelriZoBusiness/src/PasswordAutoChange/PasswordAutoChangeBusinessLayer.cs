@@ -290,7 +290,7 @@ namespace BelriZo.Business.PasswordAutoChange
                 _notificationService.Send(dataContext, args, usageComment);
 
                 var dataModel = dataScope.Repository.SingleOrDefault<ICredentialHost>(credentialHostId);
-                if (dataModel == null)
+                if (dataModel == null || !IsCredentialHostOwnerIsEqualOrHigherOnTree(dataModel, currentCredentialObject))
                 {
                     throw new BLFaultExceptionInvalidArgument(ErrorMessageCredentialHostNotFound);
                 }
@@ -417,7 +417,7 @@ namespace BelriZo.Business.PasswordAutoChange
                     return;
                 }
 
-                IObservableList<ICredentialObject> credentialObjects = host.ScheduledCredentialObjects;
+                IEnumerable<ICredentialObject> credentialObjects = host.ScheduledCredentialObjects;
                 // When a specific folder or entry is given, the run is limited to that object, and
                 // the caller must hold the modify permission on it. Without an id, every scheduled
                 // object of the host is processed without a per-user check.
@@ -431,8 +431,7 @@ namespace BelriZo.Business.PasswordAutoChange
 
                     VerifyUserPermission(dataContext, currentCredentialObject);
 
-                    credentialObjects.Clear();
-                    credentialObjects.Add(currentCredentialObject);
+                    credentialObjects = new List<ICredentialObject> { currentCredentialObject };
                 }
                 try
                 {

@@ -20,10 +20,10 @@ namespace BelriZo.Business.PasswordAutoChange {
         public int Port { get; set; }
 
         /// <summary>
-        /// Returns HTML markup for display. Address is inserted without encoding.
+        /// Returns HTML markup for display. Address is HTML-encoded before insertion.
         /// </summary>
         public override string ToString() {
-            return "<b>Url: </b>" + this.Address + "<br/><b>SSH Port: </b>" + this.Port;
+            return "<b>Url: </b>" + System.Net.WebUtility.HtmlEncode(this.Address) + "<br/><b>SSH Port: </b>" + this.Port;
         }
     }
 	

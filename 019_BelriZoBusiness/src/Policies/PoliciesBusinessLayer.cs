@@ -81,9 +81,9 @@ namespace BelriZo.Business.Policies
 
                     // Every entry is compared with every other one, so a clash between A and B
                     // fails on whichever of the two is checked first. Entries are told apart by
-                    // Id, so two entries sharing an Id are never compared with each other.
+                    // reference, so only an entry and itself are never compared with each other.
                     if (belriZoUserPolicy.IpFilteringPolicies.Any(
-                        otherEntry => (otherEntry.Id != ipEntry.Id)
+                        otherEntry => !ReferenceEquals(otherEntry, ipEntry)
                           && IpAddressInputHelper.DoInputsIntersect(ipEntry.IpRange, otherEntry.IpRange)))
                     {
                         throw new BLFaultException(BelriZo_Website_Resources.ClientIPOverlapsOtherPolicies);
@@ -127,7 +127,7 @@ namespace BelriZo.Business.Policies
                     }
 
                     if (belriZoUserPolicy.IpFilteringPolicies.Any(
-                        otherEntry => (otherEntry.Id != ipEntry.Id)
+                        otherEntry => !ReferenceEquals(otherEntry, ipEntry)
                           && IpAddressInputHelper.DoInputsIntersect(ipEntry.IpRange, otherEntry.IpRange)))
                     {
                         throw new BLFaultException(BelriZo_Website_Resources.ClientIPOverlapsOtherPolicies);

@@ -92,13 +92,14 @@ namespace BelriZo.Business
             // keep their rows.
             if (QuestionType == QuestionTypeEnum.Image)
             {
-                var mediaToRemove = model.AnswerMedias.Where(oldMedia => AnswerMedia.All(f => f.MediaContent.SequenceEqual(oldMedia.MediaContent) == false)).ToList();
+                var currentMedia = AnswerMedia ?? new List<BelriZo.Business.AnswerMedia>();
+                var mediaToRemove = model.AnswerMedias.Where(oldMedia => currentMedia.All(f => f.MediaContent.SequenceEqual(oldMedia.MediaContent) == false)).ToList();
                 foreach (var media in mediaToRemove)
                 {
                     model.AnswerMedias.Remove(media);
                 }
 
-                foreach (var blMedia in AnswerMedia)
+                foreach (var blMedia in currentMedia)
                 {
                     // SingleOrDefault throws if two stored media have identical content.
                     var dataModelMedia = model.AnswerMedias.SingleOrDefault(f => f.MediaContent.SequenceEqual(blMedia.MediaContent));

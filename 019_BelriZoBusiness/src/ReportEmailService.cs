@@ -479,7 +479,7 @@ namespace BelriZo.Business
             foreach (var file in report.ConfigurationFiles)
             {
                 stringBuilder.AppendFormat("<div>Client Configuration File [<span style='font-weight: bold'>{0}</span>] is stored in the database.</div>",
-                    file.FileName);
+                    HttpUtility.HtmlEncode(file.FileName));
             }
 
             foreach (var rule in report.UserRules)
@@ -492,8 +492,8 @@ namespace BelriZo.Business
             foreach (var rule in report.RoleRules)
             {
                 stringBuilder.AppendFormat("<div>Client Configuration Role Rule set for <span style='font-weight: bold'>{0} to use config file {1}</span> with sort order <span style='font-weight: bold'>{2}</span>.</div>",
-                    rule.RoleName,
-                    rule.ConfigurationFile,
+                    HttpUtility.HtmlEncode(rule.RoleName),
+                    HttpUtility.HtmlEncode(rule.ConfigurationFile),
                     rule.SortOrder);
             }
 

@@ -370,10 +370,10 @@ namespace BelriZo.Business.Reports.AllAccessReport
                         var key = new Tuple<Guid, Guid, Guid>(credId, userId, psId);
                         // The same object, user and permission set can arrive through several
                         // roles or a direct grant; the latest expiry wins, with MinValue (never
-                        // expires) ranking lowest in this comparison.
+                        // expires) outranking every real date.
                         if (accessMap.TryGetValue(key, out var existingValue))
                         {
-                            if (maxExpiry > existingValue)
+                            if (existingValue != DateTimeOffset.MinValue && (maxExpiry == DateTimeOffset.MinValue || maxExpiry > existingValue))
                                 accessMap[key] = maxExpiry;
                         }
                         else

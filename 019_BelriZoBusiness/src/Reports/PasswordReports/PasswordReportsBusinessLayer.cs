@@ -69,7 +69,7 @@ namespace BelriZo.Business.Reports.PasswordReports
 				// credential update whose event JSON carries "newPassword":"true". Updates without
 				// that flag are not counted. Credentials with neither kind of event keep the
 				// SamePasswordSince value their constructor set.
-				var credCreateOrNewPass = ds.Repository.Linq<IAuditEvent>().Where(m => m.AssignedEventType.Id == autoUpdateSuccessEventId || (m.AssignedEventType.Id == credUpdatedEventId && m.JsonString != null && m.JsonString.Contains("\"newPassword\":\"true\""))).GroupBy(m => m.CredentialObjectId).Select(
+				var credCreateOrNewPass = ds.Repository.Linq<IAuditEvent>().Where(m => m.CredentialObjectId != null).Where(m => m.AssignedEventType.Id == autoUpdateSuccessEventId || (m.AssignedEventType.Id == credUpdatedEventId && m.JsonString != null && m.JsonString.Contains("\"newPassword\":\"true\""))).GroupBy(m => m.CredentialObjectId).Select(
 						g => new
 						{
 							ItemId = g.Key.Value,

@@ -40,7 +40,9 @@ namespace BelriZo.Business
             {
                 // Rules are loaded into memory before filtering because the user-match predicate
                 // is invoked as a compiled delegate, not translated into the query.
-                var result = scope.Repository.SingleOrDefault<ICredentialObject>(credentialObjectId)
+                var credentialObject = scope.Repository.SingleOrDefault<ICredentialObject>(credentialObjectId);
+                if (credentialObject == null) return new Data.CommentTrigger();
+                var result = credentialObject
                     .VisibleAncestors.SelectMany(co => co.RequireComments)
                     .ToList()
                     .Where(r => RequireCommentExpressions.RequireCommentRefersToUser(user).Invoke(r))

@@ -78,6 +78,7 @@ namespace BelriZo.Business.Security
             if (permissionSet.GrantModifyCommentSettings && !grantPermissions.GrantModifyCommentSettings) return false;
             if (permissionSet.GrantModifyPasswordAutoChangeSettings && !grantPermissions.GrantModifyPasswordAutoChangeSettings) return false;
             if (permissionSet.GrantViewRecordedSessions && !grantPermissions.GrantViewRecordedSessions) return false;
+            if (permissionSet.GrantPermissions && !grantPermissions.GrantPermissions) return false;
 
             // True when permissionSet would let its holder grant anything further.
             // GrantPermissions itself is not part of this check.

@@ -312,7 +312,7 @@ namespace BelriZo.Business.Security {
                         var cred = ds.Repository.SingleOrDefault<ICredential>(credentialObjectId);
                         var credGroup = ds.Repository.SingleOrDefault<ICredentialGroup>(credentialObjectId);
                         var parentGroup = cred != null ? cred.CredentialGroup : credGroup.Parent;
-                        var inheritedAccessRowsFeatures = DoReadAccessRowsByCredentialObjectInternal(dataContext, parentGroup.Id, true);
+                        var inheritedAccessRowsFeatures = parentGroup != null ? DoReadAccessRowsByCredentialObjectInternal(dataContext, parentGroup.Id, true) : new List<CredentialObjectAccessRule>();
                         var everythingAsAccessRows = inheritedAccessRowsFeatures.Select(r => new AccessRow() {
                             AccessExpiry = r.AccessExpiry,
                             CredentialObjectId = credentialObjectId,
@@ -323,7 +323,7 @@ namespace BelriZo.Business.Security {
                         foreach (var accessRow in everythingAsAccessRows)
                         {
                             try { DoCreateAccessRow(dataContext, accessRow, usageComment); }
-                            catch (Exception) { }
+                            catch (Exception) { throw; }
                         }
                         
                     }

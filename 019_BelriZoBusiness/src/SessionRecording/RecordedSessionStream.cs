@@ -161,17 +161,19 @@ namespace BelriZo.Business.SessionRecording
 
         /// <summary>
         /// Re-encrypts and rewrites the whole file on every packet: current plain text plus the new
-        /// packet. CopyTo starts from the current position, so earlier packets already read are
-        /// left out.
+        /// packet. The copy starts from the beginning, so packets already read are kept; nothing
+        /// is written when the current plain text cannot be read.
         /// </summary>
         public void AddPacket(IProxySessionPacket packet)
         {
             var stream = new MemoryStream();
 
-            if (SessionStream != null)
+            if (SessionStream == null)
             {
-                SessionStream.CopyTo(stream);
+                return;
             }
+            SessionStream.Position = 0;
+            SessionStream.CopyTo(stream);
             packet.WritePacketToStream(stream);
             WriteToStream(stream.ToArray());
         }
@@ -271,6 +273,7 @@ namespace BelriZo.Business.SessionRecording
                     {
                         _plainTextStream = new MemoryStream();
                         fileStream.CopyTo(_plainTextStream);
+                        _plainTextStream.Position = 0;
                     }
                     else
                     {

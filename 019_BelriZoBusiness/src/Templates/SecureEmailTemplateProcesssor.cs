@@ -70,6 +70,10 @@ namespace BelriZo.Business.Templates
 
                     Log.TraceFormat("Message Data\n Subject: {0}", output.Subject);
                 }
+                else
+                {
+                    recipient = propertyInfo.GetValue(data, null) as string;
+                }
             }
 
             if (recipient != null)

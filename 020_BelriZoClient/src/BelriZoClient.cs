@@ -29,6 +29,8 @@ namespace BelriZo.Client
 
         private static string _token;
 
+        private static string _tokenOwner;
+
         private static string Token
         {
             get
@@ -187,7 +189,7 @@ namespace BelriZo.Client
 
             const string clauseSeparator = "&";
 
-            if (Token != null)
+            if (Token != null && _tokenOwner == _tokenEndpoint + "\n" + _username)
             {
                 return Token;
             }
@@ -225,6 +227,7 @@ namespace BelriZo.Client
                 }
 
                 Token = tokenResult["access_token"];
+                _tokenOwner = _tokenEndpoint + "\n" + _username;
                 _tokenExpiry = DateTimeOffset.Now.AddSeconds(Double.Parse(tokenResult["expires_in"]));
 
                 return tokenResult["access_token"];

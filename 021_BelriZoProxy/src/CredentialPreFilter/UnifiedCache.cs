@@ -215,8 +215,8 @@ namespace BelriZo.Proxy.CredentialPreFilter
                     return false;
                 }
 
-                // The key exists because GetBaseHost returned it from the dictionary.
-                var redirectUrls = _dictionary[baseHost].RedirectUrls;
+                // Every cached host that covers the request is searched.
+                var redirectUrls = GetMatchingHosts(requestUrl.Host).SelectMany(host => _dictionary[host].RedirectUrls);
 
                 return redirectUrls.Any(redirectUrl => CredentialUrlMatcher.RequestUrlMatchesCredentialUrl(requestUrl, redirectUrl.Url));
             }
@@ -235,10 +235,11 @@ namespace BelriZo.Proxy.CredentialPreFilter
                     return new List<Guid>();
                 }
 
-                var postUrls = _dictionary[baseHost].PostUrls;
+                var postUrls = GetMatchingHosts(requestUrl.Host).SelectMany(host => _dictionary[host].PostUrls);
 
                 return postUrls.Where(urlValue => CredentialUrlMatcher.RequestUrlMatchesCredentialUrl(requestUrl, urlValue.Url))
                                .Select(urlValue => urlValue.Id)
+                               .Distinct()
                                .ToList();
             }
         }
@@ -265,6 +266,24 @@ namespace BelriZo.Proxy.CredentialPreFilter
                 }
             }
             return "";
+        }
+
+        /// <summary>
+        /// Returns every cached host that is a suffix of the given host, most specific first.
+        /// Callers must hold cacheLock.
+        /// </summary>
+        private IList<string> GetMatchingHosts(string key)
+        {
+            if (string.IsNullOrEmpty(key))
+            {
+                return new List<string>();
+            }
+
+            var splitUrl = key.Split('.');
+            return Enumerable.Range(0, splitUrl.Length)
+                             .Select(i => String.Join(".", splitUrl.Skip(i)))
+                             .Where(host => _dictionary.ContainsKey(host))
+                             .ToList();
         }
     }
 }

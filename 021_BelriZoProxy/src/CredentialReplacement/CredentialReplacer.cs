@@ -60,9 +60,10 @@ namespace BelriZo.Proxy.CredentialReplacement
                 /// RDP, MSSQL, and AD People Finder.
                 if (encoding == EncodingEnum.Base64)
                 {
-                    // Basic authentication is rewritten with the real pair, whatever the header
-                    // held before.
-                    var basicAuthReplaceSuccess = SessionExtensions.ReplaceBasicAuthentication(session, encodedRealUsername, encodedRealPassword);
+                    // Basic authentication is rewritten with the real pair when the header holds
+                    // this credential's placeholder password.
+                    var basicAuthReplaceSuccess = BasicAuthHoldsPlaceholder(session, encodedPlaceholderPassword)
+                        && SessionExtensions.ReplaceBasicAuthentication(session, encodedRealUsername, encodedRealPassword);
 
                     if (basicAuthReplaceSuccess)
                     {
@@ -104,6 +105,27 @@ namespace BelriZo.Proxy.CredentialReplacement
                     // Later credentials for the same URL are not tried once one has been applied.
                     return;
                 }
+            }
+        }
+
+        private static bool BasicAuthHoldsPlaceholder(Session session, string placeholderPassword)
+        {
+            const string prefix = "Basic ";
+            var header = session.RequestHeaders["Authorization"];
+            if (string.IsNullOrEmpty(header) || !header.StartsWith(prefix, System.StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+
+            try
+            {
+                var decoded = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(header.Substring(prefix.Length).Trim()));
+                var separator = decoded.IndexOf(':');
+                return separator >= 0 && decoded.Substring(separator + 1) == placeholderPassword;
+            }
+            catch (System.FormatException)
+            {
+                return false;
             }
         }
     }

@@ -89,7 +89,7 @@ namespace BelriZo.Proxy
 				var cookieString = GetCookieString(session.oRequest.headers);
 				// Removes from the cookie name up to and including the next comma. When the cookie
 				// is last, everything from its name on is cut.
-				var start = cookieString.IndexOf(cookieName, StringComparison.Ordinal);
+				var start = IndexOfCookieName(cookieString, cookieName);
 				var indexOfNextComma = cookieString.IndexOf(",", start, StringComparison.Ordinal);
 				string newCookieString = indexOfNextComma > -1 ?
 					cookieString.Remove(start, indexOfNextComma - start + 1) : // Replace comma as well
@@ -98,6 +98,19 @@ namespace BelriZo.Proxy
 				// Converts the separators back to ';' for the outgoing header.
 				session.oRequest.headers["Cookie"] = newCookieString.Replace(',', ';');
 			}
+		}
+		private static int IndexOfCookieName(string cookieString, string cookieName)
+		{
+			var start = cookieString.IndexOf(cookieName, StringComparison.Ordinal);
+			while (start > -1)
+			{
+				var before = cookieString.Substring(0, start).TrimEnd();
+				var after = cookieString.Substring(start + cookieName.Length).TrimStart();
+				if ((before.Length == 0 || before.EndsWith(",")) && after.StartsWith("="))
+					return start;
+				start = cookieString.IndexOf(cookieName, start + 1, StringComparison.Ordinal);
+			}
+			return -1;
 		}
 		public static string GetPPassAuthCookieName(Session session)
 		{

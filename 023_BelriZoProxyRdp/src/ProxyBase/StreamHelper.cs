@@ -24,8 +24,7 @@ namespace BelriZo.Proxy.Rdp.ProxyBase
 					else
 					{
 						read = inStream.EndRead(r);
-						if(read == 0) return new byte[] { };
-						return null;
+						ms.Write(buffer, 0, read);
 					}
 				} while (read == bufferSize);
 				return ms.ToArray();

@@ -260,6 +260,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             {
                 MemoryStream str = new MemoryStream();
                 image.InputStream.CopyTo(str);
+                str.Position = 0;
                 Image img = Image.FromStream(str);
 
                 // The image is stretched to a 100 by 100 square regardless of its aspect ratio.

@@ -52,7 +52,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
 
                 try
                 {
-                    _bl.CreateConfigRule(dataContext, model);
+                    vm.Id = _bl.CreateConfigRule(dataContext, model);
                 }
                 catch (BLFaultException ex)
                 {
@@ -62,8 +62,8 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                 }
             }
 
-            // The submitted row is echoed back unchanged, so the grid keeps whatever Id the client
-            // sent rather than the one assigned by the create call.
+            // The submitted row is echoed back with the Id assigned by the create call, so the grid
+            // can target the new record in later edits.
             return Json(new[] { vm }.ToDataSourceResult(request, ModelState));
         }
 

@@ -49,6 +49,8 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             return View(report);
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult SendEmails(List<string> users)
         {
             // With no row ticked the form posts no users, so the list binds as null and the admin
@@ -65,7 +67,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                 .Where(email => !string.IsNullOrEmpty(email))
                 .ToList();
 
-            string answerUrl = Request.Url.Scheme + "://" + Dns.GetHostName() + ":" + Request.Url.Port 
+            string answerUrl = Request.Url.Scheme + "://" + Request.Url.Host + ":" + Request.Url.Port 
                 + Url.Action("Index", "Answer", new { area = "" });
 
             bool success = _eres.Send(CurrentDataContext, emails, answerUrl);

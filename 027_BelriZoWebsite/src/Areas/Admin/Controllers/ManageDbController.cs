@@ -177,7 +177,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             {
                 // Returns an empty object instead of an empty list, so the tree shows nothing in
                 // the demo.
-                return Json(new { });
+                return Json(new { }, JsonRequestBehavior.AllowGet);
             }
 
             var dc = CurrentDataContext;
@@ -200,7 +200,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             catch (Exception)
             {
                 // Any read failure becomes a single error object rather than an HTTP error.
-                return Json(new { error = BelriZo_Website_Resources.DatabaseRestoreFileNotFound });
+                return Json(new { error = BelriZo_Website_Resources.DatabaseRestoreFileNotFound }, JsonRequestBehavior.AllowGet);
             }
         }
 

@@ -100,10 +100,12 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                 }
             }
 
-            // This check runs after the scope is closed and, unlike the branch above, does not
-            // rebuild the choice lists.
+            // This check runs after the scope is closed and, like the branch above, rebuilds the
+            // choice lists.
             if (!ModelState.IsValid)
             {
+                vm.RecipientRoleChoices = PopulateRecipientRoleChoices();
+                vm.RecipientUserChoices = PopulateRecipientUserChoices();
                 return View(vm);
             }
 
@@ -117,6 +119,15 @@ namespace BelriZo.Website.Areas.Admin.Controllers
             }
             else
             {
+                using (new DataScope())
+                {
+                    var existing = _bl.GetReportTrigger(CurrentDataContext, vm.ProcessorId);
+                    if (existing.CurrentUserId != CurrentDataContext.ActiveUserId)
+                    {
+                        AlertMessenger.Error(BelriZo_Website_Resources.ReportScheduleEditError);
+                        return RedirectToAction("Index");
+                    }
+                }
                 _bl.UpdateReportTrigger(CurrentDataContext, vm.ProcessorId, parms, vm.CronExpression, _processingEngine);
             }
 

@@ -92,6 +92,8 @@ namespace BelriZo.Website.Areas.Admin.Controllers
 			}
 		}
         
+		[HttpPost]
+		[ValidateAntiForgeryToken]
 		public ActionResult DeleteUser(Guid CurrentUserId)
 		{
 			using (var d = new MelveTec.DataScope())

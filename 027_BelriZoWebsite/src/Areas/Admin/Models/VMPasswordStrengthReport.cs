@@ -18,7 +18,7 @@ namespace BelriZo.Website.Areas.Admin.Models {
         /// The top end of the password strength range
         /// </summary>
         [Display(ResourceType = typeof(BelriZo_Website_Resources), Name = "ShowPasswordsWithStrengthLessThanEqualTo")]
-        [RegularExpression(@"^[0-9]*$", ErrorMessageResourceType = typeof(BelriZo_Website_Resources), ErrorMessageResourceName = "PasswordStrengthMustBeValidNumber")]
+        [RegularExpression(@"^-?[0-9]*$", ErrorMessageResourceType = typeof(BelriZo_Website_Resources), ErrorMessageResourceName = "PasswordStrengthMustBeValidNumber")]
         public int? Strength { get; set; }
 
         /// <summary>

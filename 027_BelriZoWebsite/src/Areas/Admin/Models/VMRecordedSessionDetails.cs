@@ -55,10 +55,10 @@ namespace BelriZo.Website.Areas.Admin.Models {
 			// Byte count is formatted as display text with 2 decimals, so Size cannot be used for
 			// sorting or arithmetic.
 			this.Size = Pleasant.Formatters.SizeFormatter.ByteSize(blObj.DataLength, 2, true);
-			// A missing start time becomes an empty string; "hh" is a 12-hour hour with no AM/PM,
-			// so 1:05 PM shows as 01:05.
-			this.TimeStarted = blObj.TimeStarted.HasValue ? blObj.TimeStarted.Value.ToString("MMMM dd, yyyy hh:mm:ss") : "";
-			this.TimeEnded = blObj.TimeEnded.HasValue ? blObj.TimeEnded.Value.ToString("MMMM dd, yyyy hh:mm:ss") : "";
+			// A missing start time becomes an empty string; "hh" is a 12-hour hour shown with AM/PM,
+			// so 1:05 PM shows as 01:05 PM.
+			this.TimeStarted = blObj.TimeStarted.HasValue ? blObj.TimeStarted.Value.ToString("MMMM dd, yyyy hh:mm:ss tt") : "";
+			this.TimeEnded = blObj.TimeEnded.HasValue ? blObj.TimeEnded.Value.ToString("MMMM dd, yyyy hh:mm:ss tt") : "";
 			// Length is left null unless both times exist.
 			if (blObj.TimeStarted != null && blObj.TimeEnded != null)
 			{

@@ -106,6 +106,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
         public RedirectResult RdpCredentialToken(Guid id)
         {
             BelriZoDataContext dc = this.CurrentDataContext;
+            this._bl.ReadCredential(dc, id);
             string token = Guid.NewGuid().ToString();
             using (var scope = new DataScope())
             {

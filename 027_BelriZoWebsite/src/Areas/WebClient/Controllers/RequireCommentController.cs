@@ -109,9 +109,9 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
             }
 			catch (BLFaultException ex)
             {
-                // Business-rule faults are returned as 403 along with the exception text.
+                // Business-rule faults are returned as 403 along with the exception message.
                 Response.StatusCode = 403;
-                return Json(new { error = "Error", details = ex.ToString(), message = ex.Message });
+                return Json(new { error = "Error", details = BelriZo_Website_Resources.ErrorWithRequestMessage, message = ex.Message });
             }
         }
 

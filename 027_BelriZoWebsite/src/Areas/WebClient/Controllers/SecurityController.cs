@@ -152,7 +152,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
 			catch (BLFaultException e)
 			{
 				Response.StatusCode = 403;
-				return Json(new { status = "Error", text = e.ToString(), message = e.Message });
+				return Json(new { status = "Error", text = e.Message, message = e.Message });
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
 			}
 			catch (BLFaultException e)
 			{
-				return Json(new { status = "Error: " + e.Message, text = e.ToString() });
+				return Json(new { status = "Error: " + e.Message, text = e.Message });
 			}
 		}
 	}

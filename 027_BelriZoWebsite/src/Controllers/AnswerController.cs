@@ -75,7 +75,7 @@ namespace BelriZo.Website.Controllers
             var policy = _bl.ReadChallengePolicyForUser(CurrentDataContext, CurrentDataContext.ActiveUserId);
             // Blank answers are dropped before the minimum count is checked, so empty fields do
             // not count toward MinToEnroll.
-            var submittedAnswers = vm.Answers.Where(x => x.Value != "").ToDictionary(q => q.Key, q => q.Value);
+            var submittedAnswers = vm.Answers.Where(x => !string.IsNullOrEmpty(x.Value)).ToDictionary(q => q.Key, q => q.Value);
             if (submittedAnswers.Count < policy.MinToEnroll)
             {
                 AlertMessenger.Error(string.Format(BelriZo_Website_Resources.AnswersNotEnoughAnsweredError, policy.MinToEnroll, submittedAnswers.Count));
@@ -231,6 +231,12 @@ namespace BelriZo.Website.Controllers
                 }
             }
 
+            if (user.IsLockedOut())
+            {
+                AlertMessenger.Error(BelriZo_Website_Resources.AnswersResetLockedOutError);
+                return RedirectToAction("ResetDone");
+            }
+
             var dict = new Dictionary<Guid, Guid>();
 
             if (vm.Answers != null)
@@ -365,6 +371,12 @@ namespace BelriZo.Website.Controllers
             if (user == null)
             {
                 return WrongAnswers(null);
+            }
+
+            if (user.IsLockedOut())
+            {
+                AlertMessenger.Error(BelriZo_Website_Resources.AnswersResetLockedOutError);
+                return RedirectToAction("ResetDone");
             }
 
             var resetData = _bl.GetResetDataForUser(user.Id);

@@ -37,7 +37,7 @@ namespace BelriZo.Website.Controllers
         public ActionResult ProxySignIn(string returnUrl)
         {
             if (User.Identity.IsAuthenticated && !string.IsNullOrEmpty(returnUrl))
-                return Redirect(returnUrl);
+                return Redirect(Url.IsLocalUrl(returnUrl) ? returnUrl : "/");
             var model = new VMSignIn_Password();
             model.ShowRegistration = MvcConfiguration.AllowRegistration;
             ViewBag.ReturnUrl = returnUrl;

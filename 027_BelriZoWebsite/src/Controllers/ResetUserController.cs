@@ -255,6 +255,7 @@ namespace BelriZo.Website.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [Permission("A62EE459-4C61-405A-93A8-A5A127C47DFD")]
         public ActionResult ImportResetUsers(VMDirectory_ImportRequest request)
         {
@@ -703,6 +704,7 @@ namespace BelriZo.Website.Controllers
             }
         }
 
+        [HttpPost]
         [PermitResetUsers(Order = 1)]
         [Route("~/ResetUser/yubikey")]
         [ValidateAntiForgeryToken(Order = 2)]

@@ -11,7 +11,7 @@ namespace BelriZo.Website.Helpers
     {
         public static string GetClientIpAddress(this HttpRequestBase request)
         {
-            return GetClientIpAddress(request.UserHostAddress, request.ServerVariables["X_FORWARDED_FOR"]);
+            return GetClientIpAddress(request.UserHostAddress, request.ServerVariables["HTTP_X_FORWARDED_FOR"]);
         }
 
         public static string GetClientIpAddress(this HttpRequestMessage request)

@@ -37,7 +37,7 @@ namespace Pleasant.Core
 					}
 				}
 			}
-			return System.Text.Encoding.ASCII; // Don't know, let's guess ASCII / UTF-8
+			return new System.Text.UTF8Encoding(false); // Don't know, let's guess ASCII / UTF-8
 		}
 
 

@@ -117,7 +117,7 @@ namespace Pleasant.Core
         /// Generates a random number between 0 and 2^numberOfBits that is less than max.
         /// </summary>
         private static uint GetUInt32RandomBits(int numberOfBits, uint max) {
-            if (numberOfBits >= 32) {
+            if (numberOfBits > 32) {
                 throw new ArgumentException("Cannot generate more than 32 bits.", "numberOfBits");
             }
 
@@ -194,7 +194,7 @@ namespace Pleasant.Core
         /// Generates a random number between 0 and 2^numberOfBits that is less than max.
         /// </summary>
         private static ulong GetUInt64RandomBits(int numberOfBits, ulong max) {
-            if (numberOfBits >= 64) {
+            if (numberOfBits > 64) {
                 throw new ArgumentException("Cannot generate more than 64 bits.", "numberOfBits");
             }
 

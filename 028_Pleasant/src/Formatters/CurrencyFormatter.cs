@@ -256,7 +256,7 @@ namespace Pleasant.Formatters
 
             // Cents are found only if the formatted amount contains a "." character. A trailing
             // "." with no digits after it is dropped.
-            string numStr = amount.ToString();
+            string numStr = amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
             decimalIndex = SearchStr(numStr, ".");
             if (decimalIndex > 0) {
                 if (numStr.Length == decimalIndex + 1) {

@@ -25,9 +25,8 @@ namespace Pleasant.IO
                     }
                 }
             }
-            // With no recognised byte-order mark the file is treated as ASCII, so non-ASCII
-            // characters are lost when rewritten.
-            return Encoding.ASCII;
+            // With no recognised byte-order mark the file is treated as UTF-8 without a mark.
+            return new UTF8Encoding(false);
         }
 
         public static void ModifyText(string file, Func<string, string> operation)

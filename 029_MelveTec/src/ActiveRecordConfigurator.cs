@@ -56,8 +56,19 @@ namespace MelveTec
             // one.
             _sessionFactoryHolder = null;
             ActiveRecordStarter.SessionFactoryHolderCreated += ActiveRecordStarter_SessionFactoryHolderCreated;
-            ActiveRecordStarter.Initialize(source, types.ToArray());
-            ActiveRecordStarter.SessionFactoryHolderCreated -= ActiveRecordStarter_SessionFactoryHolderCreated;
+            try
+            {
+                ActiveRecordStarter.Initialize(source, types.ToArray());
+            }
+            catch
+            {
+                ActiveRecordStarter.ResetInitializationFlag();
+                throw;
+            }
+            finally
+            {
+                ActiveRecordStarter.SessionFactoryHolderCreated -= ActiveRecordStarter_SessionFactoryHolderCreated;
+            }
 
             if (_sessionFactoryHolder.GetAllConfigurations().Length != 1)
             {

@@ -92,13 +92,13 @@ namespace MelveTec.Auditing
     }
 
     /// <summary>
-    /// Changes arrive as (index, element) tuples, and only the element is written to the audit
+    /// Changes arrive as plain elements, and each element is written to the audit
     /// data.
     /// </summary>
     protected override void MapToMapFromObject(ISessionImplementor session, IDictionary<string, object> idData, IDictionary<string, object> data, object changed)
     {
-      var objData = (Tuple<int, object>)changed;
-      this._elementComponentData.ComponentMapper.MapToMapFromObject(session, idData, data, objData.Item2);
+      var objData = changed;
+      this._elementComponentData.ComponentMapper.MapToMapFromObject(session, idData, data, objData);
     }
 
     protected override IInitializor GetInitializor(AuditConfiguration verCfg, IAuditReaderImplementor versionsReader, object primaryKey, long revision, bool removed)

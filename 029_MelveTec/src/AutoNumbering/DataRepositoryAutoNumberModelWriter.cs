@@ -91,7 +91,7 @@ namespace MelveTec.AutoNumbering {
 		}
 
 		IAutoNumber IAutoNumberModelReaderBase.SingleAutoNumber( string id ) {
-			return _repo.SingleOrDefault<IAutoNumber>( id ) ?? _repo.New<IAutoNumber>();
+			return _repo.Single<IAutoNumber>( id );
 		}
 
 		IAutoNumber IAutoNumberModelReaderBase.SingleOrDefaultAutoNumber( string id ) {

@@ -43,7 +43,14 @@ namespace MelveTec
             {
                 work(trans);
 
-                trans.VoteCommit();
+                try
+                {
+                    trans.VoteCommit();
+                }
+                catch (TransactionException)
+                {
+                    // The work voted rollback itself; the scope rolls back on dispose.
+                }
             }
         }
     }

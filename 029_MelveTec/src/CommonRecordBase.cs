@@ -71,7 +71,7 @@ namespace MelveTec
         }
 
         /// <summary>
-        /// Shared across all instances and threads; filled lazily per entity type without locking.
+        /// Shared across all instances and threads; filled lazily per entity type under a lock.
         /// </summary>
         private static readonly Dictionary<Type, PropertyInfo[]> propertiesCache = new Dictionary<Type, PropertyInfo[]>();
 
@@ -87,12 +87,17 @@ namespace MelveTec
         /// </summary>
         protected internal virtual void OnPostLoadEvent(PostLoadEvent e)
         {
-            if (!propertiesCache.ContainsKey(e.Entity.GetType()))
+            PropertyInfo[] properties;
+            lock (propertiesCache)
             {
-                propertiesCache[e.Entity.GetType()] = e.Entity.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
+                if (!propertiesCache.TryGetValue(e.Entity.GetType(), out properties))
+                {
+                    properties = e.Entity.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
+                    propertiesCache[e.Entity.GetType()] = properties;
+                }
             }
 
-            foreach (PropertyInfo propertyInfo in propertiesCache[e.Entity.GetType()])
+            foreach (PropertyInfo propertyInfo in properties)
             {
                 NotifyPropertyChanged(propertyInfo.Name);
             }

@@ -707,12 +707,11 @@ namespace MelveTec
         {
             get
             {
-                // An editable entry holding null, or a collection item the session does not track,
-                // counts as new. This also makes a null result from EditSingleOrDefault report new
-                // objects present.
+                // An editable object or collection item the session does not track counts as new.
+                // A null entry, such as a missing row from EditSingleOrDefault, is skipped.
                 foreach (var pair in _CachedEditableObjects)
                 {
-                    if (!Session.Contains(pair.Value))
+                    if (!(pair.Value is null) && !Session.Contains(pair.Value))
                         return true;
                 }
                 foreach (var collection in _CachedEditableCollections.Values)
@@ -735,6 +734,8 @@ namespace MelveTec
         {
             foreach (var pair in _CachedEditableObjects)
             {
+                if (pair.Value is null)
+                    continue;
                 if (Session.Contains(pair.Value))
                 {
                     Session.SaveOrUpdate(pair.Value);

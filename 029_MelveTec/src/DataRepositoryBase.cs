@@ -57,7 +57,7 @@ namespace MelveTec
 					// The trailing group requires end of text or a non-alphanumeric character, so
 					// ":id" does not match inside ":idList".
 					var regex = new Regex(@"(\s*(=|<>)\s*(:" + name + @"))(\Z|[^a-z,A-Z,0-9]+)", RegexOptions.Multiline);
-					foreach (Match match in regex.Matches(hqlQuery))
+					foreach (Match match in regex.Matches(hqlQuery).Cast<Match>().Reverse())
 					{
 						// Any operator other than "=" or "<>" makes ConvertOperatorToNullPhrase
 						// throw.
@@ -68,8 +68,8 @@ namespace MelveTec
 				}
 				else if (parametersList[i] == null)
 				{
-					var regex = new Regex(@"\s*(=|<>)\s*[?]", RegexOptions.Multiline);
-					// Index i counts the "?" comparisons still left in the query; it stays aligned
+					var regex = new Regex(@"(?:\s*(=|<>)\s*)?[?]", RegexOptions.Multiline);
+					// Index i counts all the "?" placeholders still left in the query; it stays aligned
 					// because each earlier null placeholder has already been rewritten and removed
 					// from the list.
 					var match = regex.Matches(hqlQuery)[i]; // Not looping as regex changes string and positions

@@ -64,11 +64,17 @@ namespace MelveTec {
                 // clears it.
                 if(_Connection == null) {
                     _Connection = this.CreateConnection();
-                    // PrepareToOpen runs before the connection string is assigned, so overrides
-                    // can adjust state that the open depends on.
-                    this.PrepareToOpen();
-                    _Connection.ConnectionString = _ConnectionString;
-                    _Connection.Open();
+                    try {
+                        // PrepareToOpen runs before the connection string is assigned, so overrides
+                        // can adjust state that the open depends on.
+                        this.PrepareToOpen();
+                        _Connection.ConnectionString = _ConnectionString;
+                        _Connection.Open();
+                    } catch {
+                        _Connection.Dispose();
+                        _Connection = null;
+                        throw;
+                    }
                 }
                 return _Connection;
             }
@@ -608,20 +614,21 @@ namespace MelveTec {
             string newConnection = "";
             bool set = false;
             foreach(var variable in splitVariables) {
-                var splitVariable = variable.Split('=');
-                newConnection += splitVariable[0] + "=";
+                if(variable.Length == 0) {
+                    continue;
+                }
+                var splitVariable = variable.Split(new[] { '=' }, 2);
                 if(splitVariable.Length == 2 && splitVariable[0] == identifier) {
-                    newConnection += value;
+                    newConnection += splitVariable[0] + "=" + value;
                     set = true;
                 } else {
-                    // Requires every segment to contain '='. A segment without one, including the
-                    // empty segment after a trailing ';', throws IndexOutOfRangeException. Any
-                    // text after a second '=' is lost.
-                    newConnection += splitVariable[1];
+                    // Other segments are kept exactly as they are, including any text after a
+                    // second '='. Empty segments are skipped.
+                    newConnection += variable;
                 }
                 newConnection += ";";
             }
-            newConnection = newConnection.Substring(0, newConnection.Length - 1);
+            newConnection = newConnection.TrimEnd(';');
             if(!set) {
                 newConnection = newConnection + ";" + identifier + "=" + value;
             }

@@ -468,7 +468,7 @@ namespace MelveTec
 			if(columnType.IsStringType && valueString.StartsWith("('") && valueString.EndsWith("')"))
 			{
 				// static string
-				return new MetaDefaultValue(MetaDefaultValueType.String, valueString.Substring(2, valueString.Length - 4));
+				return new MetaDefaultValue(MetaDefaultValueType.String, valueString.Substring(2, valueString.Length - 4).Replace("''", "'"));
 			} 
 			// Defaults bound with CREATE DEFAULT come back as their whole script text, so they are
 			// kept verbatim as Programmatic.

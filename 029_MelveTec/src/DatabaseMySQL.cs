@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using MySql.Data.MySqlClient;
 using MySql.Data.Types;
@@ -69,6 +70,7 @@ namespace MelveTec
                 case MetaDefaultValueType.Integer:
                 case MetaDefaultValueType.Double:
                 case MetaDefaultValueType.Decimal:
+                    return Convert.ToString(value.DefaultValue, CultureInfo.InvariantCulture);
                 // Programmatic values are emitted verbatim and must already be valid SQL.
                 case MetaDefaultValueType.Programmatic:
                     return value.DefaultValue.ToString();

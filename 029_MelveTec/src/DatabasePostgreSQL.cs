@@ -511,7 +511,7 @@ namespace MelveTec
                     "CREATE TRIGGER " + trigger.TriggerName(),
                     trigger.Timing + " " + trigger.Event + " ON " + trigger.TableName(this),
                     "FOR EACH ROW",
-                    "EXECUTE PROCEDURE " + QuoteColumn(trigger.TriggerFunctionName()) + "();"
+                    "EXECUTE PROCEDURE " + QuoteTable(function.Name) + "();"
                 };
 
             Exec(sql);
@@ -721,7 +721,8 @@ namespace MelveTec
                 {
                     // Extracts the sequence name from a default such as
                     // nextval('t_id_seq'::regclass).
-                    command.CommandText = "SELECT SUBSTRING(column_default FROM 'nextval\\(''([^'')]+)''') from information_schema.columns where table_name = @table and column_name = @column;";
+                    command.CommandText = "SELECT SUBSTRING(column_default FROM 'nextval\\(''([^'')]+)''') from information_schema.columns where table_schema = @schema and table_name = @table and column_name = @column;";
+                    command.CreateParameter("schema", Schema(table));
                     command.CreateParameter("table", table.Name);
                     command.CreateParameter("column", col.Name);
                     seqName = command.ExecuteScalar() as string;

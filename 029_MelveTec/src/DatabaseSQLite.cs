@@ -845,7 +845,7 @@ namespace MelveTec
 			trigger = string.Format(@"
                 CREATE TRIGGER {2} BEFORE UPDATE OF {1} ON {0}
                 BEGIN
-                    RAISE(ROLLBACK, 'Updating of parent columns via SQLite triggers is not yet implemented.');
+                    SELECT RAISE(ROLLBACK, 'Updating of parent columns via SQLite triggers is not yet implemented.');
                 END
             ", QuoteTable(table), QuoteColumn(parentColumn), QuoteColumn(table.Name + "_RecursiveUpdateBroken"));
 			Exec(trigger);
@@ -934,9 +934,8 @@ namespace MelveTec
 			{
 				var str = value as string;
 				// String defaults must arrive quoted, for example 'O''Neil' becomes O'Neil. A
-				// string with two characters or fewer, including the quoted empty string '',
-				// throws here.
-				if (str.Length > 2 && str.StartsWith("'") && str.EndsWith("'"))
+				// string shorter than two characters, or one that is not quoted, throws here.
+				if (str.Length >= 2 && str.StartsWith("'") && str.EndsWith("'"))
 				{
 					return new MetaDefaultValue(MetaDefaultValueType.String, str.Substring(1, str.Length - 2).Replace("''", "'"));
 				}

@@ -193,6 +193,9 @@ namespace MelveTec
 				case System.Data.DbType.Double:
 					return MetaDbType.Double;
 
+				case System.Data.DbType.Single:
+					return MetaDbType.Single;
+
 				case System.Data.DbType.Guid:
 					return MetaDbType.Guid;
 
@@ -432,6 +435,16 @@ namespace MelveTec
 			{
 				// Parsing uses the current culture, so the decimal separator must match it.
 				return decimal.Parse((string)sourceData);
+			}
+
+			if (sourceType.IsIntegerType && this.IsIntegerType)
+			{
+				if (this.DbType == MetaDbType.Int32)
+				{
+					return Convert.ToInt32(sourceData);
+				}
+
+				return Convert.ToInt64(sourceData);
 			}
 
 			throw new NotImplementedException("Missing a transformation in MetaColumnType.TransformData.");

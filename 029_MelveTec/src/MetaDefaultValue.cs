@@ -351,6 +351,8 @@ namespace MelveTec
 
 		public override string ToString()
 		{
+			if (DefaultValue == null)
+				return Type.ToString();
 			return DefaultValue.GetType().Name + ": " + DefaultValue;
 		}
 

@@ -55,7 +55,9 @@ namespace MelveTec
 
 		public MetaForeignKey(MetaForeignKey original)
 			: this(original.ConstraintName, original.Table, original.Columns, original.ReferencedTable, original.ReferencedColumns)
-		{ }
+		{
+			Deferrability = original.Deferrability;
+		}
 
 		public MetaForeignKey(MetaTableName table, IEnumerable<string> columns, MetaTableName foreignTable, IEnumerable<string> foreignColumns)
 		{

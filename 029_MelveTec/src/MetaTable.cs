@@ -224,6 +224,7 @@ namespace MelveTec
 
 						if (!wasNullable)
 						{
+							column.Nullable = false;
 							database.AlterNotNullConstraint(Name, column.Name, false);
 						}
 					}

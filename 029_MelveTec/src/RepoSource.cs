@@ -13,6 +13,7 @@ namespace MelveTec
 		private readonly DatabaseEngine _engine;
 		private readonly Strategy _strategy;
 		private readonly IList<DataRepository> _repos = new List<DataRepository>();
+		private readonly HashSet<DataRepository> _createdRepos = new HashSet<DataRepository>();
 		/// <summary>
 		/// Set once any repo is created here, so Release disposes only the repos this source made
 		/// itself.
@@ -65,6 +66,7 @@ namespace MelveTec
 			_disposeRepo = true;
 			DataRepository newRepo = _engine == null ? new DataRepository() : new DataRepository(_engine);
 			_repos.Add(newRepo);
+			_createdRepos.Add(newRepo);
 			return newRepo;
 		}
 
@@ -129,7 +131,7 @@ namespace MelveTec
 				return;
 			}
 			_repos.Remove(acquiredRepo);
-			if (_disposeRepo)
+			if (_disposeRepo && _createdRepos.Remove(acquiredRepo))
 			{
 				acquiredRepo.Dispose();
 			}

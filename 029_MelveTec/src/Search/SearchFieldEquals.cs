@@ -21,9 +21,9 @@ namespace MelveTec.Search
 			{
 				// Only a reference type can fail this, since its null Value equals default; a
 				// value type Value always passes here.
-				if ( !( Value is ValueType ) && Equals( Value, default(TParam) ) )
+				if ( InMemoryParameters.Any() && ( Value is ValueType || !Equals( Value, default(TParam) ) ) )
 				{
-					// Means: The input is a reference type, and the Value (input) is null.
+					// Means: The input is a value type, or the Value (input) is not null.
 					return InMemoryParameters.Any( p => Equals( p.Compile().Invoke( i ), Value ) );
 				}
 

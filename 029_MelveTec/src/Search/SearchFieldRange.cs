@@ -46,7 +46,8 @@ namespace MelveTec.Search
 							{
 								if (((IComparable)p.Compile()(i)).CompareTo(Start) >= 0)
 								{
-									return ((IComparable)p.Compile()(i)).CompareTo(End) <= 0;
+									int endComparison = ((IComparable)p.Compile()(i)).CompareTo(End);
+									return UpperInclusive ? endComparison <= 0 : endComparison < 0;
 								}
 							}
 							return false;

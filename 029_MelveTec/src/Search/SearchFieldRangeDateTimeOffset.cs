@@ -17,7 +17,7 @@ namespace MelveTec.Search
 		{
 		}
 
-		public SearchFieldRangeDateTimeOffset(string name, string toolTip, DateTimeOffset? initialStart, DateTimeOffset? initialEnd, bool upperInclusive, params Expression<Func<T, DateTimeOffset?>>[] parameters) : base(name, toolTip, initialStart, initialEnd, upperInclusive, (d) => new XElement("date", d.Value.ToString("o")), (e) => DateTimeOffset.Parse(e.Value), parameters)
+		public SearchFieldRangeDateTimeOffset(string name, string toolTip, DateTimeOffset? initialStart, DateTimeOffset? initialEnd, bool upperInclusive, params Expression<Func<T, DateTimeOffset?>>[] parameters) : base(name, toolTip, initialStart, initialEnd, upperInclusive, (d) => new XElement("date", d.HasValue ? d.Value.ToString("o") : null), (e) => String.IsNullOrEmpty(e.Value) ? (DateTimeOffset?)null : DateTimeOffset.Parse(e.Value), parameters)
 		{
 			this.Filter = (i) => InMemoryParameters.Any((p) =>
 			{

@@ -13,17 +13,17 @@ namespace MelveTec.Search
 	public class SearchFieldRangeDateTimeOffsetPrecise<T> : SearchFieldRange<DateTimeOffset?, DateTimeOffset?, T>
 	{
 		/// <summary>
-		/// Dates are stored in round-trip "o" format so the offset survives Save and Load; Save
-		/// needs both bounds to have a value.
+		/// Dates are stored in round-trip "o" format so the offset survives Save and Load; an open
+		/// bound is stored as an empty element.
 		/// </summary>
 		public SearchFieldRangeDateTimeOffsetPrecise(string name, string toolTip, DateTimeOffset? initialStart, DateTimeOffset? initialEnd, params Expression<Func<T, DateTimeOffset?>>[] parameters) :
-			base(name, toolTip, initialStart, initialEnd, true, d => new XElement("date", d.Value.ToString("o")), e => DateTimeOffset.Parse(e.Value), parameters)
+			base(name, toolTip, initialStart, initialEnd, true, d => new XElement("date", d.HasValue ? d.Value.ToString("o") : null), e => string.IsNullOrEmpty(e.Value) ? (DateTimeOffset?)null : DateTimeOffset.Parse(e.Value), parameters)
 		{
 		}
 
 
 		public SearchFieldRangeDateTimeOffsetPrecise(string name, string toolTip, DateTimeOffset? initialStart, DateTimeOffset? initialEnd, bool upperInclusive, params Expression<Func<T, DateTimeOffset?>>[] parameters) :
-			base(name, toolTip, initialStart, initialEnd, upperInclusive, d => new XElement("date", d.Value.ToString("o")), e => DateTimeOffset.Parse(e.Value), parameters)
+			base(name, toolTip, initialStart, initialEnd, upperInclusive, d => new XElement("date", d.HasValue ? d.Value.ToString("o") : null), e => string.IsNullOrEmpty(e.Value) ? (DateTimeOffset?)null : DateTimeOffset.Parse(e.Value), parameters)
 		{
 			// Records with a null date never match, even when both bounds are open.
 			Filter = (i) =>

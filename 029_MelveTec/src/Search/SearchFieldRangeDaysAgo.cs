@@ -113,6 +113,7 @@ namespace MelveTec.Search
 		public SearchFieldRangeDaysAgo(string name, string toolTip, double? initialStart, double? initialEnd, bool upperInclusive, params Expression<Func<T, DateTimeOffset?>>[] parameters)
 			: base(name, toolTip, initialStart, initialEnd, upperInclusive, d => new XElement("daysago", !d.HasValue ? "" : d.ToString()), e => (e.Value == "") ? null : (double?)double.Parse(e.Value), parameters)
 		{
+			_upperInclusive = upperInclusive;
 			Filter = (i) =>
 			{
 				// Today is read once so all parameters of one record are compared against the same
@@ -121,12 +122,12 @@ namespace MelveTec.Search
 				return InMemoryParameters.Any(p =>
 				{
 					if (p.Compile()(i).HasValue)
-						if (!Start.HasValue || (DateTimeOffset)today.AssumeLocal().AddElapsedDays(-Start.Value).DT <= p.Compile()(i).Value)
+						if (!Start.HasValue || (DateTimeOffset)today.AssumeLocal().AddElapsedDays(-Start.Value).DT >= p.Compile()(i).Value)
 						{
-							if (End.HasValue && _upperInclusive && !(p.Compile()(i).Value <= (DateTimeOffset)today.AssumeLocal().AddElapsedDays(-End.Value).DT))
+							if (End.HasValue && _upperInclusive && !(p.Compile()(i).Value >= (DateTimeOffset)today.AssumeLocal().AddElapsedDays(-End.Value).DT))
 								return false;
 							if (End.HasValue && upperInclusive == false)
-								return p.Compile()(i).Value < (DateTimeOffset)today.AssumeLocal().AddElapsedDays(-End.Value).DT;
+								return p.Compile()(i).Value > (DateTimeOffset)today.AssumeLocal().AddElapsedDays(-End.Value).DT;
 							return true;
 						}
 					return false;

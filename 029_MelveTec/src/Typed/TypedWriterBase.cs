@@ -95,13 +95,13 @@ namespace MelveTec.Typed
         }
         else if (parameterList[i] == null)
         {
-          // Positional nulls are located by their index among the "= ?" and "<> ?" placeholders.
+          // Positional nulls are located by their index among all "?" placeholders.
           // Placeholders already rewritten for earlier nulls have left the query, which keeps this
           // index in step with the shrinking list.
-          var parameters_regex = new Regex(@"\s*(=|<>)\s*[?]", RegexOptions.Multiline);
+          var parameters_regex = new Regex(@"(\s*(=|<>)\s*)?[?]", RegexOptions.Multiline);
           var parameters_match = parameters_regex.Matches(hqlQuery)[i];
 
-          var newStr2 = " " + ConvertOperatorToNullPhrase(parameters_match.Groups[1].Value);
+          var newStr2 = " " + ConvertOperatorToNullPhrase(parameters_match.Groups[2].Value);
           hqlQuery = hqlQuery.Remove(parameters_match.Index, parameters_match.Length).Insert(parameters_match.Index, newStr2);
 
           parameterList.RemoveAt(i);

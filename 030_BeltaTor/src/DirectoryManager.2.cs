@@ -903,7 +903,7 @@ namespace BeltaTor
                         return directory.ToEnumerable();
                     }
                 }
-                return scope.Repository.Linq<TDirectory>().Where(x => x.AutoImport).OrderBy(x => x.Alias);
+                return scope.Repository.Linq<TDirectory>().Where(x => x.AutoImport).OrderBy(x => x.Alias).ToList();
             }
         }
 

@@ -62,7 +62,8 @@ namespace BeltaTor.DirectoryServices.Ldap
 						//NOTE: The following line was researched with LDAP Connections - they are required to
 						//		enable Sealing before any modifications can be made to entities.
 						//		This behaviour is not supported by Kerberos but is by Negotiate
-						connection.SessionOptions.Sealing = true;
+						if (!directory.UseSSL)
+							connection.SessionOptions.Sealing = true;
 						break;
 					case DirectoryAuthType.Basic:
 						connection.AuthType = AuthType.Basic;
@@ -145,6 +146,10 @@ namespace BeltaTor.DirectoryServices.Ldap
 				if (_isBound)
 					throw new IdentityOperationException("Cannot complete Directory operation: unable to re-bind a connection.");
 
+				// A simple bind with a user name but no password would be accepted as an
+				// unauthenticated bind, so it is treated as bad credentials.
+				if (_connection.AuthType == AuthType.Basic && credentials != null && !string.IsNullOrEmpty(credentials.UserName) && string.IsNullOrEmpty(credentials.Password))
+					return false;
 				// A null request or empty user name falls back to the directory's configured
 				// service credentials.
 				var cr = credentials == null || string.IsNullOrEmpty(credentials.UserName)

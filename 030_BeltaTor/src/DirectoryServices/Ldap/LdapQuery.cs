@@ -61,6 +61,7 @@ namespace BeltaTor.DirectoryServices.Ldap
 			// The schema filters replace any earlier filters rather than merging with them, so one
 			// query object can be reused.
 			Filters.Clear();
+			this._queryString = null;
 			Filters.AddRange(directorySchema.UserFilter);
 		}
 
@@ -77,6 +78,7 @@ namespace BeltaTor.DirectoryServices.Ldap
 			this.InitializeBaseDn(directorySchema, s => s.GroupRDN);
 			this.ObjectClass = directorySchema.GroupObjectClass;
 			Filters.Clear();
+			this._queryString = null;
 			Filters.AddRange(directorySchema.GroupFilter);
 		}
 		
@@ -93,6 +95,7 @@ namespace BeltaTor.DirectoryServices.Ldap
 		{
 			this.InitializeBaseDn(schema, rdnSelector);
 			Filters.Clear();
+			this._queryString = null;
 
 			// allow for searching the msad guid attribute with or without the hexstring conversion
 			Guid parsed;

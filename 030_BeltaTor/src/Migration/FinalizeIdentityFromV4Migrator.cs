@@ -127,13 +127,17 @@ namespace BeltaTor.Migration
                 try
                 {
                     // Single throws InvalidOperationException on zero or several results; that
-                    // exception is not caught here, so it goes to the outer handler.
+                    // exception is caught here, so the name search is tried next.
                     DirectoryUser directoryUser = directoryConnection.SearchUsers(query).Single();
                     user.Info.UniqueDirectoryId = directoryUser.UniqueDirectoryId;
                     repo.Save(user);
                     return true;
                 }
                 catch (IdentityOperationException ex)
+                {
+                    Log.DebugFormat("Unable to locate user {0} by Distinguished Name: {1}", user.UserName, user.Info.UniqueDirectoryId, ex);
+                }
+                catch (InvalidOperationException ex)
                 {
                     Log.DebugFormat("Unable to locate user {0} by Distinguished Name: {1}", user.UserName, user.Info.UniqueDirectoryId, ex);
                 }
@@ -191,14 +195,18 @@ namespace BeltaTor.Migration
 
                 try
                 {
-                    // As for users, an ambiguous or empty result from Single is not caught by the
-                    // IdentityOperationException handler.
+                    // As for users, an ambiguous or empty result from Single is caught by the
+                    // InvalidOperationException handler.
                     DirectoryGroup group = directoryConnection.SearchGroups(query).Single();
                     role.UniqueDirectoryId = group.UniqueDirectoryId;
                     repo.Save(role);
                     return true;
                 }
                 catch (IdentityOperationException ex)
+                {
+                    Log.DebugFormat("Unable to locate role {0} by Distinguished Name: {1}", role.Name, role.UniqueDirectoryId, ex);
+                }
+                catch (InvalidOperationException ex)
                 {
                     Log.DebugFormat("Unable to locate role {0} by Distinguished Name: {1}", role.Name, role.UniqueDirectoryId, ex);
                 }

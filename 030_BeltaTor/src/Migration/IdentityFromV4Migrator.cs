@@ -229,7 +229,7 @@ namespace BeltaTor.Migration
                 }
                 else
                 {
-                    userDirectory.Password = (byte[])storedPassword;
+                    userDirectory.Password = storedPassword as byte[];
                 }
 
                 // Older rows that have no AuthType column are treated as Basic authentication.

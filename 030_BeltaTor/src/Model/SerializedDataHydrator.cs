@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using Pleasant.Core;
 using Pleasant.Extensions;
 
@@ -71,7 +72,8 @@ namespace BeltaTor.Model
                 data,
                 new JsonSerializerSettings
                 {
-                    TypeNameHandling = TypeNameHandling.All
+                    TypeNameHandling = TypeNameHandling.All,
+                    Binder = new StoredTypeBinder()
                 }
             );
         }
@@ -115,6 +117,26 @@ namespace BeltaTor.Model
             var valueBytes = Encoding.UTF8.GetBytes(value);
             // SHA-1 is used only to detect changed text here.
             return valueBytes.SHA1Bytes();
+        }
+
+        /// <summary>
+        /// Resolves only T, lists of T, types from T's own assembly and arrays of strings or
+        /// primitives (such as a policy's server URLs) named in the stored text.
+        /// </summary>
+        private sealed class StoredTypeBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (typeof(T).IsAssignableFrom(type)
+                    || typeof(IEnumerable<T>).IsAssignableFrom(type)
+                    || type.Assembly == typeof(T).Assembly
+                    || (type.IsArray && (type.GetElementType() == typeof(string) || type.GetElementType().IsPrimitive)))
+                {
+                    return type;
+                }
+                throw new JsonSerializationException("Type not permitted in stored data: " + typeName);
+            }
         }
     }
 }

@@ -167,6 +167,8 @@ namespace BeltaTor
 					else if (newIdentity != null)
 						StoreVerificationIdentity(nativeContext, newIdentity);
 				}
+
+				scope.FlushAndComplete();
 			}
 
 			return signInResult;
@@ -313,7 +315,7 @@ namespace BeltaTor
 
 			var signInResult = "VerificationFailure";
 
-			using (var scope = new ReadTransactionDataScope(RepoSource.New<TUser>()))
+			using (var scope = new TransactionDataScope(RepoSource.New<TUser>()))
 			{
 				var user = UserLocator.FindByExternalLogin(scope.Repository, externalIdentity.Login, true);
 

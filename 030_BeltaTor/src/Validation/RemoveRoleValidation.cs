@@ -83,7 +83,7 @@ namespace BeltaTor.Validation {
                 }
 
                 //The user's other roles have the permission, so losing this role changes nothing
-                if(userRoles.Except(affectedRoles).Any(x => x.HasPermission(new AdministerUsersPermission()))) {
+                if(userRoles.Except(affectedRoles).Except(role.ToEnumerable()).Any(x => x.HasPermission(new AdministerUsersPermission()))) {
                     return false;
                 }
 

@@ -69,12 +69,12 @@ namespace BeltaTor.Enterprise.BulkActions
 			IEnumerable<IRole> roles)
 		{
 			// When the administer-users permission is among those removed, an empty list is passed
-			// so the check asks whether losing it from this role is allowed; otherwise the removed
-			// identifiers are passed as they stand.
+			// so the check asks whether losing it from this role is allowed; otherwise a list holding
+			// only that identifier is passed, as in Preview.
 			if (RemoveRoleValidation.WillRemoveAdministerUsersFromRole(context, role, roles,
 				permissionIds.Contains(AdministerUsersPermissionId)
 					? Enumerable.Empty<string>()
-					: permissionIds))
+					: new[] {AdministerUsersPermissionId}))
 			{
 				return BulkExecuteResult.Failure(role, BeltaTor_Resources.UnableToRemovePermissionsFromAdmin);
 			}

@@ -129,7 +129,7 @@ namespace BeltaTor.Enterprise.Mvc.Controllers
 
         /// <summary>
         /// Each case builds view models by Select over the action's preview result. The returned
-        /// sequence is then enumerated by the caller after this DataScope has been disposed.
+        /// sequence is materialised into a list before this DataScope is disposed.
         /// </summary>
         private IEnumerable<VMBulkRolePreviewBase> GeneratePreview(VMBulkRoleAction vm)
         {
@@ -142,28 +142,28 @@ namespace BeltaTor.Enterprise.Mvc.Controllers
                 {
                     case BulkRoleActionType.AddSubRole:
                         return this.AddSubRolesAction.Preview(this.Context, scope.Repository, roleIds,
-                             vm.RolesToAdd).Select(p => new VMBulkRolePreview_SubRoles(p, vm.BulkAction.Value));
+                             vm.RolesToAdd).Select(p => new VMBulkRolePreview_SubRoles(p, vm.BulkAction.Value)).ToList();
                     case BulkRoleActionType.RemoveSubRole:
                         return this.RemoveSubRolesAction.Preview(this.Context, scope.Repository, roleIds,
-                            vm.RolesToRemove).Select(p => new VMBulkRolePreview_SubRoles(p, vm.BulkAction.Value));
+                            vm.RolesToRemove).Select(p => new VMBulkRolePreview_SubRoles(p, vm.BulkAction.Value)).ToList();
                     case BulkRoleActionType.AddUser:
                         return this.AddUsersAction.Preview(this.Context, scope.Repository, roleIds,
-                            vm.UsersToAdd).Select(p => new VMBulkRolePreview_Users(p, vm.BulkAction.Value));
+                            vm.UsersToAdd).Select(p => new VMBulkRolePreview_Users(p, vm.BulkAction.Value)).ToList();
                     case BulkRoleActionType.RemoveUser:
                         return this.RemoveUsersAction.Preview(this.Context, scope.Repository, roleIds,
-                            vm.UsersToRemove).Select(p => new VMBulkRolePreview_Users(p, vm.BulkAction.Value));
+                            vm.UsersToRemove).Select(p => new VMBulkRolePreview_Users(p, vm.BulkAction.Value)).ToList();
                     case BulkRoleActionType.AddPermission:
                         return this.AddPermissionsAction.Preview(this.Context, scope.Repository, roleIds,
-                            vm.PermissionsToAdd).Select(p => new VMBulkRolePreview_Permissions(p, vm.BulkAction.Value));
+                            vm.PermissionsToAdd).Select(p => new VMBulkRolePreview_Permissions(p, vm.BulkAction.Value)).ToList();
                     case BulkRoleActionType.RemovePermission:
                         return this.RemovePermissionsAction.Preview(this.Context, scope.Repository, roleIds,
-                            vm.PermissionsToRemove).Select(p => new VMBulkRolePreview_Permissions(p, vm.BulkAction.Value));
+                            vm.PermissionsToRemove).Select(p => new VMBulkRolePreview_Permissions(p, vm.BulkAction.Value)).ToList();
                     case BulkRoleActionType.DeleteRole:
                         // Delete and sync take no extra argument, so null is passed as the
                         // payload.
-                        return this.DeleteRolesAction.Preview(this.Context, scope.Repository, roleIds, null).Select(p => new VMBulkRolePreview_Delete(p));
+                        return this.DeleteRolesAction.Preview(this.Context, scope.Repository, roleIds, null).Select(p => new VMBulkRolePreview_Delete(p)).ToList();
                     case BulkRoleActionType.SyncRole:
-                        return this.SyncRolesAction.Preview(this.Context, scope.Repository, roleIds, null).Select(p => new VMBulkRolePreview_Sync(p));
+                        return this.SyncRolesAction.Preview(this.Context, scope.Repository, roleIds, null).Select(p => new VMBulkRolePreview_Sync(p)).ToList();
                     default:
                         throw new InvalidOperationException("Unknown bulk user operation: " + vm.BulkAction);
 

@@ -129,25 +129,25 @@ namespace BeltaTor.Enterprise.Mvc.Controllers
                         // Expiring a password only sets RequiresPasswordResetStatus. Other user
                         // fields are left as they are.
                         var expireOptions = new ModifyUserOptions { RequiresPasswordResetStatus = true };
-                        return ModifyUsersAction.Preview(Context, scope.Repository, userKeys, expireOptions).Select(p => new VMBulkUserPreview_ModifyUsers(p, vm.BulkAction.Value));
+                        return ModifyUsersAction.Preview(Context, scope.Repository, userKeys, expireOptions).ToList().Select(p => new VMBulkUserPreview_ModifyUsers(p, vm.BulkAction.Value));
                     case BulkActionType.EnableUser:
                         var enableOptions = new ModifyUserOptions { EnabledStatus = true };
-                        return ModifyUsersAction.Preview(Context, scope.Repository, userKeys, enableOptions).Select(p => new VMBulkUserPreview_ModifyUsers(p, vm.BulkAction.Value));
+                        return ModifyUsersAction.Preview(Context, scope.Repository, userKeys, enableOptions).ToList().Select(p => new VMBulkUserPreview_ModifyUsers(p, vm.BulkAction.Value));
                     case BulkActionType.DisableUser:
                         var disableOptions = new ModifyUserOptions { EnabledStatus = false };
-                        return ModifyUsersAction.Preview(Context, scope.Repository, userKeys, disableOptions).Select(p => new VMBulkUserPreview_ModifyUsers(p, vm.BulkAction.Value));
+                        return ModifyUsersAction.Preview(Context, scope.Repository, userKeys, disableOptions).ToList().Select(p => new VMBulkUserPreview_ModifyUsers(p, vm.BulkAction.Value));
                     case BulkActionType.RemoveRoles:
-                        return RemoveRolesAction.Preview(Context, scope.Repository, userKeys, vm.RolesToRemove).Select(p => new VMBulkUserPreview_Roles(p, vm.BulkAction.Value));
+                        return RemoveRolesAction.Preview(Context, scope.Repository, userKeys, vm.RolesToRemove).ToList().Select(p => new VMBulkUserPreview_Roles(p, vm.BulkAction.Value));
                     case BulkActionType.SetPolicy:
-                        return SetPoliciesAction.Preview(Context, scope.Repository, userKeys, vm.PolicyId).Select(p => new VMBulkUserPreview_SetPolicies(p));
+                        return SetPoliciesAction.Preview(Context, scope.Repository, userKeys, vm.PolicyId).ToList().Select(p => new VMBulkUserPreview_SetPolicies(p));
                     case BulkActionType.DeleteUser:
                         // Deletion takes no options, so null is passed.
-                        return DeleteUsersAction.Preview(Context, scope.Repository, userKeys, null).Select(p => new VMBulkUserPreview_Delete(p));
+                        return DeleteUsersAction.Preview(Context, scope.Repository, userKeys, null).ToList().Select(p => new VMBulkUserPreview_Delete(p));
                     case BulkActionType.SyncUser:
                         // Sync options are built the same way here and in ConfirmBulkAction, so
                         // the preview and the execution use the same settings.
                         var syncOptions = new SyncOptions { SyncFields = vm.SyncFields, SyncGroups = vm.SyncGroups };
-                        return SyncUsersAction.Preview(Context, scope.Repository, userKeys, syncOptions).Select(p => new VMBulkUserPreview_Sync(p));
+                        return SyncUsersAction.Preview(Context, scope.Repository, userKeys, syncOptions).ToList().Select(p => new VMBulkUserPreview_Sync(p));
                     default:
                         // A missing or unknown action stops the preview instead of showing an
                         // empty list.

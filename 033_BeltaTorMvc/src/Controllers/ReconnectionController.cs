@@ -26,7 +26,7 @@ namespace BeltaTor.Mvc.Controllers
 
     /// <summary>
     /// Collects every model-state error into one HTML list and sends it as a single error alert.
-    /// The messages go into the markup exactly as they are.
+    /// The messages are HTML-encoded before they go into the markup.
     /// </summary>
     private void SendValidationErrorMessage()
     {
@@ -37,7 +37,7 @@ namespace BeltaTor.Mvc.Controllers
       {
         var errorMessages = errors.Select(e => e.ErrorMessage);
         foreach (var message in errorMessages)
-          sb.AppendFormat("<li>{0}</li>", message);
+          sb.AppendFormat("<li>{0}</li>", System.Web.HttpUtility.HtmlEncode(message));
       }
       sb.Append("</ul>");
 

@@ -70,11 +70,10 @@ namespace BeltaTor.Mvc.Models.Directory.Ldap {
             PasswordSendFormat = schema.PasswordSendFormat;
             GetNestedGroups = schema.GetNestedGroups;
             FieldMappings = new VMDirectory_Edit_FieldMappings(schema.FieldMappings);
-            // Pads the list to NumFilters blank rows so the form always shows four rows. Three
-            // stored filters give one blank row; more than four make the count negative, and
-            // Repeat then throws.
-            UserFilter.AddRange(Enumerable.Repeat(new VMDirectory_Filter(), NumFilters - UserFilter.Count()));
-            GroupFilter.AddRange(Enumerable.Repeat(new VMDirectory_Filter(), NumFilters - GroupFilter.Count()));
+            // Pads the list to NumFilters blank rows so the form always shows at least four rows. Three
+            // stored filters give one blank row; four or more get no blank rows.
+            UserFilter.AddRange(Enumerable.Repeat(new VMDirectory_Filter(), Math.Max(0, NumFilters - UserFilter.Count())));
+            GroupFilter.AddRange(Enumerable.Repeat(new VMDirectory_Filter(), Math.Max(0, NumFilters - GroupFilter.Count())));
         }        
 
         public override void SaveToModel(TSchema schema) {

@@ -64,7 +64,7 @@ namespace BeltaTor.Mvc.Models.Role
         {
             // Categories are joined with ":", so ["A","B"] becomes "A:B" and is compared
             // case-insensitively.
-            var ret = String.Compare(String.Join(":", Category), String.Join(":", other.Category), StringComparison.InvariantCultureIgnoreCase);
+            var ret = String.Compare(String.Join(":", Category ?? Enumerable.Empty<string>()), String.Join(":", other.Category ?? Enumerable.Empty<string>()), StringComparison.InvariantCultureIgnoreCase);
             if (ret == 0)
             {
                 // The operands are swapped, so true sorts before false and direct permissions come

@@ -46,7 +46,7 @@ namespace BeltaTor.Mvc.Security
         "ConfirmEmail",
         "Account",
         parameters,
-        "http");
+        urlHelper.RequestContext.HttpContext.Request.Url.Scheme);
     }
 
     /// <summary>

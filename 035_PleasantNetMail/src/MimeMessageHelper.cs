@@ -52,7 +52,10 @@ namespace Pleasant.Net.Mail
 
             // The existing body goes in first so it comes ahead of the attachments.
             var multipart = new Multipart("mixed");
-            multipart.Add(message.Body);
+            if (message.Body != null)
+            {
+                multipart.Add(message.Body);
+            }
             message.Body = multipart;
 
             // The streams are wrapped, not read here, so they must stay open until the message is

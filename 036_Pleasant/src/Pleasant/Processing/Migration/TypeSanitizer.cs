@@ -39,6 +39,10 @@ namespace Pleasant.Processing.Migration
             foreach (DataRow row in dataTable.Select())
             {
                 // A null type value stays null.
+                if (row.IsNull(columnName))
+                {
+                    continue;
+                }
                 string newValue = SanitizeTypeString((string) row[columnName]);
 
                 EnhancedCommand updateCmd = db.CreateCommand();

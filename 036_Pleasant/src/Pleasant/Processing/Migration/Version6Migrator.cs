@@ -167,8 +167,8 @@ namespace Pleasant.Processing.Migration
 
                 log.EntriesSerialized = JsonConvert.SerializeObject(entries);
                 // Completion takes the last entry's end date only when that entry had no error. An
-                // item with no entries makes Last throw.
-                log.CompleteDate = entries.Last().HasError ? (DateTimeOffset?)null : entries.Last().EndDate;
+                // item with no entries has no completion date.
+                log.CompleteDate = entries.Count == 0 || entries.Last().HasError ? (DateTimeOffset?)null : entries.Last().EndDate;
 
                 yield return log;
             }

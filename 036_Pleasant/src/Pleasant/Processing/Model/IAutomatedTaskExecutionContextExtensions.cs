@@ -31,7 +31,7 @@ namespace Pleasant.Processing.Model
                 {
                     currentAction = action;
 
-                    Log.DebugFormat("Beginning Execution of Processor {0}", action.Processor.GetType().FullName);
+                    Log.DebugFormat("Beginning Execution of Processor {0}", action.Processor?.GetType().FullName);
                     // The data passed to the next step is replaced with this step's output. A step
                     // that returns null hands null onward.
                     data = action.Execute(data);

@@ -21,7 +21,7 @@ namespace Pleasant.Processing.Quartz
         private QuartzProcessingSchedulerConfiguration Configuration { get; }
 
         /// <summary>
-        /// Keyed by task id; holds the name, cron expression and enabled flag last applied, so
+        /// Keyed by task id; holds the name, trigger mode with cron expression, and enabled flag last applied, so
         /// Activate can skip tasks whose schedule is unchanged.
         /// </summary>
         private IDictionary<Guid, Tuple<string, string, bool>> RegisteredTasks { get; } = new Dictionary<Guid, Tuple<string, string, bool>>();
@@ -129,9 +129,9 @@ namespace Pleasant.Processing.Quartz
 
 		private void Activate(IAutomatedTask task)
         {
-            var taskInfo = new Tuple<string, string, bool>(task.Name, task.CronExpression, task.Enabled);
-            // Comparison is by value over name, cron and enabled, so a repeated monitor pass with
-            // no changes does nothing. Trigger mode is not part of it.
+            var taskInfo = new Tuple<string, string, bool>(task.Name, task.TriggerMode + "|" + task.CronExpression, task.Enabled);
+            // Comparison is by value over name, trigger mode with cron, and enabled, so a repeated monitor pass with
+            // no changes does nothing.
             if (RegisteredTasks.GetOrDefault(task.Id)?.Equals(taskInfo) == true)
                 return;
 

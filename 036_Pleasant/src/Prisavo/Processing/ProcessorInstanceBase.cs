@@ -23,7 +23,7 @@ namespace Pleasant.Processing {
       SelviTia.Support.PartialClassInitializer<ProcessorInstanceBase>.Initialize(this);
     }
     
-    [Castle.ActiveRecord.PropertyAttribute(ColumnType="String", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcase, NotNull=true)]
+    [Castle.ActiveRecord.PropertyAttribute(ColumnType="String", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore, NotNull=true)]
     public virtual System.String ProcessorType {
       get {
         return this._processorType;
@@ -36,7 +36,7 @@ namespace Pleasant.Processing {
       }
     }
     
-    [Castle.ActiveRecord.PropertyAttribute(ColumnType="StringClob", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcase)]
+    [Castle.ActiveRecord.PropertyAttribute(ColumnType="StringClob", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore)]
     public virtual System.String SerializedParameterObject {
       get {
         return this._serializedParameterObject;
@@ -49,7 +49,7 @@ namespace Pleasant.Processing {
       }
     }
     
-    [Castle.ActiveRecord.BelongsToAttribute("TriggerId", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcase, Type=typeof(Pleasant.Processing.TriggerInstance))]
+    [Castle.ActiveRecord.BelongsToAttribute("TriggerId", Access=Castle.ActiveRecord.PropertyAccess.FieldCamelcaseUnderscore, Type=typeof(Pleasant.Processing.TriggerInstance))]
     public virtual Pleasant.Processing.ITriggerInstance Trigger {
       get {
         return this._trigger;
@@ -150,7 +150,7 @@ namespace Pleasant.Processing {
       
       var type = o.GetType();
         
-      if (!type.IsAssignableFrom(Instance.ParameterType)) {
+      if (!Instance.ParameterType.IsAssignableFrom(type)) {
         throw new Exception(string.Format("Processor ParameterType mis-match: {0} cannot be assigned to {1} ({2})", type.FullName, Instance.ParameterType.FullName,  ActualProcessorType.FullName));
       }        
       var xmlSerializer = new XmlSerializer(type);

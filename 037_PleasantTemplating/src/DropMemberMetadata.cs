@@ -117,7 +117,8 @@ namespace Pleasant.Templating
                 return type;
             }
             // A non-generic enumerable such as ArrayList falls back to Object as the element type.
-            var genericEnumerable = type.IsInterface && type.IsGenericType ? type :
+            var genericEnumerable = type.IsInterface && type.IsGenericType &&
+                type.GetGenericTypeDefinition() == typeof(IEnumerable<>) ? type :
                 type.GetInterfaces().FirstOrDefault(i => i.IsGenericType &&
                     i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
             return genericEnumerable != null ? genericEnumerable.GetGenericArguments()[0] : typeof(Object);

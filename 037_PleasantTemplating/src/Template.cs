@@ -197,6 +197,8 @@ namespace Pleasant.Templating
 		{
 			get
 			{
+				if(LayoutTypeString == null)
+					return null;
 				return Type.GetType(LayoutTypeString);
 			}
 			set

@@ -478,7 +478,10 @@ namespace Pleasant.VirtualFileSystem
 					return null;
 				}
 
-				// Called only after the parent resolved, so path-shape errors surface as
+				// A path ending in a separator names a directory, never a file.
+				if (!throwIfNotFound && path.EndsWith(PathSeparator.ToString())) { return null; }
+
+				// Called only after the parent resolved, so other path-shape errors surface as
 				// ArgumentException for malformed names.
 				var parts = SplitFilePath(path);
 

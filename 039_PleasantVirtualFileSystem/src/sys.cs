@@ -290,10 +290,9 @@ namespace Pleasant.VirtualFileSystem
 
         IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleVirtualDirectory(Guid id)
         {
-            // When no row has this id, a new unsaved entity from the repository is returned
-            // instead of null. Callers of this overload never see null and must check the entity
-            // itself if they need to know whether it was found.
-            return _repo.SingleOrDefault<IVirtualDirectory>(id) ?? _repo.New<IVirtualDirectory>();
+            // The lookup goes through Single, so an id that matches no row is handled by Single
+            // and never turns into a new unsaved entity.
+            return _repo.Single<IVirtualDirectory>(id);
         }
 
         IVirtualDirectory IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualDirectory(Guid id)

@@ -75,10 +75,8 @@ namespace Pleasant.Extensions
                 .RequestContext);
             var uriString = url.Action(actionName, controllerName);
 
-            // The $.ajaxSetup call makes all later jQuery requests on the page synchronous, not
-            // just this one, so the reply is in before the handler ends.
+            // Only this request is synchronous, so the reply is in before the handler ends.
             builder.Drag(@"function(e) {
-                                        $.ajaxSetup({async:false});
                                         var postObject = {
                                             item: this.dataItem(e.item),
                                             currentTarget: this.dataItem(e.currentTarget),
@@ -87,6 +85,7 @@ namespace Pleasant.Extensions
                                             status: e.status
                                         };
                                         $.ajax({
+                                            async: false,
                                             type: 'POST',
                                             url: '" + uriString + @"',
                                             data: postObject,
@@ -119,7 +118,6 @@ namespace Pleasant.Extensions
             // The drop can be cancelled only because the request blocks until the server replies.
             // A reply with ShowError set also alerts the message.
             builder.Drop(@"function(e) {
-                                        $.ajaxSetup({async:false});
                                         var postObject = {
                                             item: this.dataItem(e.item),
                                             destinationItem: this.dataItem(e.destinationItem),
@@ -130,6 +128,7 @@ namespace Pleasant.Extensions
                                             status: e.status
                                         };
                                         $.ajax({
+                                            async: false,
                                             type: 'POST',
                                             url: '" + uriString + @"',
                                             data: postObject,
@@ -159,7 +158,6 @@ namespace Pleasant.Extensions
             var uriString = url.Action(actionName, controllerName);
 
             builder.DragEnd(@"function(e) {
-                                        $.ajaxSetup({async:false});
                                         var postObject = {
                                             item: this.dataItem(e.item),
                                             destinationItem: this.dataItem(e.destinationItem),
@@ -170,6 +168,7 @@ namespace Pleasant.Extensions
                                             status: e.status
                                         };
                                         $.ajax({
+                                            async: false,
                                             type: 'POST',
                                             url: '" + uriString + @"',
                                             data: postObject,

@@ -42,8 +42,9 @@ namespace Pleasant.Web.Mvc.Controllers {
       var pair =
         _embeddedResourceAssemblies.Where(era => era.AllowedPaths.Any(x => path.StartsWith(x.TrimEnd('/') + "/", StringComparison.InvariantCultureIgnoreCase)))
                                     .Select(era => new {era, a = Assembly.Load(era.AssemblyName)})
-                                    .Where(a => a.a.GetManifestResourceNames().Any(n => n.Equals(a.era.BaseNamespace + resPath, StringComparison.InvariantCultureIgnoreCase)))
-                                    .Select(a => new {Assembly = a.a, ResourcePath = a.era.BaseNamespace + resPath}).FirstOrDefault();
+                                    .Select(a => new {a.a, ResourcePath = a.a.GetManifestResourceNames().FirstOrDefault(n => n.Equals(a.era.BaseNamespace + resPath, StringComparison.InvariantCultureIgnoreCase))})
+                                    .Where(a => a.ResourcePath != null)
+                                    .Select(a => new {Assembly = a.a, a.ResourcePath}).FirstOrDefault();
 
       // The same not-found response covers an unlisted path and a missing resource.
       if (pair == null) return HttpNotFound(string.Format("Embedded resource '{0}' not found", path));

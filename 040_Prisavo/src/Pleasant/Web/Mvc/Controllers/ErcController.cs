@@ -48,9 +48,10 @@ namespace Pleasant.Web.Mvc.Controllers
 			{
 				var loadedAssembly = Assembly.Load(targetAssembly);
 				string[] resources = loadedAssembly.GetManifestResourceNames();
-				if (resources.Any(n => n.Equals(targetAssembly + path, System.StringComparison.InvariantCultureIgnoreCase)))
+				string match = resources.FirstOrDefault(n => n.Equals(targetAssembly + path, System.StringComparison.InvariantCultureIgnoreCase));
+				if (match != null)
 				{
-					assembly = new Tuple<Assembly, string>(loadedAssembly, targetAssembly + path);
+					assembly = new Tuple<Assembly, string>(loadedAssembly, match);
 					break;
 				}
 			}

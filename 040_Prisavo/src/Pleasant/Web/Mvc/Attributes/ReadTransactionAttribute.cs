@@ -10,27 +10,27 @@ namespace Pleasant.Web.Mvc.Attributes
 	public class ReadTransactionAttribute : ActionFilterAttribute
 	{
 		/// <summary>
-		/// One scope per attribute instance; MVC may reuse filter instances across requests, so
-		/// this field is shared by them.
+		/// MVC may reuse filter instances across requests, so each request keeps its own scope
+		/// in its HttpContext.Items, keyed by this attribute instance.
 		/// </summary>
 		private DataScope _scope;
 
 		public override void OnActionExecuting(ActionExecutingContext filterContext)
 		{
-			_scope = new DataScopeWithTransaction();
+			filterContext.HttpContext.Items[this] = new DataScopeWithTransaction();
 		}
 
 		public override void OnActionExecuted(ActionExecutedContext filterContext)
 		{
 			if (filterContext.Exception != null)
 			{
-				_scope.Dispose();
+				((DataScope)filterContext.HttpContext.Items[this]).Dispose();
 			}
 		}
 
 		public override void OnResultExecuted(ResultExecutedContext filterContext)
 		{
-			_scope.Dispose();
+			((DataScope)filterContext.HttpContext.Items[this]).Dispose();
 		}
 	}
 }

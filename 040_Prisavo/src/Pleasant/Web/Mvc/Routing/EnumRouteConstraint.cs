@@ -25,7 +25,7 @@ namespace Pleasant.Web.Mvc.Routing
                 return false;
 
             // The route value is compared as text, so a boxed enum value matches by its name.
-            var stringValue = values[parameterName].ToString();
+            var stringValue = Convert.ToString(values[parameterName]);
 
             if (String.IsNullOrWhiteSpace(stringValue))
                 return false;

@@ -174,9 +174,9 @@ namespace Pleasant.Web.Mvc.UI.Placeholder
                     }
                     else //overrides the default dojoPath
                     {
-                        // A relative module path is appended straight onto the dojo base with no
-                        // separator added.
-                        path = dojoPath + ModulePaths[module];
+                        // A relative module path is appended onto the dojo base with a '/'
+                        // separator.
+                        path = dojoPath + '/' + ModulePaths[module];
                     }
                 }
                 //The css path is based on the module;

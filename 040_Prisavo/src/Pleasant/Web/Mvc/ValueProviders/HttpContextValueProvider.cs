@@ -12,8 +12,8 @@ namespace Pleasant.Web.Mvc.ValueProviders
         {
             get
             {
-                // Every closed type T shares one key, so any provider here reads what the last one
-                // stored.
+                // Each closed type T has its own key, so providers for different types keep
+                // separate values.
                 return (T)HttpContext.Current.Items[_key];
             }
             set
@@ -22,6 +22,6 @@ namespace Pleasant.Web.Mvc.ValueProviders
             }
         }
 
-        private string _key = "PleasantValueProvider";
+        private string _key = "PleasantValueProvider" + typeof(T).AssemblyQualifiedName;
     }
 }

@@ -366,7 +366,7 @@ namespace Pleasant.Web.Mvc.ViewModel
 		{
 			// If expression represents an unqueried IQueryable data source instance, 
 			// expression is of type ConstantExpression, not MethodCallExpression. 
-			if (!IsQueryOverDataSource(expression))
+			if (!(expression is MethodCallExpression))
 				throw new InvalidProgramException("No query over the data source was specified.");
 
 			return expression is MethodCallExpression;

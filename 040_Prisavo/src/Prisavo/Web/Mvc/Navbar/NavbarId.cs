@@ -24,8 +24,8 @@ namespace Pleasant.Web.Mvc.Navbar
         /// <returns></returns>
         public static string Generate(string baseId, string label)
         {
-            // An empty label throws, and a label whose characters are all stripped would fail at
-            // idFromLabel[0] below.
+            // An empty label throws. A label whose characters are all stripped gives an empty id
+            // when there is no base id.
             if (string.IsNullOrEmpty(label)) { throw new ArgumentNullException("label"); }
 
             //Remove any character that is not a valid character for an HTML id to prevent tag errors
@@ -38,7 +38,7 @@ namespace Pleasant.Web.Mvc.Navbar
             if (string.IsNullOrEmpty(baseId))
             {
                 //If it starts with a number, it's not a valid html id, so prefix an underscore
-                if (char.IsDigit(idFromLabel[0])) return "_" + idFromLabel;
+                if (idFromLabel.Length > 0 && char.IsDigit(idFromLabel[0])) return "_" + idFromLabel;
 
                 //Otherwise, lowercase it and return that as our html id
                 return idFromLabel.ToLowerInvariant();

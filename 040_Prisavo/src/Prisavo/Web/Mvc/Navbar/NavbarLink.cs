@@ -22,8 +22,8 @@ namespace Pleasant.Web.Mvc.Navbar
 
         private static readonly ILog Log = LogManager.GetCurrentClassLogger();
         /// <summary>
-        /// Caches the first CanRender result for the life of this instance, so later requests get
-        /// the same answer even if the user differs.
+        /// Caches the CanRender result for the life of this instance only when no permission check
+        /// applies, since that answer is the same for every user.
         /// </summary>
         private bool? _cachedCanRender;
         #endregion Fields
@@ -89,9 +89,7 @@ namespace Pleasant.Web.Mvc.Navbar
                 return _cachedCanRender.Value;
             }
 
-            _cachedCanRender = CanRenderInternal(httpContext);
-
-            return _cachedCanRender.Value;
+            return CanRenderInternal(httpContext);
         }
 
         // Protected Methods (1) 
@@ -108,6 +106,7 @@ namespace Pleasant.Web.Mvc.Navbar
             // a lookup that failed. Such links are shown.
             if (permissionAttributes == null)
             {
+                _cachedCanRender = true;
                 return true;
             }
 

@@ -242,12 +242,12 @@ namespace Pleasant.Web.Mvc.ViewModel
                             if (au != null)
                             {
                                 var unitDynamic = DisplayMap.Instance.GetUnit(au.DisplayUnit);
-                                viewModelValue = DoubleMeasureDynamic.Create(SaveExpression.Body.Type.GetGenericArguments()[0],
+                                viewModelValue = DoubleMeasureDynamic.Create(expPropertyType.GetGenericArguments()[0],
                                     (double)viewModelValue, unitDynamic);
                             }
                             else
                             {
-                                viewModelValue = DoubleMeasureDynamic.Create(SaveExpression.Body.Type.GetGenericArguments()[0],
+                                viewModelValue = DoubleMeasureDynamic.Create(expPropertyType.GetGenericArguments()[0],
                                     (double)viewModelValue);
                             }
                         }
@@ -265,12 +265,12 @@ namespace Pleasant.Web.Mvc.ViewModel
                             if (au != null)
                             {
                                 var unitDynamic = DisplayMap.Instance.GetUnit(au.DisplayUnit);
-                                viewModelValue = DecimalMeasureDynamic.Create(SaveExpression.Body.Type.GetGenericArguments()[0],
+                                viewModelValue = DecimalMeasureDynamic.Create(expPropertyType.GetGenericArguments()[0],
                                     (decimal)viewModelValue, unitDynamic);
                             }
                             else
                             {
-                                viewModelValue = DecimalMeasureDynamic.Create(SaveExpression.Body.Type.GetGenericArguments()[0],
+                                viewModelValue = DecimalMeasureDynamic.Create(expPropertyType.GetGenericArguments()[0],
                                     (decimal)viewModelValue);
                             }
                         }

@@ -76,13 +76,20 @@ namespace Pleasant.Web.Mvc.ViewModel
 			}
 			else if (HasRewriteableType(node.Type))
 			{
+				if (ParamExpressionMap.ContainsKey(node))
+				{
+					return ParamExpressionMap[node];
+				}
+
 				Type generic = node.Type.GetGenericTypeDefinition();
 				Type[] genArgs = node.Type.GetGenericArguments();
 				Type newType = generic.MakeGenericType(genArgs.Select(a => RewriteType(a)).ToArray());
 
-				// A fresh parameter is created on each visit, so two references to one such
-				// parameter do not share an instance.
-				return Expression.Parameter(newType, node.Name);
+				// One parameter is created per original and kept in the map, so every reference
+				// to it shares an instance.
+				ParameterExpression newP = Expression.Parameter(newType, node.Name);
+				ParamExpressionMap.Add(node, newP);
+				return newP;
 			}
 
 			return base.VisitParameter(node);

@@ -26,7 +26,7 @@ namespace BelriZo.MultiTenantDemo.Data.Model
 		/// Loading writes the backing field rather than this setter, so loaded values raise no
 		/// change notification.
 		/// </summary>
-		[Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", Access = PropertyAccess.NosetterCamelcase)]
+		[Property(ColumnType = "SelviTia.Support.UserTypes.DateTimeOffsetUtcUserType, SelviTia.Support", Access = PropertyAccess.NosetterCamelcaseUnderscore)]
 		public virtual DateTimeOffset? Created
 		{
 			get
@@ -45,7 +45,7 @@ namespace BelriZo.MultiTenantDemo.Data.Model
 			}
 		}
 
-		[Property(ColumnType = "String", Access = PropertyAccess.NosetterCamelcase)]
+		[Property(ColumnType = "String", Access = PropertyAccess.NosetterCamelcaseUnderscore)]
 		public virtual string DatabaseName
 		{
 			get
@@ -64,7 +64,7 @@ namespace BelriZo.MultiTenantDemo.Data.Model
 			}
 		}
 
-		[Property(ColumnType = "String", Access = PropertyAccess.NosetterCamelcase)]
+		[Property(ColumnType = "String", Access = PropertyAccess.NosetterCamelcaseUnderscore)]
 		public virtual string Host
 		{
 			get
@@ -81,7 +81,7 @@ namespace BelriZo.MultiTenantDemo.Data.Model
 			}
 		}
 
-		[Property(ColumnType = "Int32", Access = PropertyAccess.NosetterCamelcase)]
+		[Property(ColumnType = "Int32", Access = PropertyAccess.NosetterCamelcaseUnderscore)]
 		public virtual int? Port
 		{
 			get
@@ -98,7 +98,7 @@ namespace BelriZo.MultiTenantDemo.Data.Model
 			}
 		}
 
-		[Property(ColumnType = "Int32", Access = PropertyAccess.NosetterCamelcase)]
+		[Property(ColumnType = "Int32", Access = PropertyAccess.NosetterCamelcaseUnderscore)]
 		public virtual int? SshPort
 		{
 			get

@@ -42,7 +42,7 @@ namespace BelriZo.Service.Server
         public static HttpConfigSslEntry GetPortBindingConfig(int port)
         {
             HttpConfigSsl httpSslBindings = HttpConfigSsl.GetHttpSslConfig();
-            return httpSslBindings.Where(h => h.EndPoint.Port == port).SingleOrDefault();
+            return httpSslBindings.Where(h => h.EndPoint.Port == port).OrderByDescending(h => IPAddress.Any.Equals(h.EndPoint.Address)).FirstOrDefault();
         }
 
         public static bool DeletePortBinding()

@@ -131,9 +131,9 @@ namespace BeltaTor.Mvc.Controllers
 							AlertMessenger.Error(BeltaTor_TwoFactor_Google_Mvc_Resources.AlreadyEnrolled);
 							return RedirectToSignIn(returnUrl);
 						}
-						// Only a first visit gets a new secret. On retry acctConfig is whatever is
-						// stored for the user, which may be null or a disabled configuration.
-						if (!retry)
+						// Only a first visit, or a retry with nothing stored, gets a new secret. On
+						// retry acctConfig is otherwise whatever is stored, possibly a disabled configuration.
+						if (!retry || acctConfig == null)
 							acctConfig = policyConfig.Create();
 						ViewBag.ReturnUrl = returnUrl;
 						ViewBag.RememberMe = rememberMe;

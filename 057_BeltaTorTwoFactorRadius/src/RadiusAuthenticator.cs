@@ -161,7 +161,6 @@ namespace BeltaTor.TwoFactor.Radius
                     authPacket.SetAttribute(new RadiusAttribute(RadiusAttributeType.USER_PASSWORD, Utils.EncodePapPassword(Encoding.ASCII.GetBytes(token), authPacket.Authenticator, config.SharedSecret)));
                     break;
                 case RadiusAuthenticationProtocol.MSCHAPv2:
-                    authPacket.SetAttribute(new RadiusAttribute(RadiusAttributeType.USER_PASSWORD, MD4.Create().ComputeHash(Encoding.Unicode.GetBytes(token))));
                     // Vendor 311 carries the MS-CHAPv2 response as type 25 and the challenge as
                     // type 11; here the packet authenticator is reused as that challenge.
                     authPacket.SetAttribute(new VendorSpecificAttribute(311, 25, EncodeMschapV2Response(username, token, authPacket.Identifier, authPacket.Authenticator)));

@@ -82,6 +82,7 @@ namespace BeltaTor.Mvc.Models.TwoFactor.Radius
 
             if (defaultConfig != null)
             {
+                Enabled = !defaultConfig.Disabled;
                 // A disabled stored configuration is ignored, so the form keeps its constructor
                 // defaults rather than showing the placeholder values written when the factor was
                 // turned off.

@@ -17,7 +17,7 @@ namespace Pleasant.Numeric.Measures {
 		protected DimensionlessStandard() { }
 
 		public override Type QuantityType {
-			get { return typeof(Angle); }
+			get { return typeof(Dimensionless); }
 		}
 
 		public static DimensionlessStandard Instance {

@@ -1010,7 +1010,7 @@ namespace Pleasant.Wpf.Collections
                 if (_ForceCanAddNew != null) return (Boolean)_ForceCanAddNew;
                 // Value types can always be created with Activator.
                 var result = this.CreateNewItem != null || typeof(T).IsValueType || typeof(T).GetConstructor(new Type[0]) != null;
-                return result && !this.InternalList.IsReadOnly;
+                return result && this.InternalList != null && !this.InternalList.IsReadOnly;
             }
         }
 

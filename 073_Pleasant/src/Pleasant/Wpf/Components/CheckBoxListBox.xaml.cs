@@ -65,6 +65,7 @@ namespace Pleasant.Wpf.Components
         public CheckBoxListBox()
         {
             InitializeComponent();
+            Loaded += CheckBoxListBox_Loaded;
         }
 
         // Properties
@@ -198,11 +199,12 @@ namespace Pleasant.Wpf.Components
                 {
                     foreach (CheckBoxItem<Object> uiItem in list)
                     {
-                        // == on object compares references, so only the very same instance matches
-                        // here.
-                        if (uiItem.Item == item)
+                        // SelectedItems holds resolved values, so the value each item resolves to
+                        // is compared with Equals.
+                        if (Equals(GetBoundValue(uiItem), item))
                         {
                             uiItem.IsChecked = true;
+                            uiItem.PropertyChanged -= CheckBoxItem_PropertyChanged;
                             uiItem.PropertyChanged += new PropertyChangedEventHandler(CheckBoxItem_PropertyChanged);
                         }
                     }
@@ -215,10 +217,9 @@ namespace Pleasant.Wpf.Components
                 {
                     foreach (CheckBoxItem<Object> uiItem in list)
                     {
-                        if (uiItem.Item == item)
+                        if (Equals(GetBoundValue(uiItem), item))
                         {
                             uiItem.IsChecked = false;
-                            uiItem.PropertyChanged -= CheckBoxItem_PropertyChanged;
                         }
                     }
                 }
@@ -403,6 +404,28 @@ namespace Pleasant.Wpf.Components
 
             if (SelectedItems != null && SelectedItems is INotifyCollectionChanged)
                 ((INotifyCollectionChanged)SelectedItems).CollectionChanged -= CheckBoxListBox_CollectionChanged;
+        }
+
+        private void CheckBoxListBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (Items is INotifyCollectionChanged)
+            {
+                ((INotifyCollectionChanged)Items).CollectionChanged -= CheckBoxListBox_ItemsCollectionChanged;
+                ((INotifyCollectionChanged)Items).CollectionChanged += CheckBoxListBox_ItemsCollectionChanged;
+            }
+
+            if (SelectedItems is INotifyCollectionChanged)
+            {
+                ((INotifyCollectionChanged)SelectedItems).CollectionChanged -= CheckBoxListBox_CollectionChanged;
+                ((INotifyCollectionChanged)SelectedItems).CollectionChanged += CheckBoxListBox_CollectionChanged;
+            }
+
+            UpdateListBox();
+        }
+
+        private object GetBoundValue(CheckBoxItem<Object> checkBoxItem)
+        {
+            return Service.Get<DelegateBuilder>().PropertyChain<Object, Object>(checkBoxItem.Item.GetType(), SelectedValuePath, true).Invoke(checkBoxItem.Item);
         }
 
     }

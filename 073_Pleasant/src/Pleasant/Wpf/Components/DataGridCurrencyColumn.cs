@@ -13,8 +13,8 @@ namespace Pleasant.Wpf.Components
     public class DataGridCurrencyColumn : DataGridOnInputColumn
     {
         /// <summary>
-        /// Last value that passed validation after being pushed to the source; stays null until one
-        /// valid keystroke has gone through.
+        /// Last value that passed validation after being pushed to the source; set to the cell's
+        /// value when an edit begins.
         /// </summary>
         private decimal? lastValidValue;
 
@@ -142,6 +142,7 @@ namespace Pleasant.Wpf.Components
                 currencyTextBox.Focus();
                 // Returned to the grid as the value to restore if the edit is cancelled.
                 decimal? uneditedValue = currencyTextBox.Value;
+                lastValidValue = uneditedValue;
                 TextCompositionEventArgs te = editingEventArgs as TextCompositionEventArgs;
                 if (te != null)
                 {
@@ -183,7 +184,7 @@ namespace Pleasant.Wpf.Components
 
         /// <summary>
         /// Never refuses the commit. Invalid text is replaced with the last valid value, which is
-        /// null if no valid value was ever entered.
+        /// the cell's value at the start of the edit if no valid value was entered.
         /// </summary>
         protected override bool CommitCellEdit(FrameworkElement editingElement)
         {

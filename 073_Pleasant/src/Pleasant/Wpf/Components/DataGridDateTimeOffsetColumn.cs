@@ -17,8 +17,8 @@ namespace Pleasant.Wpf.Components
         /// </summary>
         private bool _inEdit;
         /// <summary>
-        /// Shared by all rows of this column, like the currency column, so a failed commit restores
-        /// the last value saved from any row.
+        /// Reset to the cell's value when an edit begins, so a failed commit restores the last
+        /// value saved in the row being edited.
         /// </summary>
         private System.DateTimeOffset? lastValidValue;
 
@@ -165,6 +165,7 @@ namespace Pleasant.Wpf.Components
             {
                 durationTextBox.Focus();
                 System.DateTimeOffset? uneditedValue = durationTextBox.Value;
+                lastValidValue = uneditedValue;
                 TextCompositionEventArgs te = editingEventArgs as TextCompositionEventArgs;
                 if (te != null)
                 {

@@ -47,6 +47,7 @@ namespace Pleasant.Wpf.Components
                 catch
                 {
                 }
+                e.Handled = true;
             }
         }
     }

@@ -84,8 +84,8 @@ namespace Pleasant.Wpf.Components
             else
                 if (e.Action == NotifyCollectionChangedAction.Replace)
                 {
-                    // On Replace the new snapshots are ticked before the old ones are unticked. If
-                    // both point to one record, that record ends up unticked.
+                    // On Replace the new snapshots are ticked before the old ones are unticked. A
+                    // record still held by a snapshot in SelectedItems stays ticked.
                     foreach (object newItem in e.NewItems)
                     {
                         foreach (CheckBoxItem<object> checkBoxItem in itemCollection)
@@ -99,7 +99,7 @@ namespace Pleasant.Wpf.Components
                     {
                         foreach (CheckBoxItem<object> checkBoxItem in itemCollection)
                         {
-                            if (checkBoxItem.Item == GetRecordSource(oldItem))
+                            if (checkBoxItem.Item == GetRecordSource(oldItem) && !SnapshotExists(checkBoxItem.Item))
                                 checkBoxItem.IsChecked = false;
                         }
                     }

@@ -93,7 +93,7 @@ namespace Pleasant.Wpf.DataGrid
 		}
 
 		/// <summary>
-		/// Shared by all rows of this column; holds the last value that passed validation.
+		/// Holds the last value that passed validation in the cell being edited; set when an edit starts.
 		/// </summary>
 		TimeSpan? lastValidValue;
 
@@ -118,6 +118,7 @@ namespace Pleasant.Wpf.DataGrid
 			{
 				textBox.Focus();
 				var oldValue = textBox.Value;
+				lastValidValue = oldValue;
 				if (editingEventArgs is TextCompositionEventArgs textCompositionEventArgs)
 				{
 					var newText = textCompositionEventArgs.Text;

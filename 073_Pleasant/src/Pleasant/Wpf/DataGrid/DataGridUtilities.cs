@@ -15,6 +15,13 @@ namespace Pleasant.Wpf.DataGrid
 			if (rowContainer != null)
 			{
 				var presenter = GetVisualChild<DataGridCellsPresenter>(rowContainer);
+				if (presenter == null)
+				{
+					rowContainer.ApplyTemplate();
+					presenter = GetVisualChild<DataGridCellsPresenter>(rowContainer);
+					if (presenter == null)
+						return null;
+				}
 				var cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
 				if (cell == null)
 				{

@@ -141,8 +141,8 @@ namespace Prisavo.Wpf.Components
         }
         
         /// <summary>
-        /// Shared by all rows of the column, not kept per cell. It stays null until some valid edit
-        /// happens, so committing an invalid first entry writes null.
+        /// Shared by all rows of the column, not kept per cell. It is reset to the cell's value when
+        /// each edit begins, so an invalid entry falls back to that row's value.
         /// </summary>
         private TimeSpan? lastValidValue;
         
@@ -175,6 +175,7 @@ namespace Prisavo.Wpf.Components
                 // Captured before typed text overwrites it, so the pre-edit value is returned for
                 // cancelling.
                 TimeSpan? textBoxValue = textBox.Value;
+                this.lastValidValue = textBoxValue;
                 TextCompositionEventArgs textCompositionEventArgs = editingEventArgs as TextCompositionEventArgs;
                 if (textCompositionEventArgs != null)
                 {

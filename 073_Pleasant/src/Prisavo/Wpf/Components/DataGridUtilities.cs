@@ -17,6 +17,16 @@ namespace Prisavo.Wpf.Components
             if (rowContainer != null)
             {
                 DataGridCellsPresenter presenter = GetVisualChild<DataGridCellsPresenter>(rowContainer);
+                if (presenter == null)
+                {
+                    // a freshly realized row may not have its template applied yet
+                    rowContainer.ApplyTemplate();
+                    presenter = GetVisualChild<DataGridCellsPresenter>(rowContainer);
+                    if (presenter == null)
+                    {
+                        return null;
+                    }
+                }
 
                 // try to get the cell but it may possibly be virtualized
                 DataGridCell cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);

@@ -9,6 +9,7 @@ namespace Prisavo.Wpf.Dialogs
         public DialogDateRangePicker()
         {
             InitializeComponent();
+            this.Cancel = true;
         }
 
         /// <summary>
@@ -38,7 +39,7 @@ namespace Prisavo.Wpf.Dialogs
         }
 
         /// <summary>
-        /// Stays false if the window is closed by its title bar, so callers see that as not
+        /// Stays true if the window is closed by its title bar, so callers see that as
         /// cancelled.
         /// </summary>
         public bool Cancel { get; set; }

@@ -52,14 +52,12 @@ namespace Pleasant.Wpf.Database
             if (!DbType.HasValue)
             {
                 InfoDialog.DisplayMessage("Please select the Database Type.");
-                this.Close();
                 return;
             }
 
             if (string.IsNullOrEmpty(ConnectionString))
             {
                 InfoDialog.DisplayMessage("Please enter the Connection String.");
-                this.Close();
                 return;
             }
             // Only a server connection is test-opened before saving. A failed open returns without

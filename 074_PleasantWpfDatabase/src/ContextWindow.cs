@@ -183,11 +183,14 @@ namespace Pleasant.Wpf.Database
                 _ScopeSetThroughActivation.Dispose();
                 _ScopeSetThroughActivation = null;
             }
+            if ( ModelDataContext != null ) {
+                ModelDataContext.PropertyChanged -= new PropertyChangedEventHandler( ModelDataContext_PropertyChanged );
+                ModelDataContext.NewMessage -= this.ModelDataContext_NewMessage;
+            }
             // A model shared with other owners is left alone when the window was built with
             // disposeOfDataContextOnClose false.
             if ( _DisposeOfDataContextOnClose && ModelDataContext  != null) {
                 ModelDataContext.Dispose();
-                ModelDataContext.PropertyChanged -= new PropertyChangedEventHandler( ModelDataContext_PropertyChanged );
             }
         }
 
@@ -229,8 +232,10 @@ namespace Pleasant.Wpf.Database
                 ILog log = LogManager.GetCurrentClassLogger();
                 log.Trace( ( Title ?? GetType().FullName ) + "'s Deactivated event" );
                 base.OnDeactivated( e );
-                _ScopeSetThroughActivation.Dispose();
-                _ScopeSetThroughActivation = null;
+                if ( _ScopeSetThroughActivation != null ) {
+                    _ScopeSetThroughActivation.Dispose();
+                    _ScopeSetThroughActivation = null;
+                }
             } );
         }
     }

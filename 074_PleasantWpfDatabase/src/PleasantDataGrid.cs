@@ -130,7 +130,11 @@ namespace Pleasant.Wpf.Database
             foreach (var col in this.Columns.OfType<DataGridComboBoxColumn>())
             {
                 Binding binding = BindingOperations.GetBinding(col, DataGridComboBoxColumn.ItemsSourceProperty);
-                if (binding != null)
+                if (binding != null && binding.Source is Bindicator)
+                {
+                    ((Bindicator)binding.Source).DataContext = this.DataContext;
+                }
+                else if (binding != null)
                 {
                     Bindicator indicator = new Bindicator();
                     indicator.DataContext = this.DataContext;
@@ -278,7 +282,7 @@ namespace Pleasant.Wpf.Database
                     if (binding != null)
                     {
                         evaluators.Add(new Wpf.Core.BindingEvaluator(binding));
-                        writer.WriteCell(column.Header.ToString());
+                        writer.WriteCell(Convert.ToString(column.Header));
                     }
                 }
                 writer.EndRow();
@@ -346,7 +350,7 @@ namespace Pleasant.Wpf.Database
                         base.ItemsSource = (System.Collections.IEnumerable)Activator.CreateInstance(
                             generic, ItemsSource, factory);
                     }
-                    else if (dataType.GetGenericTypeDefinition() == typeof(PleasantCollectionView<>))
+                    else if (dataType.IsGenericType && dataType.GetGenericTypeDefinition() == typeof(PleasantCollectionView<>))
                     {
                         // A PleasantCollectionView<T> is not displayed itself; its View property
                         // is handed to the base grid.

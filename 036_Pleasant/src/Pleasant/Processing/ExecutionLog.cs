@@ -40,10 +40,10 @@ namespace Pleasant.Processing
         {
             get
             {
-                // Throws if the chain has no processors. The run counts as complete only once the
-                // last step has ended without error.
-                ExecutionLogEntry lastItem = _entries.Last();
-                return !lastItem.EndDate.HasValue || lastItem.HasError
+                // A chain with no processors has no completion date. The run counts as complete
+                // only once the last step has ended without error.
+                ExecutionLogEntry lastItem = _entries.LastOrDefault();
+                return lastItem == null || !lastItem.EndDate.HasValue || lastItem.HasError
                     ? null
                     : lastItem.EndDate;
             }

@@ -1,9 +1,11 @@
 using System;
+using System.Data;
 using System.Linq;
 using MelveTec;
 using Pleasant.DependencyInjection;
 using Pleasant.Processing.Migration;
 using Pleasant.Processing.Model;
+using Pleasant.Processing.Quartz;
 using Xunit;
 
 namespace Pleasant.Processing.Tests
@@ -110,6 +112,78 @@ namespace Pleasant.Processing.Tests
                     processing.Shutdown();
                 }
             }
+        }
+
+        [Fact]
+        public void A_trigger_without_steps_moves_to_a_task_with_its_run_not_completed()
+        {
+            var connection = ProcessingTestModule.NewDatabase();
+            using (ProcessingTestModule.Engine(connection, ProcessingModelHelper.GetModelInfo()))
+            {
+                var engine = Service.Get<IProcessingEngine>();
+                engine.Start();
+                var empty = SelviTia.Support.EntityFactory.Create<IManualTrigger>();
+                try
+                {
+                    empty.Name = "empty";
+                    empty.ActualTriggerType = typeof(WordsTrigger);
+                    engine.Register(empty);
+                    engine.FireTrigger<WordsTrigger>(new SimpleEnumerableDataSourceFactory<string>("a"));
+                    ProcessingTestModule.WaitFor(() => engine.Single<IManualTrigger>(empty.Id).GetExecutionHistory().Any());
+                }
+                finally
+                {
+                    engine.Shutdown(true);
+                }
+                Assert.Null(engine.Single<IManualTrigger>(empty.Id).GetExecutionHistory().Single().CompleteDate);
+            }
+
+            using (var db = MelveTec.Database.Create(connection))
+            {
+                new Version6Migrator().Execute(Service.Get<IProcessingResolverFactory>(), db);
+                var table = new MetaTableName(null, "TaskExecutionLog");
+                using (EnhancedCommand cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = string.Format("SELECT {0} FROM {1}", db.QuoteColumns(new[] { "CompleteDate" }), db.QuoteTable(table));
+                    Assert.Equal(DBNull.Value, cmd.ExecuteDataTable().Rows.Cast<DataRow>().Single()[0]);
+                }
+            }
+        }
+
+        [Fact]
+        public void A_scheduled_task_turned_to_triggered_with_the_same_schedule_is_no_longer_scheduled()
+        {
+            var scheduler = new QuartzProcessingScheduler(new NoRepository(), new NoLocking(), new QuartzProcessingSchedulerConfiguration());
+            scheduler.Initialize();
+            try
+            {
+                var task = WordsTask("nightly", new AutomatedTaskAction { ProcessorType = typeof(UpperCaseProcessor) });
+                task.Id = Guid.NewGuid();
+                task.TriggerMode = AutomatedTaskTriggerMode.Scheduled;
+                task.CronExpression = "0 30 4 * * ?";
+                scheduler.Register(task);
+                Assert.NotNull(scheduler.NextScheduledExecution(task.Id));
+
+                task.TriggerMode = AutomatedTaskTriggerMode.Triggered;
+                scheduler.Register(task);
+                Assert.Null(scheduler.NextScheduledExecution(task.Id));
+            }
+            finally
+            {
+                scheduler.Shutdown();
+            }
+        }
+
+        private class NoRepository : IProcessingRepositoryFactory
+        {
+            public Tasks.IProcessingRepository Create() => throw new NotSupportedException();
+        }
+
+        private class NoLocking : IProcessingExecutionManager
+        {
+            public bool SupportsLocking => false;
+            public bool IsExecuting(Guid taskId) => false;
+            public IAutomatedTaskExecutionContext CreateExecutionContext(Guid taskId) => throw new NotSupportedException();
         }
 
         private static Model.IExecutionLog[] RecentLogs(Guid taskId)

@@ -116,6 +116,16 @@ namespace Pleasant.Web.Mvc.Tests
         }
 
         [Fact]
+        public void An_embedded_resource_is_served_whatever_the_letter_case_of_its_path()
+        {
+            var response = Send("Erc/content/Site.css");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.StartsWith("text/css", response.ContentType);
+            Assert.Equal("body { color: black; }\n", Body(response));
+        }
+
+        [Fact]
         public void Permission_attribute_asks_to_sign_in_refuses_a_user_without_the_permission_and_passes_one_with_it()
         {
             Assert.Equal(HttpStatusCode.Unauthorized, Send("test/secret").StatusCode);

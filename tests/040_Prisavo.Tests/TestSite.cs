@@ -25,6 +25,7 @@ namespace Pleasant.Web.Mvc.Tests
         public void Build(TypeMappingCollection typeMappings)
         {
             typeMappings.RegisterModuleControllers(this);
+            typeMappings.Register<IEmbeddedResourceAssembly>(x => new EmbeddedResourceAssembly("040_Prisavo.Tests"));
             typeMappings.Register<IMelveTecMvcConfigFactory>(x => new SimpleMelveTecMvcConfig(
                 c => c.ConnectTo(DatabaseSQLite.DatabaseTypeName, ConfigurationManager.AppSettings["testDatabase"])
                     .WithModelAndStructure(new LimitTrackingStructure()).AsDefaultEngine(),

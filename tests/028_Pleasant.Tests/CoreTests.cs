@@ -82,6 +82,47 @@ namespace Pleasant.Tests
         }
 
         [Fact]
+        public void Text_replaced_in_a_file_without_byte_order_mark_keeps_its_accented_letters()
+        {
+            var file = System.IO.Path.GetTempFileName();
+            try
+            {
+                var utf8 = new System.Text.UTF8Encoding(false);
+                System.IO.File.WriteAllText(file, "Grüße aus Köln", utf8);
+                CoreFile.ReplaceText(file, "Köln", "Zürich");
+                Assert.Equal(utf8.GetBytes("Grüße aus Zürich"), System.IO.File.ReadAllBytes(file));
+                Pleasant.IO.CoreFile.ModifyText(file, text => text + "!");
+                Assert.Equal(utf8.GetBytes("Grüße aus Zürich!"), System.IO.File.ReadAllBytes(file));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void Random_numbers_come_from_ranges_as_wide_as_the_type()
+        {
+            Assert.InRange(CoreRandom.GetInt32(-1, int.MaxValue), -1, int.MaxValue - 1);
+            Assert.InRange(CoreRandom.GetInt64(-1, long.MaxValue), -1, long.MaxValue - 1);
+        }
+
+        [Fact]
+        public void Amounts_with_cents_read_out_under_a_comma_decimal_culture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("One thousand two hundred thirty four dollars and fifty six cents", Pleasant.Formatters.CurrencyFormatter.ToEnglish(1234.56m, true));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Registry_and_protected_stores_round_trip()
         {
             var subKey = "Tests" + Guid.NewGuid().ToString("N");

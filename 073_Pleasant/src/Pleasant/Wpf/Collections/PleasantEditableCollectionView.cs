@@ -1030,7 +1030,7 @@ namespace Pleasant.Wpf.Collections
 
         public Boolean CanRemove
         {
-            get { return !this.InternalList.IsReadOnly; }
+            get { return this.InternalList != null && !this.InternalList.IsReadOnly; }
         }
 
         protected Boolean DelayRefresh

@@ -441,9 +441,9 @@ namespace Pleasant.VirtualFileSystem
 
         IVirtualFile IVirtualFileSystemModelReaderBase.SingleVirtualFile(Guid id)
         {
-            // When no row has this id, a new unsaved entity is returned rather than null, so a
-            // missing file does not surface as null here.
-            return _repo.SingleOrDefault<IVirtualFile>(id) ?? _repo.New<IVirtualFile>();
+            // The lookup goes through Single, so an id that matches no row is handled by Single
+            // and never turns into a new unsaved entity.
+            return _repo.Single<IVirtualFile>(id);
         }
 
         IVirtualFile IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFile(Guid id)
@@ -586,9 +586,9 @@ namespace Pleasant.VirtualFileSystem
 
         IVirtualFileData IVirtualFileSystemModelReaderBase.SingleVirtualFileData(Guid id)
         {
-            // When no row has this id, a new unsaved entity is returned rather than null, so a
-            // missing record does not surface as null here.
-            return _repo.SingleOrDefault<IVirtualFileData>(id) ?? _repo.New<IVirtualFileData>();
+            // The lookup goes through Single, so an id that matches no row is handled by Single
+            // and never turns into a new unsaved entity.
+            return _repo.Single<IVirtualFileData>(id);
         }
 
         IVirtualFileData IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileData(Guid id)
@@ -731,9 +731,9 @@ namespace Pleasant.VirtualFileSystem
 
         IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleVirtualFileMetadata(Guid id)
         {
-            // When no row has this id, a new unsaved entity is returned rather than null, so a
-            // missing record does not surface as null here.
-            return _repo.SingleOrDefault<IVirtualFileMetadata>(id) ?? _repo.New<IVirtualFileMetadata>();
+            // The lookup goes through Single, so an id that matches no row is handled by Single
+            // and never turns into a new unsaved entity.
+            return _repo.Single<IVirtualFileMetadata>(id);
         }
 
         IVirtualFileMetadata IVirtualFileSystemModelReaderBase.SingleOrDefaultVirtualFileMetadata(Guid id)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using MelveTec;
 using Pleasant.Autofac;
 using Pleasant.DependencyInjection;
@@ -68,6 +69,33 @@ namespace AutoFeedback.Data.Tests
                     Assert.NotEqual(errorId, Error.FindOrCreate(repo, app, "other").Id);
                     Assert.NotEqual(appId, AppInfo.FindOrCreate(repo, "BerryExtract", "1.1").Id);
                     Assert.Equal(3, app.Feedbacks.Count);
+                }
+            }
+            finally
+            {
+                AutoFeedbackDB.Shutdown();
+            }
+        }
+
+        [Theory]
+        [InlineData("SQLite")]
+        [InlineData("PostgreSQL")]
+        public void Deleting_one_feedback_keeps_its_app_and_the_apps_other_feedback(string type)
+        {
+            PointServiceAtNewDatabase(type);
+            AutoFeedbackDB.Initialize();
+            try
+            {
+                using (var repo = new DataRepository(typeof(IAppInfo)))
+                {
+                    var app = AppInfo.FindOrCreate(repo, "BerryExtract", "1.0");
+                    FeatureUsage.FindOrCreate(repo, app, "Print");
+                    repo.DeleteAndFlush(Error.FindOrCreate(repo, app, "boom"));
+                }
+                using (var repo = new DataRepository(typeof(IAppInfo)))
+                {
+                    var app = AppInfo.FindOrCreate(repo, "BerryExtract", "1.0");
+                    Assert.Equal(new[] { "Print" }, app.Feedbacks.Select(f => ((IFeatureUsage)f).Name));
                 }
             }
             finally

@@ -147,6 +147,16 @@ namespace Pleasant.Templating.Tests
         }
 
         [Fact]
+        public void A_new_template_has_no_layout_until_one_is_chosen()
+        {
+            var template = new Template();
+            Assert.Null(template.LayoutType);
+            Assert.Null(template.TemplateLayout);
+            template.LayoutType = typeof(NoticeLayout);
+            Assert.Equal("Notice", template.TemplateLayout.Name);
+        }
+
+        [Fact]
         public void A_sample_renders_with_the_data_type_sample()
         {
             var engine = Service.Get<ITemplateEngine>();

@@ -82,6 +82,19 @@ namespace Pleasant.VirtualFileSystem.Tests
         }
 
         [Fact]
+        public void A_directory_path_ending_in_a_separator_is_created_under_its_existing_parent()
+        {
+            using (var engine = new DatabaseEngine(c => c.ConnectTo(NewDatabase()).WithModelAndStructure(new VfsStructure()).AsDefaultEngine()))
+            {
+                engine.Initialize();
+                Vfs.CreateDirectory("/site");
+                Assert.False(Vfs.FileExists("/site/docs/"));
+                Vfs.CreateDirectory("/site/docs/");
+                Assert.True(Vfs.DirectoryExists("/site/docs"));
+            }
+        }
+
+        [Fact]
         public void Paths_split_into_pieces_that_keep_their_separator_and_combine_without_doubling_it()
         {
             Assert.Equal(new[] { "/", "a/", "b/", "c.txt" }, Vfs.SplitPath("/a/b/c.txt"));

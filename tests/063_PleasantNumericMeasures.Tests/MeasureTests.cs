@@ -65,6 +65,13 @@ namespace Pleasant.Numeric.Measures.Tests
         }
 
         [Fact]
+        public void A_number_typed_in_the_dimensionless_display_unit_becomes_a_dimensionless_measure()
+        {
+            var typed = DecimalMeasureDynamic.Create(DimensionlessStandard.Instance.QuantityType, 0.5m, DisplayMap.Instance.GetUnit(DimensionlessStandard.Instance));
+            Assert.Equal(50m, ((DecimalMeasure<Dimensionless>)typed).ValueIn(NonSI.Percent));
+        }
+
+        [Fact]
         public void A_converters_expression_computes_what_the_converter_does()
         {
             foreach (var converter in new[] { NonSI.Fahrenheit.ToStandardUnit, NonSI.Fahrenheit.ToStandardUnit.Inverse(), NonSI.Foot.ToStandardUnit })

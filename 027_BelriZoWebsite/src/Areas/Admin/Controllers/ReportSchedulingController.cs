@@ -153,7 +153,7 @@ namespace BelriZo.Website.Areas.Admin.Controllers
                     Type = vm.Type,
                     RecipientRoles = roles,
                     RecipientUsers = users,
-                    BaseUrl = String.Format("{0}://{1}:{2}", Request.Url.Scheme, Dns.GetHostName(), Request.Url.Port),
+                    BaseUrl = String.Format("{0}://{1}:{2}", Request.Url.Scheme, Request.Url.Host, Request.Url.Port),
                     CurrentUserId = context.CurrentUser.Id,
                     ActiveUserName = context.ActiveUserName,
                     IpAddress = context.IpAddress,

@@ -67,7 +67,7 @@ namespace BelriZo.Website.Areas.WebClient.Controllers
                     new
                     {
                         errors = "Error: " + e.Message,
-                        exception = e.ToString()
+                        exception = e.Message
                     });
             }
         }

@@ -38,7 +38,7 @@ namespace BelriZo.Website.Controllers
         {
             if (User.Identity.IsAuthenticated && !string.IsNullOrEmpty(returnUrl))
             {
-                return Redirect(returnUrl);
+                return Redirect(Url.IsLocalUrl(returnUrl) ? returnUrl : "/");
             }
             var model = new VMSignIn_Password();
             model.ShowRegistration = this.MvcConfiguration.AllowRegistration;

@@ -4,7 +4,9 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Web;
+using BelriZo.Business;
 using BelriZo.Proxy.Certificates;
+using BelriZo.Proxy.CredentialPreFilter;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.X509;
 using Pleasant.DependencyInjection;
@@ -90,6 +92,22 @@ namespace BelriZo.Proxy.Tests
             shown.Verify(root.GetPublicKey());
             Assert.Equal(root.SubjectDN, shown.IssuerDN);
             Assert.Contains("intranet.example", shown.GetSubjectAlternativeNames()[0][1].ToString());
+        }
+
+        [Fact]
+        public void A_login_url_for_every_subdomain_of_a_domain_is_found_for_a_subdomain_that_has_its_own_entry_too()
+        {
+            var cache = new UnifiedCache(Service.Get<IProxyBusinessLayer>());
+            var wide = Guid.NewGuid();
+            var own = Guid.NewGuid();
+            cache.AddMultipleToCache(new[]
+            {
+                new CredentialUrlsWithId(wide, new CredentialUrls(new[] { "https://_.example.test/login" }, new string[0])),
+                new CredentialUrlsWithId(own, new CredentialUrls(new[] { "https://mail.example.test/admin" }, new string[0]))
+            });
+
+            Assert.Equal(new[] { wide }, cache.GetPostCredentialIds("https://mail.example.test/login"));
+            Assert.Equal(new[] { own }, cache.GetPostCredentialIds("https://mail.example.test/admin"));
         }
     }
 }

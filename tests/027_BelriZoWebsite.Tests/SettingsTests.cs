@@ -164,6 +164,24 @@ namespace BelriZo.Website.Tests
         }
 
         [Fact]
+        public void A_role_rule_added_on_the_client_configuration_grid_comes_back_with_the_id_it_was_saved_under()
+        {
+            var admin = SignedIn();
+            admin.Get("Admin/ClientConfig");
+            admin.PostFile("Admin/ClientConfig/Create", "configFile", "roles.xml", "<Configuration />", "Name", "For a role", "Client", "KeePass");
+            var config = Read((bl, dc) => bl.ReadClientConfigs(dc)).Single(c => c.Name == "For a role").Id;
+            var role = Read((bl, dc) =>
+            {
+                using (var scope = new DataScope(RepoSource.New()))
+                    return scope.Repository.Linq<IRole>().Single(r => r.Name == "Administration").Id;
+            });
+
+            var answer = Submit("Admin/ClientConfig", "Admin/ConfigRoleRulesGrid/Insert", "RoleId", role.ToString(), "RoleConfig.Id", config.ToString(), "DaysTillExpiry", "0").Page;
+            var rule = Read((bl, dc) => bl.ReadConfigRulesForRoles(dc)).Single(r => r.RoleId == role);
+            Assert.Contains("\"Id\":\"" + rule.Id + "\"", answer);
+        }
+
+        [Fact]
         public void The_private_folder_page_saves_the_default_access_level()
         {
             Save("Admin/PrivateFolder", "CreatePrivateFoldersForImports", "false", "DefaultPermissionForPrivateFolders", DatabaseInitializer.DefaultPermSetRead.ToString());
@@ -189,6 +207,15 @@ namespace BelriZo.Website.Tests
             Assert.Equal("0 0 2 ? * MON *", config.CronExpression);
             Assert.Equal(new object[] { 3, "backup key", "/tmp/Nightly", "Nightly" },
                 new object[] { config.Parameters.NumberOfBackups, config.Parameters.Key, config.Parameters.Folder, config.Parameters.Prefix });
+        }
+
+        [Fact]
+        public void The_backup_trees_read_of_a_folder_that_is_not_there_answers_with_an_error()
+        {
+            var admin = SignedIn();
+            admin.Get("Admin/ManageDb/GetChildren?id=Missing");
+            Assert.Equal(HttpStatusCode.OK, admin.Status);
+            Assert.Contains("\"error\":", admin.Page);
         }
 
         [Fact]

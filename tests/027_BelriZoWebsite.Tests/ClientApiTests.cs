@@ -4,6 +4,7 @@ using System.Net;
 using System.Security;
 using BelriZo.Client;
 using BelriZo.Client.ServiceModels;
+using BelriZo.WindowsService;
 using Xunit;
 
 namespace BelriZo.Website.Tests
@@ -54,6 +55,21 @@ namespace BelriZo.Website.Tests
                 Assert.Equal("2222", after.CustomUserFields["port"]);
                 Assert.Equal(new[] { "wan" }, after.Tags.Select(t => t.Name));
                 Assert.Equal(before.Created, after.Created);
+            }
+        }
+
+        [Fact]
+        public void A_second_client_for_another_user_signs_in_as_that_user_and_not_with_the_first_clients_token()
+        {
+            using (var client = _site.ApiClient())
+            {
+                client.GetRootCredentialGroupId();
+                var password = new SecureString();
+                foreach (var c in "Other-Pass1")
+                    password.AppendChar(c);
+                using (var other = new BelriZoClient(_site.Url + "OAuth2/Token", _site.Url + "api/v3/rest", "nobody", password, () => true,
+                    (sender, certificate, chain, errors) => certificate.Subject == "CN=" + CertificateHandler.DefaultCertificateName))
+                    Assert.Throws<BelriZoAuthException>(() => other.GetRootCredentialGroupId());
             }
         }
 

@@ -89,9 +89,9 @@ namespace BelriZo.Business.Data
                 // The field is set before the collections are touched, so code reacting to those
                 // collection changes already reads the new credential object.
                 _credentialObject = value;
-                // Bidirectional True means the caller keeps the other side in step itself, so
-                // AccessRows is left alone. False and Default both sync it here.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                // Bidirectional False means the caller keeps the other side in step itself, so
+                // AccessRows is left alone. True and Default both sync it here.
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     // The Contains checks keep each AccessRows free of duplicates and skip
                     // removing a row that is not there.
@@ -127,7 +127,7 @@ namespace BelriZo.Business.Data
                 _permissionSet = value;
                 // Same sync rules as SetCredentialObject, applied to the permission set's
                 // AccessRows.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     if (old != null && old.AccessRows.Contains(this)) old.AccessRows.Remove(this);
                     if (value != null && !value.AccessRows.Contains(this)) value.AccessRows.Add(this);
@@ -159,7 +159,7 @@ namespace BelriZo.Business.Data
                 var old = _role;
                 _role = value;
                 // Same sync rules as SetCredentialObject, applied to the role's AccessRows.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     if (old != null && old.AccessRows.Contains(this)) old.AccessRows.Remove(this);
                     if (value != null && !value.AccessRows.Contains(this)) value.AccessRows.Add(this);
@@ -191,7 +191,7 @@ namespace BelriZo.Business.Data
                 var old = _user;
                 _user = value;
                 // Same sync rules as SetCredentialObject, applied to the user's AccessRows.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     if (old != null && old.AccessRows.Contains(this)) old.AccessRows.Remove(this);
                     if (value != null && !value.AccessRows.Contains(this)) value.AccessRows.Add(this);

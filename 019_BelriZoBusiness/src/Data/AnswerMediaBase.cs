@@ -102,13 +102,13 @@ namespace BelriZo.Business.Data
         /// </summary>
         public virtual void SetQuestion(IQuestion value, SetOptions options)
         {
-            // Same rules as the other setters: the same reference does nothing, Bidirectional True
+            // Same rules as the other setters: the same reference does nothing, Bidirectional False
             // leaves Question.AnswerMedias alone, and the Contains checks prevent duplicates.
             if (!ReferenceEquals(_question, value))
             {
                 var old = _question;
                 _question = value;
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     if (old != null && old.AnswerMedias.Contains(this)) old.AnswerMedias.Remove(this);
                     if (value != null && !value.AnswerMedias.Contains(this)) value.AnswerMedias.Add(this);

@@ -115,9 +115,9 @@ namespace BelriZo.Business.Data {
                 // that sets the same trigger hits the reference check above and returns, which
                 // stops recursion.
                 _trigger = value;
-                // Bidirectional set to True changes only the field and the notification, leaving
+                // Bidirectional set to False changes only the field and the notification, leaving
                 // both Processors collections untouched; any other value keeps both sides in step.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     // Contains guards keep each processor in a trigger's list at most once and
                     // avoid removing one that is absent.

@@ -122,9 +122,9 @@ namespace BelriZo.Business.Data {
                 // Field first. A callback from Add or Remove that sets the same user returns early
                 // at the check above.
                 _user = value;
-                // With Bidirectional True, only the field and notification change; otherwise the
+                // With Bidirectional False, only the field and notification change; otherwise the
                 // record is moved between the old and new users' ProxyDatas lists.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     // Contains guards keep the record in a user's list at most once.
                     if (oldValue != null && oldValue.ProxyDatas.Contains((IProxyData)this))

@@ -75,9 +75,9 @@ namespace BelriZo.Business.Data {
                 ICredential oldValue = _credential;
                 // Field first, so a callback setting the same credential stops at the check above.
                 _credential = value;
-                // Bidirectional True leaves both ProxyRedirectUrls lists alone. Any other value
+                // Bidirectional False leaves both ProxyRedirectUrls lists alone. Any other value
                 // moves this URL from the old credential's list to the new one's.
-                if (options.Bidirectional != BooleanOrDefault.True)
+                if (options.Bidirectional != BooleanOrDefault.False)
                 {
                     // Contains guards keep the URL in a list at most once.
                     if (oldValue != null && oldValue.ProxyRedirectUrls.Contains((IProxyRedirectUrl)this))

@@ -65,10 +65,10 @@ namespace Pleasant.Processing {
         // The field is set before the collections change. If Add or Remove calls back into
         // SetTrigger, the inequality check returns at once and the calls do not loop.
         this._trigger = value;
-        // Unless Bidirectional is True, the old and new triggers' Processors lists are updated.
+        // Unless Bidirectional is False, the old and new triggers' Processors lists are updated.
         // The Contains checks stop double adds and missed removes. The casts need this to be a
         // ProcessorInstance at runtime.
-        if ((options.Bidirectional != SelviTia.Support.BooleanOrDefault.True)) {
+        if ((options.Bidirectional != SelviTia.Support.BooleanOrDefault.False)) {
           if (((old != null) 
                   && old.Processors.Contains(((Pleasant.Processing.ProcessorInstance)(this))))) {
             old.Processors.Remove(((Pleasant.Processing.ProcessorInstance)(this)));

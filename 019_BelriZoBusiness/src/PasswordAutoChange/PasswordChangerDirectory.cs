@@ -33,16 +33,16 @@ namespace BelriZo.Business.PasswordAutoChange
         public DirectoryAuthType AuthType { get; set; }
 
         /// <summary>
-        /// Builds HTML markup; Address and Alias are concatenated without encoding. A null or empty
+        /// Builds HTML markup; Address and Alias are HTML-encoded before insertion. A null or empty
         /// Alias leaves out the Alias line.
         /// </summary>
         public override string ToString()
         {
             var builder = new System.Text.StringBuilder();
-            builder.Append("<b>Url: </b>" + this.Address + "<br/>");
+            builder.Append("<b>Url: </b>" + System.Net.WebUtility.HtmlEncode(this.Address) + "<br/>");
             if (!string.IsNullOrEmpty(this.Alias))
             {
-                builder.Append("<b>Alias: </b>" + this.Alias + "<br/>");
+                builder.Append("<b>Alias: </b>" + System.Net.WebUtility.HtmlEncode(this.Alias) + "<br/>");
             }
 
             string sslText = this.UseSSL == true ? " (SSL)" : "";

@@ -51,6 +51,29 @@ namespace BelriZo.Website.Tests
             }
         }
 
+        [Fact]
+        public void Two_new_ip_filters_whose_ranges_overlap_are_refused_on_the_policy_page()
+        {
+            var admin = new Browser(_site);
+            admin.Get("Account/SignIn");
+            admin.Post("Account/SignIn", "UserName", "admin", "Password", "admin");
+            var id = Regex.Match(admin.Post("Users/Policies/Read", "page", "1", "pageSize", "0"), "\"Id\":\"([^\"]+)\"").Groups[1].Value;
+            var edit = "Users/Policies/" + id + "/Edit";
+            var fields = FormFields(admin.Get(edit));
+            try
+            {
+                admin.Post(edit, new[] { "IpFilterPolicies.Index", "0", "IpFilterPolicies[0].Action", "Allow", "IpFilterPolicies[0].IpRange", "198.51.100.0/24",
+                    "IpFilterPolicies.Index", "1", "IpFilterPolicies[1].Action", "Allow", "IpFilterPolicies[1].IpRange", "198.51.100.7" }.Concat(fields).ToArray());
+                Assert.Null(admin.Location);
+                Assert.DoesNotContain("198.51.100.", admin.Post("Users/Policies/" + id + "/Details/SelectIpFilteringPolicies", "page", "1", "pageSize", "0"));
+            }
+            finally
+            {
+                admin.Get(edit);
+                admin.Post(edit, fields);
+            }
+        }
+
         /// <summary>The policy form's fields as a browser posts them (checked boxes only), but the IP filters.</summary>
         private static string[] FormFields(string page)
         {

@@ -1013,7 +1013,7 @@ namespace BeltaTor
                 }
 
                 // Just grab whatever is available.
-                return repoScope.Repository.Linq<TDirectory>().Where(x => x.AutoImport).OrderBy(x => x.Alias);
+                return repoScope.Repository.Linq<TDirectory>().Where(x => x.AutoImport).OrderBy(x => x.Alias).ToList();
             }
         }
 

@@ -140,6 +140,7 @@ namespace BeltaTor
 						this.StoreVerificationIdentity(claimsIdentity2);
 					}
 				}
+				transactionDataScope.FlushAndComplete();
 			}
 			return text;
 		}
@@ -254,9 +255,9 @@ namespace BeltaTor
 				throw new ArgumentNullException("externalIdentity");
 			}
 			string text = "VerificationFailure";
-			using (ReadTransactionDataScope readTransactionDataScope = new ReadTransactionDataScope(RepoSource.New<TUser>()))
+			using (TransactionDataScope transactionDataScope = new TransactionDataScope(RepoSource.New<TUser>()))
 			{
-				TUser tUser = this.UserLocator.FindByExternalLogin(readTransactionDataScope.Repository, externalIdentity.Login, true);
+				TUser tUser = this.UserLocator.FindByExternalLogin(transactionDataScope.Repository, externalIdentity.Login, true);
 				if (tUser == null)
 				{
 					return text;
@@ -283,7 +284,7 @@ namespace BeltaTor
 				{
 					this.StoreVerificationIdentity(claimsIdentity);
 				}
-				readTransactionDataScope.FlushAndComplete();
+				transactionDataScope.FlushAndComplete();
 			}
 			return text;
 		}

@@ -62,8 +62,11 @@ namespace BeltaTor.DirectoryServices.ActiveDirectory
                     break;
                 case DirectoryAuthType.Kerberos:
                     ldapConnection.AuthType = AuthType.Kerberos;
-                    // Kerberos always asks for sealing, whether or not SSL is in use.
-                    ldapConnection.SessionOptions.Sealing = true;
+                    // As for Negotiate, sealing is left off with SSL.
+                    if (!userDirectory.UseSSL)
+                    {
+                        ldapConnection.SessionOptions.Sealing = true;
+                    }
                     break;
                 case DirectoryAuthType.Basic:
                     ldapConnection.AuthType = AuthType.Basic;

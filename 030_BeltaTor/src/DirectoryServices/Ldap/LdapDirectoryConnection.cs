@@ -70,7 +70,9 @@ namespace BeltaTor.DirectoryServices.Ldap {
             switch (userDirectory.AuthType) {
             case DirectoryAuthType.Kerberos:
                 ldapConnection.AuthType = AuthType.Kerberos;
-                ldapConnection.SessionOptions.Sealing = true; // allow secure encryption
+                // Sealing is only forced without SSL; an SSL session is already encrypted.
+                if (!userDirectory.UseSSL)
+                    ldapConnection.SessionOptions.Sealing = true; // allow secure encryption
                 break;
             case DirectoryAuthType.Basic:
                 ldapConnection.AuthType = AuthType.Basic;
@@ -98,6 +100,10 @@ namespace BeltaTor.DirectoryServices.Ldap {
             // A connection can be bound only once. A failed bind leaves _isBound false, so Bind
             // may be tried again.
             if (_isBound) throw new IdentityOperationException(Resources.DirectoryUnableToRebind);
+            // A simple bind with a user name but no password would be accepted as an
+            // unauthenticated bind, so it is treated as bad credentials.
+            if (_connection.AuthType == AuthType.Basic && credentials != null && !string.IsNullOrEmpty(credentials.UserName) && string.IsNullOrEmpty(credentials.Password))
+                return false;
 
             Stopwatch stopwatch = new Stopwatch(); stopwatch.Start();
             NetworkCredential networkCredential = GetNetworkCredential(credentials);

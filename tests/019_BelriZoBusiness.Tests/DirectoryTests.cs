@@ -75,6 +75,27 @@ namespace BelriZo.Business.Tests
         }
 
         /// <summary>
+        /// A user's name with an empty password is no sign of that user: the server would take it as an unauthenticated
+        /// bind, so the bind is refused as a wrong password is.
+        /// </summary>
+        [Fact]
+        public void A_directory_refuses_a_bind_with_a_user_name_and_an_empty_password()
+        {
+            BusinessSetup.Start();
+            using (BusinessSetup.NewSeededEngine())
+            using (var slapd = new Slapd())
+            {
+                var id = SaveDirectory(slapd, "Example", Slapd.AdminPassword);
+                using (var scope = new DataScope(RepoSource.New()))
+                {
+                    var refused = Assert.Throws<IdentityOperationException>(() => Service.Get<IDirectoryManager>().ListUsers(
+                        scope.Repository.Single<IUserDirectory>(id), new DirectoryCredentials(Slapd.Dn("alice"), ""), null));
+                    Assert.Equal(string.Format(BeltaTor_Resources.UnableToBindTo, "Example"), refused.Message);
+                }
+            }
+        }
+
+        /// <summary>
         /// Licensed: the directory's group and users are imported, and the Directories page's sync (users with their
         /// groups, then roles) gives each user the group's role.
         /// </summary>

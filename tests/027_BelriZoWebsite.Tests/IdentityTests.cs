@@ -144,6 +144,23 @@ namespace BelriZo.Website.Tests
         }
 
         [Fact]
+        public void A_directory_with_more_filters_than_the_form_s_four_rows_opens_for_editing()
+        {
+            var admin = SignIn("admin", "admin");
+            admin.Get("Users/Directories/Create/OpenLdap");
+            var filters = new[] { "ou", "cn", "sn", "uid", "mail" }.SelectMany((attribute, i) => new[] { "Schema.UserFilter[" + i + "].Attribute", attribute,
+                "Schema.UserFilter[" + i + "].Filter", "value" + i });
+            admin.Post("Users/Directories/Create/OpenLdap", new[] { "Name", "Filtered", "Alias", "filtered", "Host", "127.0.0.1", "Username", "cn=admin",
+                "Password", "secret", "Schema.BaseDN", "dc=example,dc=org" }.Concat(filters).Concat(FormFields(admin.Page)).ToArray());
+            Assert.Equal("/Users/Directories", admin.Location);
+
+            var id = Regex.Match(admin.Post("Users/Directories/Read", "page", "1", "pageSize", "0"), "\"Name\":\"Filtered\".*?\"Id\":\"([^\"]+)\"").Groups[1].Value;
+            admin.Get("Users/Directories/" + id + "/Edit");
+            Assert.Equal(HttpStatusCode.OK, admin.Status);
+            Assert.Contains("value=\"value4\"", admin.Page);
+        }
+
+        [Fact]
         public void A_user_whose_policy_requires_two_factor_enrols_at_sign_in_with_google_authenticator_and_with_radius_and_is_signed_in()
         {
             var admin = SignIn("admin", "admin");

@@ -33,8 +33,14 @@ namespace MelveTec
         {
             ActiveRecordStarter.ModelsValidated += ActiveRecordStarter_ModelsValidated;
             _hbmXmls = new List<string>();
-            GetNHibernateConfiguration(types);
-            ActiveRecordStarter.ModelsValidated -= ActiveRecordStarter_ModelsValidated;
+            try
+            {
+                GetNHibernateConfiguration(types);
+            }
+            finally
+            {
+                ActiveRecordStarter.ModelsValidated -= ActiveRecordStarter_ModelsValidated;
+            }
             return _hbmXmls;
         }
 

@@ -85,9 +85,15 @@ namespace MelveTec {
         /// </summary>
         public void Open() {
             _Connection = this.CreateConnection();
-            PrepareToOpen();
-            _Connection.ConnectionString = _ConnectionString;
-            _Connection.Open();
+            try {
+                PrepareToOpen();
+                _Connection.ConnectionString = _ConnectionString;
+                _Connection.Open();
+            } catch {
+                _Connection.Dispose();
+                _Connection = null;
+                throw;
+            }
         }
 
         public abstract void ChangeDatabase(string dbName);

@@ -78,6 +78,7 @@ namespace MelveTec
                 case MetaDefaultValueType.Integer:
                 case MetaDefaultValueType.Double:
                 case MetaDefaultValueType.Decimal:
+                    return Convert.ToString(value.DefaultValue, System.Globalization.CultureInfo.InvariantCulture);
                 // Programmatic defaults are emitted as raw SQL text, with no quoting.
                 case MetaDefaultValueType.Programmatic:
                     {

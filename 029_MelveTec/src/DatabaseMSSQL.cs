@@ -105,6 +105,7 @@ namespace MelveTec
 				case MetaDefaultValueType.Integer:
 				case MetaDefaultValueType.Double:
 				case MetaDefaultValueType.Decimal:
+					return System.Convert.ToString(value.DefaultValue, System.Globalization.CultureInfo.InvariantCulture);
 				case MetaDefaultValueType.Programmatic:
 					return value.DefaultValue.ToString();
 				case MetaDefaultValueType.DateTime:

@@ -189,8 +189,9 @@ namespace BelriZo.Business {
             var messages = ValidateSyncUser(resetUser.CopyToUser(), match, configuration);
             if (messages.Any()) throw new IdentityValidationException(messages);
 
-            // The returned exception is not thrown, so duplicate-name results do not block a sync.
-            ValidateResetUser(resetUser.Directory, match);
+            // A conflict with another reset user stops the sync before anything is copied.
+            var conflict = ValidateResetUser(resetUser.Directory, match, resetUser.Id);
+            if (conflict != null) throw conflict;
             return CopyDirectoryUserToResetUser(resetUser, match);
         }
 
@@ -222,16 +223,17 @@ namespace BelriZo.Business {
             }
         }
 
-        protected Exception ValidateResetUser(IUserDirectory directory, DirectoryUser match) {
+        protected Exception ValidateResetUser(IUserDirectory directory, DirectoryUser match, Guid syncedUserId = default(Guid)) {
             using (var scope = new DataScope(RepoSource.Inherit<IResetUser>())) {
 
-                var matches = scope.Repository.Linq<IResetUser>().Where(x => x.UserName == match.UserName);
+                // The reset user being synced (syncedUserId) never conflicts with itself.
+                var matches = scope.Repository.Linq<IResetUser>().Where(x => x.UserName == match.UserName && x.Id != syncedUserId);
 
                 // Usernames are unique across all reset users, not only within this directory.
                 if (matches.Any()) return new IdentityValidationException("UserName", "A reset user with this username already exists.");
 
-                // The e-mail is compared against existing usernames.
-                matches = scope.Repository.Linq<IResetUser>().Where(x => x.UserName == match.Email);
+                // The e-mail is compared against existing e-mails.
+                matches = scope.Repository.Linq<IResetUser>().Where(x => match.Email != null && x.Email == match.Email && x.Id != syncedUserId);
 
                 if (matches.Any()) return new IdentityValidationException("Email", "A reset user with this email already exists.");
             }

@@ -50,5 +50,51 @@ namespace BelriZo.Business.Tests
                 Assert.Empty(Business.FindCredentialGroups(admin, "Servers"));
             }
         }
+
+        /// <summary>An entry's user field and application field of the same name are kept apart, at creation and update.</summary>
+        [Fact]
+        public void A_user_field_and_an_application_field_of_the_same_name_are_both_kept()
+        {
+            using (BusinessSetup.NewSeededEngine())
+            {
+                var admin = BusinessSetup.ContextOf("admin");
+                var entry = new Credential { Name = "Router", CredentialGroupId = RootId() };
+                entry.CustomUserFields.Add(new CustomField { Name = "Port", Value = "22", FieldType = CustomFieldType.CustomUserField });
+                entry.CustomApplicationFields.Add(new CustomField { Name = "Port", Value = "ssh", FieldType = CustomFieldType.CustomApplicationField });
+                var entryId = Business.CreateCredential(admin, entry);
+
+                entry = Business.ReadCredential(admin, entryId);
+                entry.CustomUserFields.Single().Value = "2222";
+                Business.UpdateCredential(admin, entry, null, true);
+                entry = Business.ReadCredential(admin, entryId);
+                Assert.Equal("2222", entry.CustomUserFields.Single().Value);
+                Assert.Equal("ssh", entry.CustomApplicationFields.Single().Value);
+            }
+        }
+
+        /// <summary>An icon kept on the root (application field "CustomIcon:id") is not removed while an entry shows it.</summary>
+        [Fact]
+        public void An_icon_of_the_root_is_removed_only_when_no_entry_shows_it()
+        {
+            using (BusinessSetup.NewSeededEngine())
+            {
+                var admin = BusinessSetup.ContextOf("admin");
+                var icon = Guid.NewGuid();
+                var root = Business.ReadCredentialGroup(admin, null, 0);
+                root.CustomApplicationFields.Add(new CustomField { Name = "CustomIcon:" + icon, Value = "iVBORw0KGgo=", FieldType = CustomFieldType.CustomApplicationField });
+                Business.UpdateCredentialGroup(admin, root);
+                var entry = new Credential { Name = "Router", CredentialGroupId = root.Id };
+                entry.CustomApplicationFields.Add(new CustomField { Name = "CustomIconId", Value = icon.ToString(), FieldType = CustomFieldType.CustomApplicationField });
+                var entryId = Business.CreateCredential(admin, entry);
+
+                root = Business.ReadCredentialGroup(admin, null, 0);
+                root.CustomApplicationFields = root.CustomApplicationFields.Where(f => f.Name != "CustomIcon:" + icon).ToList();
+                Assert.Throws<BLFaultExceptionAccessDenied>(() => Business.UpdateCredentialGroup(admin, root));
+
+                Business.DeleteCredential(admin, entryId);
+                Business.UpdateCredentialGroup(admin, root);
+                Assert.DoesNotContain(Business.ReadCredentialGroup(admin, null, 0).CustomApplicationFields, f => f.Name == "CustomIcon:" + icon);
+            }
+        }
     }
 }

@@ -68,6 +68,34 @@ namespace BelriZo.Business.Tests
             }
         }
 
+        /// <summary>A backup made with a key that holds a semicolon opens again with that key.</summary>
+        [Fact]
+        public void A_backup_whose_key_holds_a_semicolon_opens_with_that_key()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "belrizo_backup_" + Guid.NewGuid().ToString("N") + ".db");
+            BusinessSetup.Start();
+            try
+            {
+                using (BusinessSetup.NewSeededEngine())
+                {
+                    // As the backup service writes one: a table, then the key set with rekey.
+                    using (var made = Database.Create("SQLite", "Data Source=" + file))
+                    {
+                        made.Exec("CREATE TABLE Entry (Name TEXT)");
+                        made.Exec("PRAGMA rekey='aes256:pass;word'");
+                    }
+                    using (var backup = Service.Get<IDbBackupRestoreService>().OpenDatabaseBackup(file, "pass;word"))
+                    {
+                        Assert.Contains(backup.GetTables(), t => t.Name == "Entry");
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         private static bool Completed()
         {
             using (var scope = new DataScope(RepoSource.New()))

@@ -51,6 +51,52 @@ namespace BelriZo.Business.Tests
             }
         }
 
+        /// <summary>
+        /// A user's copy of a folder holds what the user may see there: a subfolder hidden from it (inheritance
+        /// blocked) is left out, unless it holds an entry the user may see.
+        /// </summary>
+        [Fact]
+        public void A_duplicated_folder_leaves_out_a_subfolder_hidden_from_the_user()
+        {
+            using (BusinessSetup.NewSeededEngine())
+            {
+                BusinessSetup.AddUser("bob");
+                var admin = BusinessSetup.ContextOf("admin");
+                var rootId = RootId();
+                var teamId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Team", ParentId = rootId });
+                Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Notes", ParentId = teamId });
+                var secretId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Secret", ParentId = teamId });
+                var sharedId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Shared", ParentId = teamId });
+                var entryId = Business.CreateCredential(admin, new Credential { Name = "Wiki", CredentialGroupId = sharedId });
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    // bob has full access from the root down and on the entry in Shared; Secret and Shared block
+                    // what comes from above.
+                    var bob = scope.Repository.Linq<IUser>().Single(u => u.UserName == "bob");
+                    var full = scope.Repository.Single<IPermissionSet>(DatabaseInitializer.DefaultPermSetFull);
+                    foreach (var id in new[] { rootId, entryId })
+                    {
+                        var row = scope.Repository.New<IAccessRow>();
+                        row.User = bob;
+                        row.PermissionSet = full;
+                        row.CredentialObject = scope.Repository.Single<ICredentialObject>(id);
+                        scope.Repository.Save(row);
+                    }
+                    scope.Repository.Single<ICredentialGroup>(secretId).PermissionInheritanceBlocked = true;
+                    scope.Repository.Single<ICredentialGroup>(sharedId).PermissionInheritanceBlocked = true;
+                    scope.FlushAndComplete();
+                }
+
+                var copyId = Business.DuplicateCredentialGroup(BusinessSetup.ContextOf("bob"), teamId).Level.Id;
+                using (var scope = new DataScope(RepoSource.New()))
+                {
+                    // Each copy is named after its original, with the copy indicator added.
+                    Assert.Equal(new[] { "Notes", "Shared" }.Select(n => n + " - " + BelriZo.Localization.BelriZo_Website_Resources.CopyIndicator),
+                        scope.Repository.Linq<ICredentialGroup>().Where(g => g.Parent.Id == copyId).Select(g => g.Name).ToList().OrderBy(n => n));
+                }
+            }
+        }
+
         /// <summary>An entry's user field and application field of the same name are kept apart, at creation and update.</summary>
         [Fact]
         public void A_user_field_and_an_application_field_of_the_same_name_are_both_kept()

@@ -18,6 +18,20 @@ namespace BelriZo.Business.Tests
             }
         }
 
+        /// <summary>An access row giving the user of that name the permission set on the folder or entry.</summary>
+        private static void AddAccessRow(string userName, Guid credentialObjectId, Guid permissionSetId)
+        {
+            using (var scope = new TransactionDataScope(RepoSource.New()))
+            {
+                var row = scope.Repository.New<IAccessRow>();
+                row.User = scope.Repository.Linq<IUser>().Single(u => u.UserName == userName);
+                row.PermissionSet = scope.Repository.Single<IPermissionSet>(permissionSetId);
+                row.CredentialObject = scope.Repository.Single<ICredentialObject>(credentialObjectId);
+                scope.Repository.Save(row);
+                scope.FlushAndComplete();
+            }
+        }
+
         [Fact]
         public void An_administrator_keeps_an_entry_and_a_folder_and_a_user_without_access_is_refused()
         {
@@ -68,20 +82,12 @@ namespace BelriZo.Business.Tests
                 var secretId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Secret", ParentId = teamId });
                 var sharedId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Shared", ParentId = teamId });
                 var entryId = Business.CreateCredential(admin, new Credential { Name = "Wiki", CredentialGroupId = sharedId });
+                // bob has full access from the root down and on the entry in Shared; Secret and Shared block what
+                // comes from above.
+                AddAccessRow("bob", rootId, DatabaseInitializer.DefaultPermSetFull);
+                AddAccessRow("bob", entryId, DatabaseInitializer.DefaultPermSetFull);
                 using (var scope = new TransactionDataScope(RepoSource.New()))
                 {
-                    // bob has full access from the root down and on the entry in Shared; Secret and Shared block
-                    // what comes from above.
-                    var bob = scope.Repository.Linq<IUser>().Single(u => u.UserName == "bob");
-                    var full = scope.Repository.Single<IPermissionSet>(DatabaseInitializer.DefaultPermSetFull);
-                    foreach (var id in new[] { rootId, entryId })
-                    {
-                        var row = scope.Repository.New<IAccessRow>();
-                        row.User = bob;
-                        row.PermissionSet = full;
-                        row.CredentialObject = scope.Repository.Single<ICredentialObject>(id);
-                        scope.Repository.Save(row);
-                    }
                     scope.Repository.Single<ICredentialGroup>(secretId).PermissionInheritanceBlocked = true;
                     scope.Repository.Single<ICredentialGroup>(sharedId).PermissionInheritanceBlocked = true;
                     scope.FlushAndComplete();
@@ -94,6 +100,32 @@ namespace BelriZo.Business.Tests
                     Assert.Equal(new[] { "Notes", "Shared" }.Select(n => n + " - " + BelriZo.Localization.BelriZo_Website_Resources.CopyIndicator),
                         scope.Repository.Linq<ICredentialGroup>().Where(g => g.Parent.Id == copyId).Select(g => g.Name).ToList().OrderBy(n => n));
                 }
+            }
+        }
+
+        /// <summary>
+        /// A user who may move and view entries (but grant nothing) moves an entry into a folder where another user
+        /// may read: the move gives that user no right the mover lacks, so it is allowed.
+        /// </summary>
+        [Fact]
+        public void An_entry_moves_into_a_folder_where_another_user_may_read_it()
+        {
+            using (BusinessSetup.NewSeededEngine())
+            {
+                BusinessSetup.AddUser("bob");
+                BusinessSetup.AddUser("carol");
+                var admin = BusinessSetup.ContextOf("admin");
+                var fromId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Drafts", ParentId = RootId() });
+                var toId = Business.CreateCredentialGroup(admin, new CredentialGroup { Name = "Team", ParentId = RootId() });
+                var entryId = Business.CreateCredential(admin, new Credential { Name = "Wiki", CredentialGroupId = fromId });
+                AddAccessRow("bob", RootId(), DatabaseInitializer.DefaultPermSetFull);
+                AddAccessRow("carol", toId, DatabaseInitializer.DefaultPermSetRead);
+
+                var bob = BusinessSetup.ContextOf("bob");
+                var entry = Business.ReadCredential(bob, entryId);
+                entry.CredentialGroupId = toId;
+                Business.UpdateCredential(bob, entry);
+                Assert.Equal(toId, Business.ReadCredential(admin, entryId).CredentialGroupId);
             }
         }
 

@@ -168,6 +168,60 @@ namespace BelriZo.Business.Tests
         }
 
         /// <summary>
+        /// Licensed: the sync of a reset user from its directory entry (the Reset Users page's "sync") refuses a
+        /// username another reset user holds, takes it once that one is gone, and syncs again unchanged.
+        /// </summary>
+        [Fact]
+        public void Licensed_a_reset_user_sync_refuses_a_username_another_reset_user_holds()
+        {
+            BusinessSetup.Start();
+            using (BusinessSetup.NewSeededEngine())
+            using (var slapd = new Slapd())
+            using (new TestLicence())
+            {
+                var id = SaveDirectory(slapd, "Example", Slapd.AdminPassword);
+                Guid syncedId, otherId;
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    // alice's reset account, stored under an older name, and another reset user who has her name now.
+                    var synced = scope.Repository.New<IResetUser>();
+                    synced.Directory = scope.Repository.Single<IUserDirectory>(id);
+                    synced.UserName = "alice.old";
+                    synced.Info.UniqueDirectoryId = slapd.EntryUuid(Slapd.Dn("alice"));
+                    scope.Repository.Save(synced);
+                    var other = scope.Repository.New<IResetUser>();
+                    other.UserName = "alice";
+                    scope.Repository.Save(other);
+                    scope.FlushAndComplete();
+                    syncedId = synced.Id;
+                    otherId = other.Id;
+                }
+                var manager = (BelriZoDirectoryManager)Service.Get<IDirectoryManager>();
+                var configuration = Service.Get<IIdentityConfigurationSource>().Build();
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    Assert.Throws<IdentityValidationException>(() => manager.SyncResetUser(scope.Repository.Single<IResetUser>(syncedId), null, configuration));
+                }
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    scope.Repository.Delete(scope.Repository.Single<IResetUser>(otherId));
+                    scope.FlushAndComplete();
+                }
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    manager.SyncResetUser(scope.Repository.Single<IResetUser>(syncedId), null, configuration);
+                    scope.FlushAndComplete();
+                }
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    var synced = scope.Repository.Single<IResetUser>(syncedId);
+                    Assert.Equal("alice", synced.UserName);
+                    manager.SyncResetUser(synced, null, configuration);
+                }
+            }
+        }
+
+        /// <summary>
         /// The licence a test sets by its own call: a valid lease with the directory and password changer features,
         /// until disposed, when the program's activation manager (no lease: unregistered) is back.
         /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BeltaTor.Owin.Tests
 {
-    /// <summary>Issue 10: the site's cookie and token sign-in through 034.</summary>
+    /// <summary>The site's cookie and token sign-in through 034.</summary>
     public class OwinTests
     {
         private const string ApplicationCookie = ".AspNet." + DefaultAuthenticationTypes.ApplicationCookie;

@@ -12,7 +12,7 @@ namespace BeltaTor.Validation
     public interface IRemoveRoleValidation
     {
         /// <summary>
-        /// True if removing these roles would take user administration away from the acting user.
+        /// True if keeping only these roles would take user administration away from the acting user.
         /// </summary>
         bool WillRemoveAdministerUsersFromActiveUser(IIdentityOperationContext context, IUser user, IEnumerable<IRole> roles);
         bool WillRemoveAdministerUsersFromRole(IIdentityOperationContext context, IRole role, IEnumerable<IRole> affectedRoles, IEnumerable<string> permissionIds);

@@ -13,13 +13,13 @@ namespace BeltaTor.Validation {
     public class RemoveRoleValidation: IRemoveRoleValidation {
 
         /// <summary>
-        /// Determines whether a user would lose the ability to manage users if they were removed from a particular role
+        /// Determines whether a user would lose the ability to manage users if they kept only the given roles
         /// </summary>
         /// <param name="context">The operation context.</param>
         /// <param name="user">The user to evaluate.</param>
-        /// <param name="roles">The role(s) to be removed.</param>
+        /// <param name="roles">The roles the user keeps.</param>
         /// <returns>
-        /// true if the user would lose the AdministerUsersPermission as a result of removing the <paramref name="roles" />.
+        /// true if the user would lose the AdministerUsersPermission as a result of keeping only the <paramref name="roles" />.
         /// </returns>
         public bool WillRemoveAdministerUsersFromActiveUser(IIdentityOperationContext context, IUser user, IEnumerable<IRole> roles) {
 
@@ -38,7 +38,7 @@ namespace BeltaTor.Validation {
                 return false;
             }
 
-            // Returns true only when none of the removed roles nor any of their descendants grants
+            // Returns true only when none of the kept roles nor any of their descendants grants
             // AdministerUsers; an empty roles list also yields true.
             return roles.SelectManyRecursiveCyclic(x => x.ChildRoles).All(x => !x.HasPermission(new AdministerUsersPermission()));
         }

@@ -6,9 +6,9 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 rm -rf out
-dotnet build -nologo -v q 008_PleasantServiceHost/008_PleasantServiceHost.csproj -o out
-dotnet build -nologo -v q 009_EmbeddedWebserver/009_EmbeddedWebserver.csproj -o out/services/EmbeddedWebserver
-dotnet build -nologo -v q 027_BelriZoWebsite/027_BelriZoWebsite.csproj -o out/site/bin
-cp 027_BelriZoWebsite/Web.config out/site/
+dotnet build -nologo -v q PleasantServiceHost/PleasantServiceHost.csproj -o out
+dotnet build -nologo -v q EmbeddedWebserver/EmbeddedWebserver.csproj -o out/services/EmbeddedWebserver
+dotnet build -nologo -v q BelriZo.Website/BelriZo.Website.csproj -o out/site/bin
+cp BelriZo.Website/Web.config out/site/
 # The site's ASP.NET domain loads the web server's worker from the site's bin folder.
 cp out/services/EmbeddedWebserver/Pleasant.WilcoWebServer.dll out/site/bin/

@@ -28,6 +28,7 @@ namespace KeywordBuilder.Tests
             var file = Path.Combine(Path.GetTempPath(), "keywordbuilder-" + Guid.NewGuid().ToString("N") + ".pkb");
 
             var data = ProgramData.Instance;
+            data.New(); // the other test may have added a keyword to the shared project first
             Assert.Equal(6, data.Master.Groups.Count);
             Assert.False(data.Save());
             data.Master.Groups[0].Keywords.Add(new Keyword { Value = "red" });

@@ -90,7 +90,7 @@ namespace BelriZo.Website
 
 				/* --- Reset Password --- */
 				// Reset the password
-				_resetBusinessLayer.ResetUserPassword(dataContext, data.UserName, newPassword);
+				_resetBusinessLayer.ResetUserPassword(dataContext, data.DirectoryQualifiedName(), newPassword);
 
 				return data;
 			}

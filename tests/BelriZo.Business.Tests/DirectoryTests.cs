@@ -222,6 +222,39 @@ namespace BelriZo.Business.Tests
         }
 
         /// <summary>
+        /// Licensed: the self-serve reset of a reset user named by name@alias sets that user's password in its
+        /// directory, though a local user of the same name exists, whose password stays.
+        /// </summary>
+        [Fact]
+        public void Licensed_a_reset_by_name_at_alias_sets_the_directory_password_not_the_local_namesakes()
+        {
+            BusinessSetup.Start();
+            using (BusinessSetup.NewSeededEngine())
+            using (var slapd = new Slapd())
+            using (new TestLicence())
+            {
+                var id = SaveDirectory(slapd, "Example", Slapd.AdminPassword);
+                BusinessSetup.AddUser("alice");
+                using (var scope = new TransactionDataScope(RepoSource.New()))
+                {
+                    var resetUser = scope.Repository.New<IResetUser>();
+                    resetUser.Directory = scope.Repository.Single<IUserDirectory>(id);
+                    resetUser.UserName = "alice";
+                    resetUser.Info.UniqueDirectoryId = slapd.EntryUuid(Slapd.Dn("alice"));
+                    scope.Repository.Save(resetUser);
+                    scope.FlushAndComplete();
+                }
+                Service.Get<SelfServePasswordReset.ISelfServeResetBusinessLayer>().ResetUserPassword(BusinessSetup.ContextOf("alice"), "alice@example", "Reset-Pass2");
+
+                Assert.True(slapd.CanBind(Slapd.Dn("alice"), "Reset-Pass2"));
+                using (var scope = new DataScope(RepoSource.New()))
+                {
+                    Assert.True(scope.Repository.Linq<IUser>().Single(u => u.UserName == "alice").VerifyLocalPassword("alice"));
+                }
+            }
+        }
+
+        /// <summary>
         /// The licence a test sets by its own call: a valid lease with the directory and password changer features,
         /// until disposed, when the program's activation manager (no lease: unregistered) is back.
         /// </summary>

@@ -1195,13 +1195,11 @@ namespace BelriZo.Business.SelfServePasswordReset
         {
             using (var scope = new DataScope())
             {
-                IUser user = scope.Repository.Linq<IUser>().SingleOrDefault(x => x.UserName == username);
+                IUser user = scope.Repository.Linq<IUser>().SingleOrDefault(x => x.UserName == username && x.Directory == null);
 
                 if (user == null)
                 {
-                    // Try stripping off domain
-                    username = username.Split('@').FirstOrDefault();
-
+                    // Not a local user: the directory user or reset user named by name@alias
                     user = GetUserOrResetUser(username);
                     if (user == null)
                     {

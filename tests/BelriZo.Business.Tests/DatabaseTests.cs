@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using BelriZo.Business.Data;
 using MelveTec;
@@ -17,6 +18,33 @@ namespace BelriZo.Business.Tests
                 Assert.NotNull(root);
                 Assert.True(scope.Repository.Linq<IPermissionSet>().Any(p => p.Id == DatabaseInitializer.DefaultPermSetFull));
                 Assert.True(scope.Repository.Linq<IUser>().Any(u => u.UserName == "admin"));
+            }
+        }
+
+        /// <summary>
+        /// The upgrade that adds View Offline gives it (and its grant) to the permission sets that may view passwords.
+        /// </summary>
+        [Fact]
+        public void The_view_offline_upgrade_gives_the_right_to_the_sets_that_view_passwords()
+        {
+            using (var db = Database.Create(BusinessSetup.NewDatabase()))
+            {
+                var table = new MetaTable(new MetaTableName(null, "PermissionSet"));
+                table.Columns.Add(new MetaColumn("ViewEntryPassword", MetaColumnType.Boolean, false, MetaDefaultValue.False));
+                table.Columns.Add(new MetaColumn("GrantViewEntryPassword", MetaColumnType.Boolean, false, MetaDefaultValue.False));
+                db.CreateTable(table);
+                using (var cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = "insert into " + db.QuoteTable(table.Name) + " values (" + cmd.Parameter(true) + ", " + cmd.Parameter(true) + ")";
+                    cmd.ExecuteNonQuery();
+                }
+                new BelriZoDatabaseStructure().AddViewOfflinePermissions(db);
+                using (var cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = "select count(*) from " + db.QuoteTable(table.Name) + " where " + db.QuoteColumn("ViewOffline") + " = " + cmd.Parameter(true)
+                        + " and " + db.QuoteColumn("GrantViewOffline") + " = " + cmd.Parameter(true);
+                    Assert.Equal(1L, Convert.ToInt64(cmd.ExecuteScalar()));
+                }
             }
         }
     }

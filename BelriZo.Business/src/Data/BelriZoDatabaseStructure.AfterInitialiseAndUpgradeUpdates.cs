@@ -269,7 +269,7 @@ namespace BelriZo.Business.Data
 				db.CreateColumn(table, new MetaColumn(columnViewOffline, MetaColumnType.Boolean, false, MetaDefaultValue.False));
 				using (var cmd = db.CreateCommand())
 				{
-					cmd.CommandText = string.Format("update {0} set {1} = {2}", quotedTable, db.QuoteColumn(columnViewOffline), db.QuoteColumn("ViewOffline"));
+					cmd.CommandText = string.Format("update {0} set {1} = {2}", quotedTable, db.QuoteColumn(columnViewOffline), db.QuoteColumn("ViewEntryPassword"));
 					cmd.ExecuteNonQuery();
 				}
 			}
@@ -280,7 +280,7 @@ namespace BelriZo.Business.Data
 				db.CreateColumn(table, new MetaColumn(columnGrantViewOffline, MetaColumnType.Boolean, false, MetaDefaultValue.False));
 				using (var cmd = db.CreateCommand())
 				{
-					cmd.CommandText = string.Format("update {0} set {1} = {2}", quotedTable, db.QuoteColumn(columnGrantViewOffline), db.QuoteColumn("GrantViewOffline"));
+					cmd.CommandText = string.Format("update {0} set {1} = {2}", quotedTable, db.QuoteColumn(columnGrantViewOffline), db.QuoteColumn("GrantViewEntryPassword"));
 					cmd.ExecuteNonQuery();
 				}
 			}

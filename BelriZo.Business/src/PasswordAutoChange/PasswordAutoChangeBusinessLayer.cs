@@ -535,8 +535,8 @@ namespace BelriZo.Business.PasswordAutoChange
                 }
 
                 // The new password is stored before the host is changed, so the vault already
-                // holds it if the host accepts the change. If the host call fails with a
-                // PasswordAutoChangeException, the catch below writes the old password back.
+                // holds it if the host accepts the change. If the host call fails, the catch below
+                // writes the old password back.
                 using (var dataScope = new DataScope())
                 {
                     credential.PlainTextPassword = newPassword;
@@ -556,11 +556,10 @@ namespace BelriZo.Business.PasswordAutoChange
                             CredentialHost = host
                         });
                 }
-                catch (PasswordAutoChangeException)
+                catch (Exception)
                 {
-                    // Only PasswordAutoChangeException restores the old password. Any other
-                    // exception thrown by ChangePassword leaves the new password stored and goes
-                    // straight to the outer handler.
+                    // Any failure, known or not (a timeout, say), restores the old password before
+                    // the outer handler audits it.
                     using (var dataScope = new DataScope())
                     {
                         credential.PlainTextPassword = oldPassword;

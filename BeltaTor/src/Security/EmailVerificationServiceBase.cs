@@ -49,16 +49,16 @@ namespace BeltaTor.Security
 		protected IClaimsIdentityFactory IdentityFactory { get; }
 
 		/// <summary>
-		/// Determines if the specified user has administrative permissions.
+		/// Determines if the acting user has administrative permissions.
 		/// </summary>
 		/// <param name="context">The current identity context.</param>
 		/// <param name="user">The user.</param>
-		/// <returns><c>true</c> if the user has administrative permissions; otherwise, <c>false</c>.</returns>
+		/// <returns><c>true</c> if the acting user has administrative permissions; otherwise, <c>false</c>.</returns>
 		protected virtual bool IsUserAdmin(TContext context, IUser user)
 		{
-			// The permission checked belongs to the target user, not the acting user; the phone
-			// service checks the acting user instead.
-			return user.HasPermission(new AdministerUsersPermission());
+			// The permission checked belongs to the acting user, not the target user, as in the
+			// phone service.
+			return context.ActingUser.HasPermission(new AdministerUsersPermission());
 		}
 
 		/// <summary>

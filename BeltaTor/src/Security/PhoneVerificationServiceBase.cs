@@ -141,7 +141,7 @@ namespace BeltaTor.Security
 		/// <exception cref="IdentityOperationException">The user may not modify their phone.</exception>
 		protected virtual void CheckUserModificationPolicy(TContext context, TUser user)
 		{
-			// Unlike the email service, this checks the acting user's permission, not the target
+			// As in the email service, this checks the acting user's permission, not the target
 			// user's.
 			if (context.ActingUser.HasPermission(new AdministerUsersPermission()))
 			{

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using Xunit;
 
@@ -63,6 +64,21 @@ namespace BeltaTor.Mvc.Tests
             Assert.Equal(HttpStatusCode.Found, browser.Status);
             Assert.NotNull(browser.Cookie(ApplicationCookie));
             Assert.Contains("<h1>" + browser.UserName + "</h1>", browser.Get("Account"));
+        }
+
+        [Fact]
+        public void A_user_who_is_not_signed_in_gets_the_confirmation_mail_for_the_address_they_give()
+        {
+            var email = "user" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@site.test";
+            var user = new Browser(_site);
+            user.Get("Account/Register");
+            user.Post("Account/Register", "UserName", email, "DisplayName", "A user", "Email", email, "Password", "Secret-1", "ConfirmPassword", "Secret-1");
+
+            var anonymous = new Browser(_site);
+            anonymous.Get("Account/EmailAddress/Confirm/Send");
+            anonymous.Post("Account/EmailAddress/Confirm/Send", "Email", email);
+            Assert.Equal("/Account/SignIn", anonymous.Location);
+            Assert.Contains(Directory.GetFiles(_site.Mail), file => File.ReadAllText(file).Contains("To: " + email));
         }
 
         private Browser Register(string password)

@@ -8,15 +8,18 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using BelriZo.WindowsService;
 using BeltaTor.Model;
 using BeltaTor.Owin;
 using MelveTec;
 using Microsoft.Owin.Security.DataProtection;
+using MimeKit;
 using Owin;
 using Pleasant.DependencyInjection;
 using Pleasant.EnvironmentInfo;
+using Pleasant.Net.Mail;
 using Pleasant.Templating;
 using Pleasant.Web.Mvc.Config;
 using SelviTia.Support;
@@ -51,11 +54,21 @@ namespace BeltaTor.Mvc.Tests
             typeMappings.Register<IIdentityMvcConfigurationSource>(x => new DefaultIdentityMvcConfigurationSource(allowRegistration: true));
             typeMappings.RegisterProcessor<EmailTemplateProcessor>();
             typeMappings.Register<IDataProtector>(x => new DpapiDataProtectionProvider("BeltaTor.Mvc.Tests").Create("BeltaTor"));
+            typeMappings.Register<IPrimaryMailSender, FolderMailSender>();
         }
 
         public void BuildDebug(TypeMappingCollection typeMappings)
         {
         }
+    }
+
+    /// <summary>The site's mail, each message a file in the folder beside the site (TestSiteHost.Mail).</summary>
+    public class FolderMailSender : IPrimaryMailSender
+    {
+        public void Send(MimeMessage message) =>
+            message.WriteTo(Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "mail")).FullName, Guid.NewGuid() + ".eml"));
+
+        public Task SendAsync(MimeMessage message) => Task.Run(() => Send(message));
     }
 
     public class IdentityStructure : ModelDatabaseStructure
@@ -116,6 +129,8 @@ namespace BeltaTor.Mvc.Tests
         }
 
         public string Url { get; }
+
+        public string Mail => Directory.CreateDirectory(Path.Combine(_root, "mail")).FullName;
 
         public void Dispose()
         {

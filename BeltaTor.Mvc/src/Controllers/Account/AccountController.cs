@@ -359,7 +359,7 @@ namespace BeltaTor.Mvc.Controllers.Account
             {
                 using (var scope = new ReadTransactionDataScope(RepoSource.New<IUser>()))
                 {
-                    var user = GetActiveUser<IUser>(scope.Repository);
+                    var user = HttpContext.GetOwinContext().GetDependencyResolver().GetInstance<IUserLocator<IUser>>().FindByEmail(scope.Repository, vm.Email);
                     if (user != null)
                     {
                         // Passing null as the new value sends the confirmation for the address

@@ -13,7 +13,7 @@ namespace BeltaTor.Model
 	public class Role : RoleBase
 	{
 		public static readonly Expression<Func<IRole, bool>> HasAnyPermissionExpr = role => (role.PermissionData != null);
-		public static readonly Expression<Func<IRole, Permission, bool>> HasPermissionExpr = (role, permission) => (role.PermissionData != null && role.PermissionData.Contains(permission.Identifier));
+		public static readonly Expression<Func<IRole, Permission, bool>> HasPermissionExpr = (role, permission) => (role.PermissionData != null && role.PermissionData.Contains("\"" + permission.Identifier + "\""));
 		/// <summary>
 		/// Local roles (no directory) keep their bare name; others get "@" plus the directory
 		/// alias, e.g. "Admins" in alias "corp" gives "Admins@corp".

@@ -12,6 +12,8 @@ namespace Pleasant.Users.Mvc.Controllers
   {
     private static Dictionary<string, List<DateTimeOffset>> _failedLogins = new Dictionary<string, List<DateTimeOffset>>();
     private static readonly object _failedLoginsLock = new object();
+    // A failed attempt counts towards the delay for this long, and no delay is longer.
+    private static readonly TimeSpan _failedLoginLifetime = TimeSpan.FromMinutes(15);
 
     [HttpPost()]
     [PermitAllUsers()]
@@ -32,7 +34,7 @@ namespace Pleasant.Users.Mvc.Controllers
       string username = ValueProvider.GetValue("username").AttemptedValue;
       string password = ValueProvider.GetValue("password").AttemptedValue;
 
-      // Increasing delay after each failed attempt.
+      // Increasing delay after each failed attempt of the last 15 minutes.
       // Still vulnerable to botnets.
       int failedCount = 0;
       lock (_failedLoginsLock)
@@ -40,6 +42,7 @@ namespace Pleasant.Users.Mvc.Controllers
         List<DateTimeOffset> failures;
         if (_failedLogins.TryGetValue(username, out failures))
         {
+          failures.RemoveAll(f => f < DateTimeOffset.Now - _failedLoginLifetime);
           failedCount = failures.Count;
         }
       }
@@ -76,7 +79,7 @@ namespace Pleasant.Users.Mvc.Controllers
     private static int GetFailedLoginDelay(int failedCount)
     {
       long delay = (1L << Math.Min(failedCount, 30)) * 1000;
-      return (int)Math.Min(delay, int.MaxValue);
+      return (int)Math.Min(delay, (long)_failedLoginLifetime.TotalMilliseconds);
     }
 
     [PermitAllUsers()]

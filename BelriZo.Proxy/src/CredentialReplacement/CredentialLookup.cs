@@ -29,17 +29,18 @@ namespace BelriZo.Proxy.CredentialReplacement
         {
             var context = _dataContextProvider.GetDataContext(username, ip);
             var urlCredentialIds = _unifiedCache.GetPostCredentialIds(url);
-            var readAllowedCredentialIds = _belriZoBusinessLayer.ReadAllowedCredentialIds(context, urlCredentialIds);
-
-            if (!readAllowedCredentialIds.Any())
-            {
-                /// No credentials found. E.g. for when we start replacing a URL with our IP and there is no credential. 
-                Log.DebugFormat("Credential for user {0} for url {1} NOT FOUND", username, url);
-                return new List<PlaceholderInfo>();
-            }
 
             try
             {
+                var readAllowedCredentialIds = _belriZoBusinessLayer.ReadAllowedCredentialIds(context, urlCredentialIds);
+
+                if (!readAllowedCredentialIds.Any())
+                {
+                    /// No credentials found. E.g. for when we start replacing a URL with our IP and there is no credential. 
+                    Log.DebugFormat("Credential for user {0} for url {1} NOT FOUND", username, url);
+                    return new List<PlaceholderInfo>();
+                }
+
                 var proxyCredentialData = _belriZoBusinessLayer.ReadCredentialsForSsoUse(context, readAllowedCredentialIds);
                 var numberOfCredentials = proxyCredentialData.Count;
                 var passwordList = new List<PlaceholderInfo>();

@@ -132,11 +132,12 @@ namespace Pleasant.Extensions {
 
         if (viewEngineResult.View == null) return MvcHtmlString.Empty;
 
-        // The model is written into the caller's ViewData, so the calling view's model changes
-        // after this call.
-        htmlHelper.ViewData.Model = model;
+        // As MVC's Partial, the partial gets its own copy of the caller's ViewData (with the
+        // caller's model when none is given), so the calling view's model stays.
+        ViewDataDictionary viewData = new ViewDataDictionary(htmlHelper.ViewData);
+        if (model != null) viewData.Model = model;
         ViewContext viewContext = new ViewContext(
-          controllerContext, viewEngineResult.View, htmlHelper.ViewData, htmlHelper.ViewContext.Controller.TempData, stringWriter);
+          controllerContext, viewEngineResult.View, viewData, htmlHelper.ViewContext.Controller.TempData, stringWriter);
         viewEngineResult.View.Render(viewContext, stringWriter);
 
         return MvcHtmlString.Create(stringWriter.GetStringBuilder().ToString());

@@ -2,10 +2,10 @@ using Pleasant.DependencyInjection;
 
 namespace Pleasant.Net.Mail.EmailNormalization {
     /// <summary>
-    /// At most one may be registered. HandlesDomain is meant as a quick offline check run before
-    /// the slower Normalize.
+    /// Any number may be registered; EmailNormalizer picks one per domain by HandlesDomain, a quick
+    /// offline check run before the slower Normalize.
     /// </summary>
-    [Injectable(InjectableCardinality.ZeroOrOne)]
+    [Injectable(InjectableCardinality.ZeroOrMore)]
     public interface IMailboxNormalizer {
         /// <summary>
         /// Metadata for this normalizer.

@@ -984,6 +984,7 @@ namespace BelriZo.Business.SelfServePasswordReset
                     catch (DbException ex)
                     {
                         attempt++;
+                        if (attempt == 10) throw;
                     }
                 }
             }

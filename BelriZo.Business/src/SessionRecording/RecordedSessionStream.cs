@@ -315,9 +315,7 @@ namespace BelriZo.Business.SessionRecording
                 var keyString = Encoding.Default.GetString(_key);
                 var data = Pleasant.Security.Encryption.EncryptToBytes(keyString, plainTextBytes);
 
-                // OpenOrCreate does not truncate, so this relies on the new ciphertext being at
-                // least as long as the old file's contents.
-                using (var fileStream = new FileStream(FilePath, FileMode.OpenOrCreate, FileAccess.Write))
+                using (var fileStream = new FileStream(FilePath, FileMode.Create, FileAccess.Write))
                 {
                     fileStream.Write(data, 0, data.Length);
                 }

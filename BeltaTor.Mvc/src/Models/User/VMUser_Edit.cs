@@ -163,9 +163,9 @@ namespace BeltaTor.Mvc.Models.User
 			CanModifyEmailAddress = schema == null || string.IsNullOrEmpty(schema.FieldMappings.Email);
 			CanModifyPhone = schema == null || string.IsNullOrEmpty(schema.FieldMappings.Phone);
 			// Email is required only while it is editable, and then when confirmation is required
-			// or email support is anything but Unsupported.
+			// or email support is anything but NotRequired.
 			EmailIsRequired = CanModifyEmailAddress && (identityConfig.EmailConfirmationRequired || identityConfig.EmailSupportStatus != EmailSupportStatus.NotRequired);
-			EmailIsUserName = identityConfig.EmailSupportStatus == EmailSupportStatus.Required;
+			EmailIsUserName = identityConfig.EmailSupportStatus == EmailSupportStatus.EmailIsUserName;
 		}
 
 		/// <summary>
